@@ -1,0 +1,90 @@
+using System.Windows.Forms;
+using System.Management;
+using System.Net;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace App.Dialogs
+{
+	public class ToolBarController
+	{
+		public ToolBarController(MainForm mainForm)
+		{
+			this.mainForm = mainForm;
+		}
+
+		/// <summary>
+		/// Each click runs at most one handler, and a button matching none of these does nothing.
+		/// </summary>
+		public void OnToolBarButtonClick(object sender, ToolBarButtonClickEventArgs e)
+		{
+			object button = e.Button;
+			if (button == this.mainForm.mainToolbar.Ⴐ)
+			{
+				this.mainForm.startHandler.Ⴅ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴀ)
+			{
+				ErrorHandler.Ⴀ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴃ)
+			{
+				this.mainForm.stopHandler.Ⴀ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴄ)
+			{
+				this.mainForm.stopHandler.Ⴃ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴈ)
+			{
+				this.mainForm.pauseHandler.Ⴗ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴓ)
+			{
+				this.mainForm.stopHandler.Ⴄ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴗ)
+			{
+				this.mainForm.removeHandler.Ⴅ();
+				return;
+			}
+			if (button == this.mainForm.mainToolbar.Ⴅ)
+			{
+				this.mainForm.clearHandler.Ⴃ();
+			}
+		}
+
+		public void Reset()
+		{
+		}
+
+		internal static short ParseShort<T0>(T0 value, char first, char second) where T0 : class
+		{
+			// The cast throws InvalidCastException unless value is a string; short.Parse throws on
+			// null, non-numeric text, or a number outside -32768 to 32767.
+			return short.Parse((string)(object)value);
+		}
+
+		internal static Stream OpenResponseStream<T0>(T0 response, short first, short second) where T0 : WebResponse
+		{
+			return response.GetResponseStream();
+		}
+
+		internal static void SetSecurityProtocol(SecurityProtocolType protocol, char first, short second)
+		{
+			// This setting is process-wide and applies to every connection opened afterwards, not
+			// only this controller's.
+			ServicePointManager.SecurityProtocol = protocol;
+		}
+
+		private MainForm mainForm;
+	}
+}

@@ -1,0 +1,378 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Data;
+using System.Windows.Forms;
+using System.Resources;
+using System.Text;
+
+namespace App.Settings
+{
+    public class TreePickerForm : Form
+    {
+        /// <summary>
+        /// Each value is both the index of a tree node and the slot in the page array, so node
+        /// order must match this order.
+        /// </summary>
+        public enum PageKind : byte
+        {
+            Home = 0,
+            Details = 1,
+            Summary = 2,
+            Archive = 3,
+            Reports = 4,
+            Notes = 5,
+            Index = 6,
+            Images = 7,
+            Tags = 8,
+            Search = 9,
+            Export = 10
+        }
+
+        internal sealed class ViewParams
+        {
+            internal MainForm2 Config;
+            internal ProgressDialog Provider;
+
+            internal ViewParams()
+            {
+            }
+        }
+
+        private Panel mainPanel;
+        private Panel buttonPanel;
+        private Label titleLabel;
+        private Button okButton;
+        private IContainer components;
+        private Workspace workspace;
+        internal ImageList icons;
+        private EventBinder.PageState pageState = new EventBinder.PageState();
+
+        static TreePickerForm()
+        {
+            // Runs once, before the first form is built.
+            OptionsPanel.EnsureResolverHooked();
+        }
+
+        public TreePickerForm(Workspace main, MainForm2 mainForm)
+        {
+            workspace = main;
+            pageState.MainForm = mainForm;
+
+            // Initialize stuff
+            InitializeComponent();
+            // One slot per tree node. The slot index equals the node index and the PageKind value.
+            pageState.Pages = new Control[pageState.Tree.Nodes.Count];
+            CreatePages();
+            // Must follow CreatePages, because selecting a node raises AfterSelect, which sets
+            // Visible on every slot.
+            SelectDefaultPage();
+            FormStyler.Apply(ControlAccessor.GetValue(this, 161, 135));
+            ActiveControl = (Control)AcceptButton;
+            GC.Collect();
+        }
+
+        public void BeforeApply()
+        {
+            try
+            {
+                // An exception from any page ends the loop and is discarded, so later pages are
+                // not applied.
+                for (int i = 0; i < pageState.Pages.Length; i++)
+                {
+                    IConfigHost page = (IConfigHost)pageState.Pages[i];
+                    if (page != null) page.ApplySettings();
+                }
+            }
+            catch { }
+        }
+
+        public MainForm2 GetSettings()
+        {
+            return pageState.MainForm;
+        }
+
+        public void SelectPage(PageKind page)
+        {
+            // Raises AfterSelect, which shows the page and sets the title.
+            pageState.Tree.SelectedNode = pageState.Tree.Nodes[(byte)page];
+        }
+
+        public void SelectDefaultPage()
+        {
+            SelectPage(PageKind.Home);
+        }
+
+        protected override void Dispose( bool disposing )
+        {
+            if( disposing )
+            {
+                if(components != null)
+                    components.Dispose();
+            }
+
+            base.Dispose( disposing );
+        }
+
+        #region InitializeComponent
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            ResourceManager resources = new ResourceManager(typeof(TreePickerForm));
+            this.pageState.TreePanel = new System.Windows.Forms.Panel();
+            this.pageState.Tree = new System.Windows.Forms.TreeView();
+            this.icons = new System.Windows.Forms.ImageList(this.components);
+            this.mainPanel = new System.Windows.Forms.Panel();
+            this.buttonPanel = new System.Windows.Forms.Panel();
+            this.pageState.CancelButton = new System.Windows.Forms.Button();
+            this.okButton = new System.Windows.Forms.Button();
+            this.pageState.PagePanel = new System.Windows.Forms.Panel();
+            this.pageState.HeaderPanel = new System.Windows.Forms.Panel();
+            this.titleLabel = new System.Windows.Forms.Label();
+            this.pageState.TreePanel.SuspendLayout();
+            this.mainPanel.SuspendLayout();
+            this.buttonPanel.SuspendLayout();
+            this.pageState.HeaderPanel.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // pageState.TreePanel
+            // 
+            this.pageState.TreePanel.Controls.AddRange(new System.Windows.Forms.Control[] {
+            this.pageState.Tree});
+            this.pageState.TreePanel.Dock = DockStyle.Left;
+            this.pageState.TreePanel.DockPadding.Bottom = 10;
+            this.pageState.TreePanel.DockPadding.Left = 5;
+            this.pageState.TreePanel.DockPadding.Right = 5;
+            this.pageState.TreePanel.DockPadding.Top = 5;
+            this.pageState.TreePanel.Name = TimedWebClient.DecodeString(22, 183009162, 0);
+            this.pageState.TreePanel.Size = new Size(155, 426);
+            this.pageState.TreePanel.TabIndex = 0;
+            // 
+            // pageState.Tree
+            // 
+            this.pageState.Tree.Dock = DockStyle.Fill;
+            this.pageState.Tree.HideSelection = false;
+            this.pageState.Tree.ImageList = this.icons;
+            this.pageState.Tree.Indent = 19;
+            this.pageState.Tree.ItemHeight = 24;
+            this.pageState.Tree.Location = new Point(5, 5);
+            this.pageState.Tree.Name = StringTable.DecodeString(typeof(KeyTable), 3, 606653309, 3);
+            this.pageState.Tree.Nodes.AddRange(new TreeNode[] {
+            new TreeNode(StringLookup.GetString(null, 7, 1524088299, null)),
+            new TreeNode(StringLookup.GetString(null, 1, 1524088291, null), 1, 1),
+            new TreeNode(StringLookup.GetString(null, 2, 1524088310, null), 2, 2),
+            new TreeNode(StringLookup.GetString(null, 1, 1524088264, null), 3, 3),
+            new TreeNode(StringLookup.GetString(null, 3, 1524088286, null), 4, 4),
+            new TreeNode(StringLookup.GetString(null, 4, 1524088234, null), 5, 5),
+            new TreeNode(StringLookup.GetString(null, 0, 1524088226, null), 6, 6),
+            new TreeNode(StringLookup.GetString(null, 6, 1524088246, null), 7, 7),
+            new TreeNode(StringLookup.GetString(null, 7, 1524088216, null), 8, 8),
+            new TreeNode(StringLookup.GetString(null, 4, 1524088208, null), 9, 9),
+            new TreeNode(StringLookup.GetString(null, 2, 1524088168, null), 10, 10)});
+            this.pageState.Tree.Scrollable = false;
+            this.pageState.Tree.ShowLines = false;
+            this.pageState.Tree.Size = new Size(145, 411);
+            this.pageState.Tree.TabIndex = 0;
+            this.pageState.Tree.AfterSelect += new TreeViewEventHandler(this.OnTreeAfterSelect);
+            // 
+            // icons
+            // 
+            this.icons.ColorDepth = ColorDepth.Depth8Bit;
+            this.icons.ImageSize = new Size(16, 16);
+            this.icons.ImageStream = ((ImageListStreamer)(resources.GetObject(SettingsControl.DecryptString(0, 645183715, '\x10'))));
+            this.icons.TransparentColor = Color.Transparent;
+            // 
+            // mainPanel
+            // 
+            this.mainPanel.Controls.AddRange(new System.Windows.Forms.Control[] {
+            this.buttonPanel,
+            this.pageState.PagePanel,
+            this.pageState.HeaderPanel});
+            this.mainPanel.Dock = DockStyle.Fill;
+            this.mainPanel.DockPadding.Bottom = 10;
+            this.mainPanel.DockPadding.Left = 4;
+            this.mainPanel.DockPadding.Right = 5;
+            this.mainPanel.DockPadding.Top = 5;
+            this.mainPanel.Location = new Point(155, 0);
+            this.mainPanel.Name = StringLookup.GetString(null, 5, 1524087749, null);
+            this.mainPanel.Size = new Size(409, 426);
+            this.mainPanel.TabIndex = 1;
+            // 
+            // buttonPanel
+            // 
+            this.buttonPanel.Controls.AddRange(new System.Windows.Forms.Control[] {
+            this.pageState.CancelButton,
+            this.okButton});
+            this.buttonPanel.Dock = DockStyle.Top;
+            this.buttonPanel.Location = new Point(4, 383);
+            this.buttonPanel.Name = SettingsControl.DecryptString(6, 645184912, 'Ï');
+            this.buttonPanel.Size = new Size(400, 33);
+            this.buttonPanel.TabIndex = 2;
+            // 
+            // pageState.CancelButton
+            // 
+            this.pageState.CancelButton.DialogResult = DialogResult.Cancel;
+            this.pageState.CancelButton.FlatStyle = FlatStyle.System;
+            this.pageState.CancelButton.Location = new Point(320, 10);
+            this.pageState.CancelButton.Name = UrlFetchForm.DecodeString(5, 1848154006, 12);
+            this.pageState.CancelButton.TabIndex = 1;
+            this.pageState.CancelButton.Text = UrlFetchForm.DecodeString(5, 1848154016, 14);
+            this.pageState.CancelButton.Click += new EventHandler(this.OnCancelClick);
+            // 
+            // okButton
+            // 
+            this.okButton.FlatStyle = FlatStyle.System;
+            this.okButton.Location = new Point(235, 10);
+            this.okButton.Name = RegistryBackup.LookupString(2036988585, 'd', 2, typeof(RegistryValueSetter));
+            this.okButton.TabIndex = 0;
+            this.okButton.Text = ToolBarController.DecodeString(0, 1264501297, typeof(RegistryHelper));
+            this.okButton.Click += new EventHandler(this.OnOkClick);
+            // 
+            // pageState.PagePanel
+            // 
+            this.pageState.PagePanel.Dock = DockStyle.Top;
+            this.pageState.PagePanel.Location = new Point(4, 33);
+            this.pageState.PagePanel.Name = StringTable.DecodeString(typeof(ProgramList), 4, 606653286, 14);
+            this.pageState.PagePanel.Size = new Size(400, 350);
+            this.pageState.PagePanel.TabIndex = 1;
+            // 
+            // pageState.HeaderPanel
+            // 
+            this.pageState.HeaderPanel.BackColor = Color.FromArgb(((int)(((byte)(181)))), ((int)(((byte)(182)))), ((int)(((byte)(189)))));
+            this.pageState.HeaderPanel.Controls.Add(this.titleLabel);
+            this.pageState.HeaderPanel.Dock = DockStyle.Top;
+            this.pageState.HeaderPanel.Font = new Font(TextDecoder.Decode(13L, 315539010, 5), 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.pageState.HeaderPanel.Location = new Point(4, 5);
+            this.pageState.HeaderPanel.Name = ConfigPanel.DecodeString(366545420, 3L, 3);
+            this.pageState.HeaderPanel.Size = new Size(400, 28);
+            this.pageState.HeaderPanel.TabIndex = 0;
+            // 
+            // titleLabel
+            // 
+            this.titleLabel.Location = new Point(8, 3);
+            this.titleLabel.Name = TimedWebClient.DecodeString(29, 183009180, 2);
+            this.titleLabel.Size = new Size(198, 18);
+            this.titleLabel.TabIndex = 0;
+            this.titleLabel.Text = Shared.LookupString(1132628190, null, 6);
+            this.titleLabel.TextAlign = ContentAlignment.MiddleLeft;
+            // 
+            // TreePickerForm
+            // 
+            this.AcceptButton = this.okButton;
+            this.AutoScaleBaseSize = new Size(5, 13);
+            this.CancelButton = this.pageState.CancelButton;
+            this.ClientSize = new Size(564, 426);
+            this.ControlBox = false;
+            this.Controls.AddRange(new System.Windows.Forms.Control[] {
+            this.mainPanel,
+            this.pageState.TreePanel});
+            this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = ToolBarController.DecodeString(7, 1264503635, typeof(SplashForm2));
+            this.ShowInTaskbar = false;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = ConfigPanel.DecodeString(366546173, 10L, 3);
+            this.pageState.TreePanel.ResumeLayout(false);
+            mainPanel.ResumeLayout(false);
+            buttonPanel.ResumeLayout(false);
+            this.pageState.HeaderPanel.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+        #endregion
+
+        private void CreatePages()
+        {
+            for (int i = 0, e = pageState.Tree.Nodes.Count; i < e; i++)
+                CreatePage((PageKind)(byte)i);
+            pageState.PagePanel.Controls.AddRange(pageState.Pages);
+        }
+
+        private void CreatePage(PageKind kind)
+        {
+            System.ComponentModel.Component page = null;
+
+            switch (kind)
+            {
+                case PageKind.Home: page = new MainForm(workspace.Header, this); break;
+                case PageKind.Details: page = new FolderBrowserControl(workspace.Sidebar, this); break;
+                case PageKind.Summary: page = new EncodingConverter(workspace.Toolbar, this); break;
+                case PageKind.Archive: page = new FilterPanel(workspace.Ribbon, this); break;
+                case PageKind.Reports: page = new ProxyCredentialsForm(workspace.Canvas, this); break;
+                case PageKind.Notes: page = new OptionsPanel(workspace.Statusbar, this); break;
+                case PageKind.Index: page = new DateAdder(workspace.Grid, this); break;
+                case PageKind.Images: page = new SettingsControl(workspace.Navigator, this); break;
+                case PageKind.Tags: page = new ConfigPanel(workspace.Inspector, this); break;
+                case PageKind.Search: page = new OnOkClicked(workspace.Preview, this); break;
+                case PageKind.Export: page = new FileListPanel(workspace.Logger); break;
+                // Any index past Export lands here, so the tree must not hold more nodes than the
+                // enum has values.
+                default: throw new Exception(TimedWebClient.DecodeString(18, 183006828, 8));
+            }
+
+            ((Control)page).Visible = false;
+            pageState.Pages[(byte)kind] = page as Control;
+        }
+
+        #region events
+        private void OnCancelClick(object sender, System.EventArgs e)
+        {
+            // Slot 5 is the Notes page. The cast throws if that page does not implement
+            // IPaintable.
+            var paintable = (IPaintable)pageState.Pages[5];
+            paintable.Render();
+            
+            DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            if (Owner == null)
+                Hide();
+        }
+
+        private void OnOkClick(object sender, System.EventArgs e)
+        {
+            // Declared outside the try so the catch knows which page failed.
+            int i = 0;
+            try
+            {
+                // Apply each tab
+                for (i = 0; i < pageState.Pages.Length; i++)
+                {
+                    if (pageState.Pages[i] != null)
+                        ((IConfigHost)pageState.Pages[i]).ReadSettings();
+                }
+
+                // Close
+                DialogResult = System.Windows.Forms.DialogResult.OK;
+                if (Owner == null)
+                    SuspendLayout();
+            }
+            catch (Exception)
+            {
+                // Shows the page whose ReadSettings threw, and DialogResult None keeps the dialog
+                // open so the value can be corrected.
+                pageState.Tree.SelectedNode = pageState.Tree.Nodes[i];
+                DialogResult = System.Windows.Forms.DialogResult.None;
+            }
+        }
+
+        private void OnTreeAfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
+        {
+            // Acts only when the event's node is the one now selected.
+            if (!e.Node.IsSelected) return;
+            
+            var index = pageState.Tree.SelectedNode.Index;
+
+            // An empty slot is built the first time its node is opened.
+            if (pageState.Pages[index] == null)
+                CreatePage((PageKind)(byte)index);
+            else
+                DownloadMenuForm.RefreshAndShow(pageState.Pages[index], 'ϕ', 923);
+
+            titleLabel.Text = pageState.Tree.SelectedNode.Text;
+
+            // Only the selected page is shown. Every slot must be non-null here, or this throws.
+            for (int i = 0, count = pageState.Pages.Length; i < count; i++)
+                pageState.Pages[i].Visible = (i == index);
+        }
+        #endregion
+    }
+}

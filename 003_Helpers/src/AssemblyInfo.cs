@@ -1,0 +1,4 @@
+using System.Reflection;
+
+
+[assembly: AssemblyVersion("5.3.0.0")]

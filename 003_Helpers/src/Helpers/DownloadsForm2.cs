@@ -1,0 +1,228 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Helpers {
+	public class DownloadsForm2 : IChangeListener {
+		public const string ConfirmRemoveMessage = "Remove all finished downloads?";
+
+		private GraphicsHelper.ContextHolder context = new GraphicsHelper.ContextHolder();
+
+		public DownloadsForm2(MainForm form) {
+			DownloadsForm2 self = this;
+			object owner = form;
+			self.context.Data = owner as MainForm;
+		}
+
+		public void Notify(object sender, EventArgs e) {
+			if (sender == (object)context.Data.ႠႳ) {
+				ProcessFinishedDownloads();
+			}
+			
+			else if (sender == (object)context.Data.ႠႰ) {
+				FilterFinishedDownloads();
+			}
+			
+			else if (sender == (object)context.Data.ႠႼ) {
+				this.ClearFinishedDownloads(false);
+			}
+			
+			else if (sender == (object)context.Data.ScheduleMenuItem) {
+				RefreshList();
+			}
+			
+			else if (sender == (object)context.Data.ႥႣ) {
+				ProcessSelected();
+			}
+		}
+
+		protected bool ProcessDownloads(ICollection items) {
+			// A null collection counts as success.
+			if (items == null) {
+				return true;
+			}
+
+			bool result = true;
+
+			// A failing item does not stop the loop; the rest are still processed and the method
+			// returns false.
+			foreach (DownloadItem item in items) {
+				if (!DownloadsForm.ProcessItem(item, context.Data)) {
+					result = false;
+
+					continue;
+				}
+			}
+
+			// The display is refreshed once after the whole batch rather than per item.
+			this.context.Data.RefreshDisplay();
+
+			return result;
+		}
+
+		public bool ProcessFinishedDownloads() {
+			object items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Queued);
+
+			// This result is overwritten below, so only the Running pass decides the return value.
+			bool result = ProcessDownloads((ArrayList)items);
+
+			items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Running);
+
+			result = ProcessDownloads((ArrayList)items);
+
+			return result;
+		}
+
+
+		internal static void RemoveEntries(IList items, MainForm form) {
+			RemoveEntriesRecursive(items, form, false);
+		}
+
+
+		internal static void RemoveEntriesRecursive(IList items, MainForm form, bool startAll) {
+			if (items == null || items.Count == 0) {
+				return;
+			}
+
+			int index;
+		
+			int startIndex;
+
+			int startCount;
+
+			// With startAll every item is started; otherwise only as many as free parallel slots
+			// allow, the limit minus the count of running items.
+			if (startAll) {
+				startCount = items.Count;
+			}
+			
+			else {
+				startCount = form.GetNotifyStore().Ⴓ.Ⴍ - form.GetSettingsStore().Ⴍ(DownloadItem.DownloadState.Running);
+			}
+
+			// Caps the start count at the list size; a negative count (more running than the
+			// limit) starts nothing and queues every item.
+			if (startCount > items.Count) {
+				startCount = items.Count;
+			}
+ 
+			// Items past the start count are set to Queued, walking from the end, before the first
+			// startCount items are started in list order.
+			index = items.Count - 1;
+
+			// Example: 5 items with 2 free slots queues items 4, 3 and 2, then starts items 0 and
+			// 1.
+			while (index > -1 && index >= startCount) {
+				form.GetSettingsStore().Ⴓ(items[index] as DownloadItem, DownloadItem.DownloadState.Queued);
+				index--;
+			}
+
+			for (startIndex = 0; startIndex < startCount; startIndex++) {
+				DownloadsForm.StartItem(items[startIndex] as DownloadItem, form, startAll);
+			}
+
+			form.RefreshDisplay();
+		}
+
+		public void FilterFinishedDownloads() {
+			object items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Failed);
+
+			ArrayList retryItems = new ArrayList();
+
+			foreach (DownloadItem item in (ArrayList)items) {
+				// Only failed items not marked verified are retried; they go through the
+				// parallel-limit restart.
+				if (!item.IsVerified) {
+					retryItems.Add(item);
+				}
+			}
+
+			RemoveEntries(retryItems, context.Data);
+		}
+
+		public void ClearFinishedDownloads(bool skipConfirmation) {
+			// The prompt appears only when the setting is on and skipConfirmation is false; Cancel
+			// leaves every completed item in place.
+			if (!skipConfirmation && this.context.Data.GetNotifyStore().Ⴀ.Ⴐ && DialogResult.Cancel == MessageDialog.CreateDialog(this.context.Data, MessageDialog.MessageKind.Ⴗ, null).ShowDialog(this.context.Data)) {
+				return;
+			}
+
+			object items = this.context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Completed);
+
+			// Each completed item is handled before the Completed group is cleared from the store.
+			foreach (DownloadItem item in (ArrayList)items) {
+				item.ႷႷ();
+			}
+
+			this.context.Data.GetSettingsStore().Ⴓ(DownloadItem.DownloadState.Completed);
+
+			// The status display is recalculated for the selected kind and data after the removal.
+			this.context.Data.GetStatusStore().ႷႭ(this.context.Data.GetSettingsStore().Ⴍ(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));
+
+			this.context.Data.RefreshDisplay();
+		}
+
+		public void OnRemoveClick(object sender, EventArgs e) {
+			this.RefreshList();
+		}
+
+
+		public void RefreshList() {
+			// The sound plays only when it is configured and enabled; the restart runs either way.
+			if (this.context.Data.GetNotifyStore().Ⴗ.Ⴍ != null && this.context.Data.GetNotifyStore().Ⴗ.Ⴍ.Ⴈ) {
+				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Ⴗ.Ⴍ.cf);
+			}
+
+			RemoveEntries((IList)this.context.Data.GetSettingsStore().Ⴃ(), this.context.Data);
+		}
+
+		public void OnProcessClick(object sender, EventArgs e) {
+			if (this.context.Data.GetNotifyStore().Ⴗ.ce != null && this.context.Data.GetNotifyStore().Ⴗ.ce.Ⴈ) {
+				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Ⴗ.ce.cf);
+			}
+
+			ProcessSelected();
+		}
+
+		public void ProcessSelected() {
+			this.ProcessDownloads((ICollection)this.context.Data.GetSettingsStore().Ⴈ());
+		}
+
+		static DownloadsForm2() {
+			Record.Initialize();
+		}
+
+		internal static void UpdateListView<T0>(T0 listView, short key, short seed) where T0 : ListView {
+			listView.BeginUpdate();
+		}
+
+		internal static DialogResult ShowModalForm<T0, T1>(T1 form, T0 owner, char key, char seed)
+			where T0 : IWin32Window where T1 : Form {
+			return form.ShowDialog(owner);
+		}
+
+		internal static Process StartProcess<T0>(T0 target, short key, short seed) where T0 : class {
+			return Process.Start((string)(object)target);
+		}
+
+		internal static Size GetClientSize<T0>(T0 control, int key, char seed) where T0 : Control {
+			return control.ClientSize;
+		}
+
+		internal sealed class FormControls {
+			internal Control[] controls;
+
+			internal TreeView treeView;
+
+			internal Button actionButton;
+
+			internal System.ComponentModel.IContainer components;
+
+			internal ResourceHost resourceHost;
+
+			internal MainForm mainForm;
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Media;
+using System.Diagnostics;
+using System.Drawing.Drawing2D;
+using System.Web;
+using System.Windows.Forms;
+
+namespace Helpers
+{
+	public class  HelpActions
+	{
+	
+		#region delegates & variables
+		
+		
+		MainForm dam;
+		internal OptionsDialog helpForm;
+		
+		#endregion
+		
+		#region constructor
+		
+		public HelpActions( MainForm manager )
+		{
+			dam = manager;
+		}
+		
+		#endregion
+		
+		#region public events
+		
+		public void OnHelpClicked( object sender, EventArgs e )
+		{
+			if( sender == dam.WebsiteMenuItem )
+			{
+				OpenExternal();
+			}
+			else if( sender == dam.ContentsMenuItem )
+			{
+				ShowContents();
+			}
+			else if( sender == dam.IndexMenuItem )
+			{
+				ShowIndex();
+			}
+		}
+		
+		public static void OpenExternal()
+		{
+			// Any failure to launch the browser is swallowed so a help click never throws.
+			try
+			{
+				Process.Start("http://downloads.example/?utm_source=dam&utm_medium=menu&utm_campaign=dam_registered");
+			}
+			catch
+			{}
+		}
+		
+		public void ShowContents()
+		{
+			ShowHelpPage(OptionsDialog.PageKind.Storage);
+		}
+		
+		public void ShowIndex()
+		{
+			ShowHelpPage(OptionsDialog.PageKind.General);
+		}
+		
+		/// <summary>
+		/// Reuses one dialog across calls; only the first call shows it modal, later calls show it
+		/// modeless and bring it forward.
+		/// </summary>
+		public void ShowHelpPage( OptionsDialog.PageKind page )
+		{
+			bool new_diag = false;
+			
+			// check
+			if( helpForm == null )
+			{
+				new_diag = true;
+				helpForm = new OptionsDialog( dam.GetNotifyStore(), dam );
+			}
+			
+			// show
+			helpForm.ResetPageItems();
+			helpForm.SelectPage( page );
+			// Modal only when the dialog was just created and the main window is visible and not
+			// minimised, so ShowDialog has a usable owner.
+			if( new_diag && dam.Visible && dam.WindowState != FormWindowState.Minimized )
+			{
+				helpForm.ShowDialog( dam );
+				// ShowDialog blocks until closed; afterwards focus goes back to the main window.
+				dam.Activate();
+				dam.Show();
+				return;
+			}
+			
+			// focus
+			helpForm.StartPosition = FormStartPosition.CenterScreen;
+			helpForm.Show();
+			helpForm.Activate();
+			helpForm.BringToFront();
+		}
+		
+		#endregion
+	}
+}

@@ -1,0 +1,262 @@
+using System;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Helpers
+{
+	public sealed partial class MainForm : Form
+	{
+		private static void DecryptValue(ref string value, ref string key)
+		{
+			SymmetricCryptoProvider provider = new SymmetricCryptoProvider(SymmetricCryptoProvider.SymmetricCryptographyProviderEnum.Rijndael);
+			value = provider.Decrypt(value, key.Substring(key.Length - 13));
+			key = provider.Decrypt(key, value.Substring(0, 11));
+		}
+
+		internal static void LoadSettings(ref string value, ref string token, ref string nonce)
+		{
+			bool readBlobs = false;
+			try
+			{
+				object stored = RunKeyUser.GetValue(MainForm2.Decode(1869461676, 0L, 7, null));
+				if (stored == null)
+				{
+					readBlobs = true;
+				}
+				else
+				{
+					byte[] valueBytes = (byte[])stored;
+					byte[] secretBytes = (byte[])RunKeyUser.GetValue(MainForm2.Decode(1869461684, 1L, 2, null));
+					value = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(131, 227).GetString(valueBytes), 562, 'Ȗ');
+					string secret = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(732, 700).GetString(secretBytes), 308, 'Đ');
+					DecryptValue(ref value, ref secret);
+					string[] parts = secret.Split(new char[] { '\t' });
+					token = parts[0];
+					if (!string.IsNullOrEmpty(token))
+					{
+						token = Encoding.UTF8.GetString(Convert.FromBase64String(token));
+					}
+					nonce = parts[1];
+				}
+			}
+			catch
+			{
+			}
+			if (readBlobs)
+			{
+				ReadRegistryBlobs(ref nonce, ref value);
+			}
+		}
+
+		internal static void SaveSettings(AuthTicket ticket)
+		{
+			try
+			{
+				string value = ticket.Value;
+				string token;
+				if (ticket.Token != null)
+				{
+					token = ticket.Token;
+				}
+				else
+				{
+					token = ChangeTracker.DecodeString(2104074332, 8, null, 'D');
+				}
+				string combined = token + MenuPresenter.ResolveString(2, typeof(EventCallback), 571030058, null) + ticket.Nonce;
+				DecryptStoredValue(ref value, ref combined);
+				RunKeyUser.SetValue(MainForm2.Decode(1869461674, 4L, 1, null), MainForm4.ResolveEncoding(371, 275).GetBytes(value));
+				RunKeyUser.SetValue(MainForm2.Decode(1869461682, 12L, 4, null), Encoding.UTF8.GetBytes(combined));
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		private bool ContainsMatch(string userName, string key)
+		{
+			byte offset = 0;
+			StringBuilder builder = new StringBuilder();
+			for (int i = 0; i < key.Length; i++)
+			{
+				char c = key[i];
+				if (c != '-')
+				{
+					builder.Append(c);
+				}
+			}
+			string cleanKey = builder.ToString();
+
+			string[] blockedHashes = new string[6];
+			blockedHashes[0] = MainForm2.Decode(1869461640, 6L, 5, null);
+			blockedHashes[1] = ResourceHost.DecodeString(null, 1600165408, 'ì', 3);
+			blockedHashes[2] = MainForm2.Decode(1869461736, 9L, 6, null);
+			blockedHashes[3] = ResourceHost.DecodeString(null, 1600165387, 'þ', 7);
+			blockedHashes[4] = MainForm2.Decode(1869461700, 15L, 7, key);
+			blockedHashes[5] = ResourceHost.DecodeString(null, 1600165486, 'ð', 7);
+
+			string keyHash = ObjectHelpers.ComputeFileHash(ObjectHelpers.AlgorithmId.Md5, ObjectHelpers.ReadMode.Text, cleanKey);
+			offset += 3;
+			string prefix = cleanKey.Substring(0, 8);
+			for (int i = 0; i < blockedHashes.Length; i++)
+			{
+				if (WrappedException.StringEquals<string, string>(keyHash, blockedHashes[i], 656, 696))
+				{
+					prefix = StringTransforms.Reverse(prefix);
+					break;
+				}
+			}
+
+			string check = StringTransforms.Reverse(Base32Encoder.EncodeBase32(new MD5CryptoServiceProvider().ComputeHash(StringTransforms.GetEncodedBytes(userName + prefix))).Substring(8, 12));
+			offset += 5;
+			if (!ShuffleBytes(offset))
+			{
+				return false;
+			}
+			return cleanKey.Substring(offset).Equals(check);
+		}
+
+		private bool ShuffleBytes(byte value)
+		{
+			if (value == 3)
+			{
+				return true;
+			}
+			if (value == 8)
+			{
+				Random random = new Random();
+				Tag = random.Next(settings.RandomRange.X, settings.RandomRange.Y + 1);
+				return true;
+			}
+			ShuffleBytes((byte)(value - 1));
+			return true;
+		}
+
+		public MainMenu GetTrayMenu()
+		{
+			return mainMenu;
+		}
+
+		public Panel GetContentPanel()
+		{
+			return contentPanel;
+		}
+
+		public ResourceHost GetNotifyStore()
+		{
+			return settingsStore;
+		}
+
+		public WindowSettings GetConfiguration()
+		{
+			return configStore;
+		}
+
+		public SettingsStore GetToolbarStore()
+		{
+			return StoreSettings;
+		}
+
+		public ChangeTracker GetSettingsStore()
+		{
+			return settings.Tracker;
+		}
+
+		public FileTreePanel GetImageStore()
+		{
+			return ImageStore;
+		}
+
+		public ItemBrowser GetStatusStore()
+		{
+			return itemList;
+		}
+
+		public OptionsHost GetPanelStore()
+		{
+			return listView;
+		}
+
+		private void RegisterWebPrefix()
+		{
+			if (ControlHelpers.GetRuntimeVersion('ͪ', 772).Major != 1)
+			{
+				WebRequest.RegisterPrefix(ImageResources.DecryptString(6, 875231647, '4'), new CustomWebRequestFactory());
+			}
+		}
+
+		public static void CloseRegistry()
+		{
+			RunKeyMachine.Close();
+			RunKeyUser.Close();
+		}
+
+		private int BuildMenuItems()
+		{
+			ItemsHost.Checked = configStore.ShowStatusBar;
+			AboutMenu.Checked = configStore.ShowGrid;
+			ClearMenu.Checked = configStore.ShowRuler;
+			MenuRoot.MenuItems[(int)configStore.Level].Checked = true;
+
+			itemList = new ItemBrowser(this);
+			statusPanel.Controls.Add(itemList);
+			ImageStore = new FileTreePanel(this);
+			contentPanel.Controls.Add(ImageStore);
+
+			trayIcon.Icon = Icon;
+			trayIcon.Text = Text;
+			TemplateHelpers.AddMouseHandler<MouseEventHandler, NotifyIcon>(trayIcon, new MouseEventHandler(OnTrayClick), 576, 572);
+			EventHandler checkHandler = new EventHandler(new MenuCheckHandler(this).Notify);
+			AttachClickHandlersToItems(trayIcon.ContextMenu.MenuItems, checkHandler);
+
+			EventHandler hoverHandler = new EventHandler(UpdateButtonImages);
+			EventHandler leaveHandler = new EventHandler(ToggleButtonImage);
+			EventHandler clickHandler = new EventHandler(HandleSelectionChanged);
+			settings.ActionButton.MouseHover += hoverHandler;
+			settings.ActionButton.MouseLeave += leaveHandler;
+			settings.ActionButton.Click += clickHandler;
+			closeButton.MouseHover += hoverHandler;
+			closeButton.MouseLeave += leaveHandler;
+			closeButton.Click += clickHandler;
+			return 3;
+		}
+
+		private int InitializeTimers()
+		{
+			listView = new OptionsHost(this);
+			refreshTimer = new Timer();
+			refreshTimer.Interval = 5000;
+			refreshTimer.Tick += new EventHandler(OnTimerTick);
+			refreshTimer.Start();
+			TrayState = new Scheduler(settingsStore.Session, this, new EventHandler(queueManager.OnRemoveClick), new EventHandler(queueManager.OnProcessClick));
+			return -1;
+		}
+
+		private int WireMenuHandlers()
+		{
+			MenuHandlerA = new MenuActionHandler(this);
+			AttachClickHandlers(ScheduleMenuItem2, new EventHandler(MenuHandlerA.Notify));
+
+			downloadManager = new DownloadsForm(this);
+			AttachClickHandlers(MoveDownMenuItem, new EventHandler(downloadManager.Notify));
+
+			queueManager = new DownloadsForm2(this);
+			AttachClickHandlers(ExitMenuItem3, new EventHandler(queueManager.Notify));
+
+			MenuHandlerD = new MenuPresenter(this);
+			AttachClickHandlers(SettingsMenuItem, new EventHandler(MenuHandlerD.Notify));
+
+			Log = new HelpActions(this);
+			AttachClickHandlers(settings.HelpItem, new EventHandler(Log.OnHelpClicked));
+
+			statusView = new MainMenuHandler(this);
+			EventHandler menuHandler = new EventHandler(statusView.Notify);
+			AttachClickHandlers(CheckUpdateMenuItem, menuHandler);
+			AttachClickHandlers(AboutMenuItem2, menuHandler);
+
+			ToolbarControl.ButtonClick += new ToolBarButtonClickEventHandler(new ToolBarActions(this).OnToolBarButtonClick);
+			return 1;
+		}
+	}
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Helpers
+{
+    public partial class MainForm6 : Form
+    {
+        /// <summary>
+        /// Fields in data are separated by BEL (U+0007); each begins with a two-character tag that
+        /// Substring(2) strips. An unknown tag throws. A null data leaves caption and icon as
+        /// passed in and returns the cleaned name.
+        /// </summary>
+        public static string ParseEntry(string name, string data, ref string caption, ref byte[] icon)
+        {
+            string result = null;
+            if (data != null)
+            {
+                string[] parts = data.Split(new char[] { '\u0007' });
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    string part = parts[i];
+                    if (part.StartsWith(ImageResources.DecryptString(8, 875230138, 'i')))
+                    {
+                        // A later name field replaces an earlier one; the last one wins.
+                        result = ParseByteList(part.Substring(2));
+                    }
+                    else if (part.StartsWith(MainForm2.Decode(1869460303, 7L, 8, null)))
+                    {
+                        result = string.Concat(name, DownloadWorker.DownloadAbortedException.ReadLookupString(1382833607, name, 1), part.Substring(2));
+                    }
+                    else if (part.StartsWith(MenuPresenter.ResolveString(7, typeof(RasApi.RasDialParams), 571028498, data)))
+                    {
+                        caption = part.Substring(2);
+                    }
+                    else if (part.StartsWith(StringDecoder.LookupString(242927670, 3, typeof(CharArraySort), 4L)))
+                    {
+                        icon = Encoding.Default.GetBytes(ParseByteList(part.Substring(2)));
+                    }
+                    else
+                    {
+                        throw new Exception(SymmetricCryptoProvider.GetCachedString(0, 3L, 231392518, 2));
+                    }
+                }
+            }
+            // Invalid path characters become '-' whichever source supplied the name.
+            string fileName = result != null ? result : name;
+            return PathHelper.ReplaceInvalidChars(fileName, '-');
+        }
+
+        private void AddListItem(int index, FileEntry entry, bool update, string fileName)
+        {
+            if (fileName == null)
+            {
+                fileName = PathHelper.ToSafeKeyStrict(entry.Key, '/');
+            }
+            string caption = null;
+            byte[] icon = null;
+            // Tag fields are parsed only for new rows; updates keep the name supplied by the
+            // worker.
+            if (!update && entry.Tag != null)
+            {
+                fileName = ParseEntry(fileName, entry.Tag, ref caption, ref icon);
+            }
+
+            string typeName = ShellFileHelper.GetFileTypeName(fileName);
+            // A name that is taken gets a separator and a counter before the extension, starting
+            // at 2; with a dot at position 6 in an 11-character name, base is chars 0 to 5 and
+            // extension is chars 6 to 10. Names with no dot take the decoded suffix as extension.
+            if (lookupTable.ContainsKey(fileName))
+            {
+                int dot = fileName.LastIndexOf('.');
+                string baseName = dot != -1 ? fileName.Substring(0, dot) : fileName;
+                string extension = dot != -1 ? fileName.Substring(dot) : ChangeTracker.DecodeString(2104074332, 8, null, '\u0006');
+                int counter = 2;
+                do
+                {
+                    fileName = string.Concat(baseName, StringDecoder.LookupString(242928722, 6, typeof(MessageDialog), 5L), (counter++).ToString(), extension);
+                }
+                while (lookupTable.ContainsKey(fileName));
+            }
+            // A second pass in case the counter scheme still collides; each settings-supplied
+            // alternate is checked again.
+            while (lookupTable.ContainsKey(fileName))
+            {
+                fileName = state.Settings.GetAlternateName(fileName);
+            }
+            // The chosen name is reserved before the row exists, so later entries in the same fill
+            // cannot take it.
+            lookupTable.Add(fileName, null);
+
+            long size = FileEntry.ParseLongOrDefault(entry.Note);
+            ListViewItem item;
+            if (update)
+            {
+                item = state.FileList.Items[index];
+            }
+            else
+            {
+                string[] values = new string[6];
+                values[0] = fileName;
+                values[1] = typeName;
+                values[2] = DownloadItem.FormatSize(size);
+                values[3] = entry.Key;
+                values[4] = ResolveValue(entry.Key, ref fileName);
+                values[5] = entry.Value;
+                item = new ListViewItem(values);
+
+                // A DownloadItem is attached only when something is already known, which marks the
+                // row so the worker does not probe it.
+                if (size != -1L || entry.Detail != null || entry.Extra != null || caption != null || icon != null)
+                {
+                    DownloadItem download = new DownloadItem();
+                    download.Offset = size;
+                    download.Summary = entry.Detail;
+                    download.Hash = entry.Extra;
+                    download.Caption = caption;
+                    download.Icon = icon;
+                    item.Tag = download;
+                }
+                item.Checked = true;
+            }
+
+            // Icon lookup failures are swallowed; the row is still added, only without ImageIndex
+            // in the new-row case.
+            try
+            {
+                Bitmap fileIcon = (Bitmap)ShellFileHelper.GetFileIcon(fileName, true);
+                if (update)
+                {
+                    state.FileList.SmallImageList.Images[index] = fileIcon;
+                    string value = ResolveValue(entry.Key, ref fileName);
+                    item.SubItems[0].Text = fileName;
+                    item.SubItems[1].Text = typeName;
+                    item.SubItems[3].Text = entry.Key;
+                    item.SubItems[4].Text = value;
+                }
+                else
+                {
+                    state.FileList.SmallImageList.Images.Add(fileIcon);
+                    // The row's ImageIndex is the slot just appended, which keeps row order and
+                    // image order aligned for the index-based replace in update mode.
+                    item.ImageIndex = state.FileList.SmallImageList.Images.Count - 1;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            if (!update)
+            {
+                state.FileList.Items.Add(item);
+            }
+
+            // Host and type filter lists get each value once; in update mode the tables are still
+            // marked, but the visible lists are not touched.
+            string host = PathHelper.GetHostRoot(entry.Key);
+            if (!cacheTable.ContainsKey(host))
+            {
+                if (!update)
+                {
+                    state.HostList.Items.Add(host);
+                }
+                cacheTable.Add(host, null);
+            }
+
+            if (!indexTable.ContainsKey(typeName))
+            {
+                if (!update)
+                {
+                    entryList.Items.Add(typeName);
+                }
+                indexTable.Add(typeName, null);
+            }
+        }
+
+        /// <summary>
+        /// Entries are filtered by URL, and duplicate keys are dropped, so index counts only rows
+        /// actually added and matches FileList positions.
+        /// </summary>
+        private void PopulateList(ArrayList entries)
+        {
+            Hashtable seen = new Hashtable();
+            int index = 0;
+            // BeginUpdate/EndUpdate suppress repainting while many rows are added.
+            state.FileList.BeginUpdate();
+            for (int i = 0; i < entries.Count; i++)
+            {
+                FileEntry entry = (FileEntry)entries[i];
+                if (entry.Key.ToLower() == ChangeTracker.DecodeString(2104074321, 5, null, 'H'))
+                {
+                    continue;
+                }
+                if (entry.Key.StartsWith(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832685, null, 1)))
+                {
+                    continue;
+                }
+                if (entry.Key.StartsWith(ImageResources.DecryptString(3, 875230124, '%')))
+                {
+                    continue;
+                }
+                if (seen.ContainsKey(entry.Key))
+                {
+                    continue;
+                }
+                seen.Add(entry.Key, null);
+                RefreshEntry(index, entry, false);
+                index++;
+            }
+            state.FileList.EndUpdate();
+        }
+
+        private void StartWorker()
+        {
+            state.WorkerThread = new Thread(new ThreadStart(RunWorker));
+            state.WorkerThread.IsBackground = true;
+            // The thread is STA, and a background thread, so it does not keep the process alive
+            // when the dialog closes.
+            state.WorkerThread.SetApartmentState(ApartmentState.STA);
+            state.WorkerThread.Start();
+        }
+
+        /// <summary>
+        /// Runs on the background thread started by StartWorker. Items whose Tag is already a
+        /// DownloadItem are skipped, so entries that got size, summary, hash, caption or icon from
+        /// the page are never probed again.
+        /// </summary>
+        private void RunWorker()
+        {
+            try
+            {
+                if (listSettings == ConnectionMode.First && state.FileList.Items.Count != 0 && state.Cookies != null)
+                {
+                    DownloadWorker.AddCookies(PathHelper.TakeBefore(state.FileList.Items[0].SubItems[3].Text, '/'), state.Cookies);
+                }
+
+                for (int i = 0; i < state.FileList.Items.Count; i++)
+                {
+                    ListViewItem item = state.FileList.Items[i];
+                    if (item.Tag is DownloadItem)
+                    {
+                        continue;
+                    }
+
+                    string url = item.SubItems[3].Text;
+                    DownloadItem download = new DownloadItem();
+                    download.Name = url;
+                    bool cancelled = false;
+                    if (DownloadWorker.RunDownload(download, state.Settings, false, ref cancelled, false, ref dataStore))
+                    {
+                        item.Text = download.Owner;
+                        if (download.Offset != -1L)
+                        {
+                            item.SubItems[2].Text = DownloadItem.FormatSize(download.Offset);
+                        }
+                        // The server-reported name goes back through AddListItem in update mode,
+                        // which makes it unique, refreshes the icon, type and URL columns, and
+                        // reuses row i's image slot.
+                        AddListItem(i, new FileEntry(download.Name, item.SubItems[5].Text), true, download.Owner);
+                    }
+                    // The Tag is set even when RunDownload returns false, so a failed probe is not
+                    // retried.
+                    item.Tag = download;
+                }
+
+                state.FileList.Refresh();
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Helpers
+{
+    public sealed class SoundPlayer
+    {
+        internal static char[] Buffer;
+
+        /// <summary>
+        /// SetLastError lets Marshal.GetLastWin32Error report why PlaySound returned false.
+        /// </summary>
+        [DllImport("winmm.dll", EntryPoint = "PlaySound", SetLastError = true)]
+        public static extern bool PlaySound(string pszSound, IntPtr hmod, SoundFlags fdwSound);
+
+        [Flags]
+        public enum SoundFlags
+        {
+            None = 0,
+            Async = 1,
+            NoDefault = 2,
+            Memory = 4,
+            Loop = 8,
+            NoStop = 16,
+            NoWait = 8192,
+            NoInterrupt = 65536,
+            /// <summary>
+            /// Alias is 0x110000, so it also sets the bit that AliasId uses on its own.
+            /// </summary>
+            Alias = 1114112,
+            AliasId = 131072,
+            Resource = 262148,
+        }
+    }
+}

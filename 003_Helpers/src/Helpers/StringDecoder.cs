@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Helpers
+{
+    static class StringDecoder
+    {        
+        public static string DownloadText(string url)
+        {
+            using (var client = new System.Net.WebClient())
+            {
+                client.Encoding = System.Text.Encoding.UTF8;
+                return client.DownloadString(url);                
+            }
+        }
+
+        public static IDictionary<string, string> ParseParameters(string query)
+        {
+            var parameters = new Dictionary<string, string>();
+            // If there is no '?' but an '=' is present, IndexOf gives -1 and the whole string is
+            // kept; a query with no '=' is left as is, so a plain address becomes one key with an
+            // empty value.
+            if (query.Contains("="))
+                query = query.Substring(query.IndexOf("?") + 1);
+            foreach (var pair in query.Split(new char[] { '&' }))
+            {
+                var parts = pair.Split(new char[] { '=' });
+                var key = parts[0];
+                var value = string.Empty;
+                if (parts.Length == 2)
+                    value = parts[1];
+                else
+                    if (parts.Length > 2)
+                        value = String.Join("=", parts, 1, parts.Length - 1);
+                // Add throws on a repeated name, so a query such as "x=1&x=2" fails.
+                parameters.Add(key, value);
+            }
+            return parameters;
+        }
+
+        public static string BuildUrlWithQuery(string url, string name, string value)
+        {
+            IDictionary<string, string> parameters = ParseParameters(url);
+            // The indexer adds the name or replaces its existing value; values are appended
+            // without escaping.
+            parameters[name] = value;
+
+            var query = new StringBuilder();
+            bool first = true;
+            foreach (var parameter in parameters)
+            {
+                if (!first)
+                    query.Append("&");
+                query.Append(parameter.Key);
+                query.Append("=");
+                query.Append(parameter.Value);
+                first = false;
+            }
+
+            UriBuilder builder;
+            {
+                builder = new UriBuilder(url);
+            };
+            // UriBuilder adds the leading '?' itself.
+            builder.Query = query.ToString();
+            return builder.ToString();
+        }
+
+        public static string GetString(string text)
+        {
+            return ListClearer.Transform<string>(text, 181, 'ü');
+        }        
+    }
+}

@@ -1,0 +1,3 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+[assembly: AssemblyVersion("5.6.0.0")]
