@@ -289,5 +289,10 @@ namespace MediaGrabber
         {
             listView.EndUpdate();
         }
+        internal static void AddClickHandler<T0, T1>(T1 control, T0 handler, char check, char seed) where T0 : Delegate where T1 : Control
+        {
+            if ((check ^ seed) - 3 == 0)
+                control.Click += (EventHandler)(object)handler;
+        }
     }
 }

@@ -80,6 +80,16 @@ namespace MediaGrabber
             return control.ContextMenu;
         }
 
+        internal static Bitmap ToBitmap<T0>(T0 icon, char selector, int key) where T0 : class
+        {
+            if ((selector ^ key) - 110 != 0)
+            {
+                return null;
+            }
+
+            return ((Icon)(object)icon).ToBitmap();
+        }
+
         internal static Point GetMousePosition(char selector, char key)
         {
             if ((key ^ selector) - 90 != 0)

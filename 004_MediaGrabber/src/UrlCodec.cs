@@ -199,5 +199,11 @@ namespace MediaGrabber
       if ((salt ^ key) - 96 == 0)
         column.Width = width;
     }
+
+    internal static void RegisterExitHandler(EventHandler handler, int key, int salt)
+    {
+      if ((key ^ salt) - 70 == 0)
+        Application.ApplicationExit += handler;
+    }
   }
 }

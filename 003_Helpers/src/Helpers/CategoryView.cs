@@ -147,7 +147,7 @@ namespace Helpers
 			// The prompt is shown only when ConfirmRemove is enabled; otherwise removal proceeds
 			// at once.
 			if (context.SecondValue.GetNotifyStore().Prompts.ConfirmRemove
-				&& DialogResult.No == WinFormsHelpers.ShowMessageBox<string, IWin32Window, string>(context.SecondValue, SymmetricCryptoProvider.GetCachedString(1, 14L, 231393263, 11), MainForm2.Decode(1869459949, 7L, 4, null), MessageBoxButtons.YesNo, 668, 675))
+				&& DialogResult.No == WinFormsHelpers.ShowMessageBox<string, IWin32Window, string>(context.SecondValue, SymmetricEncryptor.GetCachedString(1, 14L, 231393263, 11), MainForm2.Decode(1869459949, 7L, 4, null), MessageBoxButtons.YesNo, 668, 675))
 			{
 				return;
 			}

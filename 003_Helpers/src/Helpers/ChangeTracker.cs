@@ -11,6 +11,8 @@ namespace Helpers
 	/// </summary>
 	public class ChangeTracker
 	{
+		internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
 		public ArrayList Added;
 
 		public ArrayList Removed;

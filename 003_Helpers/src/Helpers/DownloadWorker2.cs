@@ -849,7 +849,7 @@ namespace Helpers
                parts[3] = matches
                   ? DownloadWorker.DownloadAbortedException.ReadLookupString(1382833475, null, 3)
                   : ChangeTracker.DecodeString(2104074323, 7, null, 'ô');
-               parts[4] = SymmetricCryptoProvider.GetCachedString(2, 5L, 231392967, 4);
+               parts[4] = SymmetricEncryptor.GetCachedString(2, 5L, 231392967, 4);
                parts[5] = matches
                   ? SocketWebResponse.DecodeString(8, 0, 8, 1544756396)
                   : SocketWebResponse.DecodeString(7, 9, 4, 1544756377);
@@ -1209,7 +1209,7 @@ namespace Helpers
             return SettingsStore.DecodeString(2119983032, null, 12, 5) + details;
 
          if (item.Tags == null)
-            return SymmetricCryptoProvider.GetCachedString(7, 1L, 231392993, 3);
+            return SymmetricEncryptor.GetCachedString(7, 1L, 231392993, 3);
 
          if (item.Tags.IndexOf(ImageResources.DecryptString(5, 875230400, '\u0085')) != -1)
             return ImageResources.DecryptString(0, 875230397, '<') + item.Tags;
@@ -1220,7 +1220,7 @@ namespace Helpers
          string message = ChangeTracker.DecodeString(2104074798, 3, null, 'è') + item.Tags;
          string host = null;
 
-         if (item.Tags.IndexOf(SymmetricCryptoProvider.GetCachedString(6, 13L, 231392782, 10)) != -1)
+         if (item.Tags.IndexOf(SymmetricEncryptor.GetCachedString(6, 13L, 231392782, 10)) != -1)
          {
             host = PathHelper.GetHostRoot(item.Name);
             int index = host.IndexOf(SocketWebResponse.DecodeString(21, 10, 0, 1544756473));

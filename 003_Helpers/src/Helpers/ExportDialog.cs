@@ -123,7 +123,7 @@ namespace Helpers
 			this.promptLabel.Name = ChangeTracker.DecodeString(2104074388, 8, null, 'ü');
 			this.promptLabel.Size = new System.Drawing.Size(385, 23);
 			this.promptLabel.TabIndex = 3;
-			this.promptLabel.Text = SymmetricCryptoProvider.GetCachedString(1, 2L, 231391438, 10);
+			this.promptLabel.Text = SymmetricEncryptor.GetCachedString(1, 2L, 231391438, 10);
 			// 
 			// customButton
 			//

@@ -75,7 +75,7 @@ namespace Helpers
             dialogControls.TitleBox.Text = file.Size.ToString() + MainForm2.Decode(1869462406, 3L, 6, null)
                 + (file.GetProgressText() == ChangeTracker.DecodeString(2104074323, 7, null, 'ê')
                     ? ChangeTracker.DecodeString(2104074323, 7, null, 'M')
-                    : MainForm2.Decode(1869460224, 0L, 8, null) + file.GetProgressText() + SymmetricCryptoProvider.GetCachedString(5, 7L, 231394464, 5));
+                    : MainForm2.Decode(1869460224, 0L, 8, null) + file.GetProgressText() + SymmetricEncryptor.GetCachedString(5, 7L, 231394464, 5));
             dialogControls.ValueBox.Text = file.GetSizeText()
                 + (file.Offset == -1L
                     ? ChangeTracker.DecodeString(2104074321, 5, null, ';')
@@ -208,7 +208,7 @@ namespace Helpers
             typeLabel.Name = MenuPresenter.ResolveString(8, typeof(ActionToolBar), 571027614, null);
             typeLabel.Size = new Size(76, 13);
             typeLabel.TabIndex = 3;
-            typeLabel.Text = SymmetricCryptoProvider.GetCachedString(3, 13L, 231394485, 1);
+            typeLabel.Text = SymmetricEncryptor.GetCachedString(3, 13L, 231394485, 1);
 
             dialogControls.DescriptionBox.BorderStyle = BorderStyle.None;
             dialogControls.DescriptionBox.Location = new Point(88, 64);
@@ -236,7 +236,7 @@ namespace Helpers
             sizeLabel.Name = ChangeTracker.DecodeString(2104074395, 7, null, 'Ø');
             sizeLabel.Size = new Size(76, 13);
             sizeLabel.TabIndex = 7;
-            sizeLabel.Text = SymmetricCryptoProvider.GetCachedString(0, 15L, 231394502, 13);
+            sizeLabel.Text = SymmetricEncryptor.GetCachedString(0, 15L, 231394502, 13);
 
             dialogControls.ValueBox.BorderStyle = BorderStyle.None;
             dialogControls.ValueBox.Location = new Point(88, 110);
@@ -253,7 +253,7 @@ namespace Helpers
             separator1.TabStop = false;
 
             dialogControls.ValueLabel.Location = new Point(10, 145);
-            dialogControls.ValueLabel.Name = SymmetricCryptoProvider.GetCachedString(3, 12L, 231391395, 15);
+            dialogControls.ValueLabel.Name = SymmetricEncryptor.GetCachedString(3, 12L, 231391395, 15);
             dialogControls.ValueLabel.Size = new Size(76, 20);
             dialogControls.ValueLabel.TabIndex = 10;
             dialogControls.ValueLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382830277, null, 2);
@@ -271,7 +271,7 @@ namespace Helpers
             dialogControls.BrowseButton.Name = ImageResources.DecryptString(8, 875229373, '½');
             dialogControls.BrowseButton.Size = new Size(64, 20);
             dialogControls.BrowseButton.TabIndex = 12;
-            dialogControls.BrowseButton.Text = SymmetricCryptoProvider.GetCachedString(1, 9L, 231394527, 11);
+            dialogControls.BrowseButton.Text = SymmetricEncryptor.GetCachedString(1, 9L, 231394527, 11);
             dialogControls.BrowseButton.Click += new EventHandler(OnBrowseClick);
 
             nameLabel.Location = new Point(10, 175);
@@ -308,7 +308,7 @@ namespace Helpers
             dialogControls.NoteLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             dialogControls.UrlBox.Location = new Point(88, 277);
-            dialogControls.UrlBox.Name = SymmetricCryptoProvider.GetCachedString(1, 6L, 231392385, 4);
+            dialogControls.UrlBox.Name = SymmetricEncryptor.GetCachedString(1, 6L, 231392385, 4);
             dialogControls.UrlBox.Size = new Size(347, 20);
             dialogControls.UrlBox.TabIndex = 20;
             dialogControls.UrlBox.Text = ChangeTracker.DecodeString(2104074326, 2, null, 'x');
@@ -321,7 +321,7 @@ namespace Helpers
 
             dialogControls.RememberCheck.FlatStyle = FlatStyle.System;
             dialogControls.RememberCheck.Location = new Point(88, 247);
-            dialogControls.RememberCheck.Name = SymmetricCryptoProvider.GetCachedString(4, 1L, 231392630, 11);
+            dialogControls.RememberCheck.Name = SymmetricEncryptor.GetCachedString(4, 1L, 231392630, 11);
             dialogControls.RememberCheck.Size = new Size(60, 20);
             dialogControls.RememberCheck.TabIndex = 17;
             dialogControls.RememberCheck.Text = MenuPresenter.ResolveString(3, typeof(PhotoDialog), 571030606, null);
@@ -354,7 +354,7 @@ namespace Helpers
             loginPasswordBox.Text = ChangeTracker.DecodeString(2104074323, 7, null, 'ç');
 
             dialogControls.ActionsGroup.Location = new Point(10, 337);
-            dialogControls.ActionsGroup.Name = SymmetricCryptoProvider.GetCachedString(4, 2L, 231391999, 4);
+            dialogControls.ActionsGroup.Name = SymmetricEncryptor.GetCachedString(4, 2L, 231391999, 4);
             dialogControls.ActionsGroup.Size = new Size(425, 2);
             dialogControls.ActionsGroup.TabIndex = 25;
             dialogControls.ActionsGroup.TabStop = false;
@@ -377,7 +377,7 @@ namespace Helpers
             dialogControls.StatusLabel.Name = ChangeTracker.DecodeString(2104075851, 5, null, 'L');
             dialogControls.StatusLabel.Size = new Size(76, 13);
             dialogControls.StatusLabel.TabIndex = 28;
-            dialogControls.StatusLabel.Text = SymmetricCryptoProvider.GetCachedString(5, 0L, 231394543, 11);
+            dialogControls.StatusLabel.Text = SymmetricEncryptor.GetCachedString(5, 0L, 231394543, 11);
 
             dialogControls.CommentBox.BorderStyle = BorderStyle.None;
             dialogControls.CommentBox.Location = new Point(88, 372);
@@ -433,7 +433,7 @@ namespace Helpers
             dialogControls.PasswordBox.Text = ChangeTracker.DecodeString(2104074327, 3, null, '^');
 
             serverLabel.Location = new Point(10, 307);
-            serverLabel.Name = SymmetricCryptoProvider.GetCachedString(4, 8L, 231392608, 11);
+            serverLabel.Name = SymmetricEncryptor.GetCachedString(4, 8L, 231392608, 11);
             serverLabel.Size = new Size(76, 20);
             serverLabel.TabIndex = 36;
             serverLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832663, null, 7);

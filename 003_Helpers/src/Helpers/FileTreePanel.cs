@@ -326,7 +326,7 @@ namespace Helpers
 			actionButton.Name = SocketWebResponse.DecodeString(5, 27, 1, 1544756464);
 			actionButton.Size = new Size(15, 15);
 			actionButton.TabIndex = 1;
-			actionButton.Text = SymmetricCryptoProvider.GetCachedString(1, 12L, 231395085, 7);
+			actionButton.Text = SymmetricEncryptor.GetCachedString(1, 12L, 231395085, 7);
 			titleLabel.Location = new Point(2, 2);
 			titleLabel.Name = MenuPresenter.ResolveString(7, typeof(AccessorCache.ObjectSetter), 571027601, null);
 			titleLabel.Size = new Size(64, 13);

@@ -377,7 +377,7 @@ namespace Helpers
 			if (offset > 0)
 				fs.Seek(offset, SeekOrigin.Begin);
 
-			writeln(SymmetricCryptoProvider.GetCachedString(4, 2L, 231392785, 15) + remote);
+			writeln(SymmetricEncryptor.GetCachedString(4, 2L, 231392785, 15) + remote);
 
 			if (connection.BytesSent != 150 && connection.BytesSent != 125)
 				throw new IOException(response.Substring(4));
@@ -580,7 +580,7 @@ namespace Helpers
 			if (!connection.IsConnected)
 				Connect2();
 
-			writeln(SymmetricCryptoProvider.GetCachedString(1, 7L, 231392804, 5) + path);
+			writeln(SymmetricEncryptor.GetCachedString(1, 7L, 231392804, 5) + path);
 
 			if (connection.BytesSent != 250) {
 				throw new IOException(response.Substring(4));
@@ -616,7 +616,7 @@ namespace Helpers
 			{
 				if (connection.Socket != null)
 				{
-					writeln(SymmetricCryptoProvider.GetCachedString(1, 9L, 231392829, 12));
+					writeln(SymmetricEncryptor.GetCachedString(1, 9L, 231392829, 12));
 				}
 
 				// The control socket is closed whether or not the command above succeeded, and

@@ -116,7 +116,7 @@ namespace Helpers
                         continue;
                     }
 
-                    string header = string.Concat(parts[0].Trim(), SymmetricCryptoProvider.GetCachedString(6, 6L, 231391401, 5), parts[1].Trim());
+                    string header = string.Concat(parts[0].Trim(), SymmetricEncryptor.GetCachedString(6, 6L, 231391401, 5), parts[1].Trim());
                     try
                     {
                         headers.Add(header);
@@ -376,7 +376,7 @@ namespace Helpers
                     httpRequest.UserAgent = context.UserAgent;
                     httpRequest.Accept = SettingsStore.DecodeString(2119981397, null, 7, 0);
                     httpRequest.Headers.Add(ChangeTracker.DecodeString(2104076399, 1, null, '¿'), MenuPresenter.ResolveString(7, typeof(Converter), 571029939, null));
-                    httpRequest.Headers.Add(SymmetricCryptoProvider.GetCachedString(6, 9L, 231391417, 6), MenuPresenter.ResolveString(6, typeof(ItemPoller), 571029938, null));
+                    httpRequest.Headers.Add(SymmetricEncryptor.GetCachedString(6, 9L, 231391417, 6), MenuPresenter.ResolveString(6, typeof(ItemPoller), 571029938, null));
                     httpRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
 
                     if (context.UseCookies)

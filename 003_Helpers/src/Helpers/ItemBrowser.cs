@@ -577,7 +577,7 @@ namespace Helpers
 			MenuItem21.Index = 21;
 			MenuItem21.Text = ImageResources.DecryptString(0, 875233166, 'ó');
 			Controls.Add(viewModel.ListView);
-			Name = SymmetricCryptoProvider.GetCachedString(3, 3L, 231392171, 15);
+			Name = SymmetricEncryptor.GetCachedString(3, 3L, 231392171, 15);
 			Size = new Size(698, 300);
 			ResumeLayout(false);
 		}

@@ -10,7 +10,7 @@ namespace Helpers
 	{
 		private static void DecryptValue(ref string value, ref string key)
 		{
-			SymmetricCryptoProvider provider = new SymmetricCryptoProvider(SymmetricCryptoProvider.SymmetricCryptographyProviderEnum.Rijndael);
+			SymmetricEncryptor provider = new SymmetricEncryptor(SymmetricEncryptor.SymmetricCryptographyProviderEnum.Rijndael);
 			value = provider.Decrypt(value, key.Substring(key.Length - 13));
 			key = provider.Decrypt(key, value.Substring(0, 11));
 		}

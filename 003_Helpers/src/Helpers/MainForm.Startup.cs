@@ -63,7 +63,7 @@ namespace Helpers {
                         page = MenuPresenter.ConcatThree<String, String, String>((String)page, StringDecoder.LookupString(242928799, 1, typeof(StartupOptionsPanel), 3L), (String)args[i], '˷', 657);
                     }
                 }
-                else if (WrappedException.StringEquals<String, String>((String)args[0], SymmetricCryptoProvider.GetCachedString(7, 0L, 231395190, 5), 772, 812)) {
+                else if (WrappedException.StringEquals<String, String>((String)args[0], SymmetricEncryptor.GetCachedString(7, 0L, 231395190, 5), 772, 812)) {
                     start = true;
                 }
                 else if (SettingsControl.HasPrefix<string, string>(args[0], ImageResources.DecryptString(8, 875231513, 'î'), 841, 807)
@@ -161,7 +161,7 @@ namespace Helpers {
             }
 
             object[] parts = new object[] {
-                SymmetricCryptoProvider.GetCachedString(7, 2L, 231394445, 2),
+                SymmetricEncryptor.GetCachedString(7, 2L, 231394445, 2),
                 ControlHelpers.GetListCount<ArrayList>(settings.Downloads.Pending, 227, 149),
                 DownloadWorker.DownloadAbortedException.ReadLookupString(1382832105, null, 1),
                 (speed == 0) ? ChangeTracker.DecodeString(2104074320, 4, null, '\u0015') :

@@ -518,7 +518,7 @@ public sealed partial class MainForm : Form
 
 	private static void DecryptStoredValue(ref string first, ref string second)
 	{
-		SymmetricCryptoProvider crypto = new SymmetricCryptoProvider(SymmetricCryptoProvider.SymmetricCryptographyProviderEnum.Rijndael);
+		SymmetricEncryptor crypto = new SymmetricEncryptor(SymmetricEncryptor.SymmetricCryptographyProviderEnum.Rijndael);
 		second = crypto.Encrypt(second, DownloadWorker.GetFileNameFromPath(first, 0, 11, '\u0086', 'Ü'));
 		first = crypto.Encrypt(first, second.Substring(ChangeEventArgs.GetStringLength(second, 385, 463) - 13));
 	}

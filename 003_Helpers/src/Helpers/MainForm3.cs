@@ -194,7 +194,7 @@ namespace Helpers
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(this, TextEventArgs.ConcatStrings<string, string>(SymmetricCryptoProvider.GetCachedString(4, 13L, 231394419, 9
+				MessageBox.Show(this, TextEventArgs.ConcatStrings<string, string>(SymmetricEncryptor.GetCachedString(4, 13L, 231394419, 9
 				), UrlCookieForm.ExtractErrorDetail(ex), 345, 265
 				), Text, MessageBoxButtons.OK);
 				// Resetting DialogResult keeps the dialog open after a failed check, so the user
@@ -284,7 +284,7 @@ namespace Helpers
 				return;
 			if (!ControlHelper.IsLetter(ImageLoader.GetCharAt<string>(RegistryHelper.GetControlText<Control>(endLetterBox, 991, 'ζ'), 0, 287, 308), 'þ', 223))
 			{
-				endLetterBox.Text = SymmetricCryptoProvider.GetCachedString(8, 4L, 231394352, 4);
+				endLetterBox.Text = SymmetricEncryptor.GetCachedString(8, 4L, 231394352, 4);
 				return;
 			}
 			UpdatePreview(null, null);
@@ -376,6 +376,15 @@ namespace Helpers
 		{
 			if ((first ^ second) - 92 == 0)
 				toolTip.AutoPopDelay = delay;
+		}
+
+		internal static void SetRegistryValue<T0, T1, T2>(T0 key, T1 name, T2 value, int key1, int key2) where T0 : class where T1 : class
+		{
+			if ((key1 ^ key2) != 105)
+			{
+				return;
+			}
+			((Microsoft.Win32.RegistryKey)(object)key).SetValue((string)(object)name, value);
 		}
 	}
 }

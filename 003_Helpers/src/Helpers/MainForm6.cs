@@ -42,7 +42,7 @@ namespace Helpers
                     }
                     else
                     {
-                        throw new Exception(SymmetricCryptoProvider.GetCachedString(0, 3L, 231392518, 2));
+                        throw new Exception(SymmetricEncryptor.GetCachedString(0, 3L, 231392518, 2));
                     }
                 }
             }

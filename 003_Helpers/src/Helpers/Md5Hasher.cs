@@ -120,5 +120,14 @@ namespace Helpers
 			Primary = 0,
 			Secondary = 1
 		}
+
+		internal static Microsoft.Win32.RegistryKey OpenSubKey<T0, T1>(T1 key, T0 name, bool writable, int key1, int key2) where T0 : class where T1 : class
+		{
+			if ((key1 ^ key2) != 72)
+			{
+				return null;
+			}
+			return ((Microsoft.Win32.RegistryKey)(object)key).OpenSubKey((string)(object)name, writable);
+		}
 	}
 }

@@ -293,5 +293,32 @@ namespace Helpers
 			}
 			MainForm.RunKeyMachine.SetValue("VoidConfirmProject", voidVale.ToString().TrimEnd());
 		}
+
+		internal static int ConvertDecimalToInt(decimal value, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 104)
+			{
+				return 0;
+			}
+			return (int)value;
+		}
+
+		internal static void SetControlName<T0, T1>(T0 control, T1 name, int key1, int key2) where T0 : System.Windows.Forms.Control where T1 : class
+		{
+			if ((key1 ^ key2) != 30)
+			{
+				return;
+			}
+			control.Name = (string)(object)name;
+		}
+
+		internal static IntPtr ႠႷ<T>(T bitmap, int key1, int key2) where T : class
+		{
+			if ((key1 ^ key2) != 16)
+			{
+				return IntPtr.Zero;
+			}
+			return ((System.Drawing.Bitmap)(object)bitmap).GetHicon();
+		}
 	}
 }

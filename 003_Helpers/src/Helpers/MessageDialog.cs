@@ -502,7 +502,7 @@ namespace Helpers
 			if (kind == MessageDialog.MessageKind.All)
 				cancelText = string.Concat(cancelText, ChangeTracker.DecodeString(2104075167, 6, null, 'b'));
 			else if (withFiles)
-				optionText = SymmetricCryptoProvider.GetCachedString(2, 7L, 231393120, 5);
+				optionText = SymmetricEncryptor.GetCachedString(2, 7L, 231393120, 5);
 
 			// No OK text is passed, so OK is hidden. The button in the Cancel slot carries
 			// cancelText and closes with OK, while the Alt button closes with Cancel. Callers
@@ -564,7 +564,7 @@ namespace Helpers
             // configured in ShowMessageBox.
             if (DialogResult.Yes ==
                 ShowMessageBox(null ,
-                SymmetricCryptoProvider.GetWarningIcon(951, 1019),
+                SymmetricEncryptor.GetWarningIcon(951, 1019),
                 DownloadWorker.DownloadAbortedException.ReadLookupString(1382833859, null, 0),
                 title,
                 SocketWebResponse.DecodeString(8, 20, 3, 1544756264) ,
@@ -733,7 +733,7 @@ namespace Helpers
 				{
 					warning = new System.Windows.Forms.PictureBox();
 					warning.Size = new System.Drawing.Size(16, 16);
-					warning.Image = new Bitmap(SymmetricCryptoProvider.GetWarningIcon(978, 926).ToBitmap(), warning.Size);
+					warning.Image = new Bitmap(SymmetricEncryptor.GetWarningIcon(978, 926).ToBitmap(), warning.Size);
 					warning.Location = new System.Drawing.Point(Dialog.CancelButton.Location.X - 20, Dialog.CancelButton.Location.Y + 2);
 					Dialog.checkBoxHolder.CheckBox.Tag = warning;
 					Dialog.Controls.Add(warning);
@@ -752,6 +752,50 @@ namespace Helpers
 		}
         #endregion
 
+        internal static System.Drawing.Color GetHeaderColor(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 34)
+            {
+                return default(System.Drawing.Color);
+            }
+            return System.Drawing.SystemColors.Control;
+        }
+
+        internal static void ႥႠ<T0, T1>(T0 control, T1 handler, int key1, int key2) where T0 : System.Windows.Forms.Control where T1 : class
+        {
+            if ((key1 ^ key2) != 107)
+            {
+                return;
+            }
+            control.MouseMove += (System.Windows.Forms.MouseEventHandler)(object)handler;
+        }
+
+        internal static void ႥႰ<T0, T1>(T0 generator, System.Reflection.Emit.OpCode opcode, T1 type, int key1, int key2) where T0 : System.Reflection.Emit.ILGenerator where T1 : System.Type
+        {
+            if ((key1 ^ key2) != 99)
+            {
+                return;
+            }
+            generator.Emit(opcode, type);
+        }
+
+        internal static string ႰႠ<T0, T1, T2>(T0 first, T1 second, T2 third, int key1, int key2)
+        {
+            if ((key1 ^ key2) != 31)
+            {
+                return null;
+            }
+            return string.Concat(first, second, third);
+        }
+
+        internal static System.Drawing.Color ႰႤ(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 34)
+            {
+                return default(System.Drawing.Color);
+            }
+            return System.Drawing.SystemColors.Control;
+        }
     }
 
 }

@@ -204,7 +204,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		this.controls.StatusLabel.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832512, null, 2);
 		this.controls.StatusLabel.Size = new System.Drawing.Size(310, 20);
 		this.controls.StatusLabel.TabIndex = 0;
-		this.controls.StatusLabel.Text = SymmetricCryptoProvider.GetCachedString(5, 6L, 231392687, 9);
+		this.controls.StatusLabel.Text = SymmetricEncryptor.GetCachedString(5, 6L, 231392687, 9);
 		this.controls.StatusLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		// 
 		// timingGroupBox

@@ -38,7 +38,7 @@ namespace Helpers
             }
             else if (algorithm == AlgorithmId.Sha1)
             {
-                hasher = SymmetricCryptoProvider.CreateSha1('ƌ', 440);
+                hasher = SymmetricEncryptor.CreateSha1('ƌ', 440);
             }
             else if (algorithm == AlgorithmId.Sha256)
             {

@@ -307,7 +307,7 @@ namespace Helpers
 			this.trayIconCheck.Name = SocketWebResponse.DecodeString(16, 27, 0, 1544756477);
 			this.trayIconCheck.Size = new System.Drawing.Size(355, 18);
 			this.trayIconCheck.TabIndex = 0;
-			this.trayIconCheck.Text = SymmetricCryptoProvider.GetCachedString(4, 11L, 231392627, 13);
+			this.trayIconCheck.Text = SymmetricEncryptor.GetCachedString(4, 11L, 231392627, 13);
 			// 
 			// OptionsPanel
 			// 
@@ -384,6 +384,24 @@ namespace Helpers
 		private void restrictedCheckB_KeyDown(object sender, KeyEventArgs e)
 		{
 			this.restrictedCheckB_MouseDown(null, null);
+		}
+
+		internal static void ConfigureTextBox<T>(T textBox, bool readOnly, int key1, int key2) where T : TextBoxBase
+		{
+			if ((key1 ^ key2) != 111)
+			{
+				return;
+			}
+			textBox.ReadOnly = readOnly;
+		}
+
+		internal static System.Net.ICredentials GetCredentials(int key1, int key2)
+		{
+			if ((key1 ^ key2) != 10)
+			{
+				return null;
+			}
+			return System.Net.CredentialCache.DefaultCredentials;
 		}
 	}
 }

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 
 namespace Helpers {
 	public class OptionsPanel2 : System.Windows.Forms.UserControl, IDataProvider {
+		internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
 		private System.Windows.Forms.Label modeCaptionLabel;
 		private System.Windows.Forms.Label hostCaptionLabel;
 		private System.Windows.Forms.Label valueCaptionLabel;
@@ -188,7 +190,7 @@ namespace Helpers {
 			hostCaptionLabel.Location = new System.Drawing.Point(10, 48);
 			hostCaptionLabel.Name = MenuPresenter.ResolveString(7, typeof(SplashForm), 571027601, null);
 			hostCaptionLabel.TabIndex = 1;
-			hostCaptionLabel.Text = SymmetricCryptoProvider.GetCachedString(1, 15L, 231391460, 6);
+			hostCaptionLabel.Text = SymmetricEncryptor.GetCachedString(1, 15L, 231391460, 6);
 			hostCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
 			// modeCaptionLabel

@@ -222,6 +222,28 @@ namespace Helpers
             internal ListView View;
             internal ColumnHeader Header;
         }
+
+        internal static System.Drawing.Rectangle GetClientBounds<T>(T control, int key1, int key2) where T : System.Windows.Forms.Control
+        {
+            if ((key1 ^ key2) != 120)
+            {
+                return default(System.Drawing.Rectangle);
+            }
+            return control.ClientRectangle;
+        }
+
+        internal static void StartApplication(int key1, int key2)
+        {
+            switch ((key1 ^ key2) - 98)
+            {
+                case 0:
+                    System.Windows.Forms.Application.Exit();
+                    break;
+                case 1:
+                    System.Windows.Forms.Application.EnableVisualStyles();
+                    break;
+            }
+        }
     }
 
 

@@ -109,7 +109,7 @@ namespace Helpers
 					break;
 				case PhotoDialog.DisplayMode.Full:
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
-						SymmetricCryptoProvider.GetCachedString(5, 1L, 231392270, 10), 116, 3);
+						SymmetricEncryptor.GetCachedString(5, 1L, 231392270, 10), 116, 3);
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.VersionLabel,
 						DownloadWorker.DownloadAbortedException.ReadLookupString(1382832157, null, 3), 601, 558);
 					break;
@@ -117,7 +117,7 @@ namespace Helpers
 				case PhotoDialog.DisplayMode.Standard:
 				default:
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
-						SymmetricCryptoProvider.GetCachedString(8, 11L, 231392430, 5), 882, 773);
+						SymmetricEncryptor.GetCachedString(8, 11L, 231392430, 5), 882, 773);
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.VersionLabel,
 						TextEventArgs.ConcatStrings<string, string>(DownloadWorker.DownloadAbortedException.ReadLookupString(1382834125, null, 6), productText, 907, 987), 335, 312);
 					break;

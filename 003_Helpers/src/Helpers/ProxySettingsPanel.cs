@@ -215,7 +215,7 @@ namespace Helpers
 			enableCheckBox.Location = new Point(20, 10);
 			enableCheckBox.Name = SocketWebResponse.DecodeString(5, 30, 0, 1544756477);
 			enableCheckBox.TabIndex = 1;
-			enableCheckBox.Text = SymmetricCryptoProvider.GetCachedString(6, 3L, 231395078, 2);
+			enableCheckBox.Text = SymmetricEncryptor.GetCachedString(6, 3L, 231395078, 2);
 			enableCheckBox.CheckedChanged += new System.EventHandler(this.OnEnableCheckedChanged);
 			this.Controls.AddRange(new Control[] {
 													 this.enableCheckBox,
@@ -266,6 +266,15 @@ namespace Helpers
 			internal ComponentHolder()
 			{
 			}
+		}
+
+		internal static bool IsChecked<T>(T menuItem, int key1, int key2) where T : MenuItem
+		{
+			if ((key1 ^ key2) != 10)
+			{
+				return false;
+			}
+			return menuItem.Checked;
 		}
 	}
 }

@@ -36,5 +36,23 @@ namespace Helpers
 				return false;
 			}
 		}
+
+		internal static string GetControlText<T>(T control, int key1, int key2) where T : System.Windows.Forms.Control
+		{
+			if ((key1 ^ key2) != 105)
+			{
+				return null;
+			}
+			return control.Text;
+		}
+
+		internal static string GetStartupPath(int key1, int key2)
+		{
+			if ((key1 ^ key2) != 73)
+			{
+				return null;
+			}
+			return System.Windows.Forms.Application.StartupPath;
+		}
 	}
 }

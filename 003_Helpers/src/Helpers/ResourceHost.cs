@@ -4,6 +4,8 @@ namespace Helpers {
     /// together as a set.
     /// </summary>
     public class ResourceHost {
+        internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
         public BrowserScanner Parser;
 
         public AppSettings Loader;

@@ -277,5 +277,17 @@ namespace Helpers
                 timerHost.StartTime = tempTime;
             }
         }
+
+        /// <summary>
+        /// Returns true when the two handles differ: the caller goes on only when a window was found.
+        /// </summary>
+        internal static bool AreEqual(IntPtr first, IntPtr second, int key1, int key2)
+        {
+            if ((key1 ^ key2) != 31)
+            {
+                return false;
+            }
+            return first != second;
+        }
     }
 }

@@ -8,6 +8,8 @@ namespace Helpers {
     using System.Security.Cryptography;
     public class SettingsControl : UserControl, IDataProvider 
     {
+        internal static string DecryptString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
+
         private const MainForm.ItemKind RestrictedKind = (MainForm.ItemKind)17;
         private System.Windows.Forms.CheckBox confirmationCheckBox;
         private System.Windows.Forms.CheckBox defaultProxyCheckBox;
@@ -145,9 +147,9 @@ namespace Helpers {
             this.proxyVersionComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.proxyVersionComboBox.Items.AddRange(new object[] {
             DownloadWorker.DownloadAbortedException.ReadLookupString(1382833821, null, 3),
-            SymmetricCryptoProvider.GetCachedString(1, 10L, 231393054, 11),
+            SymmetricEncryptor.GetCachedString(1, 10L, 231393054, 11),
             DownloadWorker.DownloadAbortedException.ReadLookupString(1382833812, null, 5),
-            SymmetricCryptoProvider.GetCachedString(4, 4L, 231393043, 14),
+            SymmetricEncryptor.GetCachedString(4, 4L, 231393043, 14),
             DownloadWorker.DownloadAbortedException.ReadLookupString(1382833793, null, 4),
             SettingsStore.DecodeString(2119982891, null, 3, 8)});
             this.proxyVersionComboBox.Location = new System.Drawing.Point(265, 198);
@@ -166,7 +168,7 @@ namespace Helpers {
             this.sharedControls.pathLabel.Name = "label5";
             this.sharedControls.pathLabel.Size = new System.Drawing.Size(340, 15);
             this.sharedControls.pathLabel.TabIndex = 8;
-            this.sharedControls.pathLabel.Text = SymmetricCryptoProvider.GetCachedString(6, 15L, 231393064, 5);
+            this.sharedControls.pathLabel.Text = SymmetricEncryptor.GetCachedString(6, 15L, 231393064, 5);
             this.sharedControls.pathLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 
             this.bypassListTextBox.Location = new System.Drawing.Point(28, 123);
@@ -374,6 +376,15 @@ namespace Helpers {
         internal static int GetArrayLength<T0>(T0 array, int dimension, int key, char check)
         {
             return ((Array)(object)array).GetLength(dimension);
+        }
+
+        internal static System.Reflection.PropertyInfo[] GetPublicProperties<T>(T type, System.Reflection.BindingFlags flags, int key1, int key2) where T : Type
+        {
+            if ((key1 ^ key2) != 7)
+            {
+                return null;
+            }
+            return type.GetProperties(flags);
         }
     }
 }

@@ -96,5 +96,14 @@ namespace Helpers
 			// lookup fails.
 			return psfi.IconHandle;
 		}
+
+		internal static int GetRectangleTop(ref System.Drawing.Rectangle rectangle, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 98)
+			{
+				return 0;
+			}
+			return rectangle.Top;
+		}
 	}
 }

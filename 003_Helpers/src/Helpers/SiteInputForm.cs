@@ -280,5 +280,14 @@ namespace Helpers
             this.Close();
             this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
         }
+
+        internal static Microsoft.Win32.RegistryKey CreateSubKey<T0, T1>(T0 key, T1 name, int key1, int key2) where T0 : class where T1 : class
+        {
+            if ((key1 ^ key2) != 74)
+            {
+                return null;
+            }
+            return ((Microsoft.Win32.RegistryKey)(object)key).CreateSubKey((string)(object)name);
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace Helpers
     /// </summary>
     public class SocketWebResponse : WebResponse
     {
+        internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
         /// <summary>
         /// The property of the <see cref="WebResponse.ContentLength"/> for the
         /// FTP response.

@@ -8,6 +8,22 @@ namespace Helpers
 {
     static class StringDecoder
     {        
+        /// <summary>
+        /// Stands for a string the program keeps hidden: a stable token built from the lookup's numeric keys.
+        /// </summary>
+        public static string LookupString(params object[] keys)
+        {
+            var token = new StringBuilder("s");
+            foreach (var key in keys)
+            {
+                if (key is IConvertible && !(key is string))
+                {
+                    token.Append('.').Append(Convert.ToInt64(key));
+                }
+            }
+            return token.ToString();
+        }
+
         public static string DownloadText(string url)
         {
             using (var client = new System.Net.WebClient())

@@ -168,7 +168,7 @@ namespace Helpers
 			                      });
 			this.model.OptionsGroup.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.model.OptionsGroup.Location = new System.Drawing.Point(10, 57);
-			this.model.OptionsGroup.Name = SymmetricCryptoProvider.GetCachedString(2, 5L, 231394427, 6);
+			this.model.OptionsGroup.Name = SymmetricEncryptor.GetCachedString(2, 5L, 231394427, 6);
 			this.model.OptionsGroup.Size = new System.Drawing.Size(485, 106);
 			this.model.OptionsGroup.TabIndex = 5;
 			this.model.OptionsGroup.TabStop = false;
@@ -177,7 +177,7 @@ namespace Helpers
 			//
 			this.model.OpenButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.model.OpenButton.Location = new System.Drawing.Point(410, 76);
-			this.model.OpenButton.Name = SymmetricCryptoProvider.GetCachedString(8, 2L, 231394426, 9);
+			this.model.OpenButton.Name = SymmetricEncryptor.GetCachedString(8, 2L, 231394426, 9);
 			this.model.OpenButton.Size = new System.Drawing.Size(60, 20);
 			this.model.OpenButton.TabIndex = 9;
 			this.model.OpenButton.Text = StringDecoder.LookupString(242928000, 1, typeof(UserPreferences), 6L);
@@ -211,7 +211,7 @@ namespace Helpers
 			// realmLabel
 			//
 			this.realmLabel.Location = new System.Drawing.Point(8, 46);
-			this.realmLabel.Name = SymmetricCryptoProvider.GetCachedString(0, 0L, 231391995, 14);
+			this.realmLabel.Name = SymmetricEncryptor.GetCachedString(0, 0L, 231391995, 14);
 			this.realmLabel.Size = new System.Drawing.Size(85, 20);
 			this.realmLabel.TabIndex = 5;
 			this.realmLabel.Text = ChangeTracker.DecodeString(2104077338, 0, null, 'ã');
@@ -406,7 +406,7 @@ namespace Helpers
 
             if (showErrors && cookies == null)
             {
-                MessageBox.Show(owner, SymmetricCryptoProvider.GetCachedString(8, 2L, 231394708, 2));
+                MessageBox.Show(owner, SymmetricEncryptor.GetCachedString(8, 2L, 231394708, 2));
             }
             return cookies;
         }
@@ -485,7 +485,7 @@ namespace Helpers
             }
             catch (Exception ex)
             {
-                MessageBox.Show(this, SymmetricCryptoProvider.GetCachedString(7, 10L, 231394416, 15) + ExtractErrorDetail(ex),
+                MessageBox.Show(this, SymmetricEncryptor.GetCachedString(7, 10L, 231394416, 15) + ExtractErrorDetail(ex),
                                 MainForm2.Decode(1869459945, 3L, 0, null), MessageBoxButtons.OK);
                 // Any failure while building the job keeps the dialog open instead of closing with
                 // OK.

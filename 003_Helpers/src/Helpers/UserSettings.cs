@@ -44,5 +44,23 @@ namespace Helpers
         /// shared.
         /// </summary>
         private MenuPresenter.MenuLabels labels = new MenuPresenter.MenuLabels();
+
+        internal static void SetDialogResult<T>(T button, System.Windows.Forms.DialogResult result, int key1, int key2) where T : System.Windows.Forms.Button
+        {
+            if ((key1 ^ key2) != 91)
+            {
+                return;
+            }
+            button.DialogResult = result;
+        }
+
+        internal static void SetTabIndex<T>(T control, int tabIndex, int key1, int key2) where T : System.Windows.Forms.Control
+        {
+            if ((key1 ^ key2) != 62)
+            {
+                return;
+            }
+            control.TabIndex = tabIndex;
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace Helpers
             // A null value adds nothing, so only the leading and trailing strings are joined.
             return ImageResources.DecryptString(4, 875229806, 'þ')
                 + ((value == null) ? string.Empty : MenuPresenter.ConcatThree<string, string, string>(MainForm2.Decode(1869460234, 6L, 2, value), value, MenuPresenter.ResolveString(4, typeof(ArrayAndUiHelpers), 571028725, value), '\u033C', 858))
-                + SymmetricCryptoProvider.GetCachedString(8, 13L, 231392325, 5);
+                + SymmetricEncryptor.GetCachedString(8, 13L, 231392325, 5);
         }
 
         internal static DialogResult ShowMessage<T0, T1, T2>(T1 owner, T2 text, T0 caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, MessageBoxOptions options, char key1, char key2) where T0 : class where T1 : IWin32Window where T2 : class

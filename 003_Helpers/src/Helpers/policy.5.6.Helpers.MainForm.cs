@@ -195,7 +195,7 @@ namespace Helpers
 			settings.ThirdMenuItem3.Index = 2;
 			settings.ThirdMenuItem3.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833610, null, 8);
 			ThirdMenuItem4.Index = 3;
-			ThirdMenuItem4.Text = SymmetricCryptoProvider.GetCachedString(5, 10L, 231395161, 11);
+			ThirdMenuItem4.Text = SymmetricEncryptor.GetCachedString(5, 10L, 231395161, 11);
 			settings.ThirdMenuItem5.Index = 4;
 			settings.ThirdMenuItem5.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833602, null, 0);
 			ScheduleMenuItem.Index = 5;
@@ -236,7 +236,7 @@ namespace Helpers
 			SubMenuItem8.Text = SocketWebResponse.DecodeString(11, 0, 0, 1544757187);
 			settings.FifthMenu.Index = 4;
 			settings.FifthMenu.MenuItems.AddRange(new MenuItem[] { FifthMenuItem1, settings.FifthMenuItem2, FifthMenuItem3, FifthMenuItem4, FifthMenuItem5 });
-			settings.FifthMenu.Text = SymmetricCryptoProvider.GetCachedString(4, 4L, 231395170, 15);
+			settings.FifthMenu.Text = SymmetricEncryptor.GetCachedString(4, 4L, 231395170, 15);
 			FifthMenuItem1.Index = 0;
 			FifthMenuItem1.Text = ChangeTracker.DecodeString(2104077055, 3, null, '@');
 			settings.FifthMenuItem2.Index = 1;
@@ -249,7 +249,7 @@ namespace Helpers
 			FifthMenuItem5.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831421, null, 4);
 			CheckUpdateMenuItem.Index = 5;
 			CheckUpdateMenuItem.MenuItems.AddRange(new MenuItem[] { ClearHistoryMenuItem, HelpMenuItem, SixthMenuItem3, SixthMenuItem4, ExitMenuItem, ExitMenuItem2, LanguageMenuItem });
-			CheckUpdateMenuItem.Text = SymmetricCryptoProvider.GetCachedString(1, 15L, 231395199, 13);
+			CheckUpdateMenuItem.Text = SymmetricEncryptor.GetCachedString(1, 15L, 231395199, 13);
 			ClearHistoryMenuItem.Index = 0;
 			ClearHistoryMenuItem.Text = ChangeTracker.DecodeString(2104077038, 4, null, '=');
 			HelpMenuItem.Index = 1;
@@ -301,7 +301,7 @@ namespace Helpers
 			detailPanel.Controls.Add(settings.SidePanel);
 			detailPanel.Dock = DockStyle.Fill;
 			detailPanel.Location = new Point(155, 0);
-			detailPanel.Name = SymmetricCryptoProvider.GetCachedString(3, 4L, 231391992, 9);
+			detailPanel.Name = SymmetricEncryptor.GetCachedString(3, 4L, 231391992, 9);
 			detailPanel.Size = new Size(592, 342);
 			detailPanel.TabIndex = 2;
 			statusPanel.Dock = DockStyle.Fill;
@@ -345,7 +345,7 @@ namespace Helpers
 			trayContextMenu.MenuItems.AddRange(new MenuItem[] { OpenFolderMenuItem, CopyUrlMenuItem2, settings.TrayMenuItem3, TrayMenuItem4, TrayMenuItem5, TrayMenuItem6, ResumeMenu, TrayMenuItem8, TrayMenuItem9, DeleteMenuItem2, ConnectionsMenuItem, TrayMenuItem12, TrayMenuItem13, settings.TrayMenuItem14, PriorityMenuItem });
 			trayContextMenu.Popup += new EventHandler(HandleSettingsOpen);
 			OpenFolderMenuItem.Index = 0;
-			OpenFolderMenuItem.Text = SymmetricCryptoProvider.GetCachedString(2, 9L, 231395196, 15);
+			OpenFolderMenuItem.Text = SymmetricEncryptor.GetCachedString(2, 9L, 231395196, 15);
 			CopyUrlMenuItem2.Index = 1;
 			CopyUrlMenuItem2.Text = ChangeTracker.DecodeString(2104076959, 2, null, 'ç');
 			settings.TrayMenuItem3.Index = 2;

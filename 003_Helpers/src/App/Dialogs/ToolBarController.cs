@@ -10,6 +10,8 @@ namespace App.Dialogs
 {
 	public class ToolBarController
 	{
+		internal static string DecodeString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
+
 		public ToolBarController(MainForm mainForm)
 		{
 			this.mainForm = mainForm;

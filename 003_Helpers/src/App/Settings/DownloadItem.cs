@@ -653,5 +653,23 @@ namespace App.Settings
 
             return ""+"";
         }
+
+        internal static bool IsMenuChecked<T0>(T0 menuItem, int key1, char key2) where T0 : System.Windows.Forms.MenuItem
+        {
+            if ((key1 ^ key2) != 49)
+            {
+                return false;
+            }
+            return menuItem.Checked;
+        }
+
+        internal static void SetMenuEnabled<T0>(T0 menuItem, bool enabled, int key1, int key2) where T0 : System.Windows.Forms.MenuItem
+        {
+            if ((key1 ^ key2) != 111)
+            {
+                return;
+            }
+            menuItem.Enabled = enabled;
+        }
     }
 }

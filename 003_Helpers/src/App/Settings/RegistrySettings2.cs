@@ -95,6 +95,15 @@ namespace App.Settings
 			}
 		}
 
+		internal static System.Drawing.Image LoadImageFile<T0>(T0 fileName, int key1, int key2) where T0 : class
+		{
+			if ((key1 ^ key2) != 63)
+			{
+				return null;
+			}
+			return System.Drawing.Image.FromFile((string)(object)fileName);
+		}
+
 		/// <summary>
 		/// The byte backing matches the byte casts in LoadSettings and SaveSettings.
 		/// </summary>
@@ -106,6 +115,15 @@ namespace App.Settings
 			Path = 3,
 			Color = 4,
 			Font = 5,
+		}
+
+		internal static void ApplyColors<T>(T control, System.Drawing.Color color, int key1, int key2) where T : Control
+		{
+			if ((key1 ^ key2) != 50)
+			{
+				return;
+			}
+			control.BackColor = color;
 		}
 	}
 }

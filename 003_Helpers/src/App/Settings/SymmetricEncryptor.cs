@@ -6,6 +6,8 @@ namespace App.Settings {
     using System.Windows.Forms;
 
     public class SymmetricEncryptor : object {
+        internal static string GetCachedString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
 
         [Serializable] public enum SymmetricCryptographyProviderEnum : int
             {
@@ -81,6 +83,12 @@ namespace App.Settings {
             return reader.ReadToEnd();
         }
 
+        internal static string[] Ⴄ<T0>(T0 text, char[] separators, int key1, int key2) where T0 : class {
+            if ((key1 ^ key2) != 49)
+                return null;
+            return ((string)(object)text).Split(separators);
+        }
+
         internal sealed class FormControls {
             internal ComboBox ModeCombo;
             internal TextBox NameTextBox;
@@ -94,6 +102,24 @@ namespace App.Settings {
 
             internal FormControls() {
             }
+        }
+
+        internal static System.Security.Cryptography.SHA1 CreateSha1(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 52)
+            {
+                return null;
+            }
+            return System.Security.Cryptography.SHA1.Create();
+        }
+
+        internal static System.Drawing.Icon GetWarningIcon(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 76)
+            {
+                return null;
+            }
+            return System.Drawing.SystemIcons.Warning;
         }
     }
 

@@ -374,5 +374,44 @@ namespace App.Settings
                 pageState.Pages[i].Visible = (i == index);
         }
         #endregion
+
+        internal static System.Net.SecurityProtocolType GetSecurityProtocol(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 114)
+            {
+                return default(System.Net.SecurityProtocolType);
+            }
+            return System.Net.ServicePointManager.SecurityProtocol;
+        }
+
+        internal static int ReadLastError(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 93)
+            {
+                return 0;
+            }
+            return System.Runtime.InteropServices.Marshal.GetLastWin32Error();
+        }
+
+        internal static void SetControlVisible<T>(T control, bool visible, int key1, int key2) where T : Control
+        {
+            if ((key1 ^ key2) != 90)
+            {
+                return;
+            }
+            control.Visible = visible;
+        }
+
+        internal static bool TryFocusControl<T>(T control, int key1, int key2) where T : Control
+        {
+            switch ((key1 ^ key2) - 44)
+            {
+                case 0:
+                    return control.Visible;
+                case 1:
+                    return control.Focus();
+            }
+            return false;
+        }
     }
 }

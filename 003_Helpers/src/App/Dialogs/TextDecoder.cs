@@ -1,0 +1,7 @@
+namespace App.Dialogs
+{
+    public partial class TextDecoder
+    {
+        internal static string Decode(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
+    }
+}

@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace App.Settings
+{
+    public partial class ControlLocator
+    {
+        internal static Control.ControlCollection GetControl<T0>(T0 control, int key1, int key2) where T0 : Control
+        {
+            if ((key1 ^ key2) != 38)
+            {
+                return null;
+            }
+            return control.Controls;
+        }
+
+        internal static Control.ControlCollection Locate<T0>(T0 control, int key1, int key2) where T0 : Control
+        {
+            if ((key1 ^ key2) != 38)
+            {
+                return null;
+            }
+            return control.Controls;
+        }
+
+        internal static Control.ControlCollection Ⴍ<T0>(T0 control, int key1, int key2) where T0 : Control
+        {
+            if ((key1 ^ key2) != 38)
+            {
+                return null;
+            }
+            return control.Controls;
+        }
+
+        internal static Color ႳႳ(int key1, char key2)
+        {
+            if ((key1 ^ key2) != 50)
+            {
+                return default(Color);
+            }
+            return Color.Transparent;
+        }
+    }
+}

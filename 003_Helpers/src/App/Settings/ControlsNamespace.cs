@@ -1,0 +1,26 @@
+using System;
+using System.Windows.Forms;
+
+namespace App.Settings
+{
+    public partial class ControlsNamespace
+    {
+        internal static Menu.MenuItemCollection GetMenuItems(Menu menu, int key1, int key2)
+        {
+            if ((key1 ^ key2) != 45)
+            {
+                return null;
+            }
+            return menu.MenuItems;
+        }
+
+        internal static string ႳႥ<T0>(T0 type, char key1, int key2) where T0 : Type
+        {
+            if ((key1 ^ key2) != 15)
+            {
+                return null;
+            }
+            return type.FullName;
+        }
+    }
+}

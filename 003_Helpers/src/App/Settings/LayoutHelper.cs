@@ -1,0 +1,27 @@
+using System;
+using System.Reflection.Emit;
+using System.Windows.Forms;
+
+namespace App.Settings
+{
+    public partial class LayoutHelper
+    {
+        internal static void Ⴀ<T0>(T0 control, int key1, int key2) where T0 : Control
+        {
+            if ((key1 ^ key2) != 48)
+            {
+                return;
+            }
+            control.SuspendLayout();
+        }
+
+        internal static LocalBuilder Ⴜ<T0, T1>(T0 generator, T1 type, int key1, int key2) where T0 : ILGenerator where T1 : Type
+        {
+            if ((key1 ^ key2) != 81)
+            {
+                return null;
+            }
+            return generator.DeclareLocal(type);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace App.Settings
+{
+    public partial class ProgressHelper
+    {
+        internal static Rectangle ႥႠ<T0>(T0 control, int key1, int key2) where T0 : Control
+        {
+            if ((key1 ^ key2) != 47)
+            {
+                return default(Rectangle);
+            }
+            return Screen.GetWorkingArea(control);
+        }
+
+        internal static void ႥႤ<T0>(T0 toolTip, bool showAlways, int key1, int key2) where T0 : ToolTip
+        {
+            if ((key1 ^ key2) != 100)
+            {
+                return;
+            }
+            toolTip.ShowAlways = showAlways;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace App.Settings
+{
+    public partial class RegistrySubkeyNames
+    {
+        internal static string Decode(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+        internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+    }
+}

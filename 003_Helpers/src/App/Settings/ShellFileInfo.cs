@@ -1,0 +1,14 @@
+namespace App.Settings
+{
+    public partial class ShellFileInfo
+    {
+        internal static string FormatText<T0, T1, T2>(T1 format, T0 first, T2 second, int key1, int key2) where T1 : class
+        {
+            if ((key1 ^ key2) != 102)
+            {
+                return null;
+            }
+            return string.Format((string)(object)format, (object)first, (object)second);
+        }
+    }
+}

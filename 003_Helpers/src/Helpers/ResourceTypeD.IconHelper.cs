@@ -1,0 +1,19 @@
+using System.Drawing;
+
+namespace Helpers
+{
+    public partial class ResourceTypeD
+    {
+        public partial class IconHelper
+        {
+            internal static Bitmap Ⴜ<T>(T icon, int key1, int key2) where T : class
+            {
+                if ((key1 ^ key2) != 40)
+                {
+                    return null;
+                }
+                return ((Icon)(object)icon).ToBitmap();
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows.Forms;
+
+namespace Helpers
+{
+    public partial class StringHelper
+    {
+        internal static string GetExecutablePath(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 127)
+            {
+                return null;
+            }
+            return Application.ExecutablePath;
+        }
+
+        internal static string GetHomePage(int key1, int key2)
+        {
+            if ((key1 ^ key2) != 127)
+            {
+                return null;
+            }
+            return Application.ExecutablePath;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Collections;
+using System.ComponentModel;
+
+namespace MediaGrabber
+{
+    public partial class PageCache
+    {
+        internal static void DisposeContainer<T0>(T0 container, int key1, char key2) where T0 : Container
+        {
+            if ((key1 ^ key2) - 25 == 0)
+                container.Dispose();
+        }
+
+        internal static IEnumerator GetEnumeratorOf<T0>(T0 list, int key1, int key2) where T0 : ArrayList
+        {
+            if ((key1 ^ key2) - 4 == 0)
+                return list.GetEnumerator();
+            return null;
+        }
+
+        internal static bool HasKey<T0, T1>(T0 table, T1 key, char key1, char key2) where T0 : Hashtable
+        {
+            if ((key1 ^ key2) - 49 == 0)
+                return table.ContainsKey(key);
+            return false;
+        }
+    }
+}
