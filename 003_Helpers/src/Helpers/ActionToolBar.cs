@@ -271,7 +271,7 @@ namespace Helpers
             // Keeping one row is what lets HitTestButton test only x.
             this.Wrappable = false;
             this.FirstButton.ImageIndex = 0;
-            this.FirstButton.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382830248, null, 5);
+            this.FirstButton.Text = FileDownloader.AbortTransferException.ReadLookupString(1382830248, null, 5);
             this.FirstButton.ToolTipText = SocketWebResponse.DecodeString(13, 29, 8, 1544754925);
             this.SecondButton.ImageIndex = 1;
             this.SecondButton.Text = ResourceHost.DecodeString(null, 1600165644, 'J', 7);
@@ -281,7 +281,7 @@ namespace Helpers
             this.ThirdButton.ToolTipText = ChangeTracker.DecodeString(2104077244, 4, null, 'Õ');
             this.FourthButton.ImageIndex = 3;
             this.FourthButton.Text = MenuPresenter.ResolveString(3, typeof(SocketWebResponse), 571030340, null);
-            this.FourthButton.ToolTipText = DownloadWorker.DownloadAbortedException.ReadLookupString(1382830251, null, 0);
+            this.FourthButton.ToolTipText = FileDownloader.AbortTransferException.ReadLookupString(1382830251, null, 0);
             this.FifthButton.ImageIndex = 4;
             this.FifthButton.Text = ResourceHost.DecodeString(null, 1600165820, 'Õ', 1);
             this.FifthButton.ToolTipText = ResourceHost.DecodeString(null, 1600165744, '3', 8);
@@ -289,7 +289,7 @@ namespace Helpers
             this.SixthButton.Text = MenuPresenter.ResolveString(6, typeof(ResourceTypeD.IconHelper), 571027495, null);
             this.SixthButton.ToolTipText = ImageResources.DecryptString(1, 875226779, 'ý');
             this.SeventhButton.ImageIndex = 6;
-            this.SeventhButton.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831422, null, 7);
+            this.SeventhButton.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831422, null, 7);
             this.SeventhButton.ToolTipText = StringDecoder.LookupString(242927132, 6, typeof(UiHelpers), 0L);
             this.EighthButton.ImageIndex = 7;
             this.EighthButton.Text = SocketWebResponse.DecodeString(10, 26, 1, 1544754929);

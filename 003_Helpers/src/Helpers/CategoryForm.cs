@@ -106,7 +106,7 @@ namespace Helpers
             ConfiguredWebClient.SetTabIndex<Control>(this.controls.domainTextBox, 1, 47, 'z');
             ControlHelper.SetText<string, Control>(this.controls.domainTextBox, ChangeTracker.DecodeString(2104074321, 5, null, '\u0007'), 338, 293);
             SettingsStore2.ApplyLocation<Control>(this.controls.valueLabel, new System.Drawing.Point(10, 56), 710, 663);
-            CategoryView.SetControlName<string, Control>(this.controls.valueLabel, DownloadWorker.DownloadAbortedException.ReadLookupString(1382833526, null, 1), 175, '\u00FF');
+            CategoryView.SetControlName<string, Control>(this.controls.valueLabel, FileDownloader.AbortTransferException.ReadLookupString(1382833526, null, 1), 175, '\u00FF');
             PhotoDialog.ResizeControl<Control>(this.controls.valueLabel, new System.Drawing.Size(100, 14), 254, 151);
             ConfiguredWebClient.SetTabIndex<Control>(this.controls.valueLabel, 2, 66, '\u0017');
             ControlHelper.SetText<string, Control>(this.controls.valueLabel, ResourceHost.DecodeString(null, 1600165629, '\u00BE', 1), 311, 320);
@@ -124,7 +124,7 @@ namespace Helpers
             CategoryView.SetControlName<string, Control>(this.controls.domainLabel, ImageResources.DecryptString(7, 875231076, '\u00C3'), 648, '\u02D8');
             PhotoDialog.ResizeControl<Control>(this.controls.domainLabel, new System.Drawing.Size(100, 14), 455, 430);
             ConfiguredWebClient.SetTabIndex<Control>(this.controls.domainLabel, 5, 362, '\u013F');
-            ControlHelper.SetText<string, Control>(this.controls.domainLabel, MainForm2.Decode(1869461970, 5L, 4, null), 49, 70);
+            ControlHelper.SetText<string, Control>(this.controls.domainLabel, ProfileEditorForm.Decode(1869461970, 5L, 4, null), 49, 70);
             SettingsStore2.ApplyLocation<Control>(this.controls.groupBox, new System.Drawing.Point(10, 134), 786, 835);
             CategoryView.SetControlName<string, Control>(this.controls.groupBox, StringDecoder.LookupString(242928034, 6, typeof(ChangeEventArgs), 0L), 821, '\u0365');
             OptionsPanel.ConfigureTextBox<System.Windows.Forms.TextBoxBase>(this.controls.groupBox, true, 304, 351);
@@ -133,7 +133,7 @@ namespace Helpers
             ControlHelper.SetText<string, Control>(this.controls.groupBox, ChangeTracker.DecodeString(2104074321, 5, null, '4'), 401, 486);
             UpdateChecker.ApplyFlatStyle<System.Windows.Forms.ButtonBase>(folderButton, System.Windows.Forms.FlatStyle.System, 140, 243);
             SettingsStore2.ApplyLocation<Control>(folderButton, new System.Drawing.Point(340, 134), 897, 976);
-            CategoryView.SetControlName<string, Control>(folderButton, MainForm2.Decode(1869459852, 10L, 3, null), 529, '\u0241');
+            CategoryView.SetControlName<string, Control>(folderButton, ProfileEditorForm.Decode(1869459852, 10L, 3, null), 529, '\u0241');
             PhotoDialog.ResizeControl<Control>(folderButton, new System.Drawing.Size(20, 20), 96, 9);
             ConfiguredWebClient.SetTabIndex<Control>(folderButton, 7, 636, '\u0229');
             ControlHelper.SetText<string, Control>(folderButton, SocketWebResponse.DecodeString(1, 21, 4, 1544756360), 811, 860);
@@ -142,7 +142,7 @@ namespace Helpers
             SettingsStore2.ApplyLocation<Control>(this.controls.browseButton, new System.Drawing.Point(200, 174), 908, 989);
             CategoryView.SetControlName<string, Control>(this.controls.browseButton, StringDecoder.LookupString(242927928, 6, typeof(AuthTicket), 0L), 855, '\u0307');
             ConfiguredWebClient.SetTabIndex<Control>(this.controls.browseButton, 8, 572, '\u0269');
-            ControlHelper.SetText<string, Control>(this.controls.browseButton, MainForm2.Decode(1869459842, 3L, 1, null), 44, 91);
+            ControlHelper.SetText<string, Control>(this.controls.browseButton, ProfileEditorForm.Decode(1869459842, 3L, 1, null), 44, 91);
             EnvironmentChecks.ShellInterop.AddClickHandler<System.EventHandler, Control>(this.controls.browseButton, new System.EventHandler(this.OnOkClicked), 456, 485);
             UserSettings.SetDialogResult<System.Windows.Forms.Button>(cancelButton, System.Windows.Forms.DialogResult.Cancel, '\u02CF', 660);
             UpdateChecker.ApplyFlatStyle<System.Windows.Forms.ButtonBase>(cancelButton, System.Windows.Forms.FlatStyle.System, 716, 691);
@@ -172,7 +172,7 @@ namespace Helpers
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = MainForm2.Decode(1869461813, 8L, 8, null);
+            this.Name = ProfileEditorForm.Decode(1869461813, 8L, 8, null);
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = ImageResources.DecryptString(7, 875231713, '\u00A8');
@@ -190,7 +190,7 @@ namespace Helpers
             // The prompt wording depends on whether the owner is a MainForm. Only the non-MainForm
             // branch passes the folder path into the message.
             if (owner is MainForm)
-                message = MainForm2.Decode(1869459949, 3L, 4, null);
+                message = ProfileEditorForm.Decode(1869459949, 3L, 4, null);
             else
                 message = MenuPresenter.ResolveString(7, typeof(MessageDialog), 571030090, folder);
             if (DialogResult.Yes == WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(null, ChangeTracker.DecodeString(2104076771, 8, null, '\u00DD'), message, MessageBoxButtons.YesNo, 708, 763))
@@ -220,17 +220,17 @@ namespace Helpers
             // The first failing field shows its message and stops the remaining checks.
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(this.controls.domainTextBox, 604, '\u0235'), 577, '\u0265'), ChangeTracker.DecodeString(2104074326, 2, null, '2'), 744, 704))
             {
-                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981238, null, 9, 6), MainForm2.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK, 360, 343);
+                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981238, null, 9, 6), ProfileEditorForm.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK, 360, 343);
                 return;
             }
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(extensionsTextBox, 117, '\u001C'), 189, '\u0099'), ChangeTracker.DecodeString(2104074323, 7, null, '\u001A'), 805, 781))
             {
-                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981205, null, 11, 6), MainForm2.Decode(1869459950, 3L, 7, null), MessageBoxButtons.OK, 983, 1000);
+                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981205, null, 11, 6), ProfileEditorForm.Decode(1869459950, 3L, 7, null), MessageBoxButtons.OK, 983, 1000);
                 return;
             }
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(this.controls.groupBox, 482, '\u018B'), 838, '\u0362'), ChangeTracker.DecodeString(2104074320, 4, null, '\u00C2'), 871, 847))
             {
-                System.Windows.Forms.MessageBox.Show(this, MainForm2.Decode(1869461812, 6L, 7, null), MainForm2.Decode(1869459946, 15L, 3, null), System.Windows.Forms.MessageBoxButtons.OK);
+                System.Windows.Forms.MessageBox.Show(this, ProfileEditorForm.Decode(1869461812, 6L, 7, null), ProfileEditorForm.Decode(1869459946, 15L, 3, null), System.Windows.Forms.MessageBoxButtons.OK);
                 return;
             }
             // The folder is checked last, so creation is only offered once the name and extensions

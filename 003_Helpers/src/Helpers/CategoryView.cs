@@ -120,7 +120,7 @@ namespace Helpers
 
 			string caption = SocketWebResponse.DecodeString(1, 30, 7, 1544756330);
 			string[] str = new string[5];
-			str[0] = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833775, null, 1);
+			str[0] = FileDownloader.AbortTransferException.ReadLookupString(1382833775, null, 1);
 			str[1] = string.Join(StringDecoder.LookupString(242928799, 1, typeof(GeneratedAttribute), 14L), dirDown.Tokens);
 			str[2] = ImageResources.DecryptString(5, 875230225, '0');
 			str[3] = dirDown.HostName;
@@ -147,7 +147,7 @@ namespace Helpers
 			// The prompt is shown only when ConfirmRemove is enabled; otherwise removal proceeds
 			// at once.
 			if (context.SecondValue.GetNotifyStore().Prompts.ConfirmRemove
-				&& DialogResult.No == WinFormsHelpers.ShowMessageBox<string, IWin32Window, string>(context.SecondValue, SymmetricEncryptor.GetCachedString(1, 14L, 231393263, 11), MainForm2.Decode(1869459949, 7L, 4, null), MessageBoxButtons.YesNo, 668, 675))
+				&& DialogResult.No == WinFormsHelpers.ShowMessageBox<string, IWin32Window, string>(context.SecondValue, SymmetricEncryptor.GetCachedString(1, 14L, 231393263, 11), ProfileEditorForm.Decode(1869459949, 7L, 4, null), MessageBoxButtons.YesNo, 668, 675))
 			{
 				return;
 			}

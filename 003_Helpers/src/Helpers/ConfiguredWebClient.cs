@@ -30,9 +30,9 @@ namespace Helpers
             this.timeoutHolder.Value = defaultTimeout;
             int requestTimeout = timeout;
             this.timeoutHolder.Value = requestTimeout;
-            MainForm3.AddEntry(EnvironmentChecks.GetHeaders(this, 537, 561), ResourceHost.DecodeString(null, 1600164690, 'ð', 4), MainForm2.Decode(1869461344, (long)(12), 0, null), 171, 151);
+            MainForm3.AddEntry(EnvironmentChecks.GetHeaders(this, 537, 561), ResourceHost.DecodeString(null, 1600164690, 'ð', 4), ProfileEditorForm.Decode(1869461344, (long)(12), 0, null), 171, 151);
             MainForm3.AddEntry(EnvironmentChecks.GetHeaders(this, 7, 47), StringDecoder.LookupString(242928216, 3, typeof(ControlHolder.Entry), (long)(12)), SettingsStore.DecodeString(2119981399, null, timeout, 2), 513, 573);
-            MainForm3.AddEntry(EnvironmentChecks.GetHeaders(this, 10, 34), SymmetricEncryptor.GetCachedString(7, (long)(7), 231391382, timeout), DownloadWorker.DownloadAbortedException.ReadLookupString(1382831296, null, 1), 948, 904);
+            MainForm3.AddEntry(EnvironmentChecks.GetHeaders(this, 10, 34), SymmetricEncryptor.GetCachedString(7, (long)(7), 231391382, timeout), FileDownloader.AbortTransferException.ReadLookupString(1382831296, null, 1), 948, 904);
             EnvironmentChecks.GetHeaders(this, 25, 49).Add(SocketWebResponse.DecodeString(1, 26, 7, 1544755284), ImageResources.DecryptString(5, 875232695, 'v'));
             // UTF-8 is used for string uploads and downloads rather than the system default
             // encoding.

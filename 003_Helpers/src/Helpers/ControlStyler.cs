@@ -48,7 +48,7 @@ namespace Helpers
                 {
                     // Styling happens only when this file exists beside the executable. Otherwise
                     // every control keeps its current FlatStyle.
-                    if (File.Exists(string.Concat(StringHelper.GetExecutablePath('ʩ', '˖'), DownloadWorker.DownloadAbortedException.ReadLookupString(1382833961, null, 1))))
+                    if (File.Exists(string.Concat(StringHelper.GetExecutablePath('ʩ', '˖'), FileDownloader.AbortTransferException.ReadLookupString(1382833961, null, 1))))
                     {
                         for (int index = 0; index < controls.Count; index++)
                         {

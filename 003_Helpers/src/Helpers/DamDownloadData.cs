@@ -104,7 +104,7 @@ return index.ToString();
 }
 
 static void LoadSegments(RegistryKey key, DownloadItem item, bool keepExisting) {
-RegistryKey starts=key.OpenSubKey(MainForm2.Decode(1869460901,4L,3,null),true);
+RegistryKey starts=key.OpenSubKey(ProfileEditorForm.Decode(1869460901,4L,3,null),true);
 string[] names=starts!=null ? starts.GetValueNames() : null;
 if (names==null) return;
 // Saved segments are reloaded only when resuming and the partial file still exists. Otherwise the
@@ -125,7 +125,7 @@ starts.Close();
 return;
 }
 starts.Close();
-key.DeleteSubKeyTree(MainForm2.Decode(1869460902,15L,0,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460902,15L,0,null));
 }
 
 public static DownloadItem Load(string keyName) {
@@ -179,11 +179,11 @@ if (Items.Count!=0) return;
 RegistryKey key=MainForm.RunKeyMachine.OpenSubKey(KeyName,true);
 if (key==null) return;
 bool keepExisting=true;
-object pendingPath=key.GetValue(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832708,null,7));
+object pendingPath=key.GetValue(FileDownloader.AbortTransferException.ReadLookupString(1382832708,null,7));
 // A pending path value is read once and then deleted. The whole existing file becomes one segment,
 // and saved segments are discarded.
 if (pendingPath!=null) {
-key.DeleteValue(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832705,null,2),false);
+key.DeleteValue(FileDownloader.AbortTransferException.ReadLookupString(1382832705,null,2),false);
 LocalPath=(string)pendingPath+SettingsStore.DecodeString(2119982875,null,1,5)+Owner+StringDecoder.LookupString(242927910,7,typeof(ControlHolder.Section),8L);
 Size=DownloadWorker.GetFileSize(LocalPath);
 TimeGate segment=new TimeGate();
@@ -243,7 +243,7 @@ key.Close();
 public void WriteSegment(TimeGate segment) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
-RegistryKey starts=key.CreateSubKey(MainForm2.Decode(1869460900,3L,2,null));
+RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null));
 starts.SetValue(segment.Mode.ToString(),segment.Start.ToString());
 starts.Close();
 key.Close();
@@ -306,8 +306,8 @@ public void WriteSegments() {
 lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
-key.DeleteSubKeyTree(MainForm2.Decode(1869460901,1L,3,null));
-RegistryKey starts=key.CreateSubKey(MainForm2.Decode(1869460899,12L,5,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460901,1L,3,null));
+RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460899,12L,5,null));
 RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
 foreach (TimeGate segment in Items) {
 starts.SetValue(segment.Mode.ToString(),segment.Start.ToString());
@@ -395,7 +395,7 @@ public void CloseRegistry() {
 RegistryKey key=MainForm.RunKeyMachine.OpenSubKey(KeyName,true);
 if (key==null) return;
 try {
-key.DeleteSubKeyTree(MainForm2.Decode(1869460910,1L,8,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460910,1L,8,null));
 } catch {}
 key.Close();
 }

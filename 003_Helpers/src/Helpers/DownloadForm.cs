@@ -14,7 +14,7 @@ namespace Helpers
         public const string StatusComplete = "Download complete";
         public const string StatusDone = "Done";
         private DownloadItem item;
-        private DownloadWorker.DownloadAbortedException.ControlHolder controls = new DownloadWorker.DownloadAbortedException.ControlHolder();
+        private FileDownloader.AbortTransferException.ControlHolder controls = new FileDownloader.AbortTransferException.ControlHolder();
 
         public DownloadForm(DetailsForm form)
         {
@@ -194,11 +194,11 @@ namespace Helpers
             textBox = controls.Form.PriorityTextBox;
             if (item.Priority == 1)
             {
-                textBox.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831940, null, 7);
+                textBox.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831940, null, 7);
             }
             else if (item.Priority == 0)
             {
-                textBox.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831956, null, 7);
+                textBox.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831956, null, 7);
             }
             else
             {

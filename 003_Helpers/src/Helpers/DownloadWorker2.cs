@@ -847,7 +847,7 @@ namespace Helpers
                parts[1] = PathHelper.StripExtension(item.Owner);
                parts[2] = SettingsStore.DecodeString(2119982947, null, 1, 6);
                parts[3] = matches
-                  ? DownloadWorker.DownloadAbortedException.ReadLookupString(1382833475, null, 3)
+                  ? FileDownloader.AbortTransferException.ReadLookupString(1382833475, null, 3)
                   : ChangeTracker.DecodeString(2104074323, 7, null, 'ô');
                parts[4] = SymmetricEncryptor.GetCachedString(2, 5L, 231392967, 4);
                parts[5] = matches
@@ -856,7 +856,7 @@ namespace Helpers
                parts[6] = ImageResources.DecryptString(1, 875230984, '+');
 
                string message = string.Concat(parts);
-               if (MessageBox.Show(message, MainForm2.Decode(1869459947, 5L, 2, null),
+               if (MessageBox.Show(message, ProfileEditorForm.Decode(1869459947, 5L, 2, null),
                   MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand) != DialogResult.Cancel)
                {
                   // Retry clears lastPart so the move can be tried again on the next pass.
@@ -1231,11 +1231,11 @@ namespace Helpers
 
          string[] parts = new string[6];
          parts[0] = message;
-         parts[1] = MainForm2.Decode(1869459966, 9L, 8, null);
+         parts[1] = ProfileEditorForm.Decode(1869459966, 9L, 8, null);
          parts[2] = host;
          parts[3] = StringDecoder.LookupString(242928804, 6, typeof(EnvironmentChecks.ShellInterop), 7L);
          parts[4] = details;
-         parts[5] = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833585, null, 0);
+         parts[5] = FileDownloader.AbortTransferException.ReadLookupString(1382833585, null, 0);
          return string.Concat(parts);
       }
 
@@ -1333,8 +1333,8 @@ namespace Helpers
 
          double value = Math.Round(kilobytes ? SpeedMegabytes : SpeedMegabytes / 1024d, 3);
          return value.ToString() + (kilobytes
-            ? DownloadWorker.DownloadAbortedException.ReadLookupString(1382833614, null, 2)
-            : DownloadWorker.DownloadAbortedException.ReadLookupString(1382833627, null, 1));
+            ? FileDownloader.AbortTransferException.ReadLookupString(1382833614, null, 2)
+            : FileDownloader.AbortTransferException.ReadLookupString(1382833627, null, 1));
       }
 
       #endregion

@@ -29,13 +29,13 @@ namespace Helpers
             if (fatal)
             {
                 // Fatal errors get a heading built from the message and no detail label.
-                heading = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833239, message, 1);
+                heading = FileDownloader.AbortTransferException.ReadLookupString(1382833239, message, 1);
                 altButtonText = SettingsStore.DecodeString(2119982880, null, 1, 3);
             }
             else
             {
                 heading = ImageResources.DecryptString(8, 875230887, 'G');
-                detailLabel = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833448, title, 3);
+                detailLabel = FileDownloader.AbortTransferException.ReadLookupString(1382833448, title, 3);
                 altButtonText = SettingsStore.DecodeString(2119982870, null, 2, 3);
             }
 
@@ -109,7 +109,7 @@ namespace Helpers
         public static void ShowErrorDialog(string message, string details)
         {
             ErrorDialog f = new ErrorDialog(
-                DownloadWorker.DownloadAbortedException.ReadLookupString(1382833422, null, 8) + PairEventArgs.GetProductName(369, 'Ŷ'),
+                FileDownloader.AbortTransferException.ReadLookupString(1382833422, null, 8) + PairEventArgs.GetProductName(369, 'Ŷ'),
                 message, details, true);
             // Modal, so the thread that raised the error waits until the user answers.
             f.ShowDialog();

@@ -153,7 +153,7 @@ namespace Helpers
 			this.saveAsButton.Name = SocketWebResponse.DecodeString(2, 30, 5, 1544756472);
 			this.saveAsButton.Size = new System.Drawing.Size(130, 23);
 			this.saveAsButton.TabIndex = 7;
-			this.saveAsButton.Text = MainForm2.Decode(1869460995, 13L, 6, null);
+			this.saveAsButton.Text = ProfileEditorForm.Decode(1869460995, 13L, 6, null);
 			this.saveAsButton.Click += new System.EventHandler(OnSaveAsClick);
 			// 
 			// pathLabel

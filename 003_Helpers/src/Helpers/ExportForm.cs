@@ -72,10 +72,10 @@ namespace Helpers
             dialogControls.NoteBox.Text = file.Name;
             dialogControls.UserBox.Text = file.Group;
             creatorBox.Text = file.Creator;
-            dialogControls.TitleBox.Text = file.Size.ToString() + MainForm2.Decode(1869462406, 3L, 6, null)
+            dialogControls.TitleBox.Text = file.Size.ToString() + ProfileEditorForm.Decode(1869462406, 3L, 6, null)
                 + (file.GetProgressText() == ChangeTracker.DecodeString(2104074323, 7, null, 'ê')
                     ? ChangeTracker.DecodeString(2104074323, 7, null, 'M')
-                    : MainForm2.Decode(1869460224, 0L, 8, null) + file.GetProgressText() + SymmetricEncryptor.GetCachedString(5, 7L, 231394464, 5));
+                    : ProfileEditorForm.Decode(1869460224, 0L, 8, null) + file.GetProgressText() + SymmetricEncryptor.GetCachedString(5, 7L, 231394464, 5));
             dialogControls.ValueBox.Text = file.GetSizeText()
                 + (file.Offset == -1L
                     ? ChangeTracker.DecodeString(2104074321, 5, null, ';')
@@ -219,7 +219,7 @@ namespace Helpers
             dialogControls.DescriptionBox.Text = ChangeTracker.DecodeString(2104074321, 5, null, '\u0001');
 
             dialogControls.DescriptionLabel.Location = new Point(10, 87);
-            dialogControls.DescriptionLabel.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833524, null, 3);
+            dialogControls.DescriptionLabel.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833524, null, 3);
             dialogControls.DescriptionLabel.Size = new Size(76, 13);
             dialogControls.DescriptionLabel.TabIndex = 5;
             dialogControls.DescriptionLabel.Text = ImageResources.DecryptString(5, 875232789, '\u009B');
@@ -247,7 +247,7 @@ namespace Helpers
             dialogControls.ValueBox.Text = ChangeTracker.DecodeString(2104074321, 5, null, '\u001D');
 
             separator1.Location = new Point(10, 133);
-            separator1.Name = MainForm2.Decode(1869459849, 9L, 6, null);
+            separator1.Name = ProfileEditorForm.Decode(1869459849, 9L, 6, null);
             separator1.Size = new Size(425, 2);
             separator1.TabIndex = 9;
             separator1.TabStop = false;
@@ -256,7 +256,7 @@ namespace Helpers
             dialogControls.ValueLabel.Name = SymmetricEncryptor.GetCachedString(3, 12L, 231391395, 15);
             dialogControls.ValueLabel.Size = new Size(76, 20);
             dialogControls.ValueLabel.TabIndex = 10;
-            dialogControls.ValueLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382830277, null, 2);
+            dialogControls.ValueLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382830277, null, 2);
             dialogControls.ValueLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             dialogControls.UserBox.Location = new Point(88, 145);
@@ -336,7 +336,7 @@ namespace Helpers
             loginUserLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             loginUserBox.Location = new Point(160, 247);
-            loginUserBox.Name = MainForm2.Decode(1869459854, 6L, 8, null);
+            loginUserBox.Name = ProfileEditorForm.Decode(1869459854, 6L, 8, null);
             loginUserBox.TabIndex = 18;
             loginUserBox.Text = ChangeTracker.DecodeString(2104074324, 0, null, '\u0083');
 
@@ -381,7 +381,7 @@ namespace Helpers
 
             dialogControls.CommentBox.BorderStyle = BorderStyle.None;
             dialogControls.CommentBox.Location = new Point(88, 372);
-            dialogControls.CommentBox.Name = MainForm2.Decode(1869460960, 10L, 6, null);
+            dialogControls.CommentBox.Name = ProfileEditorForm.Decode(1869460960, 10L, 6, null);
             dialogControls.CommentBox.ReadOnly = true;
             dialogControls.CommentBox.Size = new Size(347, 13);
             dialogControls.CommentBox.TabIndex = 29;
@@ -403,9 +403,9 @@ namespace Helpers
 
             dialogControls.OkButton.FlatStyle = FlatStyle.System;
             dialogControls.OkButton.Location = new Point(280, 407);
-            dialogControls.OkButton.Name = MainForm2.Decode(1869460966, 0L, 5, null);
+            dialogControls.OkButton.Name = ProfileEditorForm.Decode(1869460966, 0L, 5, null);
             dialogControls.OkButton.TabIndex = 33;
-            dialogControls.OkButton.Text = MainForm2.Decode(1869459847, 9L, 4, null);
+            dialogControls.OkButton.Text = ProfileEditorForm.Decode(1869459847, 9L, 4, null);
             dialogControls.OkButton.Click += new EventHandler(OnOkClick);
 
             closeButton.DialogResult = DialogResult.Cancel;
@@ -436,7 +436,7 @@ namespace Helpers
             serverLabel.Name = SymmetricEncryptor.GetCachedString(4, 8L, 231392608, 11);
             serverLabel.Size = new Size(76, 20);
             serverLabel.TabIndex = 36;
-            serverLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832663, null, 7);
+            serverLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832663, null, 7);
             serverLabel.TextAlign = ContentAlignment.MiddleLeft;
 
             dialogControls.ServerBox.Location = new Point(88, 307);

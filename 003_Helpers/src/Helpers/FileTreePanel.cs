@@ -118,7 +118,7 @@ namespace Helpers
 		private void InitializeToolTip()
 		{
 			ToolTip toolTip = new ToolTip();
-			toolTip.SetToolTip(actionButton, MainForm2.Decode(1869461953, 11L, 5, null));
+			toolTip.SetToolTip(actionButton, ProfileEditorForm.Decode(1869461953, 11L, 5, null));
 		}
 
 		public void LoadFromSnapshot(SettingsStore store)
@@ -331,7 +331,7 @@ namespace Helpers
 			titleLabel.Name = MenuPresenter.ResolveString(7, typeof(AccessorCache.ObjectSetter), 571027601, null);
 			titleLabel.Size = new Size(64, 13);
 			titleLabel.TabIndex = 0;
-			titleLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831668, null, 5);
+			titleLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831668, null, 5);
 			titleLabel.TextAlign = ContentAlignment.MiddleLeft;
 			categoryTree.ContextMenu = contextMenu;
 			categoryTree.Dock = DockStyle.Fill;
@@ -357,11 +357,11 @@ namespace Helpers
 			openMenuItem.Index = 0;
 			openMenuItem.Text = MenuPresenter.ResolveString(8, typeof(EncodingResolver), 571029479, null);
 			newMenuItem.Index = 1;
-			newMenuItem.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833604, null, 6);
+			newMenuItem.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833604, null, 6);
 			deleteMenuItem.Index = 2;
-			deleteMenuItem.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831648, null, 6);
+			deleteMenuItem.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831648, null, 6);
 			renameMenuItem.Index = 3;
-			renameMenuItem.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833600, null, 2);
+			renameMenuItem.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833600, null, 2);
 			pasteMenuItem.Index = 4;
 			pasteMenuItem.Text = StringDecoder.LookupString(242928478, 7, typeof(GeneratedAttribute), 0L);
 			propertiesMenuItem.Index = 5;
@@ -381,7 +381,7 @@ namespace Helpers
 			BackColor = SystemColors.ActiveBorder;
 			Controls.Add(categoryTree);
 			Controls.Add(headerPanel);
-			Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831633, null, 7);
+			Name = FileDownloader.AbortTransferException.ReadLookupString(1382831633, null, 7);
 			Padding = new Padding(1);
 			base.Size = new Size(150, 300);
 			Load += OnPanelLoad;

@@ -123,7 +123,7 @@ namespace Helpers
 			connection.Handle = IntPtr.Zero;
 			RequestedUri = adr;
 			SetCurrentDirectory(adr.Host);
-			connection.Label = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833604, null, 2);
+			connection.Label = FileDownloader.AbortTransferException.ReadLookupString(1382833604, null, 2);
 			user = "anonymous";
 			connection.Token = "dotnet@microsoft.com";
 			port = 21;
@@ -455,7 +455,7 @@ namespace Helpers
 					offset = 0;
 			}
 
-			writeln(MainForm2.Decode(1869459822, 5L, 8, local) + Path.GetFileName(local));
+			writeln(ProfileEditorForm.Decode(1869459822, 5L, 8, local) + Path.GetFileName(local));
 
 			switch(connection.BytesSent)
 			{
@@ -574,7 +574,7 @@ namespace Helpers
 
 		public void ListDirectory(string path)
 		{
-			if (path == DownloadWorker.DownloadAbortedException.ReadLookupString(1382833614, path, 8))
+			if (path == FileDownloader.AbortTransferException.ReadLookupString(1382833614, path, 8))
 				return;
 
 			if (!connection.IsConnected)

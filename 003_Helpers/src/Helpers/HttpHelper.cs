@@ -42,7 +42,7 @@ namespace Helpers
                     // unchanged.
                     if (value == null)
                     {
-                        userAgent = MainForm2.Decode(1869461345, 4L, 1, value);
+                        userAgent = ProfileEditorForm.Decode(1869461345, 4L, 1, value);
                     }
                     else if (string.Equals(value, ChangeTracker.DecodeString(2104074324, 0, null, 'g')))
                     {
@@ -189,7 +189,7 @@ namespace Helpers
                 return null;
             }
 
-            string header = httpResponse.Headers[MainForm2.Decode(1869461205, 0L, 1, null)];
+            string header = httpResponse.Headers[ProfileEditorForm.Decode(1869461205, 0L, 1, null)];
             if (header == null)
             {
                 return null;
@@ -225,7 +225,7 @@ namespace Helpers
 
                 if (fileName == null)
                 {
-                    if (!part.StartsWith(MainForm2.Decode(1869461050, 8L, 0, null)))
+                    if (!part.StartsWith(ProfileEditorForm.Decode(1869461050, 8L, 0, null)))
                     {
                         continue;
                     }
@@ -269,7 +269,7 @@ namespace Helpers
                 object settings = settingsField.GetValue(type);
                 if (settings == null)
                 {
-                    MethodInfo initialize = type.GetMethod(MainForm2.Decode(1869461001, 2L, 0, null), BindingFlags.Static | BindingFlags.NonPublic);
+                    MethodInfo initialize = type.GetMethod(ProfileEditorForm.Decode(1869461001, 2L, 0, null), BindingFlags.Static | BindingFlags.NonPublic);
                     initialize.Invoke(type, null);
                     settings = settingsField.GetValue(type);
                 }
@@ -295,7 +295,7 @@ namespace Helpers
         {
             if (request == null)
             {
-                throw new ArgumentNullException(DownloadWorker.DownloadAbortedException.ReadLookupString(1382831392, null, 0));
+                throw new ArgumentNullException(FileDownloader.AbortTransferException.ReadLookupString(1382831392, null, 0));
             }
 
             if (from < 0L)
@@ -308,7 +308,7 @@ namespace Helpers
                 to = -1L;
             }
 
-            string rangeSpecifier = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831383, null, 4);
+            string rangeSpecifier = FileDownloader.AbortTransferException.ReadLookupString(1382831383, null, 4);
             string range = string.Format(SettingsStore.DecodeString(2119981501, null, 12, 2), from, to == -1L ? ChangeTracker.DecodeString(2104074321, 5, null, '\u0093') : to.ToString());
 
             // The header is written through the non-public method held in addHeaderMethod instead
@@ -412,7 +412,7 @@ namespace Helpers
                     {
                         // Non-HTTP requests get the start offset by setting a property through
                         // reflection rather than by a header.
-                        context.Request.GetType().InvokeMember(DownloadWorker.DownloadAbortedException.ReadLookupString(1382831369, null, 2), BindingFlags.SetProperty, null, context.Request, new object[] { context.RangeStart });
+                        context.Request.GetType().InvokeMember(FileDownloader.AbortTransferException.ReadLookupString(1382831369, null, 2), BindingFlags.SetProperty, null, context.Request, new object[] { context.RangeStart });
                     }
                 }
 
@@ -569,7 +569,7 @@ namespace Helpers
                 }
 
                 handle.Response = null;
-                handle.Error = new Exception(DownloadWorker.DownloadAbortedException.ReadLookupString(1382831487, null, 4));
+                handle.Error = new Exception(FileDownloader.AbortTransferException.ReadLookupString(1382831487, null, 4));
             }
             else
             {

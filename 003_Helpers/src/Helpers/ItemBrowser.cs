@@ -535,17 +535,17 @@ namespace Helpers
 			MenuItem0Sort.Index = 0;
 			MenuItem0Sort.Text = ImageResources.DecryptString(2, 875233220, 's');
 			MenuItem1.Index = 1;
-			MenuItem1.Text = MainForm2.Decode(1869460818, 3L, 0, null);
+			MenuItem1.Text = ProfileEditorForm.Decode(1869460818, 3L, 0, null);
 			MenuItem2.Index = 2;
-			MenuItem2.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832769, null, 6);
+			MenuItem2.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832769, null, 6);
 			MenuItem3.Index = 3;
-			MenuItem3.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833605, null, 7);
+			MenuItem3.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833605, null, 7);
 			MenuItem4.Index = 4;
 			MenuItem4.Text = SettingsStore.DecodeString(2119982014, null, 11, 4);
 			MenuItem5.Index = 5;
 			MenuItem5.Text = ImageResources.DecryptString(6, 875233206, 'Ê');
 			MenuItem0.Index = 6;
-			MenuItem0.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833606, null, 4);
+			MenuItem0.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833606, null, 4);
 			MenuItem7.Index = 7;
 			MenuItem7.Text = ImageResources.DecryptString(8, 875232824, '0');
 			MenuItem8.Index = 8;
@@ -553,27 +553,27 @@ namespace Helpers
 			MenuItem9.Index = 9;
 			MenuItem9.Text = MenuPresenter.ResolveString(5, typeof(UiStateStore.StateKey), 571029482, null);
 			menuItem10.Index = 10;
-			menuItem10.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833604, null, 6);
+			menuItem10.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833604, null, 6);
 			MenuItem11.Index = 11;
-			MenuItem11.Text = MainForm2.Decode(1869460642, 13L, 7, null);
+			MenuItem11.Text = ProfileEditorForm.Decode(1869460642, 13L, 7, null);
 			MenuItem12.Index = 12;
-			MenuItem12.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832892, null, 3);
+			MenuItem12.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832892, null, 3);
 			MenuItem13.Index = 13;
 			MenuItem13.Text = MenuPresenter.ResolveString(3, typeof(ResourceAnchor), 571027490, null);
 			MenuItem14.Index = 14;
-			MenuItem14.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833605, null, 7);
+			MenuItem14.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833605, null, 7);
 			MenuItem15.Index = 15;
 			MenuItem15.Text = ImageResources.DecryptString(5, 875233188, 'ã');
 			MenuItem16.Index = 16;
-			MenuItem16.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833603, null, 1);
+			MenuItem16.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833603, null, 1);
 			MenuItem17.Index = 17;
-			MenuItem17.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832879, null, 6);
+			MenuItem17.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832879, null, 6);
 			MenuItem18.Index = 18;
 			MenuItem18.Text = MenuPresenter.ResolveString(7, typeof(DateLookup.DateFormat), 571029366, null);
 			MenuItem19.Index = 19;
-			MenuItem19.Text = MainForm2.Decode(1869460659, 11L, 0, null);
+			MenuItem19.Text = ProfileEditorForm.Decode(1869460659, 11L, 0, null);
 			menuItem20.Index = 20;
-			menuItem20.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833604, null, 6);
+			menuItem20.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833604, null, 6);
 			MenuItem21.Index = 21;
 			MenuItem21.Text = ImageResources.DecryptString(0, 875233166, 'ó');
 			Controls.Add(viewModel.ListView);
@@ -668,7 +668,7 @@ namespace Helpers
 			// asked whether to switch to the archive node, and nothing is moved.
 			if (!Host.GetImageStore().IsRootSelected())
 			{
-				string message = SettingsStore.DecodeString(2119981993, null, 15, 1) + MainForm.GetLabelText(Host.FindMenuCommand()) + DownloadWorker.DownloadAbortedException.ReadLookupString(1382832857, null, 6);
+				string message = SettingsStore.DecodeString(2119981993, null, 15, 1) + MainForm.GetLabelText(Host.FindMenuCommand()) + FileDownloader.AbortTransferException.ReadLookupString(1382832857, null, 6);
 				if (MessageDialog.ShowMessageBox(Host, null, SocketWebResponse.DecodeString(7, 10, 2, 1544756335), message, null, StringDecoder.LookupString(242928280, 3, typeof(RegistrySettings), 1L), StringDecoder.LookupString(242928719, 2, typeof(StringHelper.StringKind), 6L), false, 0, false, null) == DialogResult.Yes)
 				{
 					Host.GetImageStore().SelectNode(FileTreePanel.NodeKind.Archive, 0);

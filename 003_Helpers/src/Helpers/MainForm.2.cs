@@ -20,7 +20,7 @@ namespace Helpers
 			bool readBlobs = false;
 			try
 			{
-				object stored = RunKeyUser.GetValue(MainForm2.Decode(1869461676, 0L, 7, null));
+				object stored = RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461676, 0L, 7, null));
 				if (stored == null)
 				{
 					readBlobs = true;
@@ -28,7 +28,7 @@ namespace Helpers
 				else
 				{
 					byte[] valueBytes = (byte[])stored;
-					byte[] secretBytes = (byte[])RunKeyUser.GetValue(MainForm2.Decode(1869461684, 1L, 2, null));
+					byte[] secretBytes = (byte[])RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461684, 1L, 2, null));
 					value = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(131, 227).GetString(valueBytes), 562, 'Ȗ');
 					string secret = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(732, 700).GetString(secretBytes), 308, 'Đ');
 					DecryptValue(ref value, ref secret);
@@ -66,8 +66,8 @@ namespace Helpers
 				}
 				string combined = token + MenuPresenter.ResolveString(2, typeof(EventCallback), 571030058, null) + ticket.Nonce;
 				DecryptStoredValue(ref value, ref combined);
-				RunKeyUser.SetValue(MainForm2.Decode(1869461674, 4L, 1, null), MainForm4.ResolveEncoding(371, 275).GetBytes(value));
-				RunKeyUser.SetValue(MainForm2.Decode(1869461682, 12L, 4, null), Encoding.UTF8.GetBytes(combined));
+				RunKeyUser.SetValue(ProfileEditorForm.Decode(1869461674, 4L, 1, null), MainForm4.ResolveEncoding(371, 275).GetBytes(value));
+				RunKeyUser.SetValue(ProfileEditorForm.Decode(1869461682, 12L, 4, null), Encoding.UTF8.GetBytes(combined));
 			}
 			catch (Exception)
 			{
@@ -89,11 +89,11 @@ namespace Helpers
 			string cleanKey = builder.ToString();
 
 			string[] blockedHashes = new string[6];
-			blockedHashes[0] = MainForm2.Decode(1869461640, 6L, 5, null);
+			blockedHashes[0] = ProfileEditorForm.Decode(1869461640, 6L, 5, null);
 			blockedHashes[1] = ResourceHost.DecodeString(null, 1600165408, 'ì', 3);
-			blockedHashes[2] = MainForm2.Decode(1869461736, 9L, 6, null);
+			blockedHashes[2] = ProfileEditorForm.Decode(1869461736, 9L, 6, null);
 			blockedHashes[3] = ResourceHost.DecodeString(null, 1600165387, 'þ', 7);
-			blockedHashes[4] = MainForm2.Decode(1869461700, 15L, 7, key);
+			blockedHashes[4] = ProfileEditorForm.Decode(1869461700, 15L, 7, key);
 			blockedHashes[5] = ResourceHost.DecodeString(null, 1600165486, 'ð', 7);
 
 			string keyHash = ObjectHelpers.ComputeFileHash(ObjectHelpers.AlgorithmId.Md5, ObjectHelpers.ReadMode.Text, cleanKey);

@@ -183,7 +183,7 @@ namespace Helpers
 
             if (RunKeyMachine == null) return;
 
-            string value = RunKeyMachine.GetValue(DownloadWorker.DownloadAbortedException.ReadLookupString(1382831807, null, 7)) as string;
+            string value = RunKeyMachine.GetValue(FileDownloader.AbortTransferException.ReadLookupString(1382831807, null, 7)) as string;
             Hashtable included = null;
 
             // The first value is a space-separated list of names that are marked IsVerified when

@@ -24,7 +24,7 @@ namespace Helpers
             if (WrappedException.StringEquals<string, string>(extension, ChangeTracker.DecodeString(2104074327, 3, null, '×'), 8, 32))
                 extension = ChangeTracker.DecodeString(2104074325, 1, null, '\u0082');
             else
-                extension = TextEventArgs.ConcatStrings<string, string>(DownloadWorker.DownloadAbortedException.ReadLookupString(1382833602, damLink, 4), extension, 716, 668);
+                extension = TextEventArgs.ConcatStrings<string, string>(FileDownloader.AbortTransferException.ReadLookupString(1382833602, damLink, 4), extension, 716, 668);
             // The loop always ends; each pass builds a new name from the same baseName with a
             // larger count, so the first free path is kept. If the first path is already free, the
             // caller's name is left as is.

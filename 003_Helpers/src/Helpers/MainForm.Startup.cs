@@ -92,7 +92,7 @@ namespace Helpers {
                     CheckRegistryValue(args[1], args[2]);
                     return;
                 }
-                else if (WrappedException.StringEquals<String, String>((String)args[0], DownloadWorker.DownloadAbortedException.ReadLookupString(1382832119, null, 5), 170, 130)) {
+                else if (WrappedException.StringEquals<String, String>((String)args[0], FileDownloader.AbortTransferException.ReadLookupString(1382832119, null, 5), 170, 130)) {
                     ListClearer.Clear(args[1]);
                     return;
                 }
@@ -163,12 +163,12 @@ namespace Helpers {
             object[] parts = new object[] {
                 SymmetricEncryptor.GetCachedString(7, 2L, 231394445, 2),
                 ControlHelpers.GetListCount<ArrayList>(settings.Downloads.Pending, 227, 149),
-                DownloadWorker.DownloadAbortedException.ReadLookupString(1382832105, null, 1),
+                FileDownloader.AbortTransferException.ReadLookupString(1382832105, null, 1),
                 (speed == 0) ? ChangeTracker.DecodeString(2104074320, 4, null, '\u0015') :
                                ExportDialog.JoinText<object, object, object>(ChangeTracker.DecodeString(2104077174, 0, null, 'Ì'), speed, ResourceHost.DecodeString(null, 1600165868, 'Ë', 3), '̢', 798),
                 ResourceHost.DecodeString(null, 1600165846, '2', 1),
                 settings.Downloads.CountInState(DownloadItem.DownloadState.Running),
-                DownloadWorker.DownloadAbortedException.ReadLookupString(1382832109, null, 5)
+                FileDownloader.AbortTransferException.ReadLookupString(1382832109, null, 5)
             };
 
             string title = (string)ItemBrowserControl.ConcatToString(parts, 'Ù', 249);
@@ -211,7 +211,7 @@ namespace Helpers {
                 // Segments are written under the item's own subkey, one value per segment, named
                 // by Mode and holding Timeout.
                 object key = Md5Hasher.OpenSubKey<string, RegistryKey>(RunKeyMachine, item.KeyName, true, 907, 963);
-                key = Md5Hasher.OpenSubKey<string, RegistryKey>((RegistryKey)key, MainForm2.Decode(1869460898, 6L, 4, null), true, 76, 4);
+                key = Md5Hasher.OpenSubKey<string, RegistryKey>((RegistryKey)key, ProfileEditorForm.Decode(1869460898, 6L, 4, null), true, 76, 4);
                 key = SiteInputForm.CreateSubKey<RegistryKey, string>(key as RegistryKey, SettingsStore.DecodeString(2119982217, null, 8, 4), 'ƫ', 481);
                 for (int i = 0; i < item.Items.Count; i++) {
                     TimeGate segment = (TimeGate)MainForm2.Utilities.GetListItem<ArrayList>(item.Items, i, 900, 942);

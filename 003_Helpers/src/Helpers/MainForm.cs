@@ -264,17 +264,17 @@ public sealed partial class MainForm : Form
 		case MenuCommand.Second:
 			return ImageResources.DecryptString(4, 875231665, 'Ø');
 		case MenuCommand.Third:
-			return DownloadWorker.DownloadAbortedException.ReadLookupString(1382831728, null, 4);
+			return FileDownloader.AbortTransferException.ReadLookupString(1382831728, null, 4);
 		case MenuCommand.Fourth:
 			return SettingsStore.DecodeString(2119980838, null, 12, 5);
 		case MenuCommand.Fifth:
-			return MainForm2.Decode(1869461839, 8L, 5, null);
+			return ProfileEditorForm.Decode(1869461839, 8L, 5, null);
 		case MenuCommand.Sixth:
 			return MenuPresenter.ResolveString(2, typeof(GeneratedAttribute), 571030042, null);
 		case MenuCommand.Seventh:
 			return ImageResources.DecryptString(7, 875231662, 'L');
 		case MenuCommand.Eighth:
-			return DownloadWorker.DownloadAbortedException.ReadLookupString(1382831718, null, 0);
+			return FileDownloader.AbortTransferException.ReadLookupString(1382831718, null, 0);
 		default:
 			return SettingsStore.DecodeString(2119980824, null, 14, 7);
 		}
@@ -299,11 +299,11 @@ public sealed partial class MainForm : Form
 		{
 			return true;
 		}
-		if (SearchOptionsPanel.ReadRegistryValue(RunKeyUser, MainForm2.Decode(1869461845, 10L, 1, null), 278, 298) != null)
+		if (SearchOptionsPanel.ReadRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461845, 10L, 1, null), 278, 298) != null)
 		{
 			return false;
 		}
-		if (SearchOptionsPanel.ReadRegistryValue(RunKeyUser, MainForm2.Decode(1869461667, 15L, 8, null), 39, 27) != null)
+		if (SearchOptionsPanel.ReadRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461667, 15L, 8, null), 39, 27) != null)
 		{
 			return false;
 		}
@@ -377,13 +377,13 @@ public sealed partial class MainForm : Form
 		Text = SocketWebResponse.DecodeString(4, 0, 4, 1544756072);
 		StartMonitorThread();
 		ToolTip toolTip = new ToolTip();
-		toolTip.SetToolTip(closeButton, DownloadWorker.DownloadAbortedException.ReadLookupString(1382831705, null, 3));
+		toolTip.SetToolTip(closeButton, FileDownloader.AbortTransferException.ReadLookupString(1382831705, null, 3));
 		toolTip.SetToolTip(settings.TargetControl, SocketWebResponse.DecodeString(14, 12, 4, 1544755981));
 	}
 
 	private static string GetDataFolderPath()
 	{
-		return RegistryUtil.GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData, 'Ɏ', 'Ȍ') + DownloadWorker.DownloadAbortedException.ReadLookupString(1382831684, null, 8);
+		return RegistryUtil.GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData, 'Ɏ', 'Ȍ') + FileDownloader.AbortTransferException.ReadLookupString(1382831684, null, 8);
 	}
 
 	private void SaveSessionFile()
@@ -404,7 +404,7 @@ public sealed partial class MainForm : Form
 
 	private static string GetLogFilePath()
 	{
-		return RegistryUtil.GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData, 'Æ', '\u0084') + MainForm2.Decode(1869461673, 11L, 7, null);
+		return RegistryUtil.GetSpecialFolderPath(Environment.SpecialFolder.LocalApplicationData, 'Æ', '\u0084') + ProfileEditorForm.Decode(1869461673, 11L, 7, null);
 	}
 
 	private void OnHelpClicked(AuthTicket ticket)
@@ -492,10 +492,10 @@ public sealed partial class MainForm : Form
 	{
 		try
 		{
-			OptionsHost.DeleteRegistryValue(RunKeyUser, MainForm2.Decode(1869461686, 9L, 5, null), false, 766, '˒');
-			OptionsHost.DeleteRegistryValue(RunKeyUser, MainForm2.Decode(1869461844, 11L, 0, null), false, 284, 'İ');
-			OptionsHost.DeleteRegistryValue(RunKeyUser, MainForm2.Decode(1869461678, 10L, 5, null), false, 95, 's');
-			RunKeyUser.DeleteValue(MainForm2.Decode(1869461684, 13L, 2, null), false);
+			OptionsHost.DeleteRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461686, 9L, 5, null), false, 766, '˒');
+			OptionsHost.DeleteRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461844, 11L, 0, null), false, 284, 'İ');
+			OptionsHost.DeleteRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461678, 10L, 5, null), false, 95, 's');
+			RunKeyUser.DeleteValue(ProfileEditorForm.Decode(1869461684, 13L, 2, null), false);
 		}
 		catch
 		{
@@ -506,8 +506,8 @@ public sealed partial class MainForm : Form
 	{
 		try
 		{
-			byte[] firstData = (byte[])SearchOptionsPanel.ReadRegistryValue(RunKeyUser, MainForm2.Decode(1869461686, 9L, 5, null), 190, 130);
-			byte[] secondData = (byte[])SearchOptionsPanel.ReadRegistryValue(RunKeyUser, MainForm2.Decode(1869461843, 7L, 7, null), 191, 131);
+			byte[] firstData = (byte[])SearchOptionsPanel.ReadRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461686, 9L, 5, null), 190, 130);
+			byte[] secondData = (byte[])SearchOptionsPanel.ReadRegistryValue(RunKeyUser, ProfileEditorForm.Decode(1869461843, 7L, 7, null), 191, 131);
 			first = StringTransforms.ToEncodedString(firstData);
 			second = StringTransforms.ToEncodedString(secondData);
 		}

@@ -174,7 +174,7 @@ namespace Helpers
 			// Passes the first character of each letter box, so both boxes must be non-empty or
 			// indexing throws. Summary is false here, so every address is returned.
 			string[] fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 467, 'ƺ'), '*',
-				DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 25, '\n'),
+				FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 25, '\n'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(startInput, '¤', 162), 481, 'Ɖ'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(dialogControls.CountInput, '˵', 755), 346, 'Ĳ'),
 				(int)digitsInput.Value, dialogControls.NameBox.Text[0], endLetterBox.Text[0], false);
@@ -213,10 +213,10 @@ namespace Helpers
 		/// </summary>
 		private void OnModeChanged(object sender, System.EventArgs e)
 		{
-			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(startInput, DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 903, 'Δ'), 'ǭ', 404);
-			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(dialogControls.CountInput, DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 833, '͒'), '̃', 890);
-			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(digitsInput, DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 430, 'ƽ'), 'Ƀ', 570);
-			dialogControls.NameBox.Enabled = !DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 250, 'é');
+			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(startInput, FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 903, 'Δ'), 'ǭ', 404);
+			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(dialogControls.CountInput, FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 833, '͒'), '̃', 890);
+			ArrayAndUiHelpers.SetEnabledAndVisible<Control>(digitsInput, FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 430, 'ƽ'), 'Ƀ', 570);
+			dialogControls.NameBox.Enabled = !FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 250, 'é');
 			endLetterBox.Enabled = !dialogControls.FirstRadio.Checked;
 			UpdatePreview(null, null);
 		}
@@ -230,7 +230,7 @@ namespace Helpers
 				return;
 
 			object fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 212, '½'), '*',
-				DownloadWorker.DownloadAbortedException.IsChecked<RadioButton>(dialogControls.FirstRadio, 257, 'Ē'),
+				FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 257, 'Ē'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(startInput, 'E', 67), 886, '̞'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(dialogControls.CountInput, '{', 125), 33, 'I'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(digitsInput, '\u0004', 2), 183, 'ß'),

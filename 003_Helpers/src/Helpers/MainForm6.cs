@@ -28,9 +28,9 @@ namespace Helpers
                         // A later name field replaces an earlier one; the last one wins.
                         result = ParseByteList(part.Substring(2));
                     }
-                    else if (part.StartsWith(MainForm2.Decode(1869460303, 7L, 8, null)))
+                    else if (part.StartsWith(ProfileEditorForm.Decode(1869460303, 7L, 8, null)))
                     {
-                        result = string.Concat(name, DownloadWorker.DownloadAbortedException.ReadLookupString(1382833607, name, 1), part.Substring(2));
+                        result = string.Concat(name, FileDownloader.AbortTransferException.ReadLookupString(1382833607, name, 1), part.Substring(2));
                     }
                     else if (part.StartsWith(MenuPresenter.ResolveString(7, typeof(RasApi.RasDialParams), 571028498, data)))
                     {
@@ -194,7 +194,7 @@ namespace Helpers
                 {
                     continue;
                 }
-                if (entry.Key.StartsWith(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832685, null, 1)))
+                if (entry.Key.StartsWith(FileDownloader.AbortTransferException.ReadLookupString(1382832685, null, 1)))
                 {
                     continue;
                 }

@@ -407,7 +407,7 @@ namespace Helpers
              this.AltButton.TabIndex = 6;
             this.DetailsText.Location = new System.Drawing.Point(10, 168);
              this.DetailsText.Multiline = true;
-             this.DetailsText.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833525, null, 2);
+             this.DetailsText.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833525, null, 2);
              this.DetailsText.ReadOnly = true;
              this.DetailsText.ScrollBars = System.Windows.Forms.ScrollBars.Both;
              this.DetailsText.Size = new System.Drawing.Size(413, 155);
@@ -507,7 +507,7 @@ namespace Helpers
 			// No OK text is passed, so OK is hidden. The button in the Cancel slot carries
 			// cancelText and closes with OK, while the Alt button closes with Cancel. Callers
 			// should read the result with that mapping in mind.
-			context.Dialog.Configure(MainForm2.Decode(1869459945, 1L, 0, null), null,
+			context.Dialog.Configure(ProfileEditorForm.Decode(1869459945, 1L, 0, null), null,
 				withFiles ? (kind == MessageDialog.MessageKind.All ? MenuPresenter.ResolveString(1, typeof(InvokeCallback), 571028357, null) : MenuPresenter.ResolveString(7, typeof(UiStateStore.StateKey), 571028443, null)) : ImageResources.DecryptString(7, 875230650, 'ª'),
 				null, optionText, null, null, cancelText, StringDecoder.LookupString(242928718, 3, typeof(ActionToolBar), 13L), null, new EventHandler(OnOkClicked), new EventHandler(OnCancelClicked));
 
@@ -565,7 +565,7 @@ namespace Helpers
             if (DialogResult.Yes ==
                 ShowMessageBox(null ,
                 SymmetricEncryptor.GetWarningIcon(951, 1019),
-                DownloadWorker.DownloadAbortedException.ReadLookupString(1382833859, null, 0),
+                FileDownloader.AbortTransferException.ReadLookupString(1382833859, null, 0),
                 title,
                 SocketWebResponse.DecodeString(8, 20, 3, 1544756264) ,
                       ImageResources.DecryptString(2, 875230564, 'Þ'),

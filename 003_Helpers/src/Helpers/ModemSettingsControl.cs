@@ -182,7 +182,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		this.retriesGroupBox.Controls.Add(this.controls.StatusLabel);
 		this.retriesGroupBox.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
 		this.retriesGroupBox.Location = new System.Drawing.Point(10, 170);
-		this.retriesGroupBox.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832513, null, 4);
+		this.retriesGroupBox.Name = FileDownloader.AbortTransferException.ReadLookupString(1382832513, null, 4);
 		this.retriesGroupBox.Size = new System.Drawing.Size(375, 55);
 		this.retriesGroupBox.TabIndex = 2;
 		this.retriesGroupBox.TabStop = false;
@@ -193,7 +193,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		this.controls.CountUpDown.Location = new System.Drawing.Point(317, 20);
 		this.controls.CountUpDown.Maximum = new decimal(new int[] { 9999, 0, 0, 0 });
 		this.controls.CountUpDown.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
-		this.controls.CountUpDown.Name = MainForm2.Decode(1869460349, 1L, 6, null);
+		this.controls.CountUpDown.Name = ProfileEditorForm.Decode(1869460349, 1L, 6, null);
 		this.controls.CountUpDown.Size = new System.Drawing.Size(48, 20);
 		this.controls.CountUpDown.TabIndex = 1;
 		this.controls.CountUpDown.Value = new decimal(new int[] { 1, 0, 0, 0 });
@@ -201,7 +201,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		// StatusLabel
 		// 
 		this.controls.StatusLabel.Location = new System.Drawing.Point(10, 20);
-		this.controls.StatusLabel.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832512, null, 2);
+		this.controls.StatusLabel.Name = FileDownloader.AbortTransferException.ReadLookupString(1382832512, null, 2);
 		this.controls.StatusLabel.Size = new System.Drawing.Size(310, 20);
 		this.controls.StatusLabel.TabIndex = 0;
 		this.controls.StatusLabel.Text = SymmetricEncryptor.GetCachedString(5, 6L, 231392687, 9);
@@ -240,7 +240,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		// ValueTextBox
 		// 
 		this.controls.ValueTextBox.Location = new System.Drawing.Point(90, 20);
-		this.controls.ValueTextBox.Name = MainForm2.Decode(1869459851, 10L, 4, null);
+		this.controls.ValueTextBox.Name = ProfileEditorForm.Decode(1869459851, 10L, 4, null);
 		this.controls.ValueTextBox.Size = new System.Drawing.Size(32, 20);
 		this.controls.ValueTextBox.TabIndex = 3;
 		// 
@@ -250,7 +250,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		this.secondValueLabel.Name = ChangeTracker.DecodeString(2104074397, 1, null, '8');
 		this.secondValueLabel.Size = new System.Drawing.Size(48, 20);
 		this.secondValueLabel.TabIndex = 2;
-		this.secondValueLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832636, null, 3);
+		this.secondValueLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832636, null, 3);
 		this.secondValueLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		// 
 		// thirdValueLabel
@@ -324,7 +324,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 			ChangeTracker.DecodeString(2104075740, 8, null, 'G')});
 		this.lineSpeedComboBox.Location = new System.Drawing.Point(10, 50);
 		this.lineSpeedComboBox.MaxDropDownItems = 13;
-		this.lineSpeedComboBox.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833535, null, 8);
+		this.lineSpeedComboBox.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833535, null, 8);
 		this.lineSpeedComboBox.Size = new System.Drawing.Size(215, 21);
 		this.lineSpeedComboBox.TabIndex = 0;
 		this.lineSpeedComboBox.Text = ChangeTracker.DecodeString(2104075632, 0, null, 'µ');
@@ -335,7 +335,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		// 
 		this.connectionsLabel.Font = new System.Drawing.Font(SocketWebResponse.DecodeString(30, 13, 3, 1544756849), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 		this.connectionsLabel.Location = new System.Drawing.Point(10, 20);
-		this.connectionsLabel.Name = MainForm2.Decode(1869460346, 14L, 4, null);
+		this.connectionsLabel.Name = ProfileEditorForm.Decode(1869460346, 14L, 4, null);
 		this.connectionsLabel.Size = new System.Drawing.Size(150, 20);
 		this.connectionsLabel.TabIndex = 2;
 		this.connectionsLabel.Text = SocketWebResponse.DecodeString(9, 26, 5, 1544756744);
@@ -392,7 +392,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		this.Controls.Add(this.retriesGroupBox);
 		this.Controls.Add(this.timingGroupBox);
 		this.Controls.Add(this.controls.Model);
-		this.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832631, null, 5);
+		this.Name = FileDownloader.AbortTransferException.ReadLookupString(1382832631, null, 5);
 		this.Size = new System.Drawing.Size(400, 350);
 		this.retriesGroupBox.ResumeLayout(false);
 		((System.ComponentModel.ISupportInitialize)(this.controls.CountUpDown)).EndInit();

@@ -17,7 +17,7 @@ namespace Helpers
                 case AlgorithmId.Md5:
                     return SettingsStore.DecodeString(2119982199, null, 6, 8);
                 case AlgorithmId.Sha1:
-                    return MainForm2.Decode(1869460127, 5L, 7, null);
+                    return ProfileEditorForm.Decode(1869460127, 5L, 7, null);
                 case AlgorithmId.Sha256:
                     return MenuPresenter.ResolveString(2, typeof(ObjectHelpers), 571028530, null);
                 default:
@@ -48,7 +48,7 @@ namespace Helpers
             {
                 // An algorithm outside the three supported values throws before any file or text
                 // is read.
-                throw new Exception(TextEventArgs.ConcatStrings<string, string>(MainForm2.Decode(1869460176, 11L, 5, input), AlgorithmName(algorithm), 922, 970));
+                throw new Exception(TextEventArgs.ConcatStrings<string, string>(ProfileEditorForm.Decode(1869460176, 11L, 5, input), AlgorithmName(algorithm), 922, 970));
             }
 
             Array hash = null;

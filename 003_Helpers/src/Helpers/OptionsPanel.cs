@@ -208,7 +208,7 @@ namespace Helpers
 			this.middleGroup.Size = new System.Drawing.Size(375, 68);
 			this.middleGroup.TabIndex = 1;
 			this.middleGroup.TabStop = false;
-			this.middleGroup.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832647, null, 0);
+			this.middleGroup.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832647, null, 0);
 			// 
 			// middleCheck
 			// 
@@ -219,7 +219,7 @@ namespace Helpers
 			this.middleCheck.Name = ChangeTracker.DecodeString(2104075035, 5, null, 'á');
 			this.middleCheck.Size = new System.Drawing.Size(355, 18);
 			this.middleCheck.TabIndex = 1;
-			this.middleCheck.Text = MainForm2.Decode(1869459973, 4L, 7, null);
+			this.middleCheck.Text = ProfileEditorForm.Decode(1869459973, 4L, 7, null);
 			// 
 			// enableCheck
 			// 
@@ -230,14 +230,14 @@ namespace Helpers
 			this.enableCheck.Name = ChangeTracker.DecodeString(2104074395, 7, null, '=');
 			this.enableCheck.Size = new System.Drawing.Size(355, 18);
 			this.enableCheck.TabIndex = 0;
-			this.enableCheck.Text = MainForm2.Decode(1869460066, 9L, 3, null);
+			this.enableCheck.Text = ProfileEditorForm.Decode(1869460066, 9L, 3, null);
 			// 
 			// secondaryGroup
 			// 
 			this.secondaryGroup.Controls.AddRange(new System.Windows.Forms.Control[] { this.secondaryCheckB, this.secondaryCheckA });
 			this.secondaryGroup.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.secondaryGroup.Location = new System.Drawing.Point(10, 156);
-			this.secondaryGroup.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833522, null, 5);
+			this.secondaryGroup.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833522, null, 5);
 			this.secondaryGroup.Size = new System.Drawing.Size(375, 68);
 			this.secondaryGroup.TabIndex = 2;
 			this.secondaryGroup.TabStop = false;
@@ -252,7 +252,7 @@ namespace Helpers
 			this.secondaryCheckB.Name = ChangeTracker.DecodeString(2104075846, 8, null, '\u0012');
 			this.secondaryCheckB.Size = new System.Drawing.Size(355, 18);
 			this.secondaryCheckB.TabIndex = 1;
-			this.secondaryCheckB.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832757, null, 2);
+			this.secondaryCheckB.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832757, null, 2);
 			// 
 			// secondaryCheckA
 			// 
@@ -263,7 +263,7 @@ namespace Helpers
 			this.secondaryCheckA.Name = SocketWebResponse.DecodeString(9, 20, 8, 1544756473);
 			this.secondaryCheckA.Size = new System.Drawing.Size(355, 18);
 			this.secondaryCheckA.TabIndex = 0;
-			this.secondaryCheckA.Text = MainForm2.Decode(1869460044, 15L, 0, null);
+			this.secondaryCheckA.Text = ProfileEditorForm.Decode(1869460044, 15L, 0, null);
 			// 
 			// bottomGroup
 			// 
@@ -282,7 +282,7 @@ namespace Helpers
 			this.bottomCheckC.CheckState = System.Windows.Forms.CheckState.Checked;
 			this.bottomCheckC.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.bottomCheckC.Location = new System.Drawing.Point(10, 65);
-			this.bottomCheckC.Name = MainForm2.Decode(1869459848, 5L, 7, null);
+			this.bottomCheckC.Name = ProfileEditorForm.Decode(1869459848, 5L, 7, null);
 			this.bottomCheckC.Size = new System.Drawing.Size(355, 18);
 			this.bottomCheckC.TabIndex = 2;
 			this.bottomCheckC.Text = StringDecoder.LookupString(242928040, 6, typeof(ControlBinder.Binding), 7L);

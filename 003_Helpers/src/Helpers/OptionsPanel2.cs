@@ -145,7 +145,7 @@ namespace Helpers {
 																		 modeCaptionLabel});
 			this.connectionGroup.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.connectionGroup.Location = new System.Drawing.Point(10, 44);
-			this.connectionGroup.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832655, null, 5);
+			this.connectionGroup.Name = FileDownloader.AbortTransferException.ReadLookupString(1382832655, null, 5);
 			this.connectionGroup.Size = new System.Drawing.Size(375, 116);
 			this.connectionGroup.TabIndex = 1;
 			this.connectionGroup.TabStop = false;
@@ -163,7 +163,7 @@ namespace Helpers {
 			// HostBox
 			// 
 			this.controls.HostBox.Location = new System.Drawing.Point(115, 51);
-			this.controls.HostBox.Name = MainForm2.Decode(1869459854, 8L, 1, null);
+			this.controls.HostBox.Name = ProfileEditorForm.Decode(1869459854, 8L, 1, null);
 			this.controls.HostBox.Size = new System.Drawing.Size(205, 20);
 			this.controls.HostBox.TabIndex = 4;
 			this.controls.HostBox.Text = ChangeTracker.DecodeString(2104074322, 6, null, 'É');
@@ -198,7 +198,7 @@ namespace Helpers {
 			modeCaptionLabel.Location = new System.Drawing.Point(10, 20);
 			modeCaptionLabel.Name = StringDecoder.LookupString(242928675, 2, typeof(OptionsDialog.PageKind), 0L);
 			modeCaptionLabel.TabIndex = 0;
-			modeCaptionLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382831458, null, 7);
+			modeCaptionLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831458, null, 7);
 			modeCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
 			// redialGroup
@@ -212,7 +212,7 @@ namespace Helpers {
 																		 this.controls.PortLabel});
 			this.redialGroup.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.redialGroup.Location = new System.Drawing.Point(10, 170);
-			this.redialGroup.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832515, null, 1);
+			this.redialGroup.Name = FileDownloader.AbortTransferException.ReadLookupString(1382832515, null, 1);
 			this.redialGroup.Size = new System.Drawing.Size(375, 85);
 			this.redialGroup.TabIndex = 2;
 			this.redialGroup.TabStop = false;
@@ -237,7 +237,7 @@ namespace Helpers {
 			// valueCaptionLabel
 			// 
 			valueCaptionLabel.Location = new System.Drawing.Point(274, 48);
-			valueCaptionLabel.Name = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833525, null, 2);
+			valueCaptionLabel.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833525, null, 2);
 			valueCaptionLabel.Size = new System.Drawing.Size(94, 23);
 			valueCaptionLabel.TabIndex = 3;
 			valueCaptionLabel.Text = MenuPresenter.ResolveString(6, typeof(HttpHelper.RequestContext), 571029829, null);
@@ -249,7 +249,7 @@ namespace Helpers {
 			this.controls.PasswordLabel.Name = SocketWebResponse.DecodeString(1, 9, 1, 1544756464);
 			this.controls.PasswordLabel.Size = new System.Drawing.Size(206, 23);
 			this.controls.PasswordLabel.TabIndex = 2;
-			this.controls.PasswordLabel.Text = MainForm2.Decode(1869461013, 2L, 5, null);
+			this.controls.PasswordLabel.Text = ProfileEditorForm.Decode(1869461013, 2L, 5, null);
 			this.controls.PasswordLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
 			// UserLabel
@@ -258,7 +258,7 @@ namespace Helpers {
 			this.controls.UserLabel.Name = StringDecoder.LookupString(242928671, 2, typeof(Base32Encoder), 5L);
 			this.controls.UserLabel.Size = new System.Drawing.Size(94, 23);
 			this.controls.UserLabel.TabIndex = 1;
-			this.controls.UserLabel.Text = MainForm2.Decode(1869461108, 0L, 4, null);
+			this.controls.UserLabel.Text = ProfileEditorForm.Decode(1869461108, 0L, 4, null);
 			this.controls.UserLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
 			// PortLabel
@@ -267,7 +267,7 @@ namespace Helpers {
 			this.controls.PortLabel.Name = ChangeTracker.DecodeString(2104075037, 3, null, 'Ô');
 			this.controls.PortLabel.Size = new System.Drawing.Size(206, 23);
 			this.controls.PortLabel.TabIndex = 0;
-			this.controls.PortLabel.Text = MainForm2.Decode(1869461067, 7L, 3, null);
+			this.controls.PortLabel.Text = ProfileEditorForm.Decode(1869461067, 7L, 3, null);
 			this.controls.PortLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
 			// OptionsPanel2

@@ -44,7 +44,7 @@ namespace Helpers
 			{
 				var logoPath = MenuPresenter.ConcatThree<string, string, string>(
 					CharCodes.Decode(659, '˛'),
-					DownloadWorker.DownloadAbortedException.ReadLookupString(1382834049, null, 2),
+					FileDownloader.AbortTransferException.ReadLookupString(1382834049, null, 2),
 					mode == PhotoDialog.DisplayMode.Full
 						? SocketWebResponse.DecodeString(8, 17, 8, 1544756962)
 						: SocketWebResponse.DecodeString(0, 9, 5, 1544756958),
@@ -74,7 +74,7 @@ namespace Helpers
 			var productText = MenuPresenter.ConcatThree<string, string, string>(
 				SettingsStore.DecodeString(2119982441, null, 14, 8),
 				RegistryHelper.GetControlText<System.Windows.Forms.Control>(this, 373, 'Ĝ'),
-				DownloadWorker.DownloadAbortedException.ReadLookupString(1382834166, null, 1),
+				FileDownloader.AbortTransferException.ReadLookupString(1382834166, null, 1),
 				'̟', 889);
 
 			switch (mode)
@@ -83,7 +83,7 @@ namespace Helpers
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
 						ResourceHost.DecodeString(null, 1600164293, '\u0081', 1), 494, 409);
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.VersionLabel,
-						TextEventArgs.ConcatStrings<string, string>(MainForm2.Decode(1869460371, 15L, 2, null), productText, 558, 638), 517, 626);
+						TextEventArgs.ConcatStrings<string, string>(ProfileEditorForm.Decode(1869460371, 15L, 2, null), productText, 558, 638), 517, 626);
 					break;
 				case PhotoDialog.DisplayMode.Hidden:
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
@@ -92,7 +92,7 @@ namespace Helpers
 						MenuPresenter.ConcatThree<string, string, string>(
 							MenuPresenter.ResolveString(7, typeof(MainForm6.FileEntry), 571028243, null),
 							RegistryHelper.GetControlText<System.Windows.Forms.Control>(this, 428, 'ǅ'),
-							MainForm2.Decode(1869459539, 9L, 1, null), '˪', 652),
+							ProfileEditorForm.Decode(1869459539, 9L, 1, null), '˪', 652),
 						306, 325);
 					break;
 				case PhotoDialog.DisplayMode.Wide:
@@ -111,7 +111,7 @@ namespace Helpers
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
 						SymmetricEncryptor.GetCachedString(5, 1L, 231392270, 10), 116, 3);
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.VersionLabel,
-						DownloadWorker.DownloadAbortedException.ReadLookupString(1382832157, null, 3), 601, 558);
+						FileDownloader.AbortTransferException.ReadLookupString(1382832157, null, 3), 601, 558);
 					break;
 				// Standard and any byte value outside the named modes both take this branch.
 				case PhotoDialog.DisplayMode.Standard:
@@ -119,7 +119,7 @@ namespace Helpers
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.TitleLabel,
 						SymmetricEncryptor.GetCachedString(8, 11L, 231392430, 5), 882, 773);
 					ControlHelper.SetText<string, System.Windows.Forms.Control>(this.controls.VersionLabel,
-						TextEventArgs.ConcatStrings<string, string>(DownloadWorker.DownloadAbortedException.ReadLookupString(1382834125, null, 6), productText, 907, 987), 335, 312);
+						TextEventArgs.ConcatStrings<string, string>(FileDownloader.AbortTransferException.ReadLookupString(1382834125, null, 6), productText, 907, 987), 335, 312);
 					break;
 			}
 
@@ -134,27 +134,27 @@ namespace Helpers
 				this.controls.DescriptionLabel.Text = string.Concat(new object[]
 				{
 					separator,
-					DownloadWorker.DownloadAbortedException.ReadLookupString(1382832319, null, 0),
+					FileDownloader.AbortTransferException.ReadLookupString(1382832319, null, 0),
 					separator,
 					ImageResources.DecryptString(8, 875229891, 'd'),
 					separator,
 					MenuPresenter.ResolveString(0, typeof(NumericHelper), 571028269, null),
 					separator,
-					MainForm2.Decode(1869460474, 3L, 8, null),
+					ProfileEditorForm.Decode(1869460474, 3L, 8, null),
 					separator,
 					SettingsStore.DecodeString(2119982403, null, 10, 1),
 					separator,
-					DownloadWorker.DownloadAbortedException.ReadLookupString(1382832362, null, 4),
+					FileDownloader.AbortTransferException.ReadLookupString(1382832362, null, 4),
 				});
 				return;
 			}
 
-			this.controls.DescriptionLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832324, null, 5);
+			this.controls.DescriptionLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832324, null, 5);
 
 			headerLabel.Text = ChangeTracker.DecodeString(2104075456, 5, null, 'Y');
 			this.controls.CopyrightLabel.Text = ChangeTracker.DecodeString(2104074324, 0, null, '§');
 			noteLabel.Text = ResourceHost.DecodeString(null, 1600164137, '\u001B', 3);
-			this.controls.OkButton.Text = MainForm2.Decode(1869460264, 4L, 3, null);
+			this.controls.OkButton.Text = ProfileEditorForm.Decode(1869460264, 4L, 3, null);
 			// The checkbox is only made visible in Full mode.
 			this.controls.ShowOnStartupCheckBox.Visible = true;
 		}
@@ -206,7 +206,7 @@ namespace Helpers
 			BrowserScanner.SetTabStop<System.Windows.Forms.PictureBox>(this.controls.LogoBox, false, 710, 742);
 
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.TitleLabel,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832523, null, 6), 9F,
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832523, null, 6), 9F,
 				System.Drawing.FontStyle.Regular, System.Drawing.
 				GraphicsUnit.Point, (byte)0), 'Ɔ', 425);
 
@@ -222,7 +222,7 @@ namespace Helpers
 				1, 635, 'Ȯ');
 
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.VersionLabel,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832521, null, 4), 9F,
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832521, null, 4), 9F,
 				System.Drawing.FontStyle.Regular,
 				System.Drawing.GraphicsUnit.Point, (byte)0), 
 				'ʷ', 664);
@@ -230,13 +230,13 @@ namespace Helpers
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.VersionLabel, new System.Drawing.
 				Point(155, 72), 551, 630);
 			CategoryView.SetControlName<string, System.Windows.Forms.Control>(this.controls.VersionLabel, 
-				DownloadWorker.DownloadAbortedException.ReadLookupString(1382833524, null, 3), 757, 'ʥ');
+				FileDownloader.AbortTransferException.ReadLookupString(1382833524, null, 3), 757, 'ʥ');
 			ResizeControl<System.Windows.Forms.Control>(this.controls.VersionLabel,
 				new System.Drawing.Size(507, 48), 691, 730);
 			ConfiguredWebClient.SetTabIndex<System.Windows.Forms.Control>(this.controls.VersionLabel, 2, 212, '\u0081');
 
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(headerLabel,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832520, null, 5), 11.25F,
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832520, null, 5), 11.25F,
 				System.Drawing.FontStyle.Bold,
 				System.Drawing.GraphicsUnit.Point, (byte)0), 'ŋ', 356);
 
@@ -260,7 +260,7 @@ namespace Helpers
 			ConfiguredWebClient.SetTabIndex<System.Windows.Forms.Control>(this.controls.CopyrightLabel, 7, 690, '˧');
 
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.DescriptionLabel,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832526, null, 3), 9.75F,
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832526, null, 3), 9.75F,
 				System.Drawing.FontStyle.Regular,
 				System.Drawing.GraphicsUnit.Point, (byte)0), 'Ȱ', 543);
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.DescriptionLabel,
@@ -273,7 +273,7 @@ namespace Helpers
 			ConfiguredWebClient.SetTabIndex<System.Windows.Forms.Control>(this.controls.DescriptionLabel, 8, 623, 'Ⱥ');
 
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(noteLabel,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832517, null, 8),
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832517, null, 8),
 				9F,
 				System.Drawing.FontStyle.Regular,
 				System.Drawing.GraphicsUnit.Point,
@@ -315,14 +315,14 @@ namespace Helpers
 			UpdateChecker.ApplyFlatStyle<System.Windows.Forms.ButtonBase>(this.controls.ShowOnStartupCheckBox, System.Windows.Forms.
 				FlatStyle.System, 45, 82);
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.ShowOnStartupCheckBox,
-				new System.Drawing.Font(DownloadWorker.DownloadAbortedException.ReadLookupString(1382832527, null, 2), 8.25F,
+				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832527, null, 2), 8.25F,
 				System.Drawing.FontStyle.Regular,
 				System.Drawing.GraphicsUnit.Point, (byte)0), '\u0018', 55);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.ShowOnStartupCheckBox,
 				new System.Drawing.Point(157, 295), 331, 282);
 			CategoryView.SetControlName<string, System.Windows.Forms.Control>(this.controls.ShowOnStartupCheckBox,
-				MainForm2.Decode(1869459848, 0L, 7, null), 100, '4');
+				ProfileEditorForm.Decode(1869459848, 0L, 7, null), 100, '4');
 			this.controls.ShowOnStartupCheckBox.Size = new System.Drawing.Size(499, 22);
 			this.controls.ShowOnStartupCheckBox.TabIndex = 11;
 			this.controls.ShowOnStartupCheckBox.Text = ResourceHost.DecodeString(null, 1600164170, '!', 2);
@@ -347,7 +347,7 @@ namespace Helpers
 			base.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.Name = MainForm2.Decode(1869460276, 8L, 1, null);
+			this.Name = ProfileEditorForm.Decode(1869460276, 8L, 1, null);
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.TopMost = true;

@@ -110,7 +110,7 @@ namespace Helpers {
             this.sharedControls.folderPicker.Size = new Size(375, 251);
             this.sharedControls.folderPicker.TabIndex = 1;
             this.sharedControls.folderPicker.TabStop = false;
-            this.sharedControls.folderPicker.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833845, null, 0);
+            this.sharedControls.folderPicker.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833845, null, 0);
             this.sharedControls.folderPicker.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.sharedControls.folderPicker.Controls.Add(this.bypassLinkLabel);
             this.sharedControls.folderPicker.Controls.Add(this.noneProxyCheckBox);
@@ -146,11 +146,11 @@ namespace Helpers {
 
             this.proxyVersionComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.proxyVersionComboBox.Items.AddRange(new object[] {
-            DownloadWorker.DownloadAbortedException.ReadLookupString(1382833821, null, 3),
+            FileDownloader.AbortTransferException.ReadLookupString(1382833821, null, 3),
             SymmetricEncryptor.GetCachedString(1, 10L, 231393054, 11),
-            DownloadWorker.DownloadAbortedException.ReadLookupString(1382833812, null, 5),
+            FileDownloader.AbortTransferException.ReadLookupString(1382833812, null, 5),
             SymmetricEncryptor.GetCachedString(4, 4L, 231393043, 14),
-            DownloadWorker.DownloadAbortedException.ReadLookupString(1382833793, null, 4),
+            FileDownloader.AbortTransferException.ReadLookupString(1382833793, null, 4),
             SettingsStore.DecodeString(2119982891, null, 3, 8)});
             this.proxyVersionComboBox.Location = new System.Drawing.Point(265, 198);
             this.proxyVersionComboBox.Name = "comboBoxProxyVersion";
@@ -235,12 +235,12 @@ namespace Helpers {
             this.sharedControls.pathTextBox.Text = path;
             // The first match wins and returns, so the second check only runs when the first text
             // is absent.
-            if (-1 != this.sharedControls.pathTextBox.Text.IndexOf(MainForm2.Decode(1869459508, 3L, 4, null)))
+            if (-1 != this.sharedControls.pathTextBox.Text.IndexOf(ProfileEditorForm.Decode(1869459508, 3L, 4, null)))
             {
                 this.bypassListTextBox.Text = StringDecoder.LookupString(242929369, 0, typeof(ControlHolder), 13L);
                 return;
             }
-            if (-1 != this.sharedControls.pathTextBox.Text.IndexOf(MainForm2.Decode(1869459505, 12L, 7, null)))
+            if (-1 != this.sharedControls.pathTextBox.Text.IndexOf(ProfileEditorForm.Decode(1869459505, 12L, 7, null)))
                 this.bypassListTextBox.Text = StringDecoder.LookupString(242929383, 1, typeof(DownloadsForm2), 8L);
         }
         private void OnDefaultProxyClick(object sender, EventArgs e)

@@ -90,9 +90,9 @@ namespace Helpers
             this.setURLComboBox();
             var tooltip = new System.Windows.Forms.ToolTip();
             tooltip.SetToolTip(model.OptionCheckBox, ChangeTracker.DecodeString(2104077468, 1, null, '\\'));
-            tooltip.SetToolTip(model.PathTextBox, MainForm2.Decode(1869462484, 11L, 4, null));
+            tooltip.SetToolTip(model.PathTextBox, ProfileEditorForm.Decode(1869462484, 11L, 4, null));
             tooltip.SetToolTip(model.UrlTextBox, StringDecoder.LookupString(242927583, 3, typeof(PhotoDialog.DisplayMode), 6L));
-            tooltip.SetToolTip(model.OpenButton, DownloadWorker.DownloadAbortedException.ReadLookupString(1382830346, null, 0));
+            tooltip.SetToolTip(model.OpenButton, FileDownloader.AbortTransferException.ReadLookupString(1382830346, null, 0));
         }
 
         /// <summary>
@@ -194,10 +194,10 @@ namespace Helpers
 			// cookiesLabel
 			//
 			this.cookiesLabel.Location = new System.Drawing.Point(8, 76);
-			this.cookiesLabel.Name = MainForm2.Decode(1869460967, 0L, 4, null);
+			this.cookiesLabel.Name = ProfileEditorForm.Decode(1869460967, 0L, 4, null);
 			this.cookiesLabel.Size = new System.Drawing.Size(85, 20);
 			this.cookiesLabel.TabIndex = 7;
-			this.cookiesLabel.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382832656, null, 0);
+			this.cookiesLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832656, null, 0);
 			this.cookiesLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			//
 			// PathTextBox
@@ -221,7 +221,7 @@ namespace Helpers
 			//
 			this.passwordTextBox.Enabled = false;
 			this.passwordTextBox.Location = new System.Drawing.Point(370, 16);
-			this.passwordTextBox.Name = MainForm2.Decode(1869459854, 3L, 1, null);
+			this.passwordTextBox.Name = ProfileEditorForm.Decode(1869459854, 3L, 1, null);
 			this.passwordTextBox.PasswordChar = '*';
 			this.passwordTextBox.TabIndex = 4;
 			this.passwordTextBox.Text = ChangeTracker.DecodeString(2104074324, 0, null, '\u0092');
@@ -260,7 +260,7 @@ namespace Helpers
 			this.model.OptionCheckBox.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
 			this.model.OptionCheckBox.Size = new System.Drawing.Size(100, 20);
 			this.model.OptionCheckBox.TabIndex = 0;
-			this.model.OptionCheckBox.Text = DownloadWorker.DownloadAbortedException.ReadLookupString(1382833527, null, 4);
+			this.model.OptionCheckBox.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833527, null, 4);
 			this.model.OptionCheckBox.CheckedChanged += new System.EventHandler(this.loginCheckBox_CheckedChanged);
 			//
 			// PrimaryButton
@@ -270,7 +270,7 @@ namespace Helpers
 			this.model.PrimaryButton.Name = ResourceHost.DecodeString(null, 1600166065, '»', 7);
 			this.model.PrimaryButton.Size = new System.Drawing.Size(75, 21);
 			this.model.PrimaryButton.TabIndex = 3;
-			this.model.PrimaryButton.Text = MainForm2.Decode(1869459851, 4L, 8, null);
+			this.model.PrimaryButton.Text = ProfileEditorForm.Decode(1869459851, 4L, 8, null);
 			this.model.PrimaryButton.Click += new System.EventHandler(this.okButton_Click);
 			//
 			// SecondaryButton
@@ -314,7 +314,7 @@ namespace Helpers
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.Name = MainForm2.Decode(1869462365, 12L, 7, null);
+			this.Name = ProfileEditorForm.Decode(1869462365, 12L, 7, null);
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = ImageResources.DecryptString(6, 875227112, 'm');
@@ -437,8 +437,8 @@ namespace Helpers
                 {
                     MessageBox.Show(this,
                                     ImageResources.DecryptString(2, 875230293, '\u0099') + unsupported +
-                                    DownloadWorker.DownloadAbortedException.ReadLookupString(1382830504, null, 7),
-                                    MainForm2.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK);
+                                    FileDownloader.AbortTransferException.ReadLookupString(1382830504, null, 7),
+                                    ProfileEditorForm.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK);
                     // DialogResult None keeps the modal dialog open after the message so the user
                     // can correct the address.
                     DialogResult = DialogResult.None;
@@ -486,7 +486,7 @@ namespace Helpers
             catch (Exception ex)
             {
                 MessageBox.Show(this, SymmetricEncryptor.GetCachedString(7, 10L, 231394416, 15) + ExtractErrorDetail(ex),
-                                MainForm2.Decode(1869459945, 3L, 0, null), MessageBoxButtons.OK);
+                                ProfileEditorForm.Decode(1869459945, 3L, 0, null), MessageBoxButtons.OK);
                 // Any failure while building the job keeps the dialog open instead of closing with
                 // OK.
                 DialogResult = DialogResult.None;

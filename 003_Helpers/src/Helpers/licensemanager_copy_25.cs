@@ -55,7 +55,7 @@ namespace Helpers
         {
             // A null value adds nothing, so only the leading and trailing strings are joined.
             return ImageResources.DecryptString(4, 875229806, 'þ')
-                + ((value == null) ? string.Empty : MenuPresenter.ConcatThree<string, string, string>(MainForm2.Decode(1869460234, 6L, 2, value), value, MenuPresenter.ResolveString(4, typeof(ArrayAndUiHelpers), 571028725, value), '\u033C', 858))
+                + ((value == null) ? string.Empty : MenuPresenter.ConcatThree<string, string, string>(ProfileEditorForm.Decode(1869460234, 6L, 2, value), value, MenuPresenter.ResolveString(4, typeof(ArrayAndUiHelpers), 571028725, value), '\u033C', 858))
                 + SymmetricEncryptor.GetCachedString(8, 13L, 231392325, 5);
         }
 

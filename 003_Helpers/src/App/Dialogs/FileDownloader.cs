@@ -1082,6 +1082,26 @@ namespace App.Dialogs
 
 		public class AbortTransferException : Exception
 		{
+			internal static string ReadLookupString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
+
+			internal static bool IsChecked<T>(T radioButton, int key1, char key2) where T : RadioButton
+			{
+				if ((key1 ^ key2) != 19)
+				{
+					return false;
+				}
+				return radioButton.Checked;
+			}
+
+			internal static int Ⴗ(ref System.Drawing.Rectangle rectangle, int key1, int key2)
+			{
+				if ((key1 ^ key2) != 17)
+				{
+					return 0;
+				}
+				return rectangle.Left;
+			}
+
 			public AbortTransferException()
 			{
 			}

@@ -15,6 +15,8 @@ namespace App.Settings
 	/// </summary>
 	public partial class ProfileEditorForm : Form
     {
+		internal static string Decode(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
         #region Variables and Const
 
         public const string DefaultCategory = "General";
