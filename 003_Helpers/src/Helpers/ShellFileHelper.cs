@@ -24,6 +24,16 @@ namespace Helpers
 			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)] public string TypeName;
 		}
 
+		// The SHGFI_ flags of SHGetFileInfo that this class passes
+		[Flags]
+		private enum ShellFileInfoFlags : uint
+		{
+			SmallIcon = 0x1,
+			UseFileAttributes = 0x10,
+			Icon = 0x100,
+			TypeName = 0x400
+		}
+
 		// Import the native SHGetFileInfo function
 		[DllImport("Shell32.dll", EntryPoint = "SHGetFileInfo")]
 		private static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, out ShellFileInfo psfi, uint cbfileInfo, ShellFileInfoFlags uFlags);
