@@ -104,5 +104,14 @@ namespace Helpers
         {
             treeView.SelectedImageIndex = imageIndex;
         }
+
+        internal static int CompareOrIndexOf(string first, string second, int key1, int key2)
+        {
+            if ((key1 ^ key2) != 40)
+            {
+                return 0;
+            }
+            return string.Compare(first, second);
+        }
     }
 }

@@ -127,6 +127,33 @@ namespace Helpers
 			}
 		}
 
+		internal static System.Security.Cryptography.MD5 CreateMd5(int key1, int key2)
+		{
+			if ((key1 ^ key2) != 26)
+			{
+				return null;
+			}
+			return System.Security.Cryptography.MD5.Create();
+		}
+
+		internal static System.Net.WebHeaderCollection GetHeaders(System.Net.WebRequest request, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 90)
+			{
+				return null;
+			}
+			return request.Headers;
+		}
+
+		internal static void ShowControl<T>(T control, int key1, int key2) where T : Control
+		{
+			if ((key1 ^ key2) != 8)
+			{
+				return;
+			}
+			control.SuspendLayout();
+		}
+
 		public class RegistryEntry
 		{
 			public string Name;

@@ -39,6 +39,33 @@ namespace Helpers
 			return IntPtr.Size == 8;
 		}
 
+		internal static System.IO.StreamWriter CreateTextFile(string path, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 66)
+			{
+				return null;
+			}
+			return System.IO.File.CreateText(path);
+		}
+
+		internal static System.Net.WebHeaderCollection GetHeaders(System.Net.WebClient client, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 40)
+			{
+				return null;
+			}
+			return client.Headers;
+		}
+
+		internal static string JoinStrings<T>(T separator, string[] values, int key1, int key2) where T : class
+		{
+			if ((key1 ^ key2) != 69)
+			{
+				return null;
+			}
+			return string.Join((string)(object)separator, values);
+		}
+
 		public class ShellInterop
 		{
 			[DllImport("Shlwapi.dll", EntryPoint = "AssocQueryString", CharSet = CharSet.Auto, SetLastError = true)]
@@ -64,6 +91,15 @@ namespace Helpers
 				AssocQueryString(AssocFlags.FlagSixtyFour, OptionKind.Value2, extension, null, builder, ref length);
 
 				return builder.ToString();
+			}
+
+			internal static void AddClickHandler<THandler, TControl>(TControl control, THandler handler, int key1, int key2) where TControl : Control
+			{
+				if ((key1 ^ key2) != 45)
+				{
+					return;
+				}
+				control.Click += (EventHandler)(object)handler;
 			}
 
 			public enum OptionKind : int

@@ -241,6 +241,24 @@ namespace Helpers
 			Dispose(true);
 		}
 
+		internal static void ActivateWindow(Form form, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 68)
+			{
+				return;
+			}
+			form.Activate();
+		}
+
+		internal static string JoinText<T0, T1, T2>(T0 first, T1 second, T2 third, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 60)
+			{
+				return null;
+			}
+			return string.Concat(first, second, third);
+		}
+
 		internal sealed class ControlGroup
 		{
 			internal FlatGroupBox BrowseButton;

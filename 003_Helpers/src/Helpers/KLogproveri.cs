@@ -155,5 +155,32 @@ namespace Helpers
                 toolBar.Appearance = barapr;
             }
         }
+
+        internal static bool IsLetter(char character, int key1, int key2)
+        {
+            if ((key1 ^ key2) != 33)
+            {
+                return false;
+            }
+            return char.IsLetter(character);
+        }
+
+        internal static void SetText<TText, TControl>(TControl control, TText text, int key1, int key2) where TControl : Control
+        {
+            if ((key1 ^ key2) != 119)
+            {
+                return;
+            }
+            control.Text = (string)(object)text;
+        }
+
+        internal static string TrimText<T>(T text, int key1, int key2) where T : class
+        {
+            if ((key1 ^ key2) != 36)
+            {
+                return null;
+            }
+            return ((string)(object)text).Trim();
+        }
     }
 }

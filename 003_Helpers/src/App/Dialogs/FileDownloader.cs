@@ -405,6 +405,15 @@ namespace App.Dialogs
 			return MainForm.cookieJar;
 		}
 
+		internal static string GetFileNameFromPath(string path, int startIndex, int length, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 90)
+			{
+				return null;
+			}
+			return path.Substring(startIndex, length);
+		}
+
 		public static WebProxy CreateProxy(ProxySettings cr)
 		{
 			ProxyInfo info = cr.Proxy;
@@ -1077,6 +1086,33 @@ namespace App.Dialogs
 			{
 				Stream = stream;
 				AsyncResult = asyncResult;
+			}
+
+			internal static void CloseStream<T>(T stream, int key1, int key2) where T : Stream
+			{
+				if ((key1 ^ key2) != 14)
+				{
+					return;
+				}
+				stream.Close();
+			}
+
+			internal static void ႭႣ<T>(T toolTip, int delay, int key1, int key2) where T : ToolTip
+			{
+				if ((key1 ^ key2) != 104)
+				{
+					return;
+				}
+				toolTip.AutoPopDelay = delay;
+			}
+
+			internal static void Ⴓ<T>(T groupBox, FlatStyle style, int key1, int key2) where T : GroupBox
+			{
+				if ((key1 ^ key2) != 49)
+				{
+					return;
+				}
+				groupBox.FlatStyle = style;
 			}
 		}
 

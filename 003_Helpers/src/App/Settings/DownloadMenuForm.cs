@@ -409,6 +409,15 @@ namespace App.Settings
 			m_mainForm.ReloadDownloads();
 		}
 
+		internal static int GetWindowMessage(ref Message message, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 74)
+			{
+				return 0;
+			}
+			return message.Msg;
+		}
+
 		internal static void UpdateItem(DownloadItem item, bool notify, MainForm2 form)
 		{
 			if (item.Reader != null)

@@ -347,6 +347,15 @@ namespace App.Settings
 			return Color.FromArgb(red, green, blue);
 		}
 
+		internal static bool PathExists(string path, int key1, int key2)
+		{
+			if ((key1 ^ key2) != 95)
+			{
+				return false;
+			}
+			return System.IO.File.Exists(path);
+		}
+
 		private void InitializeComponent()
 		{
 			this.sizeLabel = new System.Windows.Forms.Label();
