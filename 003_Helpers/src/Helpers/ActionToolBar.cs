@@ -15,7 +15,7 @@ namespace Helpers
         public System.Windows.Forms.ToolBarButton SixthButton;
         public System.Windows.Forms.ToolBarButton SeventhButton;
         public System.Windows.Forms.ToolBarButton EighthButton;
-        private OptionsDialog.ToolbarHolder buttonState;
+        private TreePickerForm.ToolbarHolder buttonState;
 
         static ActionToolBar()
         {
@@ -26,7 +26,7 @@ namespace Helpers
         {
                  // The holder keeps which button is hovered (backButton) and which is pressed
                  // (forwardButton); both are null when none.
-                 this.buttonState = new OptionsDialog.ToolbarHolder();
+                 this.buttonState = new TreePickerForm.ToolbarHolder();
                    this.buttonState.Options = owner;
           // The image list must be set before the buttons are added so their ImageIndex values
           // point into it.

@@ -81,7 +81,7 @@ namespace Helpers
 			{
 				name = context.SecondValue.GetNotifyStore().Folders.DefaultPath;
 			}
-			DownloadsForm.OpenFileLocation(context.SecondValue, TextEventArgs.ConcatStrings(name, SettingsStore.DecodeString(2119982875, null, 12, 5), 977, 897));
+			DownloadMenuForm.OpenFileLocation(context.SecondValue, TextEventArgs.ConcatStrings(name, SettingsStore.DecodeString(2119982875, null, 12, 5), 977, 897));
 		}
 
 

@@ -28,7 +28,7 @@ public DateTime StartTime;
 public DateTime EndTime;
 public string Comment;
 public DownloadWorker2 Connection;
-public DetailsForm WorkQueue;
+public ProgressDialog WorkQueue;
 public Thread Worker;
 public DownloadState State;
 public string Caption;
@@ -185,7 +185,7 @@ object pendingPath=key.GetValue(FileDownloader.AbortTransferException.ReadLookup
 if (pendingPath!=null) {
 key.DeleteValue(FileDownloader.AbortTransferException.ReadLookupString(1382832705,null,2),false);
 LocalPath=(string)pendingPath+SettingsStore.DecodeString(2119982875,null,1,5)+Owner+StringDecoder.LookupString(242927910,7,typeof(ControlHolder.Section),8L);
-Size=DownloadWorker.GetFileSize(LocalPath);
+Size=FileDownloader.GetFileSize(LocalPath);
 TimeGate segment=new TimeGate();
 segment.Now=Offset-1;
 segment.Timeout=Size;
@@ -195,7 +195,7 @@ keepExisting=false;
 LocalPath=(string)key.GetValue("SaveHashLocation",null);
 }
 LoadSegments(key,this,keepExisting);
-Size=DownloadsForm.GetTotalSize(this);
+Size=DownloadMenuForm.GetTotalSize(this);
 key.Close();
 } catch ( Exception) { }
 }

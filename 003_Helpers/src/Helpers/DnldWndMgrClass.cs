@@ -9,7 +9,7 @@ namespace Helpers {
 		public long Start;
 		public long Now;
 		public long Timeout;
-		public DownloadWorker Context;
+		public FileDownloader Context;
 		public byte Mode=1;
 		public short Slot;
 		

@@ -16,7 +16,7 @@ namespace Helpers
         private DownloadItem item;
         private FileDownloader.AbortTransferException.ControlHolder controls = new FileDownloader.AbortTransferException.ControlHolder();
 
-        public DownloadForm(DetailsForm form)
+        public DownloadForm(ProgressDialog form)
         {
             controls.Form = form;
             item = controls.Form.GetItem();
@@ -73,7 +73,7 @@ namespace Helpers
                 // close box is ticked the form closes below and the refresh is skipped.
                 if (!controls.Form.CloseCheckBox.Checked)
                 {
-                    DetailsForm.UpdateOpenButton(controls.Form.OpenButton, controls.Form.OpenCheckBox, item);
+                    ProgressDialog.UpdateOpenButton(controls.Form.OpenButton, controls.Form.OpenCheckBox, item);
                 }
                 // The follow-up steps run in a fixed order: command, open file, open folder, then
                 // close. Closing last lets the earlier clicks act while the form still exists.
@@ -122,7 +122,7 @@ namespace Helpers
         {
             ListView listView;
             int difference;
-            DownloadWorker worker;
+            FileDownloader worker;
             if (item.Connection == null)
             {
                 return;
@@ -159,7 +159,7 @@ namespace Helpers
             {
                 for (int index = 0; index < item.Connection.Workers.Count; index++)
                 {
-                    worker = (DownloadWorker)item.Connection.Workers[index];
+                    worker = (FileDownloader)item.Connection.Workers[index];
                     // Rows are numbered from 1 for display, so worker 0 shows as "1".
                     listView.Items[index].Text = (index + 1).ToString();
                     listView.Items[index].SubItems[1].Text = worker.BytesDownloaded.ToString();

@@ -58,7 +58,7 @@ namespace Helpers
       public bool IsResumable;
       internal volatile object StateLock;
       internal volatile bool RememberChoice;
-      internal volatile DownloadWorker LastPart;
+      internal volatile FileDownloader LastPart;
       private DownloadItem resourceDownloading;
 
       #endregion
@@ -203,7 +203,7 @@ namespace Helpers
       /// <summary>
       /// Gives a finished connection a new segment split off another one.
       /// </summary>
-      public bool TryRemovePart(DownloadWorker part)
+      public bool TryRemovePart(FileDownloader part)
       {
          lock (resourceDownloading.Items)
          {
@@ -224,7 +224,7 @@ namespace Helpers
       /// <summary>
       /// Finds the segment with the most bytes left, other than the one of the given connection.
       /// </summary>
-      public TimeGate FindSegmentFor(DownloadWorker part)
+      public TimeGate FindSegmentFor(FileDownloader part)
       {
          // An Offset of -1 means the total size is unknown, so the file cannot be split.
          if (resourceDownloading.Offset == -1)
@@ -373,9 +373,9 @@ namespace Helpers
          return part;
       }
 
-      protected DownloadWorker CreatePart(TimeGate segment)
+      protected FileDownloader CreatePart(TimeGate segment)
       {
-         DownloadWorker part = new DownloadWorker(owner, resourceDownloading, segment);
+         FileDownloader part = new FileDownloader(owner, resourceDownloading, segment);
          AddPart(part);
          return part;
       }
@@ -386,7 +386,7 @@ namespace Helpers
             return;
 
          resourceDownloading.AddSegment(segment);
-         DownloadWorker part = CreatePart(segment);
+         FileDownloader part = CreatePart(segment);
          part.StartThread();
       }
 
@@ -396,7 +396,7 @@ namespace Helpers
          // not rebuilt.
          if (!rebuild && Connections.Count != 0)
          {
-            foreach (DownloadWorker part in Connections)
+            foreach (FileDownloader part in Connections)
                part.StartThread();
             return;
          }
@@ -430,11 +430,11 @@ namespace Helpers
          if (item.Priority != 0 || item.Size <= 0L)
             return;
 
-         IsResumable = !DownloadWorker.IsPathSafe(item.Owner);
+         IsResumable = !FileDownloader.IsPathSafe(item.Owner);
          string folder = item.Group;
 
          bool retry = false;
-         if (!DownloadWorker.TryRunWithRetry(resourceDownloading, owner, false, ref retry, true))
+         if (!FileDownloader.TryRunWithRetry(resourceDownloading, owner, false, ref retry, true))
             return;
 
          // Old segments and partial files are removed before a restart, so no stale data is merged
@@ -470,7 +470,7 @@ namespace Helpers
       private void ProbeDownload()
       {
          bool retry = false;
-         DownloadWorker.TryRunWithRetry(resourceDownloading, owner, false, ref retry, false);
+         FileDownloader.TryRunWithRetry(resourceDownloading, owner, false, ref retry, false);
          // The reset runs only if the probe found a size; if Offset is still -1 the existing state
          // is kept.
          if (resourceDownloading.Offset == -1L)
@@ -525,9 +525,9 @@ namespace Helpers
                   resourceDownloading.Priority = 1;
 
                if (resourceDownloading.WorkQueue != null
-                  && OptionsDialog.TryFocusControl(resourceDownloading.WorkQueue.SegmentList, 'Ϭ', 960))
+                  && TreePickerForm.TryFocusControl(resourceDownloading.WorkQueue.SegmentList, 'Ϭ', 960))
                {
-                  DetailsForm.UpdateSegmentList(resourceDownloading.WorkQueue.SegmentList,
+                  ProgressDialog.UpdateSegmentList(resourceDownloading.WorkQueue.SegmentList,
                      resourceDownloading.WorkQueue.SegmentImages, resourceDownloading);
                }
 
@@ -593,7 +593,7 @@ namespace Helpers
          bool retry = false;
          bool noTarget = item.Group == null
             || item.Group == ChangeTracker.DecodeString(2104074327, 3, null, 'Ð');
-         return DownloadWorker.TryRunWithRetry(item, owner, noTarget, ref retry, false);
+         return FileDownloader.TryRunWithRetry(item, owner, noTarget, ref retry, false);
       }
 
       public void Begin()
@@ -640,7 +640,7 @@ namespace Helpers
 
             if (resourceDownloading.State != DownloadItem.DownloadState.Idle
                && owner.GetNotifyStore().Cache.ShowDetailsOnStart)
-               DetailsForm.Open(resourceDownloading, owner);
+               ProgressDialog.Open(resourceDownloading, owner);
 
             ChartControl.LayoutItems(resourceDownloading);
             if (resourceDownloading.State != DownloadItem.DownloadState.Idle)
@@ -693,8 +693,8 @@ namespace Helpers
                context.RangeEnd = 0L;
                context.Retries = 0;
                context.Redirects = 0;
-               DownloadWorker.InitRequestContext(ref context, resourceDownloading, owner);
-               DownloadWorker.SyncRequestRange(resourceDownloading, context);
+               FileDownloader.InitRequestContext(ref context, resourceDownloading, owner);
+               FileDownloader.SyncRequestRange(resourceDownloading, context);
             }
 
             if (!force && resourceDownloading.Priority != 1)
@@ -722,11 +722,11 @@ namespace Helpers
             stopped = true;
             if (Connections.Count != 0)
             {
-               foreach (DownloadWorker part in Connections)
+               foreach (FileDownloader part in Connections)
                   part.Stop();
 
                // The item counts as stopped only when every connection cancels.
-               foreach (DownloadWorker part in Connections)
+               foreach (FileDownloader part in Connections)
                   if (!part.Cancel())
                      stopped = false;
             }
@@ -755,7 +755,7 @@ namespace Helpers
 
             // Returns one above the highest ThreadIndex, or 1 when there are no connections.
             byte highest = 0;
-            foreach (DownloadWorker part in Connections)
+            foreach (FileDownloader part in Connections)
                if (part.ThreadIndex > highest)
                   highest = part.ThreadIndex;
 
@@ -763,7 +763,7 @@ namespace Helpers
          }
       }
 
-      protected void AddPart(DownloadWorker part)
+      protected void AddPart(FileDownloader part)
       {
          Connections.Add(part);
       }
@@ -798,8 +798,8 @@ namespace Helpers
       /// <summary>
       /// Moves the finished temporary file to its destination, once for all connections.
       /// </summary>
-      public static bool TryRetryPart(DownloadItem item, DownloadWorker part, ref object stateLock,
-         ref bool remember, ref DownloadWorker lastPart)
+      public static bool TryRetryPart(DownloadItem item, FileDownloader part, ref object stateLock,
+         ref bool remember, ref FileDownloader lastPart)
       {
          // The checks are repeated inside the lock so only one connection moves the file; the rest
          // return true once remember or lastPart is set.
@@ -883,7 +883,7 @@ namespace Helpers
          if (resourceDownloading.WorkQueue != null)
             resourceDownloading.WorkQueue.ProgressChart.Redraw();
 
-         if (!DownloadsForm.TryRemoveItem(resourceDownloading, owner))
+         if (!DownloadMenuForm.TryRemoveItem(resourceDownloading, owner))
             InvokeOnUI(owner);
       }
 
@@ -903,7 +903,7 @@ namespace Helpers
       /// Called when a connection has finished its segment. Either gives it new work or
       /// completes the download.
       /// </summary>
-      public void HandlePart(DownloadWorker part, ref bool retried)
+      public void HandlePart(FileDownloader part, ref bool retried)
       {
          retried = false;
 
@@ -920,7 +920,7 @@ namespace Helpers
                PauseDownload();
                for (int i = 0; i < Connections.Count; i++)
                {
-                  DownloadWorker other = (DownloadWorker)Connections[i];
+                  FileDownloader other = (FileDownloader)Connections[i];
                   if (other != part && other != LastPart)
                      other.Cancel();
                }
@@ -1185,7 +1185,7 @@ namespace Helpers
          {
             // Downloads that cannot be resumed, with a name that passes IsPathSafe, show a message
             // and no dialog.
-            if (IsResumable && DownloadWorker.IsPathSafe(resourceDownloading.Owner))
+            if (IsResumable && FileDownloader.IsPathSafe(resourceDownloading.Owner))
             {
                BuildUrlPath();
                return;
@@ -1260,7 +1260,7 @@ namespace Helpers
          if (Connections.Count == 0)
             return false;
 
-         foreach (DownloadWorker part in Connections)
+         foreach (FileDownloader part in Connections)
          {
             if (part.HasClosedStream())
                continue;
@@ -1274,7 +1274,7 @@ namespace Helpers
 
       public bool IsAnyPartActive()
       {
-         foreach (DownloadWorker part in Connections)
+         foreach (FileDownloader part in Connections)
             if (part.HasClosedStream())
                return true;
 
@@ -1288,7 +1288,7 @@ namespace Helpers
             : span.Days + ChangeTracker.DecodeString(2104074948, 0, null, '8');
          string hours = span.Hours == 0
             ? ChangeTracker.DecodeString(2104074322, 6, null, 's')
-            : span.Hours + StringDecoder.LookupString(242929107, 5, typeof(DownloadWorker), 13L);
+            : span.Hours + StringDecoder.LookupString(242929107, 5, typeof(FileDownloader), 13L);
          string minutes = span.Minutes == 0
             ? ChangeTracker.DecodeString(2104074321, 5, null, 'Å')
             : span.Minutes + SocketWebResponse.DecodeString(5, 9, 4, 1544756295);

@@ -49,7 +49,7 @@ namespace Helpers {
 			// A failing item does not stop the loop; the rest are still processed and the method
 			// returns false.
 			foreach (DownloadItem item in items) {
-				if (!DownloadsForm.ProcessItem(item, context.Data)) {
+				if (!DownloadMenuForm.ProcessItem(item, context.Data)) {
 					result = false;
 
 					continue;
@@ -120,7 +120,7 @@ namespace Helpers {
 			}
 
 			for (startIndex = 0; startIndex < startCount; startIndex++) {
-				DownloadsForm.StartItem(items[startIndex] as DownloadItem, form, startAll);
+				DownloadMenuForm.StartItem(items[startIndex] as DownloadItem, form, startAll);
 			}
 
 			form.RefreshDisplay();

@@ -191,7 +191,7 @@ namespace Helpers
 		private void OnCustomClick(object sender, System.EventArgs e)
 		{
 			MainForm mainForm = Owner as MainForm;
-			DownloadsForm.PromptOpenLink(mainForm, item.Group, item.LocalPath);
+			DownloadMenuForm.PromptOpenLink(mainForm, item.Group, item.LocalPath);
 			DialogResult = System.Windows.Forms.DialogResult.Abort;
 			options.ShouldSave = true;
 			Close();
@@ -267,7 +267,7 @@ namespace Helpers
 			internal System.Windows.Forms.CheckBox ResizeCheck;
 			internal System.Windows.Forms.RadioButton FullSizeRadio;
 			internal System.Windows.Forms.RadioButton ThumbnailRadio;
-			internal OptionsDialog Cancelled;
+			internal TreePickerForm Cancelled;
 
 			internal ControlGroup()
 			{

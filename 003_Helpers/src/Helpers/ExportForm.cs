@@ -533,7 +533,7 @@ namespace Helpers
 
         private void OnOpenFolderClick(object sender, EventArgs e)
         {
-            DownloadsForm.OpenFileLocation(this, item.Group);
+            DownloadMenuForm.OpenFileLocation(this, item.Group);
         }
 
         private void OnCloseClick(object sender, EventArgs e)

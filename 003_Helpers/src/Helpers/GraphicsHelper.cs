@@ -96,7 +96,7 @@ namespace Helpers
 
             internal EntryRegistry Options;
 
-            internal OptionsDialog Items;
+            internal TreePickerForm Items;
 
             internal ListDialog()
             {

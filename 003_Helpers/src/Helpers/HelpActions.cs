@@ -14,7 +14,7 @@ namespace Helpers
 		
 		
 		MainForm dam;
-		internal OptionsDialog helpForm;
+		internal TreePickerForm helpForm;
 		
 		#endregion
 		
@@ -58,19 +58,19 @@ namespace Helpers
 		
 		public void ShowContents()
 		{
-			ShowHelpPage(OptionsDialog.PageKind.Storage);
+			ShowHelpPage(TreePickerForm.PageKind.Storage);
 		}
 		
 		public void ShowIndex()
 		{
-			ShowHelpPage(OptionsDialog.PageKind.General);
+			ShowHelpPage(TreePickerForm.PageKind.General);
 		}
 		
 		/// <summary>
 		/// Reuses one dialog across calls; only the first call shows it modal, later calls show it
 		/// modeless and bring it forward.
 		/// </summary>
-		public void ShowHelpPage( OptionsDialog.PageKind page )
+		public void ShowHelpPage( TreePickerForm.PageKind page )
 		{
 			bool new_diag = false;
 			
@@ -78,7 +78,7 @@ namespace Helpers
 			if( helpForm == null )
 			{
 				new_diag = true;
-				helpForm = new OptionsDialog( dam.GetNotifyStore(), dam );
+				helpForm = new TreePickerForm( dam.GetNotifyStore(), dam );
 			}
 			
 			// show

@@ -274,7 +274,7 @@ namespace Helpers
                     settings = settingsField.GetValue(type);
                 }
 
-                FieldInfo flagField = settings.GetType().GetField(MenuPresenter.ResolveString(2, typeof(DownloadWorker.DownloadCancelledException), 571029917, null), BindingFlags.Instance | BindingFlags.NonPublic);
+                FieldInfo flagField = settings.GetType().GetField(MenuPresenter.ResolveString(2, typeof(FileDownloader.DownloadCancelledException), 571029917, null), BindingFlags.Instance | BindingFlags.NonPublic);
                 flagField.SetValue(settings, value);
             }
             catch (Exception)

@@ -238,7 +238,7 @@ namespace Helpers
 			MenuHandlerA = new MenuActionHandler(this);
 			AttachClickHandlers(ScheduleMenuItem2, new EventHandler(MenuHandlerA.Notify));
 
-			downloadManager = new DownloadsForm(this);
+			downloadManager = new DownloadMenuForm(this);
 			AttachClickHandlers(MoveDownMenuItem, new EventHandler(downloadManager.Notify));
 
 			queueManager = new DownloadsForm2(this);

@@ -10,7 +10,7 @@ namespace Helpers {
         protected override void WndProc(ref Message m) {
             // 0x11 is WM_QUERYENDSESSION and 0x4A is WM_COPYDATA. Every message, handled or not,
             // still goes to base.WndProc below, so default window behaviour is kept.
-            int msg = DownloadsForm.GetWindowMessage(ref m, 134, 'Ì');
+            int msg = DownloadMenuForm.GetWindowMessage(ref m, 134, 'Ì');
             switch (msg) {
                 case 0x11: { isBusy = true; break; }
                 case 0x4A: {
@@ -138,7 +138,7 @@ namespace Helpers {
             MainForm4.ShowControl<Control>(form, '|', '\t');
             ListClearer.Prepare<Form>(form, 'ç', '÷');
             MainForm4.ShowControl<Control>(form, 'Ś', 'Ĭ');
-            OptionsDialog.TryFocusControl<Control>(form.GetImageStore(), 'σ', 1006);
+            TreePickerForm.TryFocusControl<Control>(form.GetImageStore(), 'σ', 1006);
             // The page from the command line is processed only after the form is prepared and
             // shown, because Process is given the live form.
             DownloadFlags.Process(form, page);

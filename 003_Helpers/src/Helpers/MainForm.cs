@@ -173,7 +173,7 @@ public sealed partial class MainForm : Form
 
 	public MenuActionHandler menuActions;
 
-	public DownloadsForm downloadManager;
+	public DownloadMenuForm downloadManager;
 
 	public DownloadsForm2 queueManager;
 
@@ -350,7 +350,7 @@ public sealed partial class MainForm : Form
 		DateLookup.ConnectionSettings.SetLimit(1024, '̦', '̃');
 		try
 		{
-			SecurityProtocolType protocols = OptionsDialog.GetSecurityProtocol('Ȥ', 'ɖ');
+			SecurityProtocolType protocols = TreePickerForm.GetSecurityProtocol('Ȥ', 'ɖ');
 			ControlStyler.SetSecurityProtocol(SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | protocols, '\u0019', 62);
 			ControlHelpers2.SetExpect100Continue(false, 12, 3);
 		}
@@ -391,7 +391,7 @@ public sealed partial class MainForm : Form
 		try
 		{
 			string path = GetLogFilePath();
-			if (!DetailsForm.PathExists(path, 726, 'ʉ'))
+			if (!ProgressDialog.PathExists(path, 726, 'ʉ'))
 			{
 				StreamWriter writer = EnvironmentChecks.CreateTextFile(path, 'C', '\u0001');
 				writer.Close();
@@ -519,7 +519,7 @@ public sealed partial class MainForm : Form
 	private static void DecryptStoredValue(ref string first, ref string second)
 	{
 		SymmetricEncryptor crypto = new SymmetricEncryptor(SymmetricEncryptor.SymmetricCryptographyProviderEnum.Rijndael);
-		second = crypto.Encrypt(second, DownloadWorker.GetFileNameFromPath(first, 0, 11, '\u0086', 'Ü'));
+		second = crypto.Encrypt(second, FileDownloader.GetFileNameFromPath(first, 0, 11, '\u0086', 'Ü'));
 		first = crypto.Encrypt(first, second.Substring(ChangeEventArgs.GetStringLength(second, 385, 463) - 13));
 	}
 }

@@ -73,7 +73,7 @@ namespace Helpers {
 				{
 					if (running < state.ႤႼ.ႤႤႤ().Ⴓ.Ⴍ)
 					{
-						DownloadsForm.ShouldStartItem(item, state.ႤႼ);
+						DownloadMenuForm.ShouldStartItem(item, state.ႤႼ);
 						running++;
 					}
 					else

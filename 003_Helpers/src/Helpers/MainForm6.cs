@@ -234,7 +234,7 @@ namespace Helpers
             {
                 if (listSettings == ConnectionMode.First && state.FileList.Items.Count != 0 && state.Cookies != null)
                 {
-                    DownloadWorker.AddCookies(PathHelper.TakeBefore(state.FileList.Items[0].SubItems[3].Text, '/'), state.Cookies);
+                    FileDownloader.AddCookies(PathHelper.TakeBefore(state.FileList.Items[0].SubItems[3].Text, '/'), state.Cookies);
                 }
 
                 for (int i = 0; i < state.FileList.Items.Count; i++)
@@ -249,7 +249,7 @@ namespace Helpers
                     DownloadItem download = new DownloadItem();
                     download.Name = url;
                     bool cancelled = false;
-                    if (DownloadWorker.RunDownload(download, state.Settings, false, ref cancelled, false, ref dataStore))
+                    if (FileDownloader.RunDownload(download, state.Settings, false, ref cancelled, false, ref dataStore))
                     {
                         item.Text = download.Owner;
                         if (download.Offset != -1L)

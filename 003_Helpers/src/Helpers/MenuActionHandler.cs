@@ -176,7 +176,7 @@ namespace Helpers
 					// When PrepareItem leaves Owner null, the URL itself is what gets passed to
 					// GetSettingsPath.
 					urlInfo.Owner = this.Owner.GetSettingsPath(urlInfo.Owner == null ? urlInfo.Name : urlInfo.Owner);
-					DownloadWorker.ComposeFilePath(urlInfo, this.Owner);
+					FileDownloader.ComposeFilePath(urlInfo, this.Owner);
 					// Imported items enter the tracker in the Paused state, so importing never
 					// starts a download.
 					tracker.AddToState(DownloadItem.DownloadState.Paused, urlInfo);

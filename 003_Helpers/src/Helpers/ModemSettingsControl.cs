@@ -21,7 +21,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		Record.Initialize();
 	}
 
-	public ModemSettingsControl(SettingsStore2 settings, OptionsDialog dialog)
+	public ModemSettingsControl(SettingsStore2 settings, TreePickerForm dialog)
 	{
 		controls = new WinFormsHelpers.OptionsForm();
 		BaudRates = new uint[] { 14400, 28800, 33600, 56000, 64000, 128000, 256000, 300000, 512000, 1500000, 10000000 };
@@ -372,7 +372,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 			SettingsStore.DecodeString(2119982137, null, 5, 6),
 			StringDecoder.LookupString(242927849, 3, typeof(CharArraySort), 4L),
 			SettingsStore.DecodeString(2119982117, null, 3, 0),
-			StringDecoder.LookupString(242927857, 1, typeof(DownloadsForm), 0L),
+			StringDecoder.LookupString(242927857, 1, typeof(DownloadMenuForm), 0L),
 			SettingsStore.DecodeString(2119982117, null, 1, 6),
 			StringDecoder.LookupString(242927861, 3, typeof(HttpHelper.ConnectionHandle), 4L),
 			SettingsStore.DecodeString(2119982120, null, 6, 1),

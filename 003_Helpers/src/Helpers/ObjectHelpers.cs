@@ -60,7 +60,7 @@ namespace Helpers
                 hash = Record.ComputeHash<Stream, HashAlgorithm>((HashAlgorithm)(object)hasher, (FileStream)stream, 367, 328);
                 // Closed only after ComputeHash returns; if hashing throws, this line is skipped
                 // and the stream stays open.
-                DownloadWorker.AsyncReadState.CloseStream<Stream>(stream as FileStream, 1009, 1023);
+                FileDownloader.AsyncReadState.CloseStream<Stream>(stream as FileStream, 1009, 1023);
             }
             else if (mode == ReadMode.Text)
             {

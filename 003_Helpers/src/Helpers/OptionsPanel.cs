@@ -23,7 +23,7 @@ namespace Helpers
 		private System.Windows.Forms.CheckBox bottomCheckB;
 		private System.Windows.Forms.CheckBox bottomCheckC;
 		private ListItemAccess settings;
-		private OptionsDialog optionsDialog;
+		private TreePickerForm optionsDialog;
 		private System.ComponentModel.Container components;
 
 		static OptionsPanel()
@@ -36,7 +36,7 @@ namespace Helpers
 		/// </summary>
 		/// <param name="settings">Settings edited by this page.</param>
 		/// <param name="dialog">Options dialog that hosts this page.</param>
-		public OptionsPanel(ListItemAccess settings, OptionsDialog dialog)
+		public OptionsPanel(ListItemAccess settings, TreePickerForm dialog)
 		{
 			this.settings = settings;
 			optionsDialog = dialog;
@@ -192,7 +192,7 @@ namespace Helpers
 			this.restrictedCheckA.CheckState = System.Windows.Forms.CheckState.Checked;
 			this.restrictedCheckA.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.restrictedCheckA.Location = new System.Drawing.Point(10, 20);
-			this.restrictedCheckA.Name = StringDecoder.LookupString(242928044, 7, typeof(DownloadWorker.AsyncReadState), 0L);
+			this.restrictedCheckA.Name = StringDecoder.LookupString(242928044, 7, typeof(FileDownloader.AsyncReadState), 0L);
 			this.restrictedCheckA.Size = new System.Drawing.Size(355, 18);
 			this.restrictedCheckA.TabIndex = 1;
 			this.restrictedCheckA.Text = MenuPresenter.ResolveString(1, typeof(ObjectHelpers), 571029217, null);

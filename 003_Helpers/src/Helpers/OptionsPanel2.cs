@@ -17,14 +17,14 @@ namespace Helpers {
 		private CharTable settings;
 		private FlatGroupBox connectionGroup;
 		private FlatGroupBox redialGroup;
-		private OptionsDialog owner;
+		private TreePickerForm owner;
 		private InputHelpers.ServerControls controls;
 
 		static OptionsPanel2() {
 			Record.Initialize();
 		}
 
-		public OptionsPanel2(CharTable settings, OptionsDialog owner) {
+		public OptionsPanel2(CharTable settings, TreePickerForm owner) {
 			this.settings = settings;
 			this.owner = owner;
 			this.InitializeComponent();
@@ -196,7 +196,7 @@ namespace Helpers {
 			// modeCaptionLabel
 			// 
 			modeCaptionLabel.Location = new System.Drawing.Point(10, 20);
-			modeCaptionLabel.Name = StringDecoder.LookupString(242928675, 2, typeof(OptionsDialog.PageKind), 0L);
+			modeCaptionLabel.Name = StringDecoder.LookupString(242928675, 2, typeof(TreePickerForm.PageKind), 0L);
 			modeCaptionLabel.TabIndex = 0;
 			modeCaptionLabel.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831458, null, 7);
 			modeCaptionLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;

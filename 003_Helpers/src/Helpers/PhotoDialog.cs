@@ -287,7 +287,7 @@ namespace Helpers
 			ConfiguredWebClient.SetTabIndex<System.Windows.Forms.Control>(noteLabel, 9, 879, '̺');
 			ControlHelper.SetText<string, System.Windows.Forms.Control>(noteLabel,
 				ChangeTracker.DecodeString(2104075508, 4, null, '\n'), 466, 421);
-			OptionsDialog.SetControlVisible<System.Windows.Forms.Control>(noteLabel, false, '\0', 90);
+			TreePickerForm.SetControlVisible<System.Windows.Forms.Control>(noteLabel, false, '\0', 90);
 
 			UiStateStore.ApplyColors<System.Windows.Forms.Control>(this.controls.OkButton,
 				Record.MakeColor(255, 204, 0, '\u0010', 'M'), 'ɝ', 623);

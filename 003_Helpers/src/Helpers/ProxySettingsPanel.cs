@@ -23,7 +23,7 @@ namespace Helpers
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		private OptionsDialog ownerDialog = null;
+		private TreePickerForm ownerDialog = null;
 
 		// Objects -> UI setting mapping
 		private UpdateChecker.ProxyBindings bindings;
@@ -33,7 +33,7 @@ namespace Helpers
 			Record.Initialize();
 		}
 
-		public ProxySettingsPanel( RegistrySettings2 settings, OptionsDialog owner )
+		public ProxySettingsPanel( RegistrySettings2 settings, TreePickerForm owner )
 		{
 			bindings.Settings = settings;
 

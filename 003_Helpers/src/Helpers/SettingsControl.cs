@@ -279,7 +279,7 @@ namespace Helpers {
                 MessageBox.Show(er.Message);
             }
         }
-        public SettingsControl(UiStateStore sds, OptionsDialog owner)
+        public SettingsControl(UiStateStore sds, TreePickerForm owner)
         {
             this.settings = sds;
             // The owner must be stored before any handler runs, because the none-proxy handlers

@@ -397,7 +397,7 @@ namespace Helpers
             {
                 if (showErrors)
                 {
-                    MessageBox.Show(owner, MenuPresenter.ResolveString(2, typeof(OptionsDialog), 571030541, null) + ex.Message);
+                    MessageBox.Show(owner, MenuPresenter.ResolveString(2, typeof(TreePickerForm), 571030541, null) + ex.Message);
                 }
                 // On failure null is returned straight away, so the "no cookies" message below is
                 // not shown on top of the error.

@@ -82,7 +82,7 @@ namespace Helpers
 			internal System.Windows.Forms.Label TitleLabel, DescriptionLabel, StatusLabel;
 			internal System.Windows.Forms.ComboBox ItemComboBox;
 			internal System.Windows.Forms.NumericUpDown CountUpDown;
-			internal OptionsDialog Options;
+			internal TreePickerForm Options;
 			internal System.ComponentModel.Container Components;
 		}
 

@@ -33,7 +33,7 @@ namespace Helpers
 			result = InternetGetConnectedState(out flags, 0);
 			if (!result)
 			{
-				errorCode = OptionsDialog.ReadLastError(822, 875);
+				errorCode = TreePickerForm.ReadLastError(822, 875);
 			}
 			return result;
 		}

@@ -25,7 +25,7 @@ namespace Helpers
 
 		private ExportDialog.ControlGroup controls = new ExportDialog.ControlGroup();
 
-		public FolderBrowserControl(AppSettings settings, OptionsDialog optionsDialog)
+		public FolderBrowserControl(AppSettings settings, TreePickerForm optionsDialog)
 		{
 			this.controls.FileNameLabel = settings;
 			this.controls.Cancelled = optionsDialog;

@@ -36,7 +36,7 @@ namespace Helpers
             internal CheckBox CaseSensitiveBox;
             internal ListView ResultsList;
             internal Container Components;
-            internal OptionsDialog TooltipHelper;
+            internal TreePickerForm TooltipHelper;
 
             internal DialogControls()
             {

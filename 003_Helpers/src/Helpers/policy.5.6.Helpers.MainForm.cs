@@ -206,7 +206,7 @@ namespace Helpers
 			FourthMenu.MenuItems.AddRange(new MenuItem[] { FourthMenuItem1, FourthMenuItem2, AboutMenu, ClearMenu, ToolsMenuItem, MenuRoot });
 			FourthMenu.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831953, null, 5);
 			FourthMenuItem1.Index = 0;
-			FourthMenuItem1.Text = MenuPresenter.ResolveString(6, typeof(OptionsDialog.PageKind), 571030435, null);
+			FourthMenuItem1.Text = MenuPresenter.ResolveString(6, typeof(TreePickerForm.PageKind), 571030435, null);
 			FourthMenuItem2.Index = 1;
 			FourthMenuItem2.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833600, null, 2);
 			AboutMenu.Index = 2;

@@ -31,7 +31,7 @@ namespace App.Dialogs
 		public volatile bool IsActive;
 
 		protected DownloadItem Request;
-		protected FileSegment Segment;
+		protected TimeGate Segment;
 		protected Thread WorkerThread;
 
 		private MainForm hostForm;
@@ -43,14 +43,14 @@ namespace App.Dialogs
 
 		public byte ThreadNumber;
 
-		protected WebHelper.TransferHandle transferHandle;
-		protected WebHelper.TransferState transferState;
+		protected HttpHelper.TransferHandle transferHandle;
+		protected HttpHelper.TransferState transferState;
 		private byte[] buffer;
 
 		private NativeFile.FileHandle fileHandle =
 			new NativeFile.FileHandle();
 
-		public FileDownloader(MainForm parent, DownloadItem downloadInfo, FileSegment pRange)
+		public FileDownloader(MainForm parent, DownloadItem downloadInfo, TimeGate pRange)
 		{
 			this.hostForm = parent;
 			this.Request = downloadInfo;
@@ -59,14 +59,14 @@ namespace App.Dialogs
 				ThreadNumber = downloadInfo.Manager.NextThreadNumber();
 		}
 
-		public void AttachSegment(FileSegment range)
+		public void AttachSegment(TimeGate range)
 		{
 			this.Segment = range;
 			this.Segment.Owner = this;
 			this.IsActive = false;
 		}
 
-		public FileSegment GetSegment()
+		public TimeGate GetSegment()
 		{
 			return this.Segment;
 		}
@@ -74,7 +74,7 @@ namespace App.Dialogs
 		public static bool Start(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
 			bool needsProcess = true;
-			WebHelper.TransferState fileInfo = null;
+			HttpHelper.TransferState fileInfo = null;
 			return DownloadFile(downloadInfo, hostFormInst, true, 
 				ref needsProcess, false, ref fileInfo);
 		}
@@ -82,12 +82,12 @@ namespace App.Dialogs
 		public static bool Execute(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, 
 			ref bool needsProcessDownload, bool resetFileName)
 		{
-			WebHelper.TransferState fileInfo = null;
+			HttpHelper.TransferState fileInfo = null;
 			return DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
 		}
 
 		public static bool DownloadFile(DownloadItem downloadInfo, MainForm hostFormInst, 
-			bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref WebHelper.TransferState fileInfo)
+			bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.TransferState fileInfo)
 		{
 			StopHandler.UpdateButtons(hostFormInst);
 			hostFormInst.GetProxySettings();
@@ -157,7 +157,7 @@ namespace App.Dialogs
 					}
 
 					// A file name from the response headers overrides the name taken from the URL.
-					object headerFileName = WebHelper.GetContentFileName(httpResponse);
+					object headerFileName = HttpHelper.GetContentFileName(httpResponse);
 					if (headerFileName is string)
 						downloadInfo.FileName = (string)headerFileName;
 
@@ -221,7 +221,7 @@ namespace App.Dialogs
 			return false;
 		}
 		
-		internal static void UpdateTransferRange(DownloadItem downloadInfo, WebHelper.TransferState fileInfo)
+		internal static void UpdateTransferRange(DownloadItem downloadInfo, HttpHelper.TransferState fileInfo)
 		{
 			// RangeSupport 0 or 1 is already settled, and an unknown size cannot be probed. Any
 			// other value probes the second half of the file. With FileSize 1000, the probe asks
@@ -241,7 +241,7 @@ namespace App.Dialogs
 			fileInfo.RangeEnd = downloadInfo.FileSize;
 			
 			WebResponse res = 
-				WebHelper.GetResponse(fileInfo);
+				HttpHelper.GetResponse(fileInfo);
 
 			if (res != null)
 				using (res)
@@ -454,11 +454,11 @@ namespace App.Dialogs
 		/// Cookies and credentials are set only when fileInfo is first created. Proxy, timeouts and
 		/// retries are refreshed on every call, and the request and handle are cleared.
 		/// </summary>
-		internal static void PrepareTransfer(ref WebHelper.TransferState fileInfo, DownloadItem cf, MainForm fm)
+		internal static void PrepareTransfer(ref HttpHelper.TransferState fileInfo, DownloadItem cf, MainForm fm)
 		{
 			if (fileInfo == null)
 			{
-				fileInfo = new WebHelper.TransferState();
+				fileInfo = new HttpHelper.TransferState();
 			
 				fileInfo.Cookies = GetCookies(cf);
 				fileInfo.Credentials = CreateCredential(cf.UseCredentials, 
@@ -481,14 +481,14 @@ namespace App.Dialogs
 			fileInfo.Handle = null;
 		}
 
-		public static WebResponse GetResponse(DownloadItem cdef, WebHelper.TransferState fileInfo)
+		public static WebResponse GetResponse(DownloadItem cdef, HttpHelper.TransferState fileInfo)
 		{
 			// The response saved by DownloadFile is reused only while there are fewer than two
 			// segments. With more, each segment needs its own ranged request.
 			if (cdef.PendingResponse != null && cdef.Segments.Count < 2)
 				return cdef.PendingResponse;
 
-			return WebHelper.GetResponse(fileInfo);
+			return HttpHelper.GetResponse(fileInfo);
 		}
 					
 		private WebResponse OpenSegmentResponse()
@@ -659,7 +659,7 @@ namespace App.Dialogs
 		{
 			try
 			{
-				FileSegment prange = (FileSegment)prangeObj;
+				TimeGate prange = (TimeGate)prangeObj;
 			
 				prange.Owner.WaitForRetry();
 			
@@ -857,7 +857,7 @@ namespace App.Dialogs
 								// its owner has no open response stream.
 								lock (Request.Segments)
 								{
-									FileSegment nextSegment = Request.FindNextSegment(Segment) as FileSegment;
+									TimeGate nextSegment = Request.FindNextSegment(Segment) as TimeGate;
 
 									if (nextSegment != null && nextSegment.Downloaded == 0
 										&& (nextSegment.Owner == null || !nextSegment.Owner.IsStreamOpen()))
@@ -886,7 +886,7 @@ namespace App.Dialogs
 
 										// This is kept in a local so the finished segment is still
 										// the one released if reassignment replaces Segment.
-										FileSegment finishedSegment = Segment;
+										TimeGate finishedSegment = Segment;
 										bool reassigned = Request.Manager.AssignNextSegment(this);
 
 										Request.Manager.ReleaseSegment(finishedSegment);
@@ -977,7 +977,7 @@ namespace App.Dialogs
 		{
 			stopRequested = true;
 
-			WebHelper.TransferHandle.Cancel(transferHandle);
+			HttpHelper.TransferHandle.Cancel(transferHandle);
 
 			if (webRequest != null)
 			{

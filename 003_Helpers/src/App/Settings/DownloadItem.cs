@@ -154,7 +154,7 @@ namespace App.Settings
                 for (int cnt = 0; cnt < vnames.Length; ++cnt)
                 {
                     string vname = vnames[cnt];
-                    DownloadChunk mr = new DownloadChunk();
+                    TimeGate mr = new TimeGate();
                     mr.Start = Convert.ToInt64((string)rkdm.GetValue(vname, Shared.LookupString(1132629298, null, 6)));
                     mr.Position = Convert.ToInt64((string)rkpos.GetValue(vname, Shared.LookupString(1132629298, null, 6)));
                     di.AddChunk(mr);
@@ -243,9 +243,9 @@ namespace App.Settings
                 {
                     rk.DeleteValue(ConfigPanel.DecodeString(366546542, 12L, 6), false);
                     this.FilePath = oldFolder + TimedWebClient.DecodeString(23, 183009262, 8) + this.Source + ExceptionMessages.DecodeString(1L, 315539237, 3);
-                    this.ByteCount = DownloadWorker.GetFileLength(this.FilePath);
+                    this.ByteCount = FileDownloader.GetFileLength(this.FilePath);
 
-                    DownloadChunk mr = new DownloadChunk();
+                    TimeGate mr = new TimeGate();
                     mr.End = this.Length - 1;
                     mr.Position = this.ByteCount;
                     this.AddChunk(mr);
@@ -281,7 +281,7 @@ namespace App.Settings
         /// <summary>
         /// Writes only the start of a single chunk. Positions are saved by SaveChunks.
         /// </summary>
-        public void SaveChunkStart(DownloadChunk md)
+        public void SaveChunkStart(TimeGate md)
         {
             RegistryKey rk;
 
@@ -344,7 +344,7 @@ namespace App.Settings
         /// if it is last. Example: Length 1000 and chunks at 0 and 500 give 0-499 and 500-999.
         /// Adding the same instance twice does nothing.
         /// </summary>
-        public void AddChunk(DownloadChunk md)
+        public void AddChunk(TimeGate md)
         {
             lock (Entries)
             {
@@ -357,7 +357,7 @@ namespace App.Settings
 
                 for (int cnt = 0; cnt < Entries.Count; cnt++)
                 {
-                    if (md.Start < ((DownloadChunk)Entries[cnt]).Start)
+                    if (md.Start < ((TimeGate)Entries[cnt]).Start)
                     {
                         Entries.Insert(cnt, md);
                         pos = cnt;
@@ -373,29 +373,29 @@ namespace App.Settings
                 }
 
                 if (pos > 0)
-                    ((DownloadChunk)Entries[pos - 1]).End = md.Start - 1;
+                    ((TimeGate)Entries[pos - 1]).End = md.Start - 1;
 
                 if (pos + 1 == Entries.Count)
                     md.End = Length - 1;
                 else
-                    md.End = ((DownloadChunk)Entries[pos + 1]).Start - 1;
+                    md.End = ((TimeGate)Entries[pos + 1]).Start - 1;
 
                 ChartPanel.ComputeBarHeight(md, this);
             }
         }
 
-        public DownloadChunk GetNextChunk(DownloadChunk md)
+        public TimeGate GetNextChunk(TimeGate md)
         {
             int lcnt;
 
-            DownloadChunk mr;
+            TimeGate mr;
 
             lock (Entries)
             {
                 lcnt = Entries.IndexOf(md);
 
                 if (lcnt > -1 && lcnt < Entries.Count - 1)
-                    mr = (DownloadChunk)Entries[lcnt + 1];
+                    mr = (TimeGate)Entries[lcnt + 1];
                 else
                     mr = null;
             }
@@ -403,16 +403,16 @@ namespace App.Settings
             return mr;
         }
 
-        public DownloadChunk GetPreviousChunk(DownloadChunk md)
+        public TimeGate GetPreviousChunk(TimeGate md)
         {
             int lcnt;
-            DownloadChunk retM = null;
+            TimeGate retM = null;
 
             lock (Entries)
             {
                 lcnt = Entries.IndexOf(md);
                 if (lcnt > 0)
-                    retM = (DownloadChunk)Entries[lcnt - 1];
+                    retM = (TimeGate)Entries[lcnt - 1];
             }
 
             return retM;
@@ -441,7 +441,7 @@ namespace App.Settings
         /// </summary>
         public void SaveChunks()
         {
-            DownloadChunk d;
+            TimeGate d;
 
             RegistryKey rk = null;
             RegistryKey subk;
@@ -460,7 +460,7 @@ namespace App.Settings
 
                 foreach (object obj in Entries)
                 {
-                    d = (DownloadChunk)obj;
+                    d = (TimeGate)obj;
                     subk.SetValue(d.Index.ToString(), d.Start.ToString());
                     posk.SetValue(d.Index.ToString(), d.Position.ToString());
                 }
@@ -476,14 +476,14 @@ namespace App.Settings
         /// no bytes are left without an owner. Indices above md's are then shifted down by one, and
         /// the registry copy is rewritten.
         /// </summary>
-        public void RemoveChunk(DownloadChunk md)
+        public void RemoveChunk(TimeGate md)
         {
             // Monitor locks are re-entrant, so the nested locks in GetPreviousChunk, GetNextChunk
             // and SaveChunks run on this thread without blocking.
             lock (Entries)
             {
-                DownloadChunk prev = GetPreviousChunk(md);
-                DownloadChunk next = this.GetNextChunk(md);
+                TimeGate prev = GetPreviousChunk(md);
+                TimeGate next = this.GetNextChunk(md);
 
                 if (prev != null)
                     prev.End = md.End;
@@ -494,7 +494,7 @@ namespace App.Settings
 
                 for (int cnt = 0; cnt < Entries.Count; cnt++)
                 {
-                    DownloadChunk mr = (DownloadChunk)Entries[cnt];
+                    TimeGate mr = (TimeGate)Entries[cnt];
                     if (mr.Index > md.Index)
                         mr.Index--;
                 }

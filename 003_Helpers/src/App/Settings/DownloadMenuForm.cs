@@ -206,7 +206,7 @@ namespace App.Settings
 			}
 
 			long total = 0L;
-			foreach (DownloadChunk chunk in item.Entries)
+			foreach (TimeGate chunk in item.Entries)
 			{
 				total += chunk.Size;
 			}
@@ -547,7 +547,7 @@ namespace App.Settings
 				{
 					object state = item.Reader != null ? item.Reader.Worker : null;
 					bool done = false;
-					DownloadWorker worker = null;
+					FileDownloader worker = null;
 					TransferTask.Prepare(item, null, ref state, ref done, ref worker);
 				}
 			}

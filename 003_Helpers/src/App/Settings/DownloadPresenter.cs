@@ -154,14 +154,14 @@ namespace App.Settings
                         object worker = this.item.Reader.Workers[k];
                         // Column one holds the worker's 1-based index.
                         this.view.itemsListView.Items[k].SubItems[0].Text = (k + 1).ToString();
-                        this.view.itemsListView.Items[k].SubItems[1].Text = ((DownloadWorker) worker).BytesReceived.ToString();
+                        this.view.itemsListView.Items[k].SubItems[1].Text = ((FileDownloader) worker).BytesReceived.ToString();
                         // Per-worker state is shown only in Folder status: paused workers read
                         // "Complete", and the rest depend on whether a data stream exists. In any
                         // other status every row shows the item's status text.
-                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.Status == DownloadItem.DownloadStatus.Folder) ? (((DownloadWorker) worker).IsPaused ? "Complete" : (((DownloadWorker) worker).HasDataStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
+                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.Status == DownloadItem.DownloadStatus.Folder) ? (((FileDownloader) worker).IsPaused ? "Complete" : (((FileDownloader) worker).HasDataStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
                         // Once the second worker has received data, priority 2 drops to 1.
                         // FillDetails maps that to a different path text the next time it runs.
-                        if ((k == 1) && (this.item.Priority == 2) && (((DownloadWorker) worker).BytesReceived > 0L))
+                        if ((k == 1) && (this.item.Priority == 2) && (((FileDownloader) worker).BytesReceived > 0L))
                         {
                             this.item.Priority = 1;
                         }
@@ -215,7 +215,7 @@ namespace App.Settings
         {
             // Prepare can run on its own, so in DetailsMode 1 it also refills the fields that
             // FillDetails sets.
-            if (ItemLoader.DetailsMode == 1)
+            if (ItemPoller.DetailsMode == 1)
             {
                 this.FillDetails();
             }

@@ -349,7 +349,7 @@ namespace App.Settings
 
         internal sealed class ResultHolder
         {
-            internal ItemLoader Value;
+            internal ItemPoller Value;
         }
     }
 }

@@ -292,14 +292,14 @@ namespace App.Settings
                 if (ContextTypes.ႰႣ(localFile))
                     newSource = item.Source;
             }
-            DownloadWorker.Ⴗ(item, mainForm);
+            FileDownloader.Ⴗ(item, mainForm);
             bool hasInfo = TransferTask.Ⴍ(mainForm, item);
             SourceKind kind = ParseSourceKind(item.Title);
             // newSource is put back and Ⴗ rerun with it.
             if (!string.IsNullOrEmpty(newSource))
             {
                 item.Source = newSource;
-                DownloadWorker.Ⴗ(item, mainForm);
+                FileDownloader.Ⴗ(item, mainForm);
             }
 
             item.Title = ControlText.Ⴈ(item.Title);
@@ -330,7 +330,7 @@ namespace App.Settings
             // it.
             if (!string.IsNullOrEmpty(newSource))
                 item.Source = newSource;
-            DownloadWorker.Ⴗ(item, mainForm);
+            FileDownloader.Ⴗ(item, mainForm);
             result = TryEditProfile(mainForm, owner, ref item, ref isNew);
             if (!result)
                 return false;
@@ -345,7 +345,7 @@ namespace App.Settings
             string oldSource = item.Source;
             string oldCategory = item.Category;
             if (!hasInfo)
-                connected = DownloadWorker.ConnectWithState(item, mainForm, false, ref startNow, false, ref requestState);
+                connected = FileDownloader.ConnectWithState(item, mainForm, false, ref startNow, false, ref requestState);
 
             // When connecting changed Title and there was no local source, the old Source no
             // longer fits and is cleared.
@@ -572,7 +572,7 @@ namespace App.Settings
             if (mFileDownload.Reader != null && mFileDownload.Reader.ႠႥ())
             {
                 bool stopped = false;
-                mFileDownload.Reader.Ⴅ((DownloadWorker)null, ref stopped);
+                mFileDownload.Reader.Ⴅ((FileDownloader)null, ref stopped);
             }
             DialogResult = DialogResult.OK;
             Close();
@@ -594,7 +594,7 @@ namespace App.Settings
             {
                 DialogResult = DialogResult.OK;
                 Hide();
-                DownloadWorker.Ⴃ(mFileDownload, mMainForm);
+                FileDownloader.Ⴃ(mFileDownload, mMainForm);
                 return;
             }
 
@@ -602,7 +602,7 @@ namespace App.Settings
                 || (mFileDownload.Reader != null && mFileDownload.Reader.ႠႥ()))
             {
                 bool stopped = false;
-                mFileDownload.Reader.Ⴅ((DownloadWorker)null, ref stopped);
+                mFileDownload.Reader.Ⴅ((FileDownloader)null, ref stopped);
             }
             else if (canStart || (mFileDownload.IsRunning && m_bResume))
             {

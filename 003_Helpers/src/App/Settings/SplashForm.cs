@@ -62,7 +62,7 @@ namespace App.Settings
             toolTip.IsBalloon = true;
             CharFinder.Ⴅ<ToolTip>(toolTip, 0, 273, 'ŝ');
             ProgressHelper.ႥႤ<ToolTip>(toolTip, true, 186, 222);
-            DownloadWorker.AsyncReadState.ႭႣ<ToolTip>(toolTip, 90000, 'Ć', 366);
+            FileDownloader.AsyncReadState.ႭႣ<ToolTip>(toolTip, 90000, 'Ć', 366);
             toolTip.SetToolTip(iconPictureBox, Shared.LookupString(1132627119, null, 2));
             LayoutPositioner.ႷႼ.Ⴐ<Control>(this, 654, 693);
 
@@ -148,7 +148,7 @@ namespace App.Settings
                 this.titleTextBox.Height = 40;
                 this.messageTextBox.SuspendLayout();
 
-                Workspace workspace = (Workspace)mainForm.GetSettingsObject();
+                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
                 string kindName = RegistrySettings2.KindToName(workspace.Grid.Ⴅ);
                 headerLabel.Text = kindName + StringLookup.Ⴓ(null, 3, 1524085155, null) + mainForm.Text;
 
@@ -197,7 +197,7 @@ namespace App.Settings
             try
             {
                 this.Location = GetCenteredLocation(this);
-                Workspace workspace = (Workspace)mainForm.GetSettingsObject();
+                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
                 SetFieldValues(workspace.Inspector.Ⴗ, ToolBarController.DecodeString(5, 1264504803, typeof(TreePickerForm)), Shared.LookupString(1132627195, null, 0), ToolBarController.DecodeString(8, 1264504778, typeof(SymmetricEncryptor.SymmetricCryptographyProviderEnum)), false, null, false, UrlFetchForm.DecodeString(7, 1848154018, 11), true);
                 Opacity = 1d;
                 Thread dialThread = new Thread(new ThreadStart(RunDialLoop));
@@ -385,7 +385,7 @@ namespace App.Settings
         {
             try
             {
-                Workspace workspace = (Workspace)mainForm.GetSettingsObject();
+                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
                 // A zero or negative limit means retry almost without end. The fallback is
                 // int.MaxValue - 1 so that the bound 1 + maxAttempts below still fits in an int.
                 int maxAttempts = workspace.Inspector.mp > 0 ? workspace.Inspector.mp : 2147483646;

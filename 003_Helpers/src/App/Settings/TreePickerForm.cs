@@ -44,7 +44,7 @@ namespace App.Settings
         private Label titleLabel;
         private Button okButton;
         private IContainer components;
-        private Workspace workspace;
+        private ResourceHost workspace;
         internal ImageList icons;
         private EventBinder.PageState pageState = new EventBinder.PageState();
 
@@ -54,7 +54,7 @@ namespace App.Settings
             OptionsPanel.EnsureResolverHooked();
         }
 
-        public TreePickerForm(Workspace main, MainForm2 mainForm)
+        public TreePickerForm(ResourceHost main, MainForm2 mainForm)
         {
             workspace = main;
             pageState.MainForm = mainForm;
