@@ -1,6 +1,5 @@
 namespace Helpers
 {
-    [System.Reflection.DefaultMember("Item")]
     internal sealed class ValueNode
     {
         private RegistrySettings2.ValueHolder de;

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Net;
 using System.Windows.Forms;
 using System.IO;
+using DownloadItem = Helpers.DownloadItem;
 
 namespace App.Dialogs
 {

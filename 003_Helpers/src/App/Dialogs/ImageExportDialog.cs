@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Windows.Forms;
+using DownloadItem = Helpers.DownloadItem;
 
 namespace App.Dialogs
 {
