@@ -39,7 +39,7 @@ namespace Helpers
             // Required for Windows Form Designer support
             //
             this.InitializeComponent();
-            MainForm2.ForceCollect('\u0275', 604);
+            ProfileEditorForm.ForceCollect('\u0275', 604);
         }
         public CategoryForm(RegistrySettings settings)
         {

@@ -17,6 +17,15 @@ namespace App.Settings
     {
 		internal static string Decode(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
 
+		internal static void ForceCollect(char key1, int key2)
+		{
+			if ((key1 ^ key2) != 41)
+			{
+				return;
+			}
+			GC.Collect();
+		}
+
         #region Variables and Const
 
         public const string DefaultCategory = "General";
