@@ -163,6 +163,44 @@ public sealed partial class MainForm : Form
 
 	internal volatile ItemKind currentState;
 
+	/// <summary>
+	/// The program's state. 17 is the unregistered state that the licence gates test (Unregistered,
+	/// and Image, in which a gated option shows the nag); 177 is the registered one.
+	/// </summary>
+	public enum ItemKind : byte
+	{
+		Stopped = 0,
+		Active = 1,
+		PerDownload = 2,
+		Unregistered = 17,
+		Image = 17,
+		Global = 177
+	}
+
+	/// <summary>
+	/// The sort-by-column items, in menu order: a value is the item's index.
+	/// </summary>
+	public enum MenuCommand : byte
+	{
+		First,
+		Second,
+		Third,
+		Fourth,
+		Fifth,
+		Sixth,
+		Seventh,
+		Eighth,
+		None
+	}
+
+	/// <summary>
+	/// The window message a page is handed over with (WM_COPYDATA, which WndProc takes).
+	/// </summary>
+	public enum TargetKind : uint
+	{
+		Default = 0x4A
+	}
+
 	public ActionToolBar AppConfig;
 
 	private FileTreePanel fileTree;
