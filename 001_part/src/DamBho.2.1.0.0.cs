@@ -44,7 +44,7 @@ internal sealed class ValueConverters
             {
                 return null;
             }
-            return Marshal.PtrToStructure(pointer, structureType);
+            return Marshal.PtrToStructure(pointer, (Type)structureType);
         }
 
         internal static string PtrToAnsiString(IntPtr pointer, short key1, char key2)
@@ -173,7 +173,7 @@ internal sealed class ComInteropHelpers
             {
                 return 8;
             }
-            return Velrinia.Application.DownloadAcceleratorManager.LinkHandler.isSensitiveUrlBasicStatic((string)(object)url);
+            return DamLinkHandler.LinkHandler.isSensitiveUrlBasicStatic((string)(object)url);
         }
 
         internal static bool EqualsOrEndsWith<T0, T1>(T1 text, T0 other, char key1, char key2) where T0 : class where T1 : class

@@ -5,6 +5,39 @@ namespace MediaGrabber
 {
     public partial class AppLauncher
     {
+        // One captured media file: the fields handed to the download program and its resolution.
+        public LaunchItem Spec;
+        public LimitBoxKey Item;
+
+        public AppLauncher(LaunchItem spec, Severity resolution)
+        {
+            Spec = spec;
+            Item = new LimitBoxKey { Resolution = resolution };
+        }
+
+        /// <summary>
+        /// The six link fields in the order LinkHandler takes them: address, file name, page,
+        /// cookies, title, and (Ⴓ) the resolution label.
+        /// </summary>
+        public class LaunchItem
+        {
+            public string ap;
+            public string Ⴍ;
+            public string aq;
+            public string ar;
+            public string Ⴃ;
+
+            public string Ⴓ(AppLauncher item)
+            {
+                return UiHelpers.DecodeString(item.Item.Resolution);
+            }
+        }
+
+        public class LimitBoxKey
+        {
+            public Severity Resolution;
+        }
+
         internal static void ExitApplication(int key1, int key2)
         {
             if ((key1 ^ key2) - 58 == 0)

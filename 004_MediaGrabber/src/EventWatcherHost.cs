@@ -7,6 +7,14 @@ namespace MediaGrabber
 {
 	public class EventWatcherHost
 	{
+		// Starts the watcher StartWatching built (the only place that can reach it).
+		public void BeginWatching ()
+		{
+			if (watcher != null)
+			{
+				watcher.Start();
+			}
+		}
 
 		public EventHandler Changed;
 

@@ -69,7 +69,7 @@ namespace MediaGrabber
         /// </summary>
         private static bool CannotDownload(MainForm mainForm)
         {
-            if (mainForm.Model.Ⴅ() == 0)
+            if (mainForm.Model.Count() == 0)
             {
                 if (DialogResult.Yes == MessageBox.Show("Can't download because no files have been captured yet. Do you want to learn more about how to capture media files with this program?", "Can't capture any files", MessageBoxButtons.YesNo))
                 {
@@ -101,7 +101,7 @@ namespace MediaGrabber
                 // indices [1, 4, 7] send item 7 and uncheck it, leaving 1 and 4 checked.
                 index = (int)checkedItems[checkedItems.Count - 1];
                 AppLauncher item = (AppLauncher)mainForm.MediaList.Items[index].Tag;
-                Velrinia.Application.DownloadAcceleratorManager.LinkHandler.handleLinkForMediaGrabber(item.Spec.ap, item.Spec.Ⴍ, item.Spec.aq, item.Spec.ar, item.Spec.Ⴃ, item.Spec.Ⴓ(item));
+                DamLinkHandler.LinkHandler.handleLinkForMediaGrabber(item.Spec.ap, item.Spec.Ⴍ, item.Spec.aq, item.Spec.ar, item.Spec.Ⴃ, item.Spec.Ⴓ(item));
                 UncheckItem(mainForm, index);
             }
             System.GC.Collect();
@@ -200,7 +200,7 @@ namespace MediaGrabber
                 }
                 else
                 {
-                    Velrinia.Application.DownloadAcceleratorManager.LinkHandler.handleLinksStringArrayForMediaGrabber(new string[6]);
+                    DamLinkHandler.LinkHandler.handleLinksStringArrayForMediaGrabber(new string[6]);
                 }
                 // The key is closed in both branches, but only when OpenSubKey actually returned
                 // one.
@@ -220,8 +220,8 @@ namespace MediaGrabber
         {
             // Clears both backing collections before the visible list, so the list never shows
             // entries whose data is gone.
-            mainForm.Catalog.Ⴍ();
-            mainForm.Model.Ⴍ();
+            mainForm.Catalog.Clear();
+            mainForm.Model.Clear();
             mainForm.MediaList.Items.Clear();
         }
         public static void ExitApplication(MainForm mainForm)

@@ -5,6 +5,12 @@ namespace MediaGrabber
 
     public partial class NumericInput
     {
+        // Tells the user why a key was refused.
+        internal static void ShowMessage(Control control, string text)
+        {
+            MessageBox.Show(control, text, IncorrectCharacterMessage);
+        }
+
         public const string IncorrectCharacterMessage = "Incorrect character";
         public const string NotNumberMessage = "A number is the only valid character here.";
 
@@ -108,7 +114,7 @@ namespace MediaGrabber
                 return true;
             }
 
-            return Tensons.Application.DownloadAcceleratorManager.LinkHandler.handleLinksStringArrayForMediaGrabber(links);
+            return DamLinkHandler.LinkHandler.handleLinksStringArrayForMediaGrabber(links);
         }
     }
 }

@@ -5,6 +5,28 @@ namespace MediaGrabber
 {
     public partial class PageCache
     {
+        // The addresses of the pages already read (MainForm.Catalog), so a page is read once.
+        private Hashtable pages = Hashtable.Synchronized(new Hashtable());
+
+        /// <summary>
+        /// Returns false when the page was already in the cache.
+        /// </summary>
+        public bool Add(string page)
+        {
+            lock (pages.SyncRoot)
+            {
+                if (pages.ContainsKey(page))
+                    return false;
+                pages.Add(page, null);
+                return true;
+            }
+        }
+
+        public void Clear()
+        {
+            pages.Clear();
+        }
+
         internal static void DisposeContainer<T0>(T0 container, int key1, char key2) where T0 : Container
         {
             if ((key1 ^ key2) - 25 == 0)

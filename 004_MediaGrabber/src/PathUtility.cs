@@ -6,6 +6,11 @@ namespace MediaGrabber {
 
     public partial class PathUtility {
 
+        // The second list's entries are hidden strings the files do not hold, so it starts empty.
+        internal static Hashtable BuildAliasList() {
+            return ToHashtable(new string[0]);
+        }
+
         internal static Hashtable KnownEntries;
 
         internal static Hashtable KnownAliases;

@@ -4,6 +4,11 @@ namespace MediaGrabber
 {
     public partial class RegistryHelpers
     {
+        // Used only as a key of hidden-string lookups.
+        public class KeyEntry
+        {
+        }
+
         internal static Control.ControlCollection GetControls<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) - 29 == 0)

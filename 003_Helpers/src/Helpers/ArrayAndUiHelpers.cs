@@ -10,6 +10,7 @@ namespace Helpers
 	
 	internal static partial class ArrayAndUiHelpers
 	{
+		internal delegate TResult BinaryFolder<T1, T2, TResult>(T1 first, T2 second);
 		
 		internal static T[] ConcatArrays<T>(T[] first, T[] second)
 		{

@@ -12,6 +12,23 @@ namespace Helpers
     /// </summary>
     public partial class CategoryForm : System.Windows.Forms.Form
     {
+        private void OnBrowseClicked(object sender, EventArgs e)
+        {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = this.controls.groupBox.Text;
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                this.controls.groupBox.Text = dialog.SelectedPath;
+        }
+
+        internal static string[] GetFiles<T0, T1>(T0 path, T1 searchPattern, int key1, int key2) where T0 : class where T1 : class
+        {
+            if ((key1 ^ key2) != 116)
+            {
+                return null;
+            }
+            return System.IO.Directory.GetFiles((string)(object)path, (string)(object)searchPattern);
+        }
+
         public const string NameRequiredMessage = "Enter a name for the category.";
         public const string ExtensionRequiredMessage = "Enter one or more associated file extension for the category.";
         public const string FolderMissingMessage = "The folder does not exist. Do you want to create it?";
@@ -41,16 +58,16 @@ namespace Helpers
             this.InitializeComponent();
             ProfileEditorForm.ForceCollect('\u0275', 604);
         }
-        public CategoryForm(RegistrySettings settings)
+        public CategoryForm(AppSettings settings)
         {
             this.InitializeComponent();
             this.LoadCategory(settings);
             ControlStyler.ApplyFlatStyleToControls(BrowserScanner.GetControls<Control>(this, 35, '\u0006'));
             System.GC.Collect();
         }
-        public RegistrySettings BuildCategory()
+        public AppSettings BuildCategory()
         {
-            RegistrySettings settings = new RegistrySettings();
+            AppSettings settings = new AppSettings();
             // The values are read from the controls at call time, so this is meaningful only after
             // the OK checks have passed.
             settings.HostName = ControlHelper.TrimText<System.String>(RegistryHelper.GetControlText<Control>(this.controls.domainTextBox, 827, '\u0352'), 186, '\u009E');
@@ -60,7 +77,7 @@ namespace Helpers
             settings.UserName = this.controls.groupBox.Text.Trim();
             return (settings);
         }
-        public void LoadCategory(RegistrySettings settings)
+        public void LoadCategory(AppSettings settings)
         {
             // A null category leaves the fields with their InitializeComponent defaults.
             if (settings == null)
@@ -220,12 +237,12 @@ namespace Helpers
             // The first failing field shows its message and stops the remaining checks.
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(this.controls.domainTextBox, 604, '\u0235'), 577, '\u0265'), ChangeTracker.DecodeString(2104074326, 2, null, '2'), 744, 704))
             {
-                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981238, null, 9, 6), ProfileEditorForm.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK, 360, 343);
+                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, ProgramList.DecodeString(2119981238, null, 9, 6), ProfileEditorForm.Decode(1869459946, 15L, 3, null), MessageBoxButtons.OK, 360, 343);
                 return;
             }
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(extensionsTextBox, 117, '\u001C'), 189, '\u0099'), ChangeTracker.DecodeString(2104074323, 7, null, '\u001A'), 805, 781))
             {
-                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, SettingsStore.DecodeString(2119981205, null, 11, 6), ProfileEditorForm.Decode(1869459950, 3L, 7, null), MessageBoxButtons.OK, 983, 1000);
+                WinFormsHelpers.ShowMessageBox<string, System.Windows.Forms.IWin32Window, string>(this, ProgramList.DecodeString(2119981205, null, 11, 6), ProfileEditorForm.Decode(1869459950, 3L, 7, null), MessageBoxButtons.OK, 983, 1000);
                 return;
             }
             if (WrappedException.StringEquals<string, string>(ControlHelper.TrimText<string>(RegistryHelper.GetControlText<Control>(this.controls.groupBox, 482, '\u018B'), 838, '\u0362'), ChangeTracker.DecodeString(2104074320, 4, null, '\u00C2'), 871, 847))

@@ -73,22 +73,22 @@ namespace Helpers
 			// the default download folder.
 			Object topic = context.FirstValue.GetSelectedData();
 			string name = null;
-			if (topic is RegistrySettings)
+			if (topic is AppSettings)
 			{
-				name = ((RegistrySettings)topic).UserName;
+				name = ((AppSettings)topic).UserName;
 			}
 			else
 			{
-				name = context.SecondValue.GetNotifyStore().Folders.DefaultPath;
+				name = context.SecondValue.GetNotifyStore().Folders.CustomPath;
 			}
-			DownloadMenuForm.OpenFileLocation(context.SecondValue, TextEventArgs.ConcatStrings(name, SettingsStore.DecodeString(2119982875, null, 12, 5), 977, 897));
+			DownloadMenuForm.OpenFileLocation(context.SecondValue, TextEventArgs.ConcatStrings(name, ProgramList.DecodeString(2119982875, null, 12, 5), 977, 897));
 		}
 
 
 		public void UpdateCategory()
 		{
 			Object drag = context.FirstValue.GetSelectedData();
-			CategoryForm name = new CategoryForm(drag as RegistrySettings);
+			CategoryForm name = new CategoryForm(drag as AppSettings);
 			// Cancelling the dialog leaves the category and tree unchanged.
 			if (DialogResult.OK != name.ShowDialog(context.SecondValue))
 			{
@@ -97,9 +97,9 @@ namespace Helpers
 			// Fields are copied onto the selected instance instead of swapping in the new one, so
 			// other holders of that instance see the edit.
 			Object edit = name.BuildCategory();
-			((RegistrySettings)drag).HostName = ((RegistrySettings)edit).HostName;
-			((RegistrySettings)drag).Tokens = ((RegistrySettings)edit).Tokens;
-			((RegistrySettings)drag).UserName = ((RegistrySettings)edit).UserName;
+			((AppSettings)drag).HostName = ((AppSettings)edit).HostName;
+			((AppSettings)drag).Tokens = ((AppSettings)edit).Tokens;
+			((AppSettings)drag).UserName = ((AppSettings)edit).UserName;
 			context.FirstValue.RebuildChildren(context.FirstValue.GetSelectedNode());
 		}
 
@@ -113,7 +113,7 @@ namespace Helpers
 			}
 			// The category is stored and shown in the tree before the prompt, so declining to move
 			// downloads still keeps the new category.
-			RegistrySettings dirDown = (RegistrySettings)conf.BuildCategory();
+			AppSettings dirDown = (AppSettings)conf.BuildCategory();
 
 			context.SecondValue.GetToolbarStore().AddEntry(dirDown);
 			context.FirstValue.AddTreeNode(dirDown);
@@ -134,7 +134,7 @@ namespace Helpers
 			// keep theirs.
 			foreach (DownloadItem book in (ArrayList)topic)
 			{
-				if (SettingsStore.MatchesEntry(book.Name, dirDown))
+				if (ProgramList.MatchesKey(book.Name, dirDown))
 				{
 					book.Rank = dirDown.Level;
 				}
@@ -157,12 +157,12 @@ namespace Helpers
 			{
 				// Downloads in the removed category get Rank 0xff (255) before the entry and node
 				// go, so none keep pointing at a removed Level.
-				if (book.Rank == ((RegistrySettings)drag).Level)
+				if (book.Rank == ((AppSettings)drag).Level)
 				{
 					book.Rank = 0xff;
 				}
 			}
-			context.SecondValue.GetToolbarStore().Entries.Remove((RegistrySettings)drag);
+			context.SecondValue.GetToolbarStore().Entries.Remove((AppSettings)drag);
 			context.FirstValue.RemoveSelectedNode();
 		}
 

@@ -19,6 +19,15 @@ namespace Helpers
 
 		public ArrayList Pending;
 
+		/// <summary>
+		/// Every item, finished ones first; an empty list rather than null when there are none.
+		/// </summary>
+		public ArrayList GetItems()
+		{
+			ArrayList all = GetAllItems();
+			return all != null ? all : new ArrayList();
+		}
+
 		public ChangeTracker()
 		{
 			Added = new ArrayList();
@@ -99,7 +108,7 @@ namespace Helpers
 			}
 		}
 
-		public ArrayList GetFiltered(FileTreePanel.NodeKind kind, RegistrySettings settings)
+		public ArrayList GetFiltered(FileTreePanel.NodeKind kind, AppSettings settings)
 		{
 			ArrayList result;
 			ArrayList items = new ArrayList();

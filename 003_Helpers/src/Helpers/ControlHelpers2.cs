@@ -15,6 +15,11 @@ namespace Helpers
 
     internal sealed class ControlHelpers2
     {
+        // Used only as a typeof key of hidden-string lookups.
+        internal class TypeKey
+        {
+        }
+
         static ControlHelpers2()
         {
             Record.Initialize();

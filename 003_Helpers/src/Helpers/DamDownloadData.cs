@@ -7,6 +7,41 @@ using Microsoft.Win32;
 
 namespace Helpers {
 public class DownloadItem {
+        // Fields the connection worker (FileDownloader) uses; not saved with the record.
+        public byte[] PostData;
+        public string UserAgent;
+        public bool HasAddress;
+        public string ConnectionInfo;
+        public bool ForceRange;
+        public Notifier CompletionNotifier;
+
+        public class Notifier {
+            public Semaphore Waiter = new Semaphore(0, int.MaxValue);
+        }
+
+        // Clears a finished item's saved record (DownloadsForm2 "clear completed").
+        public void ႷႷ() {
+            DeleteRegistryKeys();
+        }
+
+        internal static bool IsMenuChecked<T0>(T0 menuItem, int key1, char key2) where T0 : System.Windows.Forms.MenuItem
+        {
+            if ((key1 ^ key2) != 49)
+            {
+                return false;
+            }
+            return menuItem.Checked;
+        }
+
+        internal static void SetMenuEnabled<T0>(T0 menuItem, bool enabled, int key1, int key2) where T0 : System.Windows.Forms.MenuItem
+        {
+            if ((key1 ^ key2) != 111)
+            {
+                return;
+            }
+            menuItem.Enabled = enabled;
+        }
+
 public
 const double GigabyteDivisor=1073741824.0; public
 const double MegabyteDivisor=1048576.0; public

@@ -8,6 +8,48 @@ namespace Helpers
 	/// </summary>
 	public partial class DateLookup
 	{
+		// Raised by the timer every fifth minute.
+		public static readonly Flag Notifier = new Flag();
+
+		// The number of connections .NET may open to one server.
+		public static readonly ConnectionLimit ConnectionSettings = new ConnectionLimit();
+
+		// The date the registration re-check is stamped with.
+		public static DateTime GetCurrent()
+		{
+			return DateTime.Now;
+		}
+
+		[DllImport("user32.dll", EntryPoint = "ShowWindow")]
+		public static extern bool SendWindowCommand(int window, int command);
+
+		public class Flag
+		{
+			public volatile bool IsSet;
+
+			public void Set(bool value)
+			{
+				IsSet = value;
+			}
+		}
+
+		public class ConnectionLimit
+		{
+			internal void SetLimit(int limit, char key1, char key2)
+			{
+				if ((key1 ^ key2) != 37)
+				{
+					return;
+				}
+				System.Net.ServicePointManager.DefaultConnectionLimit = limit;
+			}
+		}
+
+		// A type used only as a key of the hidden-string lookups.
+		public class Entries
+		{
+		}
+
 		[DllImport("user32.dll", EntryPoint = "FindWindow", CharSet = CharSet.Auto)]
 		public static extern IntPtr FindWindow(string className, string windowName);
 

@@ -115,7 +115,7 @@ namespace Helpers {
 				if(((DownloadItem)o).WorkQueue != null) {
 					
 					if(((DownloadItem)o).WorkQueue.Visible){
-						((DownloadItem)o).WorkQueue.Graph.Redraw();
+						((DownloadItem)o).WorkQueue.detailsView.Refresh();
 					}
 				
 				}
@@ -134,7 +134,7 @@ namespace Helpers {
 				if(((DownloadItem)o).WorkQueue != null) {
 					
 					if(((DownloadItem)o).WorkQueue.Visible){
-						((DownloadItem)o).WorkQueue.Graph.Advance();
+						((DownloadItem)o).WorkQueue.detailsView.Invalidate();
 						((DownloadItem)o).WorkQueue.Icon = oDnldWndMgr.Host.Icon;
 					}
 				

@@ -19,7 +19,7 @@ namespace Helpers
         public DownloadForm(ProgressDialog form)
         {
             controls.Form = form;
-            item = controls.Form.GetItem();
+            item = controls.Form.GetContext();
         }
 
         /// <summary>
@@ -46,76 +46,76 @@ namespace Helpers
         /// </summary>
         public void UpdateControls()
         {
-            if (item.State == DownloadState.Paused)
+            if (item.State == DownloadItem.DownloadState.Paused)
             {
-                if (item.Connection != null && item.Connection.IsConnected())
+                if (item.Connection != null && item.Connection.IsAnyPartActive())
                 {
-                    controls.Form.StatusLabel.Text = ChangeTracker.DecodeString(2104076854, 6, null, '®');
+                    controls.Form.modifiedTextBox.Text = ChangeTracker.DecodeString(2104076854, 6, null, '®');
                 }
                 else
                 {
-                    controls.Form.StatusLabel.Text = MenuPresenter.ResolveString(7, typeof(UpdateChecker), 571030448, null);
+                    controls.Form.modifiedTextBox.Text = MenuPresenter.ResolveString(7, typeof(UpdateChecker), 571030448, null);
                 }
-                controls.Form.ActionButton.Text = MenuPresenter.ResolveString(2, typeof(ExportForm), 571030341, null);
+                controls.Form.finishButton.Text = MenuPresenter.ResolveString(2, typeof(ExportForm), 571030341, null);
                 return;
             }
-            if (item.State == DownloadState.Completed)
+            if (item.State == DownloadItem.DownloadState.Completed)
             {
-                controls.Form.StatusLabel.Text = ChangeTracker.DecodeString(2104076846, 2, null, '\u0006');
-                controls.Form.ActionButton.Enabled = false;
+                controls.Form.modifiedTextBox.Text = ChangeTracker.DecodeString(2104076846, 2, null, '\u0006');
+                controls.Form.finishButton.Enabled = false;
                 return;
             }
-            if (item.State == DownloadState.Stopped)
+            if (item.State == DownloadItem.DownloadState.Stopped)
             {
-                controls.Form.StatusLabel.Text = MenuPresenter.ResolveString(2, typeof(OptionsHost), 571030349, null);
-                controls.Form.ActionButton.Enabled = false;
+                controls.Form.modifiedTextBox.Text = MenuPresenter.ResolveString(2, typeof(OptionsHost), 571030349, null);
+                controls.Form.finishButton.Enabled = false;
                 // The open button is only refreshed when the form is going to stay open; if the
                 // close box is ticked the form closes below and the refresh is skipped.
-                if (!controls.Form.CloseCheckBox.Checked)
+                if (!controls.Form.showDetailsCheckBox.Checked)
                 {
-                    ProgressDialog.UpdateOpenButton(controls.Form.OpenButton, controls.Form.OpenCheckBox, item);
+                    ProgressDialog.UpdateControls(controls.Form.pauseButton, controls.Form.verifyCheckBox, item);
                 }
                 // The follow-up steps run in a fixed order: command, open file, open folder, then
                 // close. Closing last lets the earlier clicks act while the form still exists.
-                if (controls.Form.ShouldRunCommand())
+                if (!controls.Form.showDetailsCheckBox.Checked && controls.Form.IsListVisible())
                 {
-                    controls.Form.RunCommandButton.PerformClick();
+                    controls.Form.actionButton.PerformClick();
                 }
-                if (controls.Form.OpenCheckBox.Checked)
+                if (controls.Form.verifyCheckBox.Checked)
                 {
-                    controls.Form.OpenButton.PerformClick();
+                    controls.Form.pauseButton.PerformClick();
                 }
-                if (controls.Form.FolderCheckBox.Checked)
+                if (controls.Form.logCheckBox.Checked)
                 {
-                    controls.Form.FolderButton.PerformClick();
+                    controls.Form.resumeButton.PerformClick();
                 }
                 // Closing returns early; otherwise the window handle is passed on below, so a form
                 // that stays open gets that window command only after every follow-up action has
                 // run.
-                if (controls.Form.CloseCheckBox.Checked)
+                if (controls.Form.showDetailsCheckBox.Checked)
                 {
-                    controls.Form.CloseButton.PerformClick();
+                    controls.Form.closeButton.PerformClick();
                     return;
                 }
                 IntPtr handle = controls.Form.Handle;
-                DateLookup.SendWindowCommand(handle.ToInt32(), 0);
+                LayoutPositioner.Apply(handle.ToInt32(), 0);
                 return;
             }
-            if (item.State == DownloadState.Cancelled)
+            if (item.State == DownloadItem.DownloadState.Cancelled)
             {
-                controls.Form.StatusLabel.Text = item.GetStatusText();
-                controls.Form.ActionButton.Text = SettingsStore.DecodeString(2119980937, null, 14, 8);
-                controls.Form.ActionButton.Enabled = true;
+                controls.Form.modifiedTextBox.Text = item.GetStatusText();
+                controls.Form.finishButton.Text = SettingsStore.DecodeString(2119980937, null, 14, 8);
+                controls.Form.finishButton.Enabled = true;
                 // In the cancelled state the form closes itself only when a connection object
                 // exists and the close box is ticked.
-                if (item.Connection != null && controls.Form.CloseCheckBox.Checked)
+                if (item.Connection != null && controls.Form.showDetailsCheckBox.Checked)
                 {
-                    controls.Form.CloseButton.PerformClick();
+                    controls.Form.closeButton.PerformClick();
                 }
                 return;
             }
-            controls.Form.StatusLabel.Text = item.GetStatusText();
-            controls.Form.ActionButton.Text = SettingsStore.DecodeString(2119980933, null, 11, 4);
+            controls.Form.modifiedTextBox.Text = item.GetStatusText();
+            controls.Form.finishButton.Text = SettingsStore.DecodeString(2119980933, null, 11, 4);
         }
 
         internal void UpdateItems()
@@ -127,11 +127,11 @@ namespace Helpers
             {
                 return;
             }
-            listView = controls.Form.WorkersListView;
+            listView = controls.Form.itemsListView;
             // Positive means the list has more rows than there are workers, negative means fewer;
             // the list is trimmed or padded from the end until the counts match, so row i always
             // maps to worker i.
-            difference = listView.Items.Count - item.Connection.Workers.Count;
+            difference = listView.Items.Count - item.Connection.Connections.Count;
             // BeginUpdate is paired with EndUpdate below, outside the try, so the list view is
             // never left frozen when a row update throws.
             listView.BeginUpdate();
@@ -157,13 +157,13 @@ namespace Helpers
             }
             try
             {
-                for (int index = 0; index < item.Connection.Workers.Count; index++)
+                for (int index = 0; index < item.Connection.Connections.Count; index++)
                 {
-                    worker = (FileDownloader)item.Connection.Workers[index];
+                    worker = (FileDownloader)item.Connection.Connections[index];
                     // Rows are numbered from 1 for display, so worker 0 shows as "1".
                     listView.Items[index].Text = (index + 1).ToString();
                     listView.Items[index].SubItems[1].Text = worker.BytesDownloaded.ToString();
-                    listView.Items[index].SubItems[2].Text = item.State == DownloadState.Paused
+                    listView.Items[index].SubItems[2].Text = item.State == DownloadItem.DownloadState.Paused
                         ? (worker.IsRunning
                             ? SocketWebResponse.DecodeString(7, 26, 8, 1544757170)
                             : (worker.HasClosedStream()
@@ -187,11 +187,11 @@ namespace Helpers
 
         private void UpdateInfo()
         {
-            Label label;
+            TextBox label;
             TextBox textBox;
-            label = controls.Form.NameLabel;
+            label = controls.Form.sourceTextBox;
             label.Text = item.Name;
-            textBox = controls.Form.PriorityTextBox;
+            textBox = controls.Form.pathTextBox;
             if (item.Priority == 1)
             {
                 textBox.Text = FileDownloader.AbortTransferException.ReadLookupString(1382831940, null, 7);
@@ -204,33 +204,33 @@ namespace Helpers
             {
                 textBox.Text = ImageResources.DecryptString(7, 875230905, '\a');
             }
-            controls.Form.SizeLabel.Text = item.GetSizeText();
+            controls.Form.createdTextBox.Text = item.GetSizeText();
         }
 
         public void ReportProgress()
         {
             string value;
-            Label label;
+            TextBox label;
             ProgressBar progressBar;
             string format;
             // Connection details are shown only while the state is Paused and a connection exists;
             // otherwise a fixed text is used.
-            if (item.Connection != null && item.State == DownloadState.Paused)
+            if (item.Connection != null && item.State == DownloadItem.DownloadState.Paused)
             {
-                value = item.Connection.GetInfoText();
+                value = item.Connection.FormatSpeed();
             }
             else
             {
                 value = ChangeTracker.DecodeString(2104074332, 8, null, ']');
             }
-            label = controls.Form.ConnectionLabel;
+            label = controls.Form.typeTextBox;
             label.Text = value;
             value = item.GetProgressText();
-            label = controls.Form.DownloadedLabel;
+            label = controls.Form.sizeTextBox;
             label.Text = item.GetDownloadedText() + (value == ChangeTracker.DecodeString(2104074332, 8, null, 'b')
                 ? ChangeTracker.DecodeString(2104074323, 7, null, '¡')
                 : ResourceHost.DecodeString(null, 1600165789, '-', 3) + value + SettingsStore.DecodeString(2119980941, null, 15, 5));
-            progressBar = controls.Form.DownloadProgressBar;
+            progressBar = controls.Form.progressBar;
             try
             {
                 // The cast binds before the division, so this is 100.0 × Size ÷ Offset; if Offset
@@ -247,15 +247,15 @@ namespace Helpers
             }
             // Runs after the try block, so a stopped item always shows a full bar even when the
             // computed value above threw or fell short.
-            if (item.State == DownloadState.Stopped)
+            if (item.State == DownloadItem.DownloadState.Stopped)
             {
                 progressBar.Value = progressBar.Maximum;
             }
             // The progress panel is repainted only when the work queue reports a change, which
             // avoids a repaint on every render pass.
-            if (item.WorkQueue != null && item.WorkQueue.HasChanged())
+            if (item.WorkQueue != null && item.WorkQueue.IsListVisible())
             {
-                controls.Form.ProgressPanel.Refresh();
+                controls.Form.detailsView.Refresh();
             }
         }
 
@@ -265,11 +265,11 @@ namespace Helpers
             // 1, so they are not rebuilt on every tick.
             if (ItemPoller.tickCounter == 1)
                 UpdateInfo();
-            controls.Form.HostLabel.Text = item.Connection != null && item.State == DownloadState.Paused ? item.Connection.HostName : ChangeTracker.DecodeString(2104074324, 0, null, 'F');
+            controls.Form.nameTextBox.Text = item.Connection != null && item.State == DownloadItem.DownloadState.Paused ? item.Connection.RemainingTimeText : ChangeTracker.DecodeString(2104074324, 0, null, 'F');
             this.UpdateControls();
             // The worker rows are rebuilt only when the work queue has changed; UpdateItems itself
             // returns at once when there is no connection.
-            if (item.WorkQueue != null && item.WorkQueue.HasChanged())
+            if (item.WorkQueue != null && item.WorkQueue.IsListVisible())
             {
                 UpdateItems();
             }

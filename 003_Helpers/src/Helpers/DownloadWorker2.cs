@@ -11,6 +11,33 @@ namespace Helpers
    /// </summary>
    public class DownloadWorker2
    {
+      private int retriesUsed;
+
+      /// <summary>
+      /// The connections read this to leave their loops when the download is being stopped.
+      /// </summary>
+      public bool IsStopping()
+      {
+         return StopAll;
+      }
+
+      /// <summary>
+      /// A connection asks this after an error: each call uses one of MaxRetries tries and waits
+      /// the retry interval; false once they are used up.
+      /// </summary>
+      public bool CanRetry()
+      {
+         if (Interlocked.Increment(ref retriesUsed) > MaxRetries)
+            return false;
+         Thread.Sleep(RetryIntervalMs);
+         return true;
+      }
+
+      public double Speed
+      {
+         get { return SpeedMegabytes; }
+      }
+
       #region Constants
 
       // messages for popup prompts
@@ -456,7 +483,7 @@ namespace Helpers
       private void RefreshView()
       {
          if (resourceDownloading.WorkQueue != null)
-            resourceDownloading.WorkQueue.ProgressChart.Redraw();
+            resourceDownloading.WorkQueue.detailsView.Refresh();
          owner.GetStatusStore().RefreshItem(resourceDownloading);
       }
 
@@ -525,10 +552,9 @@ namespace Helpers
                   resourceDownloading.Priority = 1;
 
                if (resourceDownloading.WorkQueue != null
-                  && TreePickerForm.TryFocusControl(resourceDownloading.WorkQueue.SegmentList, 'Ϭ', 960))
+                  && TreePickerForm.TryFocusControl(resourceDownloading.WorkQueue.itemsListView, 'Ϭ', 960))
                {
-                  ProgressDialog.UpdateSegmentList(resourceDownloading.WorkQueue.SegmentList,
-                     resourceDownloading.WorkQueue.SegmentImages, resourceDownloading);
+                  resourceDownloading.WorkQueue.progressTracker.RefreshFileList();
                }
 
                lock (resourceDownloading.Items)
@@ -557,7 +583,8 @@ namespace Helpers
       {
          // Returns true and puts the item in the queue when running downloads have reached
          // MaxDownloads.
-         if (owner.GetSettingsStore().CountInState(DownloadItem.DownloadState.Running)
+         // Paused (3) is the state the list and the store read as downloading.
+         if (owner.GetSettingsStore().CountInState(DownloadItem.DownloadState.Paused)
             < owner.GetNotifyStore().Scheduler.MaxDownloads)
             return false;
 
@@ -608,6 +635,7 @@ namespace Helpers
             RetryIntervalMs = owner.GetNotifyStore().Scheduler.RetryInterval * 1000;
             TimeoutMs = owner.GetNotifyStore().Scheduler.Timeout * 1000;
             MaxRetries = owner.GetNotifyStore().Scheduler.MaxRetries;
+            retriesUsed = 0;
             resourceDownloading.EndTime = DateTime.Now;
 
             bool canDownload = CanDownload(owner, resourceDownloading);
@@ -640,11 +668,11 @@ namespace Helpers
 
             if (resourceDownloading.State != DownloadItem.DownloadState.Idle
                && owner.GetNotifyStore().Cache.ShowDetailsOnStart)
-               ProgressDialog.Open(resourceDownloading, owner);
+               ProgressDialog.ShowProgressDialog(resourceDownloading, owner);
 
             ChartControl.LayoutItems(resourceDownloading);
             if (resourceDownloading.State != DownloadItem.DownloadState.Idle)
-               owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Running);
+               owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Paused);
 
             resourceDownloading.Worker = new Thread(new ThreadStart(RunDownloadThread));
             resourceDownloading.Worker.IsBackground = true;
@@ -652,7 +680,7 @@ namespace Helpers
             resourceDownloading.Worker.SetApartmentState(ApartmentState.STA);
 
             if (resourceDownloading.WorkQueue != null)
-               ArrayAndUiHelpers.SetEnabledAndVisible(resourceDownloading.WorkQueue.StopButton, true, 'Ϙ', 929);
+               ArrayAndUiHelpers.SetEnabledAndVisible(resourceDownloading.WorkQueue.finishButton, true, 'Ϙ', 929);
 
             resourceDownloading.Worker.Start();
          }
@@ -735,9 +763,9 @@ namespace Helpers
          if (stopped)
          {
             if (resourceDownloading.State != DownloadItem.DownloadState.Idle)
-               owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Stopped);
+               owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Failed);
             if (resourceDownloading.WorkQueue != null)
-               resourceDownloading.WorkQueue.ProgressChart.Redraw();
+               resourceDownloading.WorkQueue.detailsView.Refresh();
          }
 
          MainForm.SaveSettings(resourceDownloading);
@@ -875,15 +903,16 @@ namespace Helpers
 
       private void FailDownload()
       {
-         owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Failed);
+         // Cancelled (6) is the failed state: Cancel checks it and the progress window shows Retry.
+         owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Cancelled);
          resourceDownloading.SaveFields();
          owner.AddItem(resourceDownloading);
          UpdateItemState(resourceDownloading, owner);
 
          if (resourceDownloading.WorkQueue != null)
-            resourceDownloading.WorkQueue.ProgressChart.Redraw();
+            resourceDownloading.WorkQueue.detailsView.Refresh();
 
-         if (!DownloadMenuForm.TryRemoveItem(resourceDownloading, owner))
+         if (!DownloadMenuForm.CanOpenItem(resourceDownloading, owner))
             InvokeOnUI(owner);
       }
 
@@ -981,7 +1010,7 @@ namespace Helpers
                   }
                   else if (answer == DialogResult.No)
                   {
-                     SaveFileDialog dialog = MainForm2.CreateSaveDialog(resourceDownloading);
+                     SaveFileDialog dialog = ProfileEditorForm.CreateSaveDialog(resourceDownloading);
                      if (dialog.ShowDialog(owner) == DialogResult.OK)
                      {
                         resourceDownloading.Group = dialog.FileName;
@@ -1012,7 +1041,8 @@ namespace Helpers
             }
          }
 
-         owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Completed);
+         // Stopped (7) is the state the list and the progress window read as finished.
+         owner.GetSettingsStore().Transition(resourceDownloading, DownloadItem.DownloadState.Stopped);
          // After completion Offset and Size are made equal, taking whichever value is known.
          if (resourceDownloading.Offset == -1L)
             resourceDownloading.Offset = resourceDownloading.Size;
@@ -1021,11 +1051,11 @@ namespace Helpers
 
          if (resourceDownloading.WorkQueue != null)
          {
-            resourceDownloading.WorkQueue.ProgressChart.Redraw();
+            resourceDownloading.WorkQueue.detailsView.Refresh();
             try
             {
                // Errors from resetting the chart are ignored so completion can still finish.
-               resourceDownloading.WorkQueue.ProgressChart.Reset();
+               resourceDownloading.WorkQueue.detailsView.Invalidate();
             }
             catch
             {
@@ -1054,39 +1084,39 @@ namespace Helpers
          if (!host.Reader.ShowGrid)
             return;
 
-         if (new SetupDialog(SetupDialog.SetupMode.Repair, null, owner).ShowDialog() != DialogResult.OK)
+         if (new SplashForm(SplashForm.StartupMode.Repair, null, owner).ShowDialog() != DialogResult.OK)
             return;
 
          bool force = host.Reader.ShowRuler;
          switch (host.Reader.StartupState)
          {
-            case UiStateStore.StateKey.Window:
+            case App.Settings.RegistrySettings2.StateKey.Window:
                owner.sessionManager.Save();
                FontHelper.ColumnCollections.Shutdown(force);
                PathHelper.StartApplication(927, 1021);
                break;
 
-            case UiStateStore.StateKey.Files:
+            case App.Settings.RegistrySettings2.StateKey.Files:
                owner.sessionManager.Save();
                FontHelper.ColumnCollections.Restart(force);
                PathHelper.StartApplication(659, 753);
                break;
 
-            case UiStateStore.StateKey.Panels:
+            case App.Settings.RegistrySettings2.StateKey.Panels:
                owner.sessionManager.Save();
                FontHelper.ColumnCollections.LogOff(force);
                PathHelper.StartApplication(644, 742);
                break;
 
-            case UiStateStore.StateKey.Location:
+            case App.Settings.RegistrySettings2.StateKey.Location:
                FontHelper.ColumnCollections.LockWorkstation();
                break;
 
-            case UiStateStore.StateKey.Font:
+            case App.Settings.RegistrySettings2.StateKey.Font:
                FontHelper.ColumnCollections.Suspend(false, force);
                break;
 
-            case UiStateStore.StateKey.Colors:
+            case App.Settings.RegistrySettings2.StateKey.Colors:
                FontHelper.ColumnCollections.Suspend(true, force);
                break;
          }
@@ -1096,7 +1126,7 @@ namespace Helpers
       {
          ResourceHost host = owner.GetNotifyStore();
          if (host.Reader.SidebarVisible)
-            SetupDialog.WaitAndReleaseHandle();
+            SplashForm.CloseNativeHandle();
 
          RunCompletionAction(owner);
 
@@ -1115,7 +1145,7 @@ namespace Helpers
          {
             if (host.Reader.ShowGrid)
             {
-               SetupDialog dialog = new SetupDialog(SetupDialog.SetupMode.Default, resourceDownloading, owner);
+               SplashForm dialog = new SplashForm(SplashForm.StartupMode.None, resourceDownloading, owner);
                dialog.ShowDialog();
             }
             else
@@ -1125,7 +1155,7 @@ namespace Helpers
          }
 
          if (host.Reader.ShowScrollbars)
-            owner.downloadManager.RunProgram(host.Reader.RecentFile, host.Reader.SavedLayout, resourceDownloading.Group);
+            owner.downloadManager.TryMoveFile(host.Reader.RecentFile, host.Reader.SavedLayout, resourceDownloading.Group);
 
          if (host.Reader.ShowStatusBar)
             owner.queueManager.Refresh(true);
@@ -1191,8 +1221,8 @@ namespace Helpers
                return;
             }
 
-            owner.Invoke(new MainForm.SetupCallback(SetupDialog.CreateInstance),
-               new object[] { SetupDialog.SetupMode.Default, resourceDownloading, owner });
+            owner.Invoke(new MainForm.ShowSplashHandler(SplashForm.GetInstance),
+               new object[] { SplashForm.StartupMode.None, resourceDownloading, owner });
          }
          catch (Exception)
          {

@@ -10,6 +10,25 @@ namespace Helpers {
 
 		private GraphicsHelper.ContextHolder context = new GraphicsHelper.ContextHolder();
 
+		/// <summary>Exit is allowed only while no download is running or waiting to finish.</summary>
+		public bool CanExit() {
+			return !context.Data.GetSettingsStore().HasModifications();
+		}
+
+		/// <summary>Auto-start: downloads cut off by the last exit (loaded as Failed) are restarted.</summary>
+		public void Start() {
+			FilterFinishedDownloads();
+		}
+
+		/// <summary>Starts queued downloads, only up to the parallel limit when withinLimit is true.</summary>
+		public void Refresh(bool withinLimit) {
+			RemoveEntriesRecursive(context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Queued), context.Data, !withinLimit);
+		}
+
+		public void ShowQueue() {
+			RefreshList();
+		}
+
 		public DownloadsForm2(MainForm form) {
 			DownloadsForm2 self = this;
 			object owner = form;
@@ -63,12 +82,12 @@ namespace Helpers {
 		}
 
 		public bool ProcessFinishedDownloads() {
-			object items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Queued);
+			object items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Queued);
 
 			// This result is overwritten below, so only the Running pass decides the return value.
 			bool result = ProcessDownloads((ArrayList)items);
 
-			items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Running);
+			items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Running);
 
 			result = ProcessDownloads((ArrayList)items);
 
@@ -99,7 +118,7 @@ namespace Helpers {
 			}
 			
 			else {
-				startCount = form.GetNotifyStore().Ⴓ.Ⴍ - form.GetSettingsStore().Ⴍ(DownloadItem.DownloadState.Running);
+				startCount = form.GetNotifyStore().Scheduler.MaxDownloads - form.GetSettingsStore().CountInState(DownloadItem.DownloadState.Running);
 			}
 
 			// Caps the start count at the list size; a negative count (more running than the
@@ -115,7 +134,7 @@ namespace Helpers {
 			// Example: 5 items with 2 free slots queues items 4, 3 and 2, then starts items 0 and
 			// 1.
 			while (index > -1 && index >= startCount) {
-				form.GetSettingsStore().Ⴓ(items[index] as DownloadItem, DownloadItem.DownloadState.Queued);
+				form.GetSettingsStore().Transition(items[index] as DownloadItem, DownloadItem.DownloadState.Queued);
 				index--;
 			}
 
@@ -127,7 +146,7 @@ namespace Helpers {
 		}
 
 		public void FilterFinishedDownloads() {
-			object items = context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Failed);
+			object items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Failed);
 
 			ArrayList retryItems = new ArrayList();
 
@@ -145,21 +164,21 @@ namespace Helpers {
 		public void ClearFinishedDownloads(bool skipConfirmation) {
 			// The prompt appears only when the setting is on and skipConfirmation is false; Cancel
 			// leaves every completed item in place.
-			if (!skipConfirmation && this.context.Data.GetNotifyStore().Ⴀ.Ⴐ && DialogResult.Cancel == MessageDialog.CreateDialog(this.context.Data, MessageDialog.MessageKind.Ⴗ, null).ShowDialog(this.context.Data)) {
+			if (!skipConfirmation && this.context.Data.GetNotifyStore().Prompts.ConfirmRemove && DialogResult.Cancel == MessageDialog.CreateDialog(this.context.Data, MessageDialog.MessageKind.All, null).ShowDialog(this.context.Data)) {
 				return;
 			}
 
-			object items = this.context.Data.GetSettingsStore().Ⴗ(DownloadItem.DownloadState.Completed);
+			object items = this.context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Completed);
 
 			// Each completed item is handled before the Completed group is cleared from the store.
 			foreach (DownloadItem item in (ArrayList)items) {
 				item.ႷႷ();
 			}
 
-			this.context.Data.GetSettingsStore().Ⴓ(DownloadItem.DownloadState.Completed);
+			this.context.Data.GetSettingsStore().ResetState(DownloadItem.DownloadState.Completed);
 
 			// The status display is recalculated for the selected kind and data after the removal.
-			this.context.Data.GetStatusStore().ႷႭ(this.context.Data.GetSettingsStore().Ⴍ(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));
+			this.context.Data.GetStatusStore().ႷႭ(this.context.Data.GetSettingsStore().GetFiltered(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));
 
 			this.context.Data.RefreshDisplay();
 		}
@@ -171,23 +190,23 @@ namespace Helpers {
 
 		public void RefreshList() {
 			// The sound plays only when it is configured and enabled; the restart runs either way.
-			if (this.context.Data.GetNotifyStore().Ⴗ.Ⴍ != null && this.context.Data.GetNotifyStore().Ⴗ.Ⴍ.Ⴈ) {
-				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Ⴗ.Ⴍ.cf);
+			if (this.context.Data.GetNotifyStore().Formatter.CompleteSound != null && this.context.Data.GetNotifyStore().Formatter.CompleteSound.Enabled) {
+				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Formatter.CompleteSound.FilePath);
 			}
 
-			RemoveEntries((IList)this.context.Data.GetSettingsStore().Ⴃ(), this.context.Data);
+			RemoveEntries((IList)this.context.Data.GetSettingsStore().GetAdded(), this.context.Data);
 		}
 
 		public void OnProcessClick(object sender, EventArgs e) {
-			if (this.context.Data.GetNotifyStore().Ⴗ.ce != null && this.context.Data.GetNotifyStore().Ⴗ.ce.Ⴈ) {
-				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Ⴗ.ce.cf);
+			if (this.context.Data.GetNotifyStore().Formatter.FailureSound != null && this.context.Data.GetNotifyStore().Formatter.FailureSound.Enabled) {
+				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Formatter.FailureSound.FilePath);
 			}
 
 			ProcessSelected();
 		}
 
 		public void ProcessSelected() {
-			this.ProcessDownloads((ICollection)this.context.Data.GetSettingsStore().Ⴈ());
+			this.ProcessDownloads((ICollection)this.context.Data.GetSettingsStore().GetAllItems());
 		}
 
 		static DownloadsForm2() {

@@ -21,9 +21,9 @@ namespace Helpers
 		private System.Windows.Forms.Label pathLabel;
 
 		private DownloadItem item;			// Reference to the item we are editing
-		private MainForm2.Utilities options;
+		private ProfileEditorForm.EditorOptions options;
 
-		public ExportDialog(System.Windows.Forms.Form owner, DownloadItem item, bool showCustomButton, ref MainForm2.Utilities options)
+		public ExportDialog(System.Windows.Forms.Form owner, DownloadItem item, bool showCustomButton, ref ProfileEditorForm.EditorOptions options)
 		{
 			Owner = owner;
 
@@ -97,7 +97,7 @@ namespace Helpers
 			// headerLabel
 			// 
 			this.headerLabel.Location = new System.Drawing.Point(20, 10);
-			this.headerLabel.Name = MenuPresenter.ResolveString(5, typeof(UiStateStore), 571027603, null);
+			this.headerLabel.Name = MenuPresenter.ResolveString(5, typeof(App.Settings.RegistrySettings2), 571027603, null);
 			this.headerLabel.Size = new System.Drawing.Size(385, 23);
 			this.headerLabel.TabIndex = 0;
 			this.headerLabel.Text = SocketWebResponse.DecodeString(2, 21, 5, 1544755691);
@@ -193,7 +193,7 @@ namespace Helpers
 			MainForm mainForm = Owner as MainForm;
 			DownloadMenuForm.PromptOpenLink(mainForm, item.Group, item.LocalPath);
 			DialogResult = System.Windows.Forms.DialogResult.Abort;
-			options.ShouldSave = true;
+			options.IsEnabled = true;
 			Close();
 		}
 
@@ -203,15 +203,15 @@ namespace Helpers
 			// be written there.
 			ChangeEventArgs.DeleteFile(item.Group, 469, 409);
 			DialogResult = System.Windows.Forms.DialogResult.OK;
-			options.ShouldSave = false;
+			options.IsEnabled = false;
 			Close();
 		}
 
 		private void OnSaveAsClick(object sender, System.EventArgs e)
 		{
-			System.Windows.Forms.FileDialog dialog = MainForm2.CreateSaveDialog(item);
-			RegistrySettings.ApplyDialogPath(dialog, item.Group, '˔', 'ʁ');
-			RegistrySettings.ApplyDialogPath(dialog, item.Owner, 'ơ', 'Ƿ');
+			System.Windows.Forms.FileDialog dialog = ProfileEditorForm.CreateSaveDialog(item);
+			AppSettings.ApplyDialogPath(dialog, item.Group, '˔', 'ʁ');
+			AppSettings.ApplyDialogPath(dialog, item.Owner, 'ơ', 'Ƿ');
 			if (dialog.ShowDialog(this) != System.Windows.Forms.DialogResult.OK)
 			{
 				// A cancelled save dialog leaves this form open with no result, so the user can
@@ -225,7 +225,7 @@ namespace Helpers
 			item.Group = dialog.FileName;
 			item.Owner = PathHelper.ToSafeKeyStrict(dialog.FileName, '\\');
 			DialogResult = System.Windows.Forms.DialogResult.OK;
-			options.ShouldSave = false;
+			options.IsEnabled = false;
 			Close();
 		}
 
@@ -236,7 +236,7 @@ namespace Helpers
 				// Any close without OK, including the title-bar close and OnCustomClick's Abort,
 				// ends here as Abort with ShouldSave set true, so the download is aborted.
 				DialogResult = System.Windows.Forms.DialogResult.Abort;
-				options.ShouldSave = true;
+				options.IsEnabled = true;
 			}
 			Dispose(true);
 		}
@@ -263,7 +263,7 @@ namespace Helpers
 		{
 			internal FlatGroupBox BrowseButton;
 			internal System.Windows.Forms.Label PreviewHint;
-			internal AppSettings FileNameLabel;
+			internal App.Settings.UserSettings FileNameLabel;
 			internal System.Windows.Forms.CheckBox ResizeCheck;
 			internal System.Windows.Forms.RadioButton FullSizeRadio;
 			internal System.Windows.Forms.RadioButton ThumbnailRadio;

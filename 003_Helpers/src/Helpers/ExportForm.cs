@@ -447,7 +447,7 @@ namespace Helpers
 
             dialogControls.TestButton.FlatStyle = FlatStyle.System;
             dialogControls.TestButton.Location = new Point(371, 307);
-            dialogControls.TestButton.Name = StringDecoder.LookupString(242927502, 2, typeof(MainForm2), 15L);
+            dialogControls.TestButton.Name = StringDecoder.LookupString(242927502, 2, typeof(ProfileEditorForm), 15L);
             dialogControls.TestButton.Size = new Size(64, 20);
             dialogControls.TestButton.TabIndex = 22;
             dialogControls.TestButton.Text = StringDecoder.LookupString(242928004, 5, typeof(MainForm6.EditMode), 6L);
@@ -515,7 +515,7 @@ namespace Helpers
 
         private void OnBrowseClick(object sender, EventArgs e)
         {
-            object dialog = MainForm2.CreateSaveDialog(item);
+            object dialog = ProfileEditorForm.CreateSaveDialog(item);
             ((SaveFileDialog)dialog).FileName = dialogControls.UserBox.Text;
             if (DialogResult.OK == ((SaveFileDialog)dialog).ShowDialog(this))
             {

@@ -7,6 +7,20 @@ namespace Helpers
 
 	public class FileTreePanel : UserControl
 	{
+		// A category's tree image (AppSettings.Mode). Images 0-2 and 9 are the roots; the
+		// built-in categories take the images after the roots.
+		public enum DisplayMode : byte
+		{
+			Default = 0,
+			Application = 3,
+			Component = 4,
+			Tool = 5,
+			Service = 6,
+			Update = 7
+		}
+
+		public NodeKind GetShading() => GetSelectedKind();
+
 		public enum CommandKind : byte
 		{
 			Open,
@@ -89,11 +103,11 @@ namespace Helpers
 			switch (kind)
 			{
 				case NodeKind.Root:
-					return SettingsStore.DecodeString(2119981167, null, 5, 7);
+					return ProgramList.DecodeString(2119981167, null, 5, 7);
 				case NodeKind.Folder:
-					return SettingsStore.DecodeString(2119981145, null, 1, 1);
+					return ProgramList.DecodeString(2119981145, null, 1, 1);
 				case NodeKind.Document:
-					return SettingsStore.DecodeString(2119981133, null, 15, 2);
+					return ProgramList.DecodeString(2119981133, null, 15, 2);
 				case NodeKind.Archive:
 					return StringDecoder.LookupString(242928286, 5, typeof(RasApi), 4L);
 			}
@@ -121,10 +135,10 @@ namespace Helpers
 			toolTip.SetToolTip(actionButton, ProfileEditorForm.Decode(1869461953, 11L, 5, null));
 		}
 
-		public void LoadFromSnapshot(SettingsStore store)
+		public void LoadFromSnapshot(ProgramList store)
 		{
 			this.BuildRootNodes();
-			foreach (RegistrySettings settings in store.Entries)
+			foreach (AppSettings settings in store.Entries)
 			{
 				this.AddTreeNode(settings);
 			}
@@ -141,7 +155,7 @@ namespace Helpers
 		{
 			// Every root except the Archive root holds the same children in the same order, so the
 			// node's Index is used to find its counterpart under each of those roots.
-			string label = ((RegistrySettings)node.Tag).HostName;
+			string label = ((AppSettings)node.Tag).HostName;
 			categoryTree.BeginUpdate();
 			foreach (TreeNode root in categoryTree.Nodes)
 			{
@@ -153,7 +167,7 @@ namespace Helpers
 			categoryTree.EndUpdate();
 		}
 
-		public void AddTreeNode(RegistrySettings settings)
+		public void AddTreeNode(AppSettings settings)
 		{
 			categoryTree.BeginUpdate();
 			// The Archive root is skipped, so it never gets children. Every other root gets its
@@ -234,11 +248,11 @@ namespace Helpers
 			this.FocusTree();
 		}
 
-		public RegistrySettings GetSelectedData()
+		public AppSettings GetSelectedData()
 		{
 			if (categoryTree.SelectedNode != null && categoryTree.SelectedNode.Tag != null)
 			{
-				return (RegistrySettings)categoryTree.SelectedNode.Tag;
+				return (AppSettings)categoryTree.SelectedNode.Tag;
 			}
 			return null;
 		}
@@ -366,7 +380,11 @@ namespace Helpers
 			pasteMenuItem.Text = StringDecoder.LookupString(242928478, 7, typeof(GeneratedAttribute), 0L);
 			propertiesMenuItem.Index = 5;
 			propertiesMenuItem.Text = MenuPresenter.ResolveString(5, typeof(ShellFileHelper), 571027492, null);
-			iconImages.ImageStream = (ImageListStreamer)resources.GetObject(ResourceHost.DecodeString(null, 1600165529, ' ', 4));
+			// The .resx holding the tree images is absent: blank placeholders, one per key below.
+			for (int i = 0; i < 10; i++)
+			{
+				iconImages.Images.Add(new Bitmap(16, 16));
+			}
 			iconImages.TransparentColor = Color.Transparent;
 			iconImages.Images.SetKeyName(0, ChangeTracker.DecodeString(2104074332, 8, null, 's'));
 			iconImages.Images.SetKeyName(1, ChangeTracker.DecodeString(2104074325, 1, null, '4'));
@@ -436,7 +454,7 @@ namespace Helpers
 				return;
 			}
 			this.LoadFromSnapshot(mainForm.GetToolbarStore());
-			SelectNode(mainForm.GetConfiguration().LastCategory, mainForm.GetConfiguration().LastIndex);
+			SelectNode(mainForm.GetConfiguration().Shading, mainForm.GetConfiguration().SelectedIndex);
 			this.ShowSelectedItems();
 			mainForm.GetStatusStore().ItemList.Refresh();
 			// These handlers are attached only after the initial selection, so restoring the last
@@ -500,7 +518,7 @@ namespace Helpers
 			{
 				return;
 			}
-			RegistrySettings settings = target.Tag as RegistrySettings;
+			AppSettings settings = target.Tag as AppSettings;
 			// A drop on a top-level node carries no settings, so the dragged downloads get rank
 			// 255 instead.
 			byte level = (settings != null) ? settings.Level : (byte)255;

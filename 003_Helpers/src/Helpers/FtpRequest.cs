@@ -354,7 +354,7 @@ namespace Helpers
 			if (!File.Exists(local))
 				File.Create(local).Close();
 
-			fs = (FileStream)DateLookup.FileLock.Open(ref local, ref connection.Handle, FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
+			fs = (FileStream)NestedTypeHost.FileApi.Open(ref local, ref connection.Handle, FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
 
 			data = connect();
 			offset = 0;
@@ -367,7 +367,7 @@ namespace Helpers
 
 				if (offset > 0)
 				{
-					writeln(MenuPresenter.ResolveString(3, typeof(SetupDialog.SetupMode), 571028178, local) + offset);
+					writeln(MenuPresenter.ResolveString(3, typeof(SplashForm.StartupMode), 571028178, local) + offset);
 
 					if (connection.BytesSent != 350)
 						offset = 0;
@@ -395,7 +395,7 @@ namespace Helpers
 			// zero so that Cleanup does not release it a second time.
 			if (connection.Handle != IntPtr.Zero)
 			{
-				DateLookup.FileLock.Release(connection.Handle);
+				NestedTypeHost.FileApi.CloseHandle(connection.Handle);
 				connection.Handle = IntPtr.Zero;
 			}
 
@@ -629,7 +629,7 @@ namespace Helpers
 
 			if (connection.Handle != IntPtr.Zero)
 			{
-				DateLookup.FileLock.Release(connection.Handle);
+				NestedTypeHost.FileApi.CloseHandle(connection.Handle);
 				connection.Handle = IntPtr.Zero;
 			}
 		}

@@ -18,6 +18,18 @@ namespace Helpers
 		
 		#endregion
 		
+		/// <summary>Opens the options dialog on its first page (tray menu).</summary>
+		public void Show()
+		{
+			ShowIndex();
+		}
+
+		/// <summary>Opens the options dialog on its first page (toolbar).</summary>
+		public void ShowLog()
+		{
+			ShowIndex();
+		}
+
 		#region constructor
 		
 		public HelpActions( MainForm manager )

@@ -9,10 +9,17 @@ namespace Helpers
 {
     public class HttpHelper
     {
+        public static void Configure(bool value) => SetHttpSettingFlag(value);
+
         private static MethodInfo addHeaderMethod = typeof(WebHeaderCollection).GetMethod(StringDecoder.LookupString(242928448, 2, typeof(MainForm.MenuCommand), 8L), BindingFlags.Instance | BindingFlags.NonPublic);
 
         public class RequestContext
         {
+            // The worker zeroes these two before a probe (FileDownloader.DownloadFile does the same
+            // with RetryCount and RetryDelay).
+            public ushort Retries { get { return RetryCount; } set { RetryCount = value; } }
+            public int Redirects { get { return RetryDelay; } set { RetryDelay = value; } }
+
             public WebRequest Request;
             public HttpHelper.ConnectionHandle Handle;
             public string Url;

@@ -5,6 +5,12 @@ namespace Helpers
 {
 	public partial class ImageLoader
 	{
+		/// <summary>A drag from outside the list (a browser link) carries text.</summary>
+		internal static bool ContainsLinks(IDataObject data)
+		{
+			return data.GetDataPresent(DataFormats.Text);
+		}
+
 		internal static char GetCharAt<T>(T text, int index, int key1, int key2) where T : class
 		{
 			if ((key1 ^ key2) != 43)

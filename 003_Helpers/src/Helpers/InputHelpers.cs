@@ -132,7 +132,7 @@ namespace Helpers
     internal static int IsSensitiveUrl<T>(T url, short seed, int check) where T : class
     {
       // The cast throws InvalidCastException when url is not a string.
-      return Velrinia.Application.DownloadAcceleratorManager.LinkHandler.isSensitiveUrlBasicStatic((string)(object)url);
+      return DamLinkHandler.LinkHandler.isSensitiveUrlBasicStatic((string)(object)url);
     }
 
     internal static uint ParseUnsigned<T>(T text, char check, int seed) where T : class

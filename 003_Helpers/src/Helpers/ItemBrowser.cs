@@ -6,6 +6,14 @@ namespace Helpers
 {
 	public class ItemBrowser : UserControl
 	{
+		// Members the callers use under other names.
+		public ListView ItemList => viewModel.ListView;
+		public void ShowItems(ArrayList entries) => ReloadItems(entries);
+		public void ႷႭ(ArrayList entries) => ReloadItems(entries);
+		public void SetArchiveMode(bool archive) => SetSorting(!archive);
+		public void AddItem(DownloadItem entry) => AddEntry(entry);
+		public short[] GetValues() => GetColumnWidths();
+		public void RefreshItem(DownloadItem entry) => RefreshEntryItem(entry);
 		public enum ItemKind : byte
 		{
 			Unknown,
@@ -68,7 +76,7 @@ namespace Helpers
 			viewModel.Poller.StopTimer();
 			Sorter = new ItemSorter(host, viewModel.ListView);
 			// Column sorting is turned off while the archive node is the active one.
-			SetSorting(host.GetConfiguration().ActiveNodeKind != FileTreePanel.NodeKind.Archive);
+			SetSorting(host.GetConfiguration().Shading != FileTreePanel.NodeKind.Archive);
 			Dock = DockStyle.Fill;
 			LoadLayout();
 			ActiveControl = viewModel.ListView;
@@ -99,8 +107,8 @@ namespace Helpers
 		}
 		private void LoadLayout()
 		{
-			SetColumnWidths(Host.GetConfiguration().ColumnWidths);
-			SetViewKind(Host.GetConfiguration().ViewKind);
+			SetColumnWidths(Host.GetConfiguration().Values);
+			SetViewKind(Host.GetConfiguration().Level);
 		}
 		private void AttachMenuHandlers()
 		{
@@ -541,7 +549,7 @@ namespace Helpers
 			MenuItem3.Index = 3;
 			MenuItem3.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833605, null, 7);
 			MenuItem4.Index = 4;
-			MenuItem4.Text = SettingsStore.DecodeString(2119982014, null, 11, 4);
+			MenuItem4.Text = ProgramList.DecodeString(2119982014, null, 11, 4);
 			MenuItem5.Index = 5;
 			MenuItem5.Text = ImageResources.DecryptString(6, 875233206, 'Ê');
 			MenuItem0.Index = 6;
@@ -551,7 +559,7 @@ namespace Helpers
 			MenuItem8.Index = 8;
 			MenuItem8.Text = MenuPresenter.ResolveString(7, typeof(MenuCheckHandler), 571029345, null);
 			MenuItem9.Index = 9;
-			MenuItem9.Text = MenuPresenter.ResolveString(5, typeof(UiStateStore.StateKey), 571029482, null);
+			MenuItem9.Text = MenuPresenter.ResolveString(5, typeof(App.Settings.RegistrySettings2.StateKey), 571029482, null);
 			menuItem10.Index = 10;
 			menuItem10.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833604, null, 6);
 			MenuItem11.Index = 11;
@@ -668,8 +676,8 @@ namespace Helpers
 			// asked whether to switch to the archive node, and nothing is moved.
 			if (!Host.GetImageStore().IsRootSelected())
 			{
-				string message = SettingsStore.DecodeString(2119981993, null, 15, 1) + MainForm.GetLabelText(Host.FindMenuCommand()) + FileDownloader.AbortTransferException.ReadLookupString(1382832857, null, 6);
-				if (MessageDialog.ShowMessageBox(Host, null, SocketWebResponse.DecodeString(7, 10, 2, 1544756335), message, null, StringDecoder.LookupString(242928280, 3, typeof(RegistrySettings), 1L), StringDecoder.LookupString(242928719, 2, typeof(StringHelper.StringKind), 6L), false, 0, false, null) == DialogResult.Yes)
+				string message = ProgramList.DecodeString(2119981993, null, 15, 1) + MainForm.GetLabelText(Host.FindMenuCommand()) + FileDownloader.AbortTransferException.ReadLookupString(1382832857, null, 6);
+				if (MessageDialog.ShowMessageBox(Host, null, SocketWebResponse.DecodeString(7, 10, 2, 1544756335), message, null, StringDecoder.LookupString(242928280, 3, typeof(AppSettings), 1L), StringDecoder.LookupString(242928719, 2, typeof(StringHelper.StringKind), 6L), false, 0, false, null) == DialogResult.Yes)
 				{
 					Host.GetImageStore().SelectNode(FileTreePanel.NodeKind.Archive, 0);
 				}
@@ -754,6 +762,9 @@ namespace Helpers
 		}
 		internal sealed class ItemSorter : IComparer
 		{
+			// Referenced only as a hidden-string type key.
+			internal class ႰႤႰ { }
+
 			public enum SortKey : byte
 			{
 				Completed,

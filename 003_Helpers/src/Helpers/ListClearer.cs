@@ -2,6 +2,23 @@ namespace Helpers
 {
     public partial class ListClearer
     {
+        // Uninstaller verb: the named list (a value of the downloads key, such as the lists of
+        // finished and unconfirmed downloads) is removed.
+        internal static void Clear(string name)
+        {
+            MainForm.RunKeyMachine.DeleteValue(name, false);
+        }
+
+        // Between hiding and showing the new window at start: it lays itself out once.
+        internal static void Prepare<T>(T form, char key1, char key2) where T : System.Windows.Forms.Form
+        {
+            if ((key1 ^ key2) != 16)
+            {
+                return;
+            }
+            form.PerformLayout();
+        }
+
         internal static string ReplaceChar<T>(T text, char oldChar, char newChar, int key1, int key2) where T : class
         {
             if ((key1 ^ key2) != 90)

@@ -8,6 +8,212 @@ namespace Helpers
 {
 	public sealed partial class MainForm : Form
 	{
+		/// <summary>
+		/// Redraws the list rows and sets the menus for the selection; workers call it too, so it
+		/// runs on the window's thread.
+		/// </summary>
+		public void RefreshDisplay()
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(RefreshDisplay));
+				return;
+			}
+			itemList.ReloadView();
+			new MenuController(this).Render();
+		}
+
+		public void UpdateDownload(DownloadItem item)
+		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new MethodInvoker(delegate { UpdateDownload(item); }));
+				return;
+			}
+			itemList.RefreshItem(item);
+			new MenuController(this).Render();
+		}
+
+		/// <summary>Fills the list again from the store for the selected category.</summary>
+		public void ReloadDownloads()
+		{
+			itemList.ShowItems(GetSettingsStore().GetFiltered(ImageStore.GetSelectedKind(), ImageStore.GetSelectedData()));
+			RefreshDisplay();
+		}
+
+		public void StopMonitoring()
+		{
+			RefreshDisplay();
+		}
+
+		/// <summary>The downloads shown in the list, in list order.</summary>
+		public object GetAllItems()
+		{
+			ListView.ListViewItemCollection rows = itemList.GetListView().Items;
+			DownloadItem[] items = new DownloadItem[rows.Count];
+			for (int i = 0; i < rows.Count; i++)
+			{
+				items[i] = (DownloadItem)rows[i].Tag;
+			}
+			return items;
+		}
+
+		/// <summary>Asks the server for the file name and size of a new download.</summary>
+		internal static bool PrepareItem(DownloadItem item, MainForm form, bool goToRange, ref bool needsProcessDownload)
+		{
+			return FileDownloader.TryRunWithRetry(item, form, goToRange, ref needsProcessDownload, false);
+		}
+
+		/// <summary>The proxy, timeout and retry settings of the options dialog, for a request.</summary>
+		public object GetProxySettings()
+		{
+			ProxySettings proxy = new ProxySettings();
+			proxy.Proxy.Enabled = settingsStore.Writer.IsEnabled;
+			proxy.Proxy.Address = settingsStore.Writer.HostName + ":" + settingsStore.Writer.Port;
+			proxy.Proxy.UserName = settingsStore.Writer.LogPath;
+			proxy.Proxy.Password = settingsStore.Writer.CachePath;
+			proxy.Connection.Timeout = settingsStore.Scheduler.RetryInterval;
+			proxy.Connection.Retries = settingsStore.Scheduler.MaxRetries;
+			proxy.Connection.ReadTimeout = settingsStore.Scheduler.Timeout;
+			// Cookies go through CookieJar, which the program keeps.
+			proxy.Transfer.Mode = true;
+			return proxy;
+		}
+
+		/// <summary>The file name for an address (its last path part) or for a name.</summary>
+		public string ResolveDownloadPath(string name)
+		{
+			return PathHelper.ToSafeKeyLoose(name, '/') ?? PathHelper.ToSafeKeyStrict(name, '/');
+		}
+
+		/// <summary>The full save path of a download from its address and file name.</summary>
+		public string BuildDownloadUrl(string url, string fileName)
+		{
+			return ResolveSetting(url, fileName);
+		}
+
+		public string GetAlternateName(string fileName)
+		{
+			return System.IO.Path.GetFileNameWithoutExtension(fileName) + "_" + System.IO.Path.GetExtension(fileName);
+		}
+
+		internal static void RunProcess(string folder, string program, string arguments, bool wait, out int exitCode)
+		{
+			exitCode = -1;
+			System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(System.IO.Path.Combine(folder, program), arguments);
+			info.WorkingDirectory = folder;
+			System.Diagnostics.Process process = System.Diagnostics.Process.Start(info);
+			if (wait && process != null)
+			{
+				process.WaitForExit();
+				exitCode = process.ExitCode;
+			}
+		}
+
+		/// <summary>
+		/// A category other than the queue root is shown: the queue-order items (move up and down)
+		/// are off.
+		/// </summary>
+		public void SetBusy(bool busy)
+		{
+			SaveMenuItem.Enabled = !busy;
+			SecondMenuItem4.Enabled = !busy;
+			SecondMenuItem6.Enabled = !busy;
+		}
+
+		public void RestoreWindow()
+		{
+			Show();
+			if (WindowState == FormWindowState.Minimized)
+			{
+				WindowState = FormWindowState.Normal;
+			}
+			ShowInTaskbar = true;
+			Activate();
+		}
+
+		/// <summary>Tray: shows the window on all downloads.</summary>
+		public void ShowPriorities()
+		{
+			ImageStore.SelectNode(FileTreePanel.NodeKind.Root, -1);
+			RestoreWindow();
+		}
+
+		/// <summary>
+		/// The category tree's close button folds the tree into the side panel; a side panel button
+		/// brings it back.
+		/// </summary>
+		public void EnableItemSelection(bool fold)
+		{
+			contentPanel.Visible = !fold;
+			splitter.Visible = !fold;
+			settings.SidePanel.Visible = fold;
+		}
+
+		/// <summary>Shows the drop target when the drag-and-drop page asks for it.</summary>
+		private void ApplyDropTarget()
+		{
+			if (settingsStore.Ribbon.Visible && (monitorForm == null || !monitorForm.Visible))
+			{
+				menuPresenter.ToggleForm(false);
+			}
+		}
+
+		private void HandleSettingsOpen(object sender, EventArgs e)
+		{
+			MenuCheckHandler.UpdateCheckedState(this);
+		}
+
+		/// <summary>A window that starts minimised with its tray icon showing goes to the tray.</summary>
+		private void HandleShowHide(object sender, EventArgs e)
+		{
+			if (WindowState == FormWindowState.Minimized && trayIcon.Visible)
+			{
+				BeginInvoke(new MethodInvoker(Hide));
+			}
+		}
+
+		/// <summary>Keeps the side panel's two buttons meeting at its middle.</summary>
+		private void LayoutControls(object sender, EventArgs e)
+		{
+			int middle = settings.SidePanel.Height / 2;
+			closeButton.Top = middle - closeButton.Height;
+			settings.SideButton.Top = middle;
+		}
+
+		private void OnTrayClick(object sender, MouseEventArgs e)
+		{
+			if (e.Button == MouseButtons.Left)
+			{
+				RestoreWindow();
+			}
+		}
+
+		private void HandleSelectionChanged(object sender, EventArgs e)
+		{
+			EnableItemSelection(false);
+		}
+
+		private void UpdateButtonImages(object sender, EventArgs e)
+		{
+			((Button)sender).FlatStyle = FlatStyle.Standard;
+		}
+
+		private void ToggleButtonImage(object sender, EventArgs e)
+		{
+			((Button)sender).FlatStyle = FlatStyle.Popup;
+		}
+
+		/// <summary>Closing the window is File > Exit: it saves the state, or refuses while downloading.</summary>
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if (e.CloseReason == CloseReason.UserClosing && !menuActions.ConfirmExit())
+			{
+				e.Cancel = true;
+			}
+			base.OnFormClosing(e);
+		}
+
 		private static void DecryptValue(ref string value, ref string key)
 		{
 			SymmetricEncryptor provider = new SymmetricEncryptor(SymmetricEncryptor.SymmetricCryptographyProviderEnum.Rijndael);
@@ -153,7 +359,7 @@ namespace Helpers
 			return configStore;
 		}
 
-		public SettingsStore GetToolbarStore()
+		public ProgramList GetToolbarStore()
 		{
 			return StoreSettings;
 		}

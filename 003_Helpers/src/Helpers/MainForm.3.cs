@@ -148,7 +148,8 @@ namespace Helpers
 
             if (scanner.HasUserValue)
             {
-                CookieStore.Clear(CookieJar);
+                // A CookieContainer has no Clear; the jar is replaced by an empty one.
+                CookieJar = new CookieContainer();
             }
 
             if (scanner.HasMachineValue == false || scanner.Records == null || scanner.Records.Length <= 0) return;
@@ -168,7 +169,7 @@ namespace Helpers
 
         private void InitializeMenuBuilder()
         {
-            this.StoreSettings = SettingsStore.Open(this);
+            this.StoreSettings = ProgramList.Open(this);
         }
 
 
@@ -267,7 +268,7 @@ namespace Helpers
 
         private byte EnsureCookieContainer()
         {
-            if (this.CookieJar == null) this.CookieJar = new CookieContainer();
+            if (CookieJar == null) CookieJar = new CookieContainer();
 
             // The return value is always 1.
             return 1;

@@ -5,6 +5,32 @@ namespace Helpers
 {
     public sealed partial class MainForm : Form
     {
+        // A handed-over link is taken only when it is an address the program can fetch (http,
+        // https or ftp); anything else stays with the browser.
+        internal static bool ConfirmSaveLocation(DownloadItem download, Form owner, bool quiet, ref bool cancel)
+        {
+            System.Uri uri;
+            return download.Name != null && System.Uri.TryCreate(download.Name, System.UriKind.Absolute, out uri)
+                && (uri.Scheme == System.Uri.UriSchemeHttp || uri.Scheme == System.Uri.UriSchemeHttps || uri.Scheme == System.Uri.UriSchemeFtp);
+        }
+        // The file name a name or an address gives: its last part without the query, unescaped,
+        // with the characters a file name cannot hold made '-'.
+        public string GetSettingsPath(string name)
+        {
+            int query = name.IndexOf('?');
+            if (query != -1)
+                name = name.Substring(0, query);
+            name = System.Uri.UnescapeDataString(name.Substring(name.LastIndexOfAny(new char[] { '/', '\\' }) + 1));
+            return PathHelper.ReplaceInvalidChars(name, '-');
+        }
+        // The full path a download is saved to: the folder of the category its file name falls in,
+        // else the default download folder.
+        public string ResolveSetting(string damLink, string fileName)
+        {
+            AppSettings category = ProgramList.FindEntry(fileName, GetToolbarStore());
+            string folder = category != null ? category.DefaultName : App.Settings.UserSettings.DefaultPath;
+            return folder + '\\' + fileName;
+        }
         public void ResolvePath(string damLink, ref string fileName, ref string fullFilenameAndPath)
         {
             // A missing or empty-equivalent name falls back to one derived from the link before
@@ -119,8 +145,8 @@ namespace Helpers
                 if (closeCurrentDownload)
                     return false;
             }
-            MainForm2 downloadForm = new MainForm2(this, download, new MainForm2.Utilities());
-            downloadForm.ShowWindow();
+            ProfileEditorForm downloadForm = new ProfileEditorForm(this, download, new ProfileEditorForm.EditorOptions());
+            downloadForm.DisplayWindow();
             return true;
         }
         protected override void Dispose(bool disposing)

@@ -7,6 +7,75 @@ using Microsoft.Win32;
 
 namespace Helpers {
     public sealed partial class MainForm : Form {
+        // The program's registry keys: settings and registration per user, the downloads under the
+        // machine key (the user's key stands in where the machine hive cannot be written).
+        static MainForm() {
+            RunKeyUser = Registry.CurrentUser.CreateSubKey(@"Software\" + AppFolderName);
+            try {
+                RunKeyMachine = Registry.LocalMachine.CreateSubKey(@"Software\" + AppFolderName);
+            }
+            catch (Exception) {
+                RunKeyMachine = RunKeyUser;
+            }
+        }
+
+        // Installer verb: the machine key's default value records the given path.
+        internal static void WriteMachineRegistry(string value) {
+            RunKeyMachine.SetValue(string.Empty, value);
+        }
+
+        // Installer verb: the user key's default value records the given path.
+        internal static void WriteUserSetting(string value) {
+            RunKeyUser.SetValue(string.Empty, value);
+        }
+
+        // Uninstaller verb: the named subkey of the user key is emptied.
+        internal static void ResetRegistryKey(string name) {
+            RunKeyUser.DeleteSubKeyTree(name, false);
+            RunKeyUser.CreateSubKey(name).Close();
+        }
+
+        internal static void DeleteFileQuietly(string path) {
+            try {
+                System.IO.File.Delete(path);
+            }
+            catch (Exception) {
+            }
+        }
+
+        // Exit code 0 when the user key holds the named value with the given text, else 1.
+        internal static void CheckRegistryValue(string name, string expected) {
+            Environment.ExitCode = expected == RunKeyUser.GetValue(name) as string ? 0 : 1;
+        }
+
+        // The page a second copy handed over (WM_COPYDATA), taken once.
+        internal string TakeMessageData() {
+            string page = settings.MessageData;
+            settings.MessageData = null;
+            return page;
+        }
+
+        internal void RunStartupSequence() {
+            // The tray text is shown at once instead of after the first 5 s tick.
+            RefreshTitle();
+        }
+
+        // Every tick the running downloads' segment positions are saved, so a crash loses little.
+        private void ProcessItems(ArrayList items) {
+            foreach (DownloadItem item in items.ToArray()) {
+                item.WriteSegments();
+            }
+        }
+
+        // Windows ends the session (WM_QUERYENDSESSION set isBusy): the program saves and exits.
+        private void HandleIdle(object sender, EventArgs e) {
+            if (!isBusy) {
+                return;
+            }
+            isBusy = false;
+            menuActions.ExitApplication();
+        }
+
         protected override void WndProc(ref Message m) {
             // 0x11 is WM_QUERYENDSESSION and 0x4A is WM_COPYDATA. Every message, handled or not,
             // still goes to base.WndProc below, so default window behaviour is kept.
@@ -99,7 +168,7 @@ namespace Helpers {
             }
             // When this process becomes the single instance and it only received a page, it
             // handles the page and exits without showing a form.
-            if (AppLauncher.TryAcquireInstance()) {
+            if (SingleInstanceLauncher.TryAcquire()) {
                 if (!string.IsNullOrEmpty(page as string)) {
                     DownloadFlags.Process((MainForm)null, page as string);
                     return;
@@ -145,7 +214,7 @@ namespace Helpers {
             form.RunStartupSequence();
             GC.Collect();
             try {
-                AppLauncher.RunMainForm(form);
+                SingleInstanceLauncher.RunSingleInstance(form);
             }
             catch (Exception ex) {
                 ErrorDialog.ShowErrorDialog(ex.Message, ex.StackTrace);
@@ -195,7 +264,7 @@ namespace Helpers {
                 this.settingsStore.Options.Counter = 1;
             }
             this.settingsStore.Save();
-            this.ClearRegistryValues();
+            ClearRegistryValues();
             // While Active, Counter is reset once it passes 10, and the settings are saved a
             // second time so the reset is kept.
             if (currentState == MainForm.ItemKind.Active && this.settingsStore.Options.Counter > 10) {
@@ -214,7 +283,7 @@ namespace Helpers {
                 key = Md5Hasher.OpenSubKey<string, RegistryKey>((RegistryKey)key, ProfileEditorForm.Decode(1869460898, 6L, 4, null), true, 76, 4);
                 key = SiteInputForm.CreateSubKey<RegistryKey, string>(key as RegistryKey, SettingsStore.DecodeString(2119982217, null, 8, 4), 'ƫ', 481);
                 for (int i = 0; i < item.Items.Count; i++) {
-                    TimeGate segment = (TimeGate)MainForm2.Utilities.GetListItem<ArrayList>(item.Items, i, 900, 942);
+                    TimeGate segment = (TimeGate)ProfileEditorForm.EditorOptions.GetListItem<ArrayList>(item.Items, i, 900, 942);
                     MainForm3.SetRegistryValue<RegistryKey, object, string>((RegistryKey)key, segment.Mode.ToString(), segment.Timeout.ToString(), 130, 235);
                 }
                 ((RegistryKey)key).Close();

@@ -23,6 +23,22 @@ namespace Helpers;
 
 public sealed partial class MainForm : Form
 {
+	// Menu items and handlers that InitializeComponent and the wiring use.
+	public MenuItem SecondMenuItem3, SecondMenuItem4, SecondMenuItem6, SecondMenuItem10, SecondMenuItem13, SecondMenuItem14, SecondMenuItem16, SecondMenuItem19, SecondMenuItem22;
+
+	public MenuItem ThirdMenu, ThirdMenuItem1, ThirdMenuItem2, ThirdMenuItem4, ThirdMenuItem7;
+
+	public MenuItem FourthMenu, FourthMenuItem1, FourthMenuItem2;
+
+	public MenuItem SubMenuItem1, SubMenuItem2, SubMenuItem3, SubMenuItem4, SubMenuItem5, SubMenuItem8;
+
+	public MenuItem FifthMenuItem1, FifthMenuItem3, FifthMenuItem4, FifthMenuItem5, SixthMenuItem3, SixthMenuItem4, SeventhMenu;
+
+	public MenuItem TrayMenuItem6, TrayMenuItem8, TrayMenuItem9, TrayMenuItem12, TrayMenuItem13;
+
+	// The drop target window (View menu, tray); null until first shown.
+	public Form monitorForm;
+
 	public const string AppTitle = "Download Accelerator Manager";
 
 	public const string ShortName = "DAM";
@@ -225,7 +241,7 @@ public sealed partial class MainForm : Form
 
 	private ResourceHost settingsStore;
 
-	private SettingsStore entryStore;
+	private ProgramList entryStore;
 
 	public static CookieContainer CookieJar;
 
@@ -370,7 +386,7 @@ public sealed partial class MainForm : Form
 		string storedCode = null;
 		if (!startHidden)
 		{
-			SplashForm.ShowSplash(StringDecoder.LookupString(242929265, 5, typeof(UiStateStore), 5L), UiHelpers2.ReadProductVersion(this, 34, '3'), IsInstalled(), ref storedName, ref storedKey, ref storedCode);
+			SplashForm.ShowSplash(StringDecoder.LookupString(242929265, 5, typeof(App.Settings.RegistrySettings2), 5L), UiHelpers2.ReadProductVersion(this, 34, '3'), IsInstalled(), ref storedName, ref storedKey, ref storedCode);
 		}
 		LoadSettings();
 		InitializeComponent();

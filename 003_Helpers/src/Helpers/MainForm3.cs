@@ -28,6 +28,300 @@ namespace Helpers
 		private System.ComponentModel.Container components = null;
 
 		private ExceptionEventArgs.DialogControls dialogControls = new ExceptionEventArgs.DialogControls();
+		// Layout from App.Settings.UriSettingsForm, the other version of this dialog.
+		private void InitializeComponent()
+		{
+			this.dialogControls.TitleLabel = new System.Windows.Forms.Label();
+			this.urlLabel = new System.Windows.Forms.Label();
+			this.rangeGroupBox = new System.Windows.Forms.GroupBox();
+			this.endLetterBox = new System.Windows.Forms.TextBox();
+			this.dialogControls.NameBox = new System.Windows.Forms.TextBox();
+			this.digitsInput = new System.Windows.Forms.NumericUpDown();
+			this.dialogControls.CountInput = new System.Windows.Forms.NumericUpDown();
+			this.startInput = new System.Windows.Forms.NumericUpDown();
+			this.letterLabel = new System.Windows.Forms.Label();
+			this.digitsLabel = new System.Windows.Forms.Label();
+			this.endLabel = new System.Windows.Forms.Label();
+			this.startLabel = new System.Windows.Forms.Label();
+			this.dialogControls.SecondRadio = new System.Windows.Forms.RadioButton();
+			this.dialogControls.FirstRadio = new System.Windows.Forms.RadioButton();
+			this.urlBox = new System.Windows.Forms.TextBox();
+			this.dialogControls.PromptLabel = new System.Windows.Forms.Label();
+			this.dialogControls.CountLabel = new System.Windows.Forms.Label();
+			this.dialogControls.NameLabel = new System.Windows.Forms.Label();
+			this.dialogControls.PathLabel = new System.Windows.Forms.Label();
+			this.dialogControls.PathBox = new System.Windows.Forms.TextBox();
+			this.dialogControls.ExtraBox = new System.Windows.Forms.TextBox();
+			this.dialogControls.ValueBox = new System.Windows.Forms.TextBox();
+			this.dialogControls.OkButton = new System.Windows.Forms.Button();
+			this.dialogControls.CancelButton = new System.Windows.Forms.Button();
+			this.rangeGroupBox.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.digitsInput)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.dialogControls.CountInput)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.startInput)).BeginInit();
+			this.SuspendLayout();
+			// 
+			// descriptionLabel
+			// 
+			this.dialogControls.TitleLabel.Location = new System.Drawing.Point(10, 10);
+			this.dialogControls.TitleLabel.Name = RegistryBackup.LookupString(2036988589, 'f', 6, typeof(FilterPanel));
+			this.dialogControls.TitleLabel.Size = new System.Drawing.Size(485, 50);
+			this.dialogControls.TitleLabel.TabIndex = 0;
+			// 
+			// urlLabel
+			// 
+			this.urlLabel.Location = new System.Drawing.Point(10, 65);
+			this.urlLabel.Name = StringTable.DecodeString(typeof(Settings2), 2, 606653280, 30);
+			this.urlLabel.Size = new System.Drawing.Size(30, 21);
+			this.urlLabel.TabIndex = 1;
+			this.urlLabel.Text = SettingsControl.DecryptString(8, 645185243, '\u0010');
+			this.urlLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// rangeGroupBox
+			// 
+			this.rangeGroupBox.Controls.Add(this.endLetterBox);
+			this.rangeGroupBox.Controls.Add(this.dialogControls.NameBox);
+			this.rangeGroupBox.Controls.Add(this.digitsInput);
+			this.rangeGroupBox.Controls.Add(this.dialogControls.CountInput);
+			this.rangeGroupBox.Controls.Add(this.startInput);
+			this.rangeGroupBox.Controls.Add(this.letterLabel);
+			this.rangeGroupBox.Controls.Add(this.digitsLabel);
+			this.rangeGroupBox.Controls.Add(this.endLabel);
+			this.rangeGroupBox.Controls.Add(this.startLabel);
+			this.rangeGroupBox.Controls.Add(this.dialogControls.SecondRadio);
+			this.rangeGroupBox.Controls.Add(this.dialogControls.FirstRadio);
+			this.rangeGroupBox.Location = new System.Drawing.Point(10, 95);
+			this.rangeGroupBox.Name = ConfigPanel.DecodeString(366545416, 13L, 7);
+			this.rangeGroupBox.Size = new System.Drawing.Size(485, 86);
+			this.rangeGroupBox.TabIndex = 3;
+			this.rangeGroupBox.TabStop = false;
+			this.rangeGroupBox.Text = StringTable.DecodeString(typeof(EventBinding.e), 0, 606650801, 28);
+			// 
+			// toLetterTextBox
+			// 
+			this.endLetterBox.Location = new System.Drawing.Point(266, 51);
+			this.endLetterBox.MaxLength = 1;
+			this.endLetterBox.Name = StringTable.DecodeString(typeof(ItemBrowser.ItemSorter.ႰႤႰ), 7, 606654028, 27);
+			this.endLetterBox.Size = new System.Drawing.Size(56, 20);
+			this.endLetterBox.TabIndex = 10;
+			this.endLetterBox.Text = TimedWebClient.DecodeString(31, 183006409, 4);
+			this.endLetterBox.TextChanged += new System.EventHandler(this.OnEndLetterChanged);
+			// 
+			// fromLetterTextBox
+			// 
+			this.dialogControls.NameBox.Location = new System.Drawing.Point(150, 51);
+			this.dialogControls.NameBox.MaxLength = 1;
+			this.dialogControls.NameBox.Name = StringTable.DecodeString(typeof(SettingsMarker), 4, 606654018, 26);
+			this.dialogControls.NameBox.Size = new System.Drawing.Size(56, 20);
+			this.dialogControls.NameBox.TabIndex = 9;
+			this.dialogControls.NameBox.Text = StringLookup.Ⴓ(null, 7, 1524085294, null);
+			this.dialogControls.NameBox.TextChanged += new System.EventHandler(this.OnStartLetterChanged);
+			// 
+			// wildcardLengthNumericUpDown
+			// 
+			this.digitsInput.Location = new System.Drawing.Point(432, 22);
+			this.digitsInput.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+			this.digitsInput.Name = ConfigPanel.DecodeString(366546897, 12L, 2);
+			this.digitsInput.Size = new System.Drawing.Size(40, 20);
+			this.digitsInput.TabIndex = 8;
+			this.digitsInput.Value = new decimal(new int[] { 3, 0, 0, 0 });
+			this.digitsInput.ValueChanged += new System.EventHandler(this.UpdatePreview);
+			// 
+			// toNumericUpDown
+			// 
+			this.dialogControls.CountInput.Location = new System.Drawing.Point(266, 22);
+			this.dialogControls.CountInput.Name = StringTable.DecodeString(typeof(ContextTypes.ContextTypeB), 6, 606654023, 12);
+			this.dialogControls.CountInput.Size = new System.Drawing.Size(56, 20);
+			this.dialogControls.CountInput.TabIndex = 7;
+			this.dialogControls.CountInput.Value = new decimal(new int[] { 100, 0, 0, 0 });
+			this.dialogControls.CountInput.ValueChanged += new System.EventHandler(this.OnEndChanged);
+			// 
+			// fromNumericUpDown
+			// 
+			this.startInput.Location = new System.Drawing.Point(150, 22);
+			this.startInput.Name = UrlFetchForm.DecodeString(1, 1848154002, 2);
+			this.startInput.Size = new System.Drawing.Size(56, 20);
+			this.startInput.TabIndex = 6;
+			this.startInput.Value = new decimal(new int[] { 1, 0, 0, 0 });
+			this.startInput.ValueChanged += new System.EventHandler(this.OnStartChanged);
+			// 
+			// letterHintLabel
+			// 
+			this.letterLabel.Location = new System.Drawing.Point(327, 49);
+			this.letterLabel.Name = StringLookup.Ⴓ(null, 4, 1524087748, null);
+			this.letterLabel.Size = new System.Drawing.Size(153, 23);
+			this.letterLabel.TabIndex = 5;
+			this.letterLabel.Text = RegistryBackup.LookupString(2036987289, '\u0001', 1, typeof(CharAccessor));
+			this.letterLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// wildcardLengthLabel
+			// 
+			this.digitsLabel.Location = new System.Drawing.Point(327, 20);
+			this.digitsLabel.Name = TimedWebClient.DecodeString(28, 183009166, 4);
+			this.digitsLabel.Size = new System.Drawing.Size(100, 23);
+			this.digitsLabel.TabIndex = 4;
+			this.digitsLabel.Text = ToolBarController.DecodeString(0, 1264504762, typeof(ContextTypes.Record));
+			this.digitsLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			// 
+			// toLabel
+			// 
+			this.endLabel.Location = new System.Drawing.Point(211, 20);
+			this.endLabel.Name = StringTable.DecodeString(typeof(ByteLookup), 1, 606653311, 13);
+			this.endLabel.Size = new System.Drawing.Size(50, 23);
+			this.endLabel.TabIndex = 3;
+			this.endLabel.Text = StringTable.DecodeString(typeof(ProxyCredentialProvider), 2, 606650775, 17);
+			this.endLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			// 
+			// fromLabel
+			// 
+			this.startLabel.Location = new System.Drawing.Point(95, 20);
+			this.startLabel.Name = SettingsControl.DecryptString(6, 645184912, '\u0080');
+			this.startLabel.Size = new System.Drawing.Size(50, 23);
+			this.startLabel.TabIndex = 2;
+			this.startLabel.Text = TimedWebClient.DecodeString(27, 183006404, 5);
+			this.startLabel.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			// 
+			// lettersRadioButton
+			// 
+			this.dialogControls.SecondRadio.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.dialogControls.SecondRadio.Location = new System.Drawing.Point(10, 49);
+			this.dialogControls.SecondRadio.Name = TimedWebClient.DecodeString(14, 183009183, 1);
+			this.dialogControls.SecondRadio.Size = new System.Drawing.Size(80, 24);
+			this.dialogControls.SecondRadio.TabIndex = 1;
+			this.dialogControls.SecondRadio.Text = SettingsControl.DecryptString(7, 645182503, 'ÿ');
+			// 
+			// numbersRadioButton
+			// 
+			this.dialogControls.FirstRadio.Checked = true;
+			this.dialogControls.FirstRadio.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.dialogControls.FirstRadio.Location = new System.Drawing.Point(10, 20);
+			this.dialogControls.FirstRadio.Name = SettingsControl.DecryptString(0, 645184922, ':');
+			this.dialogControls.FirstRadio.Size = new System.Drawing.Size(80, 24);
+			this.dialogControls.FirstRadio.TabIndex = 0;
+			this.dialogControls.FirstRadio.TabStop = true;
+			this.dialogControls.FirstRadio.Text = UrlFetchForm.DecodeString(3, 1848155899, 9);
+			this.dialogControls.FirstRadio.CheckedChanged += new System.EventHandler(this.OnModeChanged);
+			// 
+			// urlTextBox
+			// 
+			this.urlBox.Location = new System.Drawing.Point(42, 65);
+			this.urlBox.Name = TimedWebClient.DecodeString(4, 183008226, 7);
+			this.urlBox.Size = new System.Drawing.Size(453, 20);
+			this.urlBox.TabIndex = 2;
+			this.urlBox.TextChanged += new System.EventHandler(this.OnUrlChanged);
+			// 
+			// firstLabel
+			// 
+			this.dialogControls.PromptLabel.Location = new System.Drawing.Point(10, 196);
+			this.dialogControls.PromptLabel.Name = SettingsControl.DecryptString(2, 645185200, '\u008E');
+			this.dialogControls.PromptLabel.Size = new System.Drawing.Size(100, 20);
+			this.dialogControls.PromptLabel.TabIndex = 4;
+			this.dialogControls.PromptLabel.Text = TimedWebClient.DecodeString(17, 183006458, 3);
+			this.dialogControls.PromptLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// secondLabel
+			// 
+			this.dialogControls.CountLabel.Location = new System.Drawing.Point(10, 221);
+			this.dialogControls.CountLabel.Name = ConfigPanel.DecodeString(366546931, 14L, 7);
+			this.dialogControls.CountLabel.Size = new System.Drawing.Size(100, 20);
+			this.dialogControls.CountLabel.TabIndex = 5;
+			this.dialogControls.CountLabel.Text = TimedWebClient.DecodeString(23, 183006452, 3);
+			this.dialogControls.CountLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// ellipsisLabel
+			// 
+			this.dialogControls.NameLabel.Location = new System.Drawing.Point(10, 241);
+			this.dialogControls.NameLabel.Name = ConfigPanel.DecodeString(366546437, 2L, 0);
+			this.dialogControls.NameLabel.Size = new System.Drawing.Size(100, 20);
+			this.dialogControls.NameLabel.TabIndex = 6;
+			this.dialogControls.NameLabel.Text = StringLookup.Ⴓ(null, 3, 1524087716, null);
+			this.dialogControls.NameLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// lastLabel
+			// 
+			this.dialogControls.PathLabel.Location = new System.Drawing.Point(10, 261);
+			this.dialogControls.PathLabel.Name = ConfigPanel.DecodeString(366546434, 8L, 8);
+			this.dialogControls.PathLabel.Size = new System.Drawing.Size(100, 20);
+			this.dialogControls.PathLabel.TabIndex = 7;
+			this.dialogControls.PathLabel.Text = TimedWebClient.DecodeString(8, 183006433, 5);
+			this.dialogControls.PathLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			// 
+			// firstTextBox
+			// 
+			this.dialogControls.PathBox.Location = new System.Drawing.Point(115, 196);
+			this.dialogControls.PathBox.Name = ToolBarController.DecodeString(7, 1264502410, typeof(ႷႭ));
+			this.dialogControls.PathBox.ReadOnly = true;
+			this.dialogControls.PathBox.Size = new System.Drawing.Size(380, 20);
+			this.dialogControls.PathBox.TabIndex = 8;
+			// 
+			// secondTextBox
+			// 
+			this.dialogControls.ExtraBox.Location = new System.Drawing.Point(115, 221);
+			this.dialogControls.ExtraBox.Name = StringLookup.Ⴓ(null, 8, 1524088347, null);
+			this.dialogControls.ExtraBox.ReadOnly = true;
+			this.dialogControls.ExtraBox.Size = new System.Drawing.Size(380, 20);
+			this.dialogControls.ExtraBox.TabIndex = 9;
+			// 
+			// lastTextBox
+			// 
+			this.dialogControls.ValueBox.Location = new System.Drawing.Point(115, 261);
+			this.dialogControls.ValueBox.Name = SettingsControl.DecryptString(6, 645183760, '?');
+			this.dialogControls.ValueBox.ReadOnly = true;
+			this.dialogControls.ValueBox.Size = new System.Drawing.Size(380, 20);
+			this.dialogControls.ValueBox.TabIndex = 10;
+			// 
+			// okButton
+			// 
+			this.dialogControls.OkButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.dialogControls.OkButton.Location = new System.Drawing.Point(335, 296);
+			this.dialogControls.OkButton.Name = TimedWebClient.DecodeString(9, 183008467, 5);
+			this.dialogControls.OkButton.Size = new System.Drawing.Size(75, 23);
+			this.dialogControls.OkButton.TabIndex = 11;
+			this.dialogControls.OkButton.Text = ToolBarController.DecodeString(0, 1264501297, typeof(ႥႥႨ));
+			this.dialogControls.OkButton.Click += new System.EventHandler(this.OnOkClick);
+			// 
+			// cancelButton
+			// 
+			this.dialogControls.CancelButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.dialogControls.CancelButton.Location = new System.Drawing.Point(420, 296);
+			this.dialogControls.CancelButton.Name = Shared.LookupString(1132628178, null, 1);
+			this.dialogControls.CancelButton.Size = new System.Drawing.Size(75, 23);
+			this.dialogControls.CancelButton.TabIndex = 12;
+			this.dialogControls.CancelButton.Text = UrlFetchForm.DecodeString(6, 1848154019, 4);
+			this.dialogControls.CancelButton.Click += new System.EventHandler(this.OnCancelClick);
+			// 
+			// MainForm3
+			// 
+			this.AcceptButton = this.dialogControls.OkButton;
+			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			this.ClientSize = new System.Drawing.Size(504, 330);
+			this.Controls.Add(this.dialogControls.CancelButton);
+			this.Controls.Add(this.dialogControls.OkButton);
+			this.Controls.Add(this.dialogControls.ValueBox);
+			this.Controls.Add(this.dialogControls.ExtraBox);
+			this.Controls.Add(this.dialogControls.PathBox);
+			this.Controls.Add(this.dialogControls.PathLabel);
+			this.Controls.Add(this.dialogControls.NameLabel);
+			this.Controls.Add(this.dialogControls.CountLabel);
+			this.Controls.Add(this.dialogControls.PromptLabel);
+			this.Controls.Add(this.urlBox);
+			this.Controls.Add(this.rangeGroupBox);
+			this.Controls.Add(this.urlLabel);
+			this.Controls.Add(this.dialogControls.TitleLabel);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+			this.Name = StringLookup.Ⴓ(null, 4, 1524085281, null);
+			this.ShowInTaskbar = false;
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+			this.Text = ExceptionMessages.Ⴍ(12L, 315536333, 0);
+			this.rangeGroupBox.ResumeLayout(false);
+			this.rangeGroupBox.PerformLayout();
+			((System.ComponentModel.ISupportInitialize)(this.digitsInput)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.dialogControls.CountInput)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.startInput)).EndInit();
+			this.ResumeLayout(false);
+			this.PerformLayout();
+
+		}
 		public MainForm3(MainForm owner)
 		{
 			dialogControls.Options = owner as MainForm;

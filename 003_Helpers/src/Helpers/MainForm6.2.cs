@@ -11,7 +11,7 @@ namespace Helpers {
 		/// </summary>
 		private void SaveItems(EditMode mode) {
 			bool anyChecked = false;
-			foreach (ListViewItem listItem in state.Ⴓ.Items)
+			foreach (ListViewItem listItem in state.FileList.Items)
 			{ if (listItem.Checked)
 				anyChecked = true; }
 
@@ -24,10 +24,10 @@ namespace Helpers {
 			}
 
 			ႰႣ();
-			ChangeTracker tracker = state.ႤႼ.ႤႤႣ();
+			ChangeTracker tracker = state.Settings.GetSettingsStore();
 			ArrayList added = new ArrayList();
 
-			foreach (ListViewItem listItem in state.Ⴓ.Items)
+			foreach (ListViewItem listItem in state.FileList.Items)
 			{
 				if (!listItem.Checked)
 					continue;
@@ -36,22 +36,22 @@ namespace Helpers {
 				item.Name = listItem.SubItems[3].Text;
 				item.Owner = listItem.Text;
 				item.Group = listItem.SubItems[4].Text;
-				MainForm2.UpdateFileName(item);
+				ProfileEditorForm.UpdateFileName(item);
 				// When this box is ticked, Creator is cleared instead of taken from the fifth
 				// column.
-				item.Creator = state.ႷႳ.Checked ? null : listItem.SubItems[5].Text;
+				item.Creator = state.wildcardCheckBox.Checked ? null : listItem.SubItems[5].Text;
 				// A resumable item stays resumable whatever the box says; the box can only turn
 				// the flag on.
 				if (!item.IsResumable)
-					item.IsResumable = state.Ⴐ.Checked;
+					item.IsResumable = state.showBrowserInfoCheckBox.Checked;
 				item.Publisher = detailTextBox.Text;
-				item.Source = state.ႤႣ.Text;
+				item.Source = state.networkAddressTextBox.Text;
 				// Summary and Hash are only filled when still null, so values already set on an
 				// item are kept.
 				if (item.Summary == null)
 					item.Summary = string.Equals(firstTextBox.Text, ChangeTracker.DecodeString(2104074324, 0, null, '\u001F')) ? null : firstTextBox.Text;
 				if (item.Hash == null)
-					item.Hash = string.Equals(state.ႷႷ.Text, ChangeTracker.DecodeString(2104074332, 8, null, 'ö')) ? null : state.ႷႷ.Text;
+					item.Hash = string.Equals(state.userAgentTextBox.Text, ChangeTracker.DecodeString(2104074332, 8, null, 'ö')) ? null : state.userAgentTextBox.Text;
 
 				item.IsVerified = (mode == EditMode.Tertiary);
 				if (listItem.Tag is long)
@@ -60,7 +60,7 @@ namespace Helpers {
 				// Only Secondary mode queues the items; every other mode puts them in the Failed
 				// state.
 				tracker.AddToState(mode == EditMode.Secondary ? DownloadItem.DownloadState.Queued : DownloadItem.DownloadState.Failed, item);
-				state.ႤႼ.ႤႤႳ().ႷႨ(item);
+				state.Settings.GetStatusStore().AddItem(item);
 				added.Add(item);
 			}
 
@@ -68,20 +68,20 @@ namespace Helpers {
 			{
 				// Items already running count against the limit. For example, with a limit of 3
 				// and 2 running, only the first added item starts and the rest are stopped.
-				int running = state.ႤႼ.ႤႤႣ().CountInState(DownloadItem.DownloadState.Running);
+				int running = state.Settings.GetSettingsStore().CountInState(DownloadItem.DownloadState.Running);
 				foreach (DownloadItem item in added)
 				{
-					if (running < state.ႤႼ.ႤႤႤ().Ⴓ.Ⴍ)
+					if (running < state.Settings.GetNotifyStore().Scheduler.MaxDownloads)
 					{
-						DownloadMenuForm.ShouldStartItem(item, state.ႤႼ);
+						DownloadMenuForm.ShouldStartItem(item, state.Settings);
 						running++;
 					}
 					else
-						state.ႤႼ.ႤႤႣ().Transition(item, DownloadItem.DownloadState.Stopped);
+						state.Settings.GetSettingsStore().Transition(item, DownloadItem.DownloadState.Stopped);
 				}
 			}
 
-			state.ႤႼ.ႤႣႣ();
+			state.Settings.RefreshDisplay();
 			SaveRegistryValues();
 			DialogResult = DialogResult.OK;
 			Close();

@@ -9,6 +9,345 @@ namespace Helpers
 {
     public partial class MainForm6 : Form
     {
+        public enum EditMode
+        {
+            Primary,
+            Secondary,
+            Tertiary
+        }
+
+        public enum ConnectionMode
+        {
+            First,
+            Second
+        }
+
+        /// <summary>Controls and data of the dialog; FileList is the link list, HostList the host filter.</summary>
+        private class DialogState
+        {
+            public MainForm Settings;
+            public string Cookies;
+            public Thread WorkerThread;
+            public ListView filterListView;
+            public ColumnHeader nameHeader;
+            public ColumnHeader defaultSizeHeader;
+            public ColumnHeader defaultConnectionsHeader;
+            public ColumnHeader extensionsHeader;
+            public Button collectUrlButton;
+            public CheckBox useCookiesCheckBox;
+            public GroupBox fileTypeGroup;
+            public ListView existingListView;
+            public GroupBox proxyGroup;
+            public TextBox otherProxyTextBox;
+            public TextBox userAgentTextBox;
+            public Label userAgentLabel;
+            public Label browserIpLabel;
+            public TextBox networkAddressTextBox;
+            public Label networkAddressLabel;
+            public CheckBox showBrowserInfoCheckBox;
+            public Button updateButton;
+            public Button importButton;
+            public CheckBox wildcardCheckBox;
+
+            public ListView FileList
+            {
+                get { return filterListView; }
+            }
+
+            public ListView HostList
+            {
+                get { return existingListView; }
+            }
+        }
+
+        private System.ComponentModel.IContainer components;
+        private DialogState state = new DialogState();
+        private ConnectionMode listSettings;
+        private HttpHelper.RequestContext dataStore;
+        private Hashtable lookupTable = new Hashtable();
+        private Hashtable cacheTable = new Hashtable();
+        private Hashtable indexTable = new Hashtable();
+        private Label infoLabel;
+        private ColumnHeader nameColumn;
+        private ColumnHeader valueColumn;
+        private Button upButton;
+        private Button browseButton2;
+        private ListView entryList;
+        private Label countLabel2;
+        private Label countLabel;
+        private Button browseButton;
+        private RadioButton radioFirst;
+        private RadioButton passwordRadio;
+        private GroupBox optionsGroup;
+        private Button closeButton;
+        private TextBox firstTextBox;
+        private TextBox detailTextBox;
+        private Label statusLabel;
+        private Button applyButton;
+        private Button cancelButton;
+        private CheckBox rememberCheckBox;
+
+        private MainForm6(ConnectionMode mode, MainForm owner)
+        {
+            InitializeComponent();
+            listSettings = mode;
+            state.Settings = owner;
+            state.FileList.SmallImageList = new ImageList();
+        }
+
+        /// <summary>
+        /// Shows the dialog for the given links (a list of FileEntry); the probe thread fills in
+        /// names and sizes while it is open.
+        /// </summary>
+        public static void Open(ConnectionMode mode, string cookies, string referrer, string caption, ArrayList entries, MainForm owner)
+        {
+            MainForm6 form = new MainForm6(mode, owner);
+            form.state.Cookies = cookies;
+            if (cookies != null)
+            {
+                form.state.userAgentTextBox.Text = cookies;
+            }
+            if (referrer != null)
+            {
+                form.firstTextBox.Text = referrer;
+            }
+            if (caption != null)
+            {
+                form.infoLabel.Text = caption;
+            }
+            form.PopulateList(entries);
+            form.StartWorker();
+            form.Show();
+        }
+
+        public static string FormatValue(string name)
+        {
+            return PathHelper.ReplaceInvalidChars(name, '-');
+        }
+
+        /// <summary>Decodes a comma-separated list of byte values into text.</summary>
+        private static string ParseByteList(string text)
+        {
+            string[] parts = text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            byte[] bytes = new byte[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+            {
+                bytes[i] = byte.Parse(parts[i].Trim());
+            }
+            return Encoding.Default.GetString(bytes);
+        }
+
+        private void RefreshEntry(int index, FileEntry entry, bool update)
+        {
+            AddListItem(index, entry, update, null);
+        }
+
+        /// <summary>
+        /// The save path for a link: the chosen folder when the second radio is set, otherwise the
+        /// path the program composes for the file (its category folder).
+        /// </summary>
+        private string ResolveValue(string url, ref string fileName)
+        {
+            if (radioFirst.Checked && state.otherProxyTextBox.Text.Length != 0)
+            {
+                return System.IO.Path.Combine(state.otherProxyTextBox.Text, fileName);
+            }
+            DownloadItem probe = new DownloadItem();
+            probe.Name = url;
+            probe.Owner = fileName;
+            FileDownloader.ComposeFilePath(probe, state.Settings);
+            fileName = probe.Owner;
+            return probe.Group;
+        }
+
+        /// <summary>Stops the probe thread.</summary>
+        private void ႰႣ()
+        {
+            if (state.WorkerThread != null && state.WorkerThread.IsAlive)
+            {
+                state.WorkerThread.Abort();
+            }
+        }
+
+        /// <summary>Writes every download, the new ones included, to the registry.</summary>
+        private void SaveRegistryValues()
+        {
+            ArrayList items = state.Settings.GetSettingsStore().GetAllItems();
+            if (items == null)
+            {
+                return;
+            }
+            foreach (DownloadItem item in items)
+            {
+                item.SaveFields();
+            }
+        }
+
+        private void SetAllChecked(bool value)
+        {
+            foreach (ListViewItem item in state.FileList.Items)
+            {
+                item.Checked = value;
+            }
+        }
+
+        private void SelectAllItems(object sender, EventArgs e)
+        {
+            SetAllChecked(true);
+        }
+
+        private void DeselectAllItems(object sender, EventArgs e)
+        {
+            SetAllChecked(false);
+        }
+
+        private void EditSelectedItem(object sender, EventArgs e)
+        {
+            if (state.FileList.SelectedItems.Count != 0)
+            {
+                state.FileList.LabelEdit = true;
+                state.FileList.SelectedItems[0].BeginEdit();
+            }
+        }
+
+        private void OnSelectionChanged(object sender, EventArgs e)
+        {
+            EditSelectedItem(sender, e);
+        }
+
+        private void OnColumnClick(object sender, ColumnClickEventArgs e)
+        {
+        }
+
+        /// <summary>Ticking a host ticks its links; unticking clears them.</summary>
+        private void OnItemCheckStateChanged(object sender, ItemCheckEventArgs e)
+        {
+            string host = state.HostList.Items[e.Index].Text;
+            foreach (ListViewItem item in state.FileList.Items)
+            {
+                if (PathHelper.GetHostRoot(item.SubItems[3].Text) == host)
+                {
+                    item.Checked = e.NewValue == CheckState.Checked;
+                }
+            }
+        }
+
+        /// <summary>Ticking a file type ticks its links; unticking clears them.</summary>
+        private void OnListItemCheckStateChanged(object sender, ItemCheckEventArgs e)
+        {
+            string typeName = entryList.Items[e.Index].Text;
+            foreach (ListViewItem item in state.FileList.Items)
+            {
+                if (item.SubItems[1].Text == typeName)
+                {
+                    item.Checked = e.NewValue == CheckState.Checked;
+                }
+            }
+        }
+
+        private void OnFirstAction(object sender, EventArgs e)
+        {
+            state.userAgentTextBox.Enabled = state.useCookiesCheckBox.Checked;
+            closeButton.Enabled = state.useCookiesCheckBox.Checked;
+        }
+
+        private void OnSecondAction(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>The login boxes are usable only while the login box is ticked.</summary>
+        private void OnOptionToggled(object sender, EventArgs e)
+        {
+            detailTextBox.Enabled = state.showBrowserInfoCheckBox.Checked;
+            state.networkAddressTextBox.Enabled = state.showBrowserInfoCheckBox.Checked;
+        }
+
+        /// <summary>Hides the fifth column while the box is ticked (its text is then not used).</summary>
+        private void OnToggleColumnWidth(object sender, EventArgs e)
+        {
+            valueColumn.Width = state.wildcardCheckBox.Checked ? 0 : 203;
+        }
+
+        /// <summary>Fills the cookie box from the program's cookie jar for the first link.</summary>
+        private void OnPromptForText(object sender, EventArgs e)
+        {
+            if (state.FileList.Items.Count != 0)
+            {
+                state.userAgentTextBox.Text = UrlCookieForm.LoadCookies(state.FileList.Items[0].SubItems[3].Text, MainForm.CookieJar, true, this);
+            }
+        }
+
+        private void OnBrowseClicked(object sender, EventArgs e)
+        {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = state.otherProxyTextBox.Text;
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+            {
+                state.otherProxyTextBox.Text = dialog.SelectedPath;
+                radioFirst.Checked = true;
+                UpdateItemTexts(sender, e);
+            }
+            dialog.Dispose();
+        }
+
+        /// <summary>Recomputes the save path column after the folder choice changed.</summary>
+        private void UpdateItemTexts(object sender, EventArgs e)
+        {
+            foreach (ListViewItem item in state.FileList.Items)
+            {
+                string fileName = item.Text;
+                item.SubItems[4].Text = ResolveValue(item.SubItems[3].Text, ref fileName);
+            }
+        }
+
+        private void OnCloseRequested(object sender, EventArgs e)
+        {
+        }
+
+        private void OnCancelClicked(object sender, EventArgs e)
+        {
+            ႰႣ();
+            Close();
+        }
+
+        private void SelectPrimaryMode(object sender, EventArgs e)
+        {
+            SaveItems(EditMode.Primary);
+        }
+
+        private void SelectSecondaryMode(object sender, EventArgs e)
+        {
+            SaveItems(EditMode.Secondary);
+        }
+
+        private void SelectTertiaryMode(object sender, EventArgs e)
+        {
+            SaveItems(EditMode.Tertiary);
+        }
+
+        /// <summary>One link handed to the dialog: URL, page text, referrer, cookies, size, tag data.</summary>
+        public class FileEntry
+        {
+            public string Key;
+            public string Value;
+            public string Detail;
+            public string Extra;
+            public string Note;
+            public string Tag;
+
+            public FileEntry(string key, string value)
+            {
+                Key = key;
+                Value = value;
+            }
+
+            public static long ParseLongOrDefault(string text)
+            {
+                long value;
+                return text != null && long.TryParse(text, out value) ? value : -1L;
+            }
+        }
+
         /// <summary>
         /// Fields in data are separated by BEL (U+0007); each begins with a two-character tag that
         /// Substring(2) strips. An unknown tag throws. A null data leaves caption and icon as
@@ -249,7 +588,7 @@ namespace Helpers
                     DownloadItem download = new DownloadItem();
                     download.Name = url;
                     bool cancelled = false;
-                    if (FileDownloader.RunDownload(download, state.Settings, false, ref cancelled, false, ref dataStore))
+                    if (FileDownloader.DownloadFile(download, state.Settings, false, ref cancelled, false, ref dataStore))
                     {
                         item.Text = download.Owner;
                         if (download.Offset != -1L)

@@ -7,6 +7,22 @@ namespace Helpers
 	{
 		protected MainForm mainForm;
 
+		// Tray queue items (App MenuItemHandler: start, stop and clear the queue).
+		public void OpenFolder()
+		{
+			mainForm.queueManager.RefreshList();
+		}
+
+		public void CopyUrl()
+		{
+			mainForm.queueManager.ProcessSelected();
+		}
+
+		public void ShowProperties()
+		{
+			mainForm.queueManager.ClearFinishedDownloads(false);
+		}
+
 		#region events
 
 		public MainMenuHandler(MainForm base_interface)
@@ -133,7 +149,7 @@ namespace Helpers
 			string resources = null;
 			// The ref strings start null and their returned values are not used after the dialog
 			// closes.
-			new SplashForm("http://www.teltanex.com/dlh/exceptions/", "Exceptions - DAM Link Handler", true, false, ref exception_regex, ref download_url_regex, ref resources).ShowDialog(mainForm);
+			new SplashForm2("http://www.teltanex.com/dlh/exceptions/", "Exceptions - DAM Link Handler", true, false, ref exception_regex, ref download_url_regex, ref resources).ShowDialog(mainForm);
 		}
 
 		internal static string BuildTitle(MainForm form_in)

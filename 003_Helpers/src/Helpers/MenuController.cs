@@ -143,7 +143,7 @@ namespace Helpers
 
                 // The copy-URL entry is passed on after its state is settled, so that step sees
                 // the final Enabled value.
-                ProgressDialog.ႤႨ(mainForm.CopyUrlMenuItem, null, selectedNode as DownloadItem);
+                ProgressDialog.UpdateControls(mainForm.CopyUrlMenuItem, null, selectedNode as DownloadItem);
             }
         }
 

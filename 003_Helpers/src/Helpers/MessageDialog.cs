@@ -508,7 +508,7 @@ namespace Helpers
 			// cancelText and closes with OK, while the Alt button closes with Cancel. Callers
 			// should read the result with that mapping in mind.
 			context.Dialog.Configure(ProfileEditorForm.Decode(1869459945, 1L, 0, null), null,
-				withFiles ? (kind == MessageDialog.MessageKind.All ? MenuPresenter.ResolveString(1, typeof(InvokeCallback), 571028357, null) : MenuPresenter.ResolveString(7, typeof(UiStateStore.StateKey), 571028443, null)) : ImageResources.DecryptString(7, 875230650, 'ª'),
+				withFiles ? (kind == MessageDialog.MessageKind.All ? MenuPresenter.ResolveString(1, typeof(InvokeCallback), 571028357, null) : MenuPresenter.ResolveString(7, typeof(App.Settings.RegistrySettings2.StateKey), 571028443, null)) : ImageResources.DecryptString(7, 875230650, 'ª'),
 				null, optionText, null, null, cancelText, StringDecoder.LookupString(242928718, 3, typeof(ActionToolBar), 13L), null, new EventHandler(OnOkClicked), new EventHandler(OnCancelClicked));
 
 			// The nested option exists only when the main checkbox does, because it depends on the

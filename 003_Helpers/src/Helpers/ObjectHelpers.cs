@@ -10,6 +10,19 @@ namespace Helpers
 
     internal static partial class ObjectHelpers
     {
+        public enum AlgorithmId
+        {
+            Md5,
+            Sha1,
+            Sha256
+        }
+
+        public enum ReadMode
+        {
+            File,
+            Text
+        }
+
         public static string AlgorithmName(AlgorithmId algorithm)
         {
             switch (algorithm)

@@ -6,6 +6,28 @@ namespace Helpers
 {
     public partial class OptionsHost
     {
+        // Follows the download list's selection (ItemBrowser): menus and the selected row.
+        private MainForm form;
+
+        public OptionsHost(MainForm form)
+        {
+            this.form = form;
+        }
+
+        public void RefreshView()
+        {
+            new MenuController(form).Render();
+        }
+
+        public void ShowTitle()
+        {
+            DownloadItem item = form.GetSelectedDownload();
+            if (item != null)
+            {
+                form.GetStatusStore().RefreshItem(item);
+            }
+        }
+
         internal static SHA256 CreateSha256(int key1, int key2)
         {
             if ((key1 ^ key2) != 60)

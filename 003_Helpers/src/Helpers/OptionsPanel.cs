@@ -26,6 +26,8 @@ namespace Helpers
 		private TreePickerForm optionsDialog;
 		private System.ComponentModel.Container components;
 
+		internal static void EnsureResolverHooked() => Record.Initialize();
+
 		static OptionsPanel()
 		{
 			Record.Initialize();

@@ -12,6 +12,14 @@ namespace Helpers
     /// </summary>
     public class PathHelper
     {
+        /// <summary>
+        /// Resolves a relative redirect Location against the current address (UrlHelper.CombineUrl).
+        /// </summary>
+        public static string ResolveUrl(string baseUrl, string page, string relative)
+        {
+            return App.Dialogs.UrlHelper.CombineUrl(baseUrl, page, relative);
+        }
+
         public const char Separator = '-';
 
         public static string GetLastSegment(string url)

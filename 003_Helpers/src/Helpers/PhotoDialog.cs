@@ -289,7 +289,7 @@ namespace Helpers
 				ChangeTracker.DecodeString(2104075508, 4, null, '\n'), 466, 421);
 			TreePickerForm.SetControlVisible<System.Windows.Forms.Control>(noteLabel, false, '\0', 90);
 
-			UiStateStore.ApplyColors<System.Windows.Forms.Control>(this.controls.OkButton,
+			App.Settings.RegistrySettings2.ApplyColors<System.Windows.Forms.Control>(this.controls.OkButton,
 				Record.MakeColor(255, 204, 0, '\u0010', 'M'), 'ɝ', 623);
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.OkButton,
 				new System.Drawing.Font(ResourceHost.DecodeString(null, 1600164222, 'N', 6), 12F,

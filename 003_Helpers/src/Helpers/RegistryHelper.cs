@@ -5,6 +5,16 @@ namespace Helpers
 {
 	public class RegistryHelper
 	{
+		public static bool ToBoolean(int value)
+		{
+			return value != 0;
+		}
+
+		public static int FromBoolean(bool value)
+		{
+			return value ? 1 : 0;
+		}
+
 		// Writes the named value to the interception key, or removes it when set_value is false
 		public static bool TrySetRegistryValue(string value_name, string value_data, bool set_value)
 		{

@@ -6,15 +6,27 @@ namespace Helpers {
     public class ResourceHost {
         internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
 
+        // Settings of the options dialog's clipboard/drag-drop page (FilterPanel).
+        public RegistryBackup Ribbon = new RegistryBackup();
+
+        // Other callers' names for stores held below.
+        public App.Settings.UserSettings Folders { get { return Loader; } }
+        public ListItemAccess Options { get { return Cache; } }
+        public ListItemAccess Prompts { get { return Cache; } }
+
+        public void Save() {
+            this.Run();
+        }
+
         public BrowserScanner Parser;
 
-        public AppSettings Loader;
+        public App.Settings.UserSettings Loader;
 
         public SettingsStore2 Scheduler;
 
         public RegistrySettings2 Writer;
 
-        public UiStateStore Reader;
+        public App.Settings.RegistrySettings2 Reader;
 
         public ListItemAccess Cache;
 
@@ -28,16 +40,19 @@ namespace Helpers {
 
         public RegistryEntries Formatter;
 
+        // The virus scanner DownloadMenuForm runs on downloaded files.
+        public ScannerSettings Scanner = new ScannerSettings();
+
         /// <summary>
         /// Only constructs the components; nothing is read from disk or the registry until Create
         /// runs.
         /// </summary>
         public ResourceHost() {
             this.Parser = new BrowserScanner();
-            this.Loader = new AppSettings();
+            this.Loader = new App.Settings.UserSettings();
             this.Scheduler = new SettingsStore2();
             this.Writer = new RegistrySettings2();
-            this.Reader = new UiStateStore();
+            this.Reader = new App.Settings.RegistrySettings2();
             this.Cache = new ListItemAccess();
             this.Encoder = new EntryScanner();
             this.Session = new UserPreferences();
@@ -63,6 +78,8 @@ namespace Helpers {
             host.Validator.LoadSettings();
             host.Dispatcher.LoadFromRegistry();
             host.Formatter.LoadEntries();
+            host.Ribbon.LoadSettings();
+            host.Scanner.LoadSettings();
             return host;
         }
 
@@ -82,6 +99,8 @@ namespace Helpers {
             this.Validator.SaveSettings();
             this.Dispatcher.SaveToRegistry();
             this.Formatter.SaveEntries();
+            this.Ribbon.SaveSettings();
+            this.Scanner.SaveSettings();
         }
     }
 

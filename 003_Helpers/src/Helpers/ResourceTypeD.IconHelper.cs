@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 
 namespace Helpers
@@ -6,6 +7,9 @@ namespace Helpers
     {
         public partial class IconHelper
         {
+            internal IntPtr Ⴈ;
+            internal string Ⴓ;
+
             internal static Bitmap Ⴜ<T>(T icon, int key1, int key2) where T : class
             {
                 if ((key1 ^ key2) != 40)

@@ -14,7 +14,7 @@ namespace Helpers {
         private System.Windows.Forms.CheckBox confirmationCheckBox;
         private System.Windows.Forms.CheckBox defaultProxyCheckBox;
         private System.Windows.Forms.CheckBox additionalTypesCheckBox;
-        private UiStateStore settings = null;
+        private App.Settings.RegistrySettings2 settings = null;
         private System.Windows.Forms.CheckBox proxyServerCheckBox;
         private System.Windows.Forms.Button bypassFileButton;
         private System.Windows.Forms.TextBox bypassListTextBox;
@@ -181,7 +181,7 @@ namespace Helpers {
             this.bypassFileButton.Name = "bBypassFile";
             this.bypassFileButton.Size = new System.Drawing.Size(100, 20);
             this.bypassFileButton.TabIndex = 3;
-            this.bypassFileButton.Text = StringDecoder.LookupString(242928695, 0, typeof(SetupDialog.SharedState), 1L);
+            this.bypassFileButton.Text = StringDecoder.LookupString(242928695, 0, typeof(SplashForm.SharedState), 1L);
             this.bypassFileButton.Click += new System.EventHandler(this.OnBypassFileClick);
 
             this.sharedControls.pathTextBox.Location = new System.Drawing.Point(28, 82);
@@ -279,7 +279,7 @@ namespace Helpers {
                 MessageBox.Show(er.Message);
             }
         }
-        public SettingsControl(UiStateStore sds, TreePickerForm owner)
+        public SettingsControl(App.Settings.RegistrySettings2 sds, TreePickerForm owner)
         {
             this.settings = sds;
             // The owner must be stored before any handler runs, because the none-proxy handlers
@@ -335,7 +335,7 @@ namespace Helpers {
             this.settings.ShowGrid = defaultProxyCheckBox.Checked;
             // SelectedIndex is -1 when nothing is selected, and that -1 would be stored as the
             // state. LoadValues normally selects an item first.
-            this.settings.StartupState = (UiStateStore.StateKey)this.proxyVersionComboBox.SelectedIndex;
+            this.settings.StartupState = (App.Settings.RegistrySettings2.StateKey)this.proxyVersionComboBox.SelectedIndex;
             this.settings.RecentFile = this.sharedControls.pathTextBox.Text;
             // The proxy-server flag is saved as set only while its box is checked and the path
             // text differs from the looked-up value. Otherwise it is saved as false even when the

@@ -7,6 +7,17 @@ namespace Helpers
 {
     public partial class SiteInputForm : System.Windows.Forms.Form
     {
+        private void OnAdvancedClick(object sender, EventArgs e)
+        {
+            // Opens the options dialog at its proxy page.
+            MainForm mainForm = this.Owner as MainForm;
+            if (mainForm == null)
+                return;
+            TreePickerForm options = new TreePickerForm(mainForm.GetNotifyStore(), mainForm);
+            options.SelectPage(TreePickerForm.PageKind.Reports);
+            options.ShowDialog(this);
+        }
+
         public SiteInputForm(EntryRegistry.RegistryEntry entry)
         {
             this.entry = entry;

@@ -5,6 +5,19 @@ namespace Helpers
 {
     public sealed class SoundPlayer
     {
+        /// <summary>
+        /// Plays a sound file without waiting; AliasId (131072) is the value of SND_FILENAME.
+        /// </summary>
+        public static bool PlayFile(string path)
+        {
+            return PlaySound(path, IntPtr.Zero, SoundFlags.AliasId | SoundFlags.Async | SoundFlags.NoDefault);
+        }
+
+        public static bool Ⴗ(string path)
+        {
+            return PlayFile(path);
+        }
+
         internal static char[] Buffer;
 
         /// <summary>

@@ -30,35 +30,35 @@ namespace Helpers
 			// configured button.
 			sender = e.Button;
 			// At most one branch runs; a button matching none of these does nothing.
-			if( sender == dam.AppConfig.OverviewButton )
+			if( sender == dam.AppConfig.FirstButton )
 			{
 				dam.overview.Open();
 			}
-			else if( sender == dam.AppConfig.WebsiteButton )
+			else if( sender == dam.AppConfig.SecondButton )
 			{
 				HelpActions.OpenExternal();
 			}
-			else if( sender == dam.AppConfig.AddButton )
+			else if( sender == dam.AppConfig.ThirdButton )
 			{
 				dam.downloadManager.AddDownload();
 			}
-			else if( sender == dam.AppConfig.StartButton )
+			else if( sender == dam.AppConfig.FourthButton )
 			{
 				dam.downloadManager.StartDownload();
 			}
-			else if( sender == dam.AppConfig.QueueButton )
+			else if( sender == dam.AppConfig.FifthButton )
 			{
 				dam.queueManager.ShowQueue();
 			}
-			else if( sender == dam.AppConfig.StopButton )
+			else if( sender == dam.AppConfig.SixthButton )
 			{
 				dam.downloadManager.StopDownload();
 			}
-			else if( sender == dam.AppConfig.LogButton )
+			else if( sender == dam.AppConfig.SeventhButton )
 			{
 				dam.Log.ShowLog();
 			}
-			else if( sender == dam.AppConfig.StatusButton )
+			else if( sender == dam.AppConfig.EighthButton )
 			{
 				dam.statusView.ShowStatus();
 			}

@@ -62,7 +62,7 @@ namespace Helpers
             // Required for Windows Form Designer support
             //
             InitializeComponents();
-            Text = Text + StringDecoder.LookupString(242927575, 0, typeof(UiStateStore), 5L);
+            Text = Text + StringDecoder.LookupString(242927575, 0, typeof(App.Settings.RegistrySettings2), 5L);
             SetToolTips();
             Icon = mainForm.Icon;
             // Runs after InitializeComponents because it reads the options group size and location

@@ -7,6 +7,38 @@ namespace Helpers
 {
 	public partial class FolderBrowserControl : UserControl, IDataProvider
 	{
+		// Browse for the browser program.
+		private void OnBrowseClick(object sender, EventArgs e)
+		{
+			string path = this.processPathTextBox.Text;
+			if (SettingsControl.ShowFileDialog(ref path, path) == DialogResult.OK)
+			{
+				this.processPathTextBox.Text = path;
+			}
+		}
+
+		// Browse for the download folder.
+		private void OnOkClick(object sender, EventArgs e)
+		{
+			FolderBrowserDialog dialog = new FolderBrowserDialog();
+			dialog.SelectedPath = this.folderPathTextBox.Text;
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+			{
+				this.folderPathTextBox.Text = dialog.SelectedPath;
+			}
+			dialog.Dispose();
+		}
+
+		internal static void SetRequestHeaders<T0, T1>(T0 request, T1 value, char key, int check) where T0 : System.Net.HttpWebRequest where T1 : class
+		{
+			// A selector of 0 sets UserAgent and 1 sets Accept. Any other value sets nothing.
+			int selector = (check ^ key) - 20;
+			if (selector == 0)
+				request.UserAgent = (string)(object)value;
+			else if (selector == 1)
+				request.Accept = (string)(object)value;
+		}
+
 		public const string FolderPathError = "The folder path is incorrect\n\nTo select a folder, click Browse button.";
 
 		private TextBox processPathTextBox;
@@ -25,7 +57,7 @@ namespace Helpers
 
 		private ExportDialog.ControlGroup controls = new ExportDialog.ControlGroup();
 
-		public FolderBrowserControl(AppSettings settings, TreePickerForm optionsDialog)
+		public FolderBrowserControl(App.Settings.UserSettings settings, TreePickerForm optionsDialog)
 		{
 			this.controls.FileNameLabel = settings;
 			this.controls.Cancelled = optionsDialog;
@@ -42,7 +74,7 @@ namespace Helpers
 		{
 			this.processPathTextBox.Text = this.controls.FileNameLabel.FilePath;
 			this.controls.ResizeCheck.Checked = this.controls.FileNameLabel.IsEnabled;
-			if (this.controls.FileNameLabel.IsConfigured())
+			if (!this.controls.FileNameLabel.IsConfigured())
 			{
 				this.folderPathTextBox.Text = this.controls.FileNameLabel.GetPath(null);
 			}

@@ -242,7 +242,7 @@ namespace Helpers
 			settings.FifthMenuItem2.Index = 1;
 			settings.FifthMenuItem2.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833606, null, 4);
 			FifthMenuItem3.Index = 2;
-			FifthMenuItem3.Text = StringDecoder.LookupString(242928545, 6, typeof(MainForm2), 11L);
+			FifthMenuItem3.Text = StringDecoder.LookupString(242928545, 6, typeof(ProfileEditorForm), 11L);
 			FifthMenuItem4.Index = 3;
 			FifthMenuItem4.Text = FileDownloader.AbortTransferException.ReadLookupString(1382833603, null, 1);
 			FifthMenuItem5.Index = 4;
@@ -263,7 +263,7 @@ namespace Helpers
 			ExitMenuItem2.Index = 5;
 			ExitMenuItem2.Text = ChangeTracker.DecodeString(2104076957, 0, null, 'ô');
 			LanguageMenuItem.Index = 6;
-			LanguageMenuItem.Text = StringDecoder.LookupString(242927053, 4, typeof(MainForm2.Utilities), 15L);
+			LanguageMenuItem.Text = StringDecoder.LookupString(242927053, 4, typeof(ProfileEditorForm.EditorOptions), 15L);
 			SeventhMenu.Index = 6;
 			SeventhMenu.MenuItems.AddRange(new MenuItem[] { ContextMenuItem, ReloadMenuItem });
 			SeventhMenu.Text = ImageResources.DecryptString(4, 875231538, '\'');
@@ -271,7 +271,8 @@ namespace Helpers
 			ContextMenuItem.Text = ImageResources.DecryptString(5, 875230540, 'Ð');
 			ReloadMenuItem.Index = 1;
 			ReloadMenuItem.Text = FileDownloader.AbortTransferException.ReadLookupString(1382832063, null, 8);
-			iconList.ImageStream = (ImageListStreamer)resources.GetObject(ChangeTracker.DecodeString(2104076932, 1, null, 'r'));
+			// No resources ship with the program: 16 blank toolbar images (0-7, and 8-15 on hover).
+			for (int i = 0; i < 16; i++) iconList.Images.Add(new Bitmap(16, 16));
 			iconList.TransparentColor = Color.Transparent;
 			iconList.Images.SetKeyName(0, StringDecoder.LookupString(242927071, 5, typeof(ActionToolBar), 11L));
 			iconList.Images.SetKeyName(1, FileDownloader.AbortTransferException.ReadLookupString(1382832010, null, 5));
@@ -283,7 +284,7 @@ namespace Helpers
 			iconList.Images.SetKeyName(7, ImageResources.DecryptString(3, 875231530, '²'));
 			iconList.Images.SetKeyName(8, ChangeTracker.DecodeString(2104076977, 7, null, '\u0012'));
 			iconList.Images.SetKeyName(9, ProfileEditorForm.Decode(1869461625, 3L, 8, null));
-			iconList.Images.SetKeyName(10, StringDecoder.LookupString(242927085, 0, typeof(Helpers.AppSettings), 6L));
+			iconList.Images.SetKeyName(10, StringDecoder.LookupString(242927085, 0, typeof(App.Settings.UserSettings), 6L));
 			iconList.Images.SetKeyName(11, FileDownloader.AbortTransferException.ReadLookupString(1382832005, null, 6));
 			iconList.Images.SetKeyName(12, SocketWebResponse.DecodeString(22, 3, 7, 1544754344));
 			iconList.Images.SetKeyName(13, MenuPresenter.ResolveString(5, typeof(SearchOptionsPanel), 571030378, null));
@@ -377,7 +378,7 @@ namespace Helpers
 			trayIcon.ContextMenu = trayContextMenu;
 			ClientSize = new Size(747, 342);
 			this.Controls.Add(settings.MainPanel);
-			Icon = (Icon)resources.GetObject(ChangeTracker.DecodeString(2104077145, 4, null, 'Õ'));
+			Icon = Icon.FromHandle(new Bitmap(16, 16).GetHicon());
 			Menu = mainMenu;
 			this.MinimumSize = new Size(755, 208);
 			this.Name = SocketWebResponse.DecodeString(22, 10, 6, 1544754283);

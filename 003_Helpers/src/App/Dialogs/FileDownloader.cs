@@ -9,6 +9,15 @@ namespace App.Dialogs
 {
 	public class FileDownloader
 	{
+		// The names the program's callers use for members below (download.md §3).
+		public static bool RunDownload(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.RequestContext fileInfo) => DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
+		public static bool ConnectWithState(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.RequestContext fileInfo) => DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
+		public static void Ⴗ(DownloadItem downloadInfo, MainForm hostFormInst) => ComposeFilePath(downloadInfo, hostFormInst);
+		public static bool Ⴃ(DownloadItem downloadInfo, MainForm hostFormInst) => Start(downloadInfo, hostFormInst);
+		public long BytesReceived => BytesDownloaded;
+		public bool IsPaused => IsRunning;
+		public bool HasDataStream() => HasClosedStream();
+
 		/// <summary>
 		/// 5120 bytes are read per chunk.
 		/// </summary>
@@ -28,8 +37,8 @@ namespace App.Dialogs
 
 		public const string ConnectionErrorMessage = "Problem connecting.";
 
-		public long TotalBytesRead;
-		public volatile bool IsActive;
+		public long BytesDownloaded;
+		public volatile bool IsRunning;
 
 		protected DownloadItem Request;
 		protected TimeGate Segment;
@@ -42,10 +51,10 @@ namespace App.Dialogs
 		private volatile bool stopRequested;
 		private volatile bool isStopped;
 
-		public byte ThreadNumber;
+		public byte ThreadIndex;
 
-		protected HttpHelper.TransferHandle transferHandle;
-		protected HttpHelper.TransferState transferState;
+		protected HttpHelper.ConnectionHandle transferHandle;
+		protected HttpHelper.RequestContext transferState;
 		private byte[] buffer;
 
 		private NativeFile.FileHandle fileHandle =
@@ -56,15 +65,15 @@ namespace App.Dialogs
 			this.hostForm = parent;
 			this.Request = downloadInfo;
 			this.AttachSegment(pRange);
-			if(downloadInfo.Manager != null)
-				ThreadNumber = downloadInfo.Manager.NextThreadNumber();
+			if(downloadInfo.Connection != null)
+				ThreadIndex = downloadInfo.Connection.GetLowestPriority();
 		}
 
 		public void AttachSegment(TimeGate range)
 		{
 			this.Segment = range;
-			this.Segment.Owner = this;
-			this.IsActive = false;
+			this.Segment.Context = this;
+			this.IsRunning = false;
 		}
 
 		public TimeGate GetSegment()
@@ -75,29 +84,29 @@ namespace App.Dialogs
 		public static bool Start(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
 			bool needsProcess = true;
-			HttpHelper.TransferState fileInfo = null;
+			HttpHelper.RequestContext fileInfo = null;
 			return DownloadFile(downloadInfo, hostFormInst, true, 
 				ref needsProcess, false, ref fileInfo);
 		}
 
-		public static bool Execute(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, 
+		public static bool TryRunWithRetry(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, 
 			ref bool needsProcessDownload, bool resetFileName)
 		{
-			HttpHelper.TransferState fileInfo = null;
+			HttpHelper.RequestContext fileInfo = null;
 			return DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
 		}
 
 		public static bool DownloadFile(DownloadItem downloadInfo, MainForm hostFormInst, 
-			bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.TransferState fileInfo)
+			bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.RequestContext fileInfo)
 		{
-			StopHandler.UpdateButtons(hostFormInst);
+			DownloadMenuForm.StartVirusScan(hostFormInst);
 			hostFormInst.GetProxySettings();
 
 			WebResponse res = null;
 			bool isHttp = false;
 
-			downloadInfo.Url = StringCodec.Decode(downloadInfo.Url);
-			int urlLength = downloadInfo.Url.Length;
+			downloadInfo.Name = StringCodec.Decode(downloadInfo.Name);
+			int urlLength = downloadInfo.Name.Length;
 			downloadInfo.HasAddress = urlLength != 0;
 
 			if (urlLength == 3 && downloadInfo.PostData == null)
@@ -110,105 +119,105 @@ namespace App.Dialogs
 				downloadInfo.PostData = new byte[0];
 			}
 
-			PrepareTransfer(ref fileInfo, downloadInfo, hostFormInst);
+			InitRequestContext(ref fileInfo, downloadInfo, hostFormInst);
 
-			fileInfo.Url = downloadInfo.Url;
+			fileInfo.Url = downloadInfo.Name;
 			fileInfo.RangeStart = 0;
 			fileInfo.RangeEnd = 0;
 			fileInfo.RetryCount = 0;
-			fileInfo.Timeout = 0;
+			fileInfo.RetryDelay = 0;
 
 			res = GetResponse(downloadInfo, fileInfo);
 
-			downloadInfo.ConnectionInfo = fileInfo.ConnectionInfo;
+			downloadInfo.ConnectionInfo = fileInfo.ErrorMessage;
 
 			if (res != null)
 			{
 				if (resetFileName)
-					downloadInfo.FileName = null;
+					downloadInfo.Owner = null;
 
 				isHttp = res is HttpWebResponse;
 
 				if (downloadInfo.ForceRange)
-					downloadInfo.RangeSupport = 1;
+					downloadInfo.Priority = 1;
 
 				// This is compared before Url is overwritten so a redirect also re-derives the
 				// file name.
-				bool redirected = !string.Equals(downloadInfo.Url, res.ResponseUri.ToString());
-				downloadInfo.Url = res.ResponseUri.ToString();
+				bool redirected = !string.Equals(downloadInfo.Name, res.ResponseUri.ToString());
+				downloadInfo.Name = res.ResponseUri.ToString();
 
-				if (downloadInfo.FileName == null || redirected)
-					downloadInfo.FileName = hostFormInst.ResolveDownloadPath(downloadInfo.Url);
+				if (downloadInfo.Owner == null || redirected)
+					downloadInfo.Owner = hostFormInst.ResolveDownloadPath(downloadInfo.Name);
 
 				if (isHttp)
 				{
 					HttpWebResponse httpResponse = (HttpWebResponse)res;
 
-					string renameFileName = downloadInfo.FileName;
+					string renameFileName = downloadInfo.Owner;
 
-					if (downloadInfo.FileName != null && downloadInfo.FileName.IndexOf('.') == -1)
+					if (downloadInfo.Owner != null && downloadInfo.Owner.IndexOf('.') == -1)
 					{
 						string contentType = httpResponse.ContentType;
 						if (contentType != null && string.Equals(contentType.ToLower(), 
 							TextDecoder.Decode(8, 645185129, 'b')))
 						{
-							downloadInfo.FileName = downloadInfo.FileName + 
+							downloadInfo.Owner = downloadInfo.Owner + 
 								ResourceNameHelper.GetString(typeof(SettingsHelper), 7, 606652605, 30);
 						}
 					}
 
 					// A file name from the response headers overrides the name taken from the URL.
-					object headerFileName = HttpHelper.GetContentFileName(httpResponse);
+					object headerFileName = HttpHelper.GetResponseFileName(httpResponse);
 					if (headerFileName is string)
-						downloadInfo.FileName = (string)headerFileName;
+						downloadInfo.Owner = (string)headerFileName;
 
 					char[] cfDelimeters = 
 					{'"', '\'', ' ', '\t', '\n', '\r'};
 				
 					// Surrounding quotes and whitespace are trimmed, and invalid characters become
 					// '-'.
-					downloadInfo.FileName = UrlHelper.ReplaceInvalidChars(
-						downloadInfo.FileName.Trim(cfDelimeters), '-');
+					downloadInfo.Owner = UrlHelper.ReplaceInvalidChars(
+						downloadInfo.Owner.Trim(cfDelimeters), '-');
 
-					if (renameFileName != null && !string.Equals(renameFileName, downloadInfo.FileName))
+					if (renameFileName != null && !string.Equals(renameFileName, downloadInfo.Owner))
 					{
-						downloadInfo.FileName = hostFormInst.ResolveDownloadPath(downloadInfo.FileName);
+						downloadInfo.Owner = hostFormInst.ResolveDownloadPath(downloadInfo.Owner);
 
 						// The directory of FilePath is kept and only the name is swapped. With no
 						// backslash, LastIndexOf gives -1, so the whole path becomes the new name.
-						if (downloadInfo.FilePath != null)
-							downloadInfo.FilePath = downloadInfo.FilePath.Substring(0, 
-								downloadInfo.FilePath.LastIndexOf('\\') + 1) + downloadInfo.FileName;
+						if (downloadInfo.Group != null)
+							downloadInfo.Group = downloadInfo.Group.Substring(0, 
+								downloadInfo.Group.LastIndexOf('\\') + 1) + downloadInfo.Owner;
 					}
 				}
 
 				if (goToRange)
-					ResolveFileName(downloadInfo, hostFormInst);
+					ComposeFilePath(downloadInfo, hostFormInst);
 
-				downloadInfo.FileSize = res.ContentLength;
+				downloadInfo.Offset = res.ContentLength;
 
 				try
 				{
 					// An HTTP response is kept open so the first segment can read from it. Other
 					// responses are closed.
 					if (isHttp)
-						downloadInfo.PendingResponse = res;
+						downloadInfo.Response = res;
 					else
 						res.Close();
 				}
 				catch (Exception) {}
 
-				UpdateTransferRange(downloadInfo, fileInfo);
+				SyncRequestRange(downloadInfo, fileInfo);
 				return true;
 			}
 
 			if (goToRange)
 			{
-				downloadInfo.FileName = hostFormInst.ResolveDownloadPath(
-					downloadInfo.FileName == null 
-					? UrlHelper.NormalizePathKeepQuery(downloadInfo.Url, '/') 
-					: downloadInfo.FileName);
-				ResolveFileName(downloadInfo, hostFormInst);
+				downloadInfo.Owner = hostFormInst.ResolveDownloadPath(
+					downloadInfo.Owner == null 
+					? UrlHelper.NormalizePathKeepQuery(downloadInfo.Name, '/') 
+					: downloadInfo.Owner);
+				ComposeFilePath(downloadInfo, hostFormInst);
 			}
 
 			// On failure, Complete only runs when the caller asked for processing and the item is
@@ -216,30 +225,30 @@ namespace App.Dialogs
 			if (!needsProcessDownload)
 				return false;
 
-			if (downloadInfo.State != DownloadItem.Status.Idle)
+			if (downloadInfo.State != DownloadItem.DownloadState.Idle)
 				Complete(downloadInfo, hostFormInst);
 
 			return false;
 		}
 		
-		internal static void UpdateTransferRange(DownloadItem downloadInfo, HttpHelper.TransferState fileInfo)
+		internal static void SyncRequestRange(DownloadItem downloadInfo, HttpHelper.RequestContext fileInfo)
 		{
 			// RangeSupport 0 or 1 is already settled, and an unknown size cannot be probed. Any
 			// other value probes the second half of the file. With FileSize 1000, the probe asks
 			// for 500 to 1000. If the server answers 200 OK it ignored the range, so RangeSupport
 			// becomes 0. If there is no response, RangeSupport is left unchanged.
-			if (downloadInfo.RangeSupport < 2)
+			if (downloadInfo.Priority < 2)
 				return;
 
-			if(downloadInfo.FileSize < 1)
+			if(downloadInfo.Offset < 1)
 				return;
 
 			long tempRangeStart = fileInfo.RangeStart;
 			long tempRangeEnd = fileInfo.RangeEnd;
 
-			fileInfo.RangeStart = downloadInfo.FileSize/2;
+			fileInfo.RangeStart = downloadInfo.Offset/2;
 
-			fileInfo.RangeEnd = downloadInfo.FileSize;
+			fileInfo.RangeEnd = downloadInfo.Offset;
 			
 			WebResponse res = 
 				HttpHelper.GetResponse(fileInfo);
@@ -249,13 +258,13 @@ namespace App.Dialogs
 				{
 					if (res is HttpWebResponse)
 					{
-						downloadInfo.RangeSupport = ((HttpWebResponse)res).StatusCode == HttpStatusCode.OK
+						downloadInfo.Priority = ((HttpWebResponse)res).StatusCode == HttpStatusCode.OK
 							? (byte)0
 							: (byte)1;
 					}
 					else
 					{
-						downloadInfo.RangeSupport = res.ContentLength == -1
+						downloadInfo.Priority = res.ContentLength == -1
 							? (byte)0
 							: (byte)1;
 					}
@@ -268,7 +277,7 @@ namespace App.Dialogs
 
 		public static void Complete(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
-			hostFormInst.GetDownloadList().SetStatus(downloadInfo, DownloadItem.Status.Error);
+			hostFormInst.GetSettingsStore().Transition(downloadInfo, DownloadItem.DownloadState.Failed);
 
 			hostFormInst.StopMonitoring();
 				
@@ -282,13 +291,15 @@ namespace App.Dialogs
 
 		private static void ScheduleNext(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
-			DownloadScheduler.ProcessNext(downloadInfo, hostFormInst);
+			// As DownloadWorker2.FailDownload: redial if offline, else start the next queued item.
+			if (!DownloadMenuForm.TryRemoveItem(downloadInfo, hostFormInst))
+				DownloadWorker2.InvokeOnUI(hostFormInst);
 		}
 
-		public static void ResolveFileName(DownloadItem downloadInfo, MainForm hostFormInst)
+		public static void ComposeFilePath(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
-			downloadInfo.FilePath = 
-				hostFormInst.BuildDownloadUrl(downloadInfo.Url, downloadInfo.FileName); 
+			downloadInfo.Group = 
+				hostFormInst.BuildDownloadUrl(downloadInfo.Name, downloadInfo.Owner); 
 		}
 
 		/// <summary>
@@ -328,7 +339,7 @@ namespace App.Dialogs
 
 			this.WorkerThread.SetApartmentState(ApartmentState.STA);
 
-			this.WorkerThread.Name = "Segment: " + this.ThreadNumber;
+			this.WorkerThread.Name = "Segment: " + this.ThreadIndex;
 
 			this.WorkerThread.Start();
 		}
@@ -337,7 +348,7 @@ namespace App.Dialogs
 		/// The worker is stopped first, then interrupted if it is blocked in a wait, then aborted.
 		/// This always returns true.
 		/// </summary>
-		public bool StopThread()
+		public bool Cancel()
 		{
 			bool worked = true;
 			
@@ -393,7 +404,7 @@ namespace App.Dialogs
 					new char[]{';'});
 						
 				foreach(string cookie in cookies)
-					MainForm.cookieJar.SetCookies(hostUri, cookie.Trim());
+					MainForm.CookieJar.SetCookies(hostUri, cookie.Trim());
 			}
 			catch(Exception) {}
 		}
@@ -401,9 +412,9 @@ namespace App.Dialogs
 		public static CookieContainer GetCookies(DownloadItem downloadInfo)
 		{
 			if (downloadInfo != null)
-				AddCookies(downloadInfo.Url, downloadInfo.CookieString);
+				AddCookies(downloadInfo.Name, downloadInfo.Hash);
 
-			return MainForm.cookieJar;
+			return MainForm.CookieJar;
 		}
 
 		internal static string GetFileNameFromPath(string path, int startIndex, int length, int key1, int key2)
@@ -437,7 +448,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// A missing or empty file gives 0.
 		/// </summary>
-		public static long GetFileLength(string path)
+		public static long GetFileSize(string path)
 		{
 			FileInfo fInfo = 
 				new FileInfo(path);
@@ -455,15 +466,15 @@ namespace App.Dialogs
 		/// Cookies and credentials are set only when fileInfo is first created. Proxy, timeouts and
 		/// retries are refreshed on every call, and the request and handle are cleared.
 		/// </summary>
-		internal static void PrepareTransfer(ref HttpHelper.TransferState fileInfo, DownloadItem cf, MainForm fm)
+		internal static void InitRequestContext(ref HttpHelper.RequestContext fileInfo, DownloadItem cf, MainForm fm)
 		{
 			if (fileInfo == null)
 			{
-				fileInfo = new HttpHelper.TransferState();
+				fileInfo = new HttpHelper.RequestContext();
 			
 				fileInfo.Cookies = GetCookies(cf);
-				fileInfo.Credentials = CreateCredential(cf.UseCredentials, 
-					cf.UserName, cf.Password);
+				fileInfo.Credentials = CreateCredential(cf.IsResumable, 
+					cf.Publisher, cf.Source);
 			}
 			
 			object proxInfo = fm.GetProxySettings();
@@ -472,22 +483,22 @@ namespace App.Dialogs
 			
 			fileInfo.PostData = cf.PostData;
 			// Settings are in seconds, so 30 becomes 30000 ms.
-			fileInfo.Timeout = (proxInfo as ProxySettings).Connection.Timeout * 1000;
+			fileInfo.RetryDelay = (proxInfo as ProxySettings).Connection.Timeout * 1000;
 			fileInfo.RetryCount = ((ProxySettings)proxInfo).Connection.Retries;
-			fileInfo.ReadWriteTimeout = ((ProxySettings)proxInfo).Connection.ReadTimeout * 1000;
-			fileInfo.TransferMode = ((ProxySettings)proxInfo).Transfer.Mode;
+			fileInfo.Timeout = ((ProxySettings)proxInfo).Connection.ReadTimeout * 1000;
+			fileInfo.UseCookies = ((ProxySettings)proxInfo).Transfer.Mode;
 
 			fileInfo.UserAgent = cf.UserAgent;
 			fileInfo.Request = null;
 			fileInfo.Handle = null;
 		}
 
-		public static WebResponse GetResponse(DownloadItem cdef, HttpHelper.TransferState fileInfo)
+		public static WebResponse GetResponse(DownloadItem cdef, HttpHelper.RequestContext fileInfo)
 		{
 			// The response saved by DownloadFile is reused only while there are fewer than two
 			// segments. With more, each segment needs its own ranged request.
-			if (cdef.PendingResponse != null && cdef.Segments.Count < 2)
-				return cdef.PendingResponse;
+			if (cdef.Response != null && cdef.Items.Count < 2)
+				return cdef.Response;
 
 			return HttpHelper.GetResponse(fileInfo);
 		}
@@ -498,33 +509,33 @@ namespace App.Dialogs
 			webRequest = null;
 			transferHandle = null;
 
-			transferState.Url = item.Url;
+			transferState.Url = item.Name;
 
 			// The download resumes after the bytes already written. Start 1000 with Downloaded 250
 			// requests 1250 through End.
-			transferState.RangeStart = Segment.Start + Segment.Downloaded;
-			transferState.RangeEnd = Segment.End;
+			transferState.RangeStart = Segment.Start + Segment.Timeout;
+			transferState.RangeEnd = Segment.Now;
 
 			IDisposable response = GetResponse(item, transferState);
 
 			webRequest = transferState.Request;
 			transferHandle = transferState.Handle;
 
-			item.ConnectionInfo = transferState.ConnectionInfo;
+			item.ConnectionInfo = transferState.ErrorMessage;
 
 			return response as WebResponse;
 		}
 
 		protected WebResponse FetchSegmentResponse()
 		{
-			transferState.Url = Request.Url;
+			transferState.Url = Request.Name;
 			
-			transferState.RangeStart = Segment.Start + Segment.Downloaded;
-			transferState.RangeEnd = Segment.End;
+			transferState.RangeStart = Segment.Start + Segment.Timeout;
+			transferState.RangeEnd = Segment.Now;
 			
 			IDisposable response = GetResponse(Request, transferState);
 
-			Request.ConnectionInfo = transferState.ConnectionInfo;
+			Request.ConnectionInfo = transferState.ErrorMessage;
 
 			return response as WebResponse;
 		}
@@ -533,10 +544,10 @@ namespace App.Dialogs
 		{
 			// A segment that is already full is passed straight to lost-connection handling
 			// instead of being requested again.
-			if (Request.FileSize != -1 && Segment.IsComplete())
+			if (Request.Offset != -1 && Segment.IsElapsed())
 				throw new FileDownloader.ConnectionLostException();
 		
-			PrepareTransfer(ref transferState, Request, hostForm);
+			InitRequestContext(ref transferState, Request, hostForm);
 		}
 		
 		/// <summary>
@@ -548,9 +559,9 @@ namespace App.Dialogs
 			bool unchanged = true;
 			string serverId = res.Headers["Server"];
 
-			if (Request.ServerStamp == null)
-				Request.ServerStamp = serverId;
-			else if (!Request.ServerStamp.Equals(serverId))
+			if (Request.Comment == null)
+				Request.Comment = serverId;
+			else if (!Request.Comment.Equals(serverId))
 				unchanged = false;
 			
 			return unchanged;
@@ -564,7 +575,7 @@ namespace App.Dialogs
 		protected DialogResult AskUserAction(WebResponse res)
 		{
 			bool lengthChanged = 
-				Request.FileSize != -1 && Request.FileSize != 
+				Request.Offset != -1 && Request.Offset != 
 				res.ContentLength;
 				
 			DialogResult result = MessageBox.Show
@@ -573,7 +584,7 @@ namespace App.Dialogs
 				ModifiedContentMessage
 				:
 				ModifiedSameLengthMessage
-				,Request.FileName,
+				,Request.Owner,
 				lengthChanged ? 
 				MessageBoxButtons.RetryCancel :
 				MessageBoxButtons.AbortRetryIgnore
@@ -582,16 +593,16 @@ namespace App.Dialogs
 			if (result == DialogResult.Abort || result == DialogResult.Cancel)
 			{
 				hostForm.Invoke(
-					new MainForm.ItemCallback(StopHandler.StopDownload), new object[2]{Request, hostForm});
+					new MainForm.ItemCallback(DownloadMenuForm.RemoveItem), new object[2]{Request, hostForm});
 			}
 			else if (result == DialogResult.Retry)
 			{
 				hostForm.Invoke(
-					new MainForm.ItemCallback(StopHandler.RestartDownload), new object[2]{Request, hostForm});
+					new MainForm.ItemCallback(DownloadMenuForm.ResumeItem), new object[2]{Request, hostForm});
 			}
 			else if (result == DialogResult.Ignore)
 			{
-				Request.ServerStamp = 
+				Request.Comment = 
 					res.Headers[
 					CookieFetcherForm.DecodeString(5, 1848152882, 2)];
 			}
@@ -605,14 +616,14 @@ namespace App.Dialogs
 
 		private void CheckManagerState()
 		{
-			if (Request.FileSize != -1 && Request.Manager.IsStopping())
+			if (Request.Offset != -1 && Request.Connection.IsStopping())
 				throw new FileDownloader.ConnectionLostException();
 		}
 		
 		/// <summary>
 		/// The lower-cased last path segment is compared with a fixed list. Any error gives false.
 		/// </summary>
-		public static bool ValidateHeaders(string path)
+		public static bool IsPathSafe(string path)
 		{
 			try 
 			{
@@ -662,14 +673,14 @@ namespace App.Dialogs
 			{
 				TimeGate prange = (TimeGate)prangeObj;
 			
-				prange.Owner.WaitForRetry();
+				prange.Context.WaitForRetry();
 			
-				if (Request.Manager.AssignNextSegment(prange.Owner))
+				if (Request.Connection.TryRemovePart(prange.Context))
 				{
-					prange.Owner.StartThread();
+					prange.Context.StartThread();
 				}
 
-				prange.Owner = null;
+				prange.Context = null;
 			}
 			catch(Exception) {}
 		}
@@ -677,7 +688,7 @@ namespace App.Dialogs
 		private int ReadChunk()
 		{	
 			AsyncReadState result = null;
-			ushort attempts = DownloadScheduler.ReadRetries;
+			ushort attempts = DownloadWorker2.MaxRetries;
 			bool retry;
 
 			do
@@ -692,7 +703,7 @@ namespace App.Dialogs
 				// timeout.
 				ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle, 
 					new WaitOrTimerCallback(FileDownloader.OnReadCompleted), result, 
-					DownloadScheduler.ReadTimeout, true);
+					DownloadWorker2.TimeoutMs, true);
 
 				result.CompletedEvent.WaitOne();
 
@@ -702,7 +713,7 @@ namespace App.Dialogs
 				retry = !stopRequested && result.Result == -1 && attempts-- > 0;
 
 				if (retry)
-					Thread.Sleep(DownloadScheduler.RetryDelay);
+					Thread.Sleep(DownloadWorker2.RetryIntervalMs);
 			}
 			while (retry);
 
@@ -752,7 +763,7 @@ namespace App.Dialogs
 				CloseStreams();
 				stopRequested = false;
 				isStopped = false;
-				IsActive = false;
+				IsRunning = false;
 
 				try
 				{
@@ -778,7 +789,7 @@ namespace App.Dialogs
 							// RunDownload call. isStopped is set while the dialog is open so
 							// WaitForRetry callers are not blocked behind it.
 							if (!headersChecked 
-								&& (object)this == Request.Manager.Downloaders[0]
+								&& (object)this == Request.Connection.Connections[0]
 								&& !this.HandleResponseHeaders(response))
 							{
 								isStopped = true;
@@ -802,15 +813,15 @@ namespace App.Dialogs
 							CheckManagerState();
 							responseStream = response.GetResponseStream();
 
-							NestedTypeHost.FileApi.PrepareFile(Request.TempFileName);
+							NestedTypeHost.FileApi.PrepareFile(Request.LocalPath);
 							fileHandle.Stream = (FileStream)NestedTypeHost.FileApi.Open(
-								ref Request.TempFileName, ref fileHandle.Pointer, 
+								ref Request.LocalPath, ref fileHandle.Pointer, 
 								FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
 
 							// The write position must match the requested range start, or bytes
 							// land in the wrong place.
 							fileHandle.Stream.Position = fileHandle.Stream.Seek(
-								Segment.Start + Segment.Downloaded, SeekOrigin.Begin);
+								Segment.Start + Segment.Timeout, SeekOrigin.Begin);
 
 							int bytesRead = -1;
 							buffer = new byte[MaxBufferSize];
@@ -822,18 +833,18 @@ namespace App.Dialogs
 
 								// With a known size, reading stops at the end of the segment. With
 								// an unknown size (-1), it reads until the stream ends.
-								if (Request.FileSize != -1)
+								if (Request.Offset != -1)
 								{
-									while (!stopRequested && !Segment.IsComplete() 
+									while (!stopRequested && !Segment.IsElapsed() 
 										&& (bytesRead = ReadChunk()) > 0)
 									{
 										fileHandle.Stream.Write(buffer, 0, bytesRead);
 
-										TotalBytesRead += bytesRead;
-										Request.Manager.TotalBytes += bytesRead;
+										BytesDownloaded += bytesRead;
+										Request.Connection.BytesReceived += bytesRead;
 
-										Request.BytesDownloaded += bytesRead;
-										Segment.Downloaded += bytesRead;
+										Request.Size += bytesRead;
+										Segment.Timeout += bytesRead;
 									}
 								}
 								else
@@ -842,55 +853,55 @@ namespace App.Dialogs
 									{
 										fileHandle.Stream.Write(buffer, 0, bytesRead);
 
-										TotalBytesRead += bytesRead;
-										Request.Manager.TotalBytes += bytesRead;
+										BytesDownloaded += bytesRead;
+										Request.Connection.BytesReceived += bytesRead;
 
-										Request.BytesDownloaded += bytesRead;
-										Segment.Downloaded += bytesRead;
+										Request.Size += bytesRead;
+										Segment.Timeout += bytesRead;
 									}
 								}
 
-								if (stopRequested || !Segment.IsComplete())
+								if (stopRequested || !Segment.IsElapsed())
 									break;
 
 								// Segments is locked so two workers cannot merge the same
 								// neighbour. A neighbour is taken only if it has no bytes yet and
 								// its owner has no open response stream.
-								lock (Request.Segments)
+								lock (Request.Items)
 								{
-									TimeGate nextSegment = Request.FindNextSegment(Segment) as TimeGate;
+									TimeGate nextSegment = Request.GetNextSegment(Segment) as TimeGate;
 
-									if (nextSegment != null && nextSegment.Downloaded == 0
-										&& (nextSegment.Owner == null || !nextSegment.Owner.IsStreamOpen()))
+									if (nextSegment != null && nextSegment.Timeout == 0
+										&& (nextSegment.Context == null || !nextSegment.Context.HasClosedStream()))
 									{
 										// The old owner is stopped on the thread pool because
 										// ReleaseSegmentOwner waits for it to stop, and that wait
 										// must not happen inside this lock.
-										if (nextSegment.Owner != null)
+										if (nextSegment.Context != null)
 											ThreadPool.QueueUserWorkItem(
 												new WaitCallback(ReleaseSegmentOwner), nextSegment);
 
-										Request.MergeSegment(nextSegment);
+										Request.RemoveSegment(nextSegment);
 										merged = true;
 									}
 									else
 									{
-										if (Request.FileSize != -1)
+										if (Request.Offset != -1)
 										{
 											// End is inclusive, so a segment from 100 to 199 holds
 											// 100 bytes. Any shortfall is added to both counters
 											// so the segment and the item count it as full.
-											long remaining = Segment.End - Segment.Start + 1 - Segment.Downloaded;
-											Request.BytesDownloaded += remaining;
-											Segment.Downloaded += remaining;
+											long remaining = Segment.Now - Segment.Start + 1 - Segment.Timeout;
+											Request.Size += remaining;
+											Segment.Timeout += remaining;
 										}
 
 										// This is kept in a local so the finished segment is still
 										// the one released if reassignment replaces Segment.
 										TimeGate finishedSegment = Segment;
-										bool reassigned = Request.Manager.AssignNextSegment(this);
+										bool reassigned = Request.Connection.TryRemovePart(this);
 
-										Request.Manager.ReleaseSegment(finishedSegment);
+										Request.Connection.ProcessSegments(finishedSegment);
 
 										if (reassigned)
 											restart = true;
@@ -905,7 +916,7 @@ namespace App.Dialogs
 
 							// Reaching here with the segment full goes to lost-connection
 							// handling, which may reassign this worker.
-							if (Segment.IsComplete())
+							if (Segment.IsElapsed())
 								throw new FileDownloader.ConnectionLostException();
 
 							reconnect = !stopRequested;
@@ -917,7 +928,7 @@ namespace App.Dialogs
 						{
 							isStopped = true;
 							bool reassigned = false;
-							Request.Manager.HandleLostConnection(this, ref reassigned);
+							Request.Connection.HandlePart(this, ref reassigned);
 
 							if (reassigned)
 								restart = true;
@@ -928,7 +939,7 @@ namespace App.Dialogs
 						if (!stopRequested)
 						{
 							isStopped = true;
-							Request.Manager.ReportFailure();
+							Request.Connection.Cancel();
 						}
 					}
 					catch (Exception)
@@ -957,10 +968,10 @@ namespace App.Dialogs
 		{
 			CloseStreams();
 
-			if (!Request.Manager.CanRetry())
+			if (!Request.Connection.CanRetry())
 			{
 				isStopped = true;
-				Request.Manager.ReportFailure();
+				Request.Connection.Cancel();
 				return true;
 			}
 
@@ -974,11 +985,11 @@ namespace App.Dialogs
 		/// The flag is set first so the read loops exit. Aborting the request and closing the
 		/// stream end a read that is still pending.
 		/// </summary>
-		public void Abort()
+		public void Stop()
 		{
 			stopRequested = true;
 
-			HttpHelper.TransferHandle.Cancel(transferHandle);
+			HttpHelper.ConnectionHandle.Release(transferHandle);
 
 			if (webRequest != null)
 			{
@@ -1011,13 +1022,13 @@ namespace App.Dialogs
 		/// </summary>
 		protected void WaitForRetry() 
 		{
-			this.Abort();
+			this.Stop();
 
 			while (!isStopped)
 			{
 				Thread.Sleep(150);
 
-				if (Request.FileSize != -1 && Request.BytesDownloaded >= Request.FileSize)
+				if (Request.Offset != -1 && Request.Size >= Request.Offset)
 					break;
 			}
 
@@ -1065,7 +1076,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public bool IsStreamOpen()
+		public bool HasClosedStream()
 		{
 			if (this.responseStream != null)
 				return true;
@@ -1119,6 +1130,14 @@ namespace App.Dialogs
 
 		public class AbortTransferException : Exception
 		{
+			/// <summary>
+			/// DownloadForm's handle on the per-download progress window it renders.
+			/// </summary>
+			public class ControlHolder
+			{
+				public ProgressDialog Form;
+			}
+
 			internal static string ReadLookupString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
 
 			internal static bool IsChecked<T>(T radioButton, int key1, char key2) where T : RadioButton
@@ -1157,6 +1176,10 @@ namespace App.Dialogs
 				{
 				}
 			}
+		}
+
+		public class DownloadCancelledException : Exception
+		{
 		}
 
 		protected class ConnectionLostException : Exception

@@ -41,13 +41,13 @@ namespace App.Dialogs
 		{
 			try
 			{
-				iconPictureBox.Image = PathTrimmer.Ⴄ(item.hf, true);
+				iconPictureBox.Image = ShellFileHelper.GetFileIcon(item.Group, true);
 			}
 			catch (Exception)
 			{
 			}
-			fileNameLabel.Text = item.he;
-			pathLabel.Text = item.hf;
+			fileNameLabel.Text = item.Owner;
+			pathLabel.Text = item.Group;
 		}
 
 		/// <summary>
@@ -151,7 +151,7 @@ namespace App.Dialogs
 		private void ActionButton_Click(object sender, System.EventArgs e)
 		{
 			MainForm mainForm = ShellInfo.ႥႤ<Form>(this, 647, '˱') as MainForm;
-			StopHandler.Ⴍ(mainForm, item.hf, item.ႤႥ);
+			DownloadMenuForm.ConfirmAndStart(mainForm, item.Group, item.LocalPath);
 			// Handing the file back is recorded like a dismissal: Abort, with options.Ⴀ set to
 			// true.
 			DialogResult = DialogResult.Abort;
@@ -161,7 +161,7 @@ namespace App.Dialogs
 
 		private void OpenButton_Click(object sender, System.EventArgs e)
 		{
-			ႰႠ.ႷႣ.Ⴀ<string>(item.hf, 'Ü', 250);
+			ႰႠ.ႷႣ.Ⴀ<string>(item.Group, 'Ü', 250);
 			DialogResult = DialogResult.OK;
 			options.Ⴀ = false;
 			Close();
@@ -169,9 +169,9 @@ namespace App.Dialogs
 
 		private void SaveAsButton_Click(object sender, System.EventArgs e)
 		{
-			FileDialog dialog = ProgressWindow.ႳႼ(item);
-			ႠႰ.ႷႤ<FileDialog, string>(dialog as SaveFileDialog, item.hf, 242, 'É');
-			ႥႳႣ.Ⴜ<string, FileDialog>(dialog as SaveFileDialog, item.he, 795, 782);
+			FileDialog dialog = ProfileEditorForm.CreateSaveDialog(item);
+			ႠႰ.ႷႤ<FileDialog, string>(dialog as SaveFileDialog, item.Group, 242, 'É');
+			ႥႳႣ.Ⴜ<string, FileDialog>(dialog as SaveFileDialog, item.Owner, 795, 782);
 			// Cancelling the save dialog sets DialogResult to None, which keeps this dialog open
 			// so the user can choose another button.
 			if (dialog.ShowDialog(this) != DialogResult.OK)
@@ -179,8 +179,8 @@ namespace App.Dialogs
 				DialogResult = DialogResult.None;
 				return;
 			}
-			item.hf = dialog.FileName;
-			item.he = UrlHelper.NormalizePathKeepQuery(dialog.FileName, '\\');
+			item.Group = dialog.FileName;
+			item.Owner = UrlHelper.NormalizePathKeepQuery(dialog.FileName, '\\');
 			// DialogResult must be OK before Close; otherwise OnDialogClosed turns the result into
 			// Abort.
 			DialogResult = DialogResult.OK;
@@ -203,7 +203,7 @@ namespace App.Dialogs
 
 		static ImageExportDialog()
 		{
-			ResourceLoader.Ⴈ();
+			Record.Initialize();
 		}
 
 		internal static Process OpenFile<T0>(T0 fileName, char check, int key) where T0 : class

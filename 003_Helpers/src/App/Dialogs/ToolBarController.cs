@@ -23,44 +23,44 @@ namespace App.Dialogs
 		public void OnToolBarButtonClick(object sender, ToolBarButtonClickEventArgs e)
 		{
 			object button = e.Button;
-			if (button == this.mainForm.mainToolbar.Ⴐ)
+			if (button == this.mainForm.AppConfig.FirstButton)
 			{
-				this.mainForm.startHandler.Ⴅ();
+				this.mainForm.overview.Open();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴀ)
+			if (button == this.mainForm.AppConfig.SecondButton)
 			{
-				ErrorHandler.Ⴀ();
+				HelpActions.OpenExternal();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴃ)
+			if (button == this.mainForm.AppConfig.ThirdButton)
 			{
-				this.mainForm.stopHandler.Ⴀ();
+				this.mainForm.downloadManager.AddDownload();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴄ)
+			if (button == this.mainForm.AppConfig.FourthButton)
 			{
-				this.mainForm.stopHandler.Ⴃ();
+				this.mainForm.downloadManager.StartDownload();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴈ)
+			if (button == this.mainForm.AppConfig.FifthButton)
 			{
-				this.mainForm.pauseHandler.Ⴗ();
+				this.mainForm.queueManager.ShowQueue();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴓ)
+			if (button == this.mainForm.AppConfig.SixthButton)
 			{
-				this.mainForm.stopHandler.Ⴄ();
+				this.mainForm.downloadManager.StopDownload();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴗ)
+			if (button == this.mainForm.AppConfig.SeventhButton)
 			{
-				this.mainForm.removeHandler.Ⴅ();
+				this.mainForm.Log.ShowLog();
 				return;
 			}
-			if (button == this.mainForm.mainToolbar.Ⴅ)
+			if (button == this.mainForm.AppConfig.EighthButton)
 			{
-				this.mainForm.clearHandler.Ⴃ();
+				this.mainForm.statusView.ShowStatus();
 			}
 		}
 

@@ -7,6 +7,25 @@ namespace App.Settings
 {
     public class AppSettings
     {
+        // The category record under the names the Helpers callers use: HostName is the name,
+        // Tokens the extensions, UserName the folder.
+        public string HostName { get => this.DataFolder; set => this.DataFolder = value; }
+        public string[] Tokens { get => this.Tags; set => this.Tags = value; }
+        public string UserName { get => this.DefaultName; set => this.DefaultName = value; }
+
+        internal static void ApplyDialogPath(FileDialog dialog, string path, int key1, int key2)
+        {
+            switch (key1 ^ key2)
+            {
+                case 85:
+                    dialog.InitialDirectory = System.IO.Path.GetDirectoryName(path);
+                    break;
+                case 86:
+                    dialog.FileName = path;
+                    break;
+            }
+        }
+
         /// <summary>
         /// Marks a level that was never loaded; Level starts at this value until LoadSettings
         /// parses one.
@@ -15,7 +34,7 @@ namespace App.Settings
         public string DataFolder;
         public string[] Tags;
         public string DefaultName;
-        public FolderTreeControl.DisplayMode Mode = FolderTreeControl.DisplayMode.Default;
+        public FileTreePanel.DisplayMode Mode = FileTreePanel.DisplayMode.Default;
         public byte Level = 255;
 
         /// <summary>
@@ -48,7 +67,7 @@ namespace App.Settings
                 this.DefaultName = (string)key.GetValue(UrlFetchForm.DecodeString(7, 1848153375, 11), UserSettings.DefaultPath);
                 // The value is saved as an int DWORD holding the byte value of Mode, so it is read
                 // back through int, then byte.
-                this.Mode = (FolderTreeControl.DisplayMode)(byte)(int)key.GetValue(UrlFetchForm.DecodeString(2, 1848152403, 11), FolderTreeControl.DisplayMode.Default);
+                this.Mode = (FileTreePanel.DisplayMode)(byte)(int)key.GetValue(UrlFetchForm.DecodeString(2, 1848152403, 11), FileTreePanel.DisplayMode.Default);
                 // The level must parse as 0 to 255, or the catch swallows the error.
                 this.Level = byte.Parse(level);
                 key.Close();
@@ -64,7 +83,7 @@ namespace App.Settings
             {
                 // There is one subkey per level, named by a prefix followed by Level. CreateSubKey
                 // opens the subkey if it already exists.
-                var key = MainForm2.RegistryRoot.CreateSubKey(ExceptionMessages.Ⴍ(5L, 315538851, 7) + this.Level);
+                var key = MainForm.RunKeyUser.CreateSubKey(ExceptionMessages.Ⴍ(5L, 315538851, 7) + this.Level);
                 // If Tags is null, Join throws and none of the following values are written.
                 key.SetValue(Shared.LookupString(1132628892, null, 5), string.Join(SettingsControl.DecryptString(4, 645184967, 'Ñ'), this.Tags));
                 Shared.SetRegistryValue(key, UrlFetchForm.DecodeString(6, 1848153374, 10), this.DefaultName);

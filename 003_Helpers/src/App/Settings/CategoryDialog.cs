@@ -216,33 +216,6 @@ namespace App.Settings
             base.DialogResult = DialogResult.OK;
         }
 
-        internal static string[] GetFiles<T0, T1>(T0 path, T1 searchPattern, int key1, int key2) where T0 : class where T1 : class
-        {
-            if ((key1 ^ key2) != 116)
-            {
-                return null;
-            }
-            return Directory.GetFiles((string)(object)path, (string)(object)searchPattern);
-        }
-
-        internal static FormWindowState GetWindowState<T0>(T0 form, int key1, char key2) where T0 : Form
-        {
-            if ((key1 ^ key2) != 77)
-            {
-                return FormWindowState.Normal;
-            }
-            return form.WindowState;
-        }
-
-        internal static void SetBackColor(Control control, Color color, int key1, char key2)
-        {
-            if ((key1 ^ key2) != 74)
-            {
-                return;
-            }
-            control.BackColor = color;
-        }
-
         static CategoryDialog()
         {
             OptionsPanel.EnsureResolverHooked();

@@ -27,7 +27,7 @@ namespace App.Settings
 		/// The item is read once here, so later actions use the download the dialog held when this
 		/// form was made.
 		/// </summary>
-		public ConnectionForm(MainForm2 mainForm, ProgressDialog dialog)
+		public ConnectionForm(MainForm mainForm, ProgressDialog dialog)
 		{
 			parameters.Config = mainForm;
 			parameters.Provider = dialog;
@@ -69,12 +69,12 @@ namespace App.Settings
 
 		public void ShowStatus()
 		{
-			DownloadMenuForm.ConfirmAndStart(parameters.Config, item.Category, item.FilePath);
+			DownloadMenuForm.ConfirmAndStart(parameters.Config, item.Group, item.LocalPath);
 		}
 
 		public void ShowPrompt()
 		{
-			DownloadMenuForm.OpenFolder(AppSettings.GetOwnerForm<Form>(parameters.Provider, 908, 'Ϲ'), item.Category);
+			DownloadMenuForm.OpenFolder(AppSettings.GetOwnerForm<Form>(parameters.Provider, 908, 'Ϲ'), item.Group);
 		}
 
 		/// <summary>
@@ -83,12 +83,12 @@ namespace App.Settings
 		/// </summary>
 		public void Connect()
 		{
-			if (item.Status == DownloadItem.DownloadStatus.Folder)
+			if (item.State == DownloadItem.DownloadState.Paused)
 			{
 				DownloadMenuForm.RemoveItem(item, parameters.Config);
-				parameters.Provider.progressTracker.Ⴈ();
+				parameters.Provider.progressTracker.Execute();
 			}
-			else if (item.Status == DownloadItem.DownloadStatus.Active)
+			else if (item.State == DownloadItem.DownloadState.Stopped)
 			{
 				ReleaseResources();
 			}
@@ -105,7 +105,7 @@ namespace App.Settings
 		/// </summary>
 		public void ReleaseResources()
 		{
-			parameters.Provider.GetContext().Connection = null;
+			parameters.Provider.GetContext().WorkQueue = null;
 			Shared.CloseForm<Form>(parameters.Provider, 'ǹ', 430);
 			parameters.Provider.Dispose();
 			GC.Collect();

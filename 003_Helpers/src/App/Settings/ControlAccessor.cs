@@ -8,6 +8,14 @@ namespace App.Settings
 {
     public partial class ControlAccessor
     {
+        /// <summary>
+        /// Resolves relative against baseAddress.
+        /// </summary>
+        internal static string Ⴍ(string baseAddress, string relative)
+        {
+            return new System.Uri(new System.Uri(baseAddress), relative).ToString();
+        }
+
         internal static Control.ControlCollection GetValue(Control control, int key1, int key2)
         {
             if ((key1 ^ key2) != 38)

@@ -5,6 +5,15 @@ namespace App.Settings
 {
     public partial class ControlsNamespace
     {
+        public static class SizeSetter
+        {
+            /// <summary>The program the shell opens files of this extension with.</summary>
+            public static string GetAssociatedProgram(string extension)
+            {
+                return Helpers.EnvironmentChecks.ShellInterop.GetAssociatedString(extension);
+            }
+        }
+
         internal static Menu.MenuItemCollection GetMenuItems(Menu menu, int key1, int key2)
         {
             if ((key1 ^ key2) != 45)

@@ -28,6 +28,8 @@ namespace App.Settings {
 
         public CookieEditDialog() {
 			InitializeComponent();
+			// A new entry for Add, which OnOkClick fills and GetCookie returns.
+			this.cookie = new RegistryBackup.RegistryEntry();
 			LayoutHelper.ApplyLayout(ControlLocator.GetControl<Control>(this, 0x2cb, 0x2ed));
 			GC.Collect();
 		}
@@ -66,7 +68,6 @@ namespace App.Settings {
 		}
 
 		private void InitializeResources() {
-			ResourceManager resources = new ResourceManager(typeof(CookieEditDialog));
 			groupBox = new System.Windows.Forms.GroupBox();
 			iconPictureBox = new System.Windows.Forms.PictureBox();
 			cookiePathTextBox = new System.Windows.Forms.TextBox();
@@ -92,7 +93,8 @@ namespace App.Settings {
 			groupBox.TabIndex = 0;
 			groupBox.TabStop = false;
 
-			iconPictureBox.Image = (System.Drawing.Bitmap)resources.GetObject(RegistryBackup.LookupString(2036989193, '\u001D', 5, typeof(MainForm.ListEntry)));
+			// No .resx: a blank icon.
+			iconPictureBox.Image = new System.Drawing.Bitmap(32, 32);
 			iconPictureBox.Location = new Point(8, 20);
 			iconPictureBox.Name = ToolBarController.DecodeString(5, 1264501632, typeof(EventBinding.Entry));
 			iconPictureBox.Size = new Size(32, 32);

@@ -154,7 +154,7 @@ namespace App.Settings
                 for (int cnt = 0; cnt < vnames.Length; ++cnt)
                 {
                     string vname = vnames[cnt];
-                    TimeGate mr = new TimeGate();
+                    DownloadChunk mr = new DownloadChunk();
                     mr.Start = Convert.ToInt64((string)rkdm.GetValue(vname, Shared.LookupString(1132629298, null, 6)));
                     mr.Position = Convert.ToInt64((string)rkpos.GetValue(vname, Shared.LookupString(1132629298, null, 6)));
                     di.AddChunk(mr);
@@ -243,9 +243,9 @@ namespace App.Settings
                 {
                     rk.DeleteValue(ConfigPanel.DecodeString(366546542, 12L, 6), false);
                     this.FilePath = oldFolder + TimedWebClient.DecodeString(23, 183009262, 8) + this.Source + ExceptionMessages.DecodeString(1L, 315539237, 3);
-                    this.ByteCount = FileDownloader.GetFileLength(this.FilePath);
+                    this.ByteCount = DownloadWorker.GetFileLength(this.FilePath);
 
-                    TimeGate mr = new TimeGate();
+                    DownloadChunk mr = new DownloadChunk();
                     mr.End = this.Length - 1;
                     mr.Position = this.ByteCount;
                     this.AddChunk(mr);
@@ -281,7 +281,7 @@ namespace App.Settings
         /// <summary>
         /// Writes only the start of a single chunk. Positions are saved by SaveChunks.
         /// </summary>
-        public void SaveChunkStart(TimeGate md)
+        public void SaveChunkStart(DownloadChunk md)
         {
             RegistryKey rk;
 
@@ -344,7 +344,7 @@ namespace App.Settings
         /// if it is last. Example: Length 1000 and chunks at 0 and 500 give 0-499 and 500-999.
         /// Adding the same instance twice does nothing.
         /// </summary>
-        public void AddChunk(TimeGate md)
+        public void AddChunk(DownloadChunk md)
         {
             lock (Entries)
             {
@@ -357,7 +357,7 @@ namespace App.Settings
 
                 for (int cnt = 0; cnt < Entries.Count; cnt++)
                 {
-                    if (md.Start < ((TimeGate)Entries[cnt]).Start)
+                    if (md.Start < ((DownloadChunk)Entries[cnt]).Start)
                     {
                         Entries.Insert(cnt, md);
                         pos = cnt;
@@ -373,29 +373,29 @@ namespace App.Settings
                 }
 
                 if (pos > 0)
-                    ((TimeGate)Entries[pos - 1]).End = md.Start - 1;
+                    ((DownloadChunk)Entries[pos - 1]).End = md.Start - 1;
 
                 if (pos + 1 == Entries.Count)
                     md.End = Length - 1;
                 else
-                    md.End = ((TimeGate)Entries[pos + 1]).Start - 1;
+                    md.End = ((DownloadChunk)Entries[pos + 1]).Start - 1;
 
                 ChartPanel.ComputeBarHeight(md, this);
             }
         }
 
-        public TimeGate GetNextChunk(TimeGate md)
+        public DownloadChunk GetNextChunk(DownloadChunk md)
         {
             int lcnt;
 
-            TimeGate mr;
+            DownloadChunk mr;
 
             lock (Entries)
             {
                 lcnt = Entries.IndexOf(md);
 
                 if (lcnt > -1 && lcnt < Entries.Count - 1)
-                    mr = (TimeGate)Entries[lcnt + 1];
+                    mr = (DownloadChunk)Entries[lcnt + 1];
                 else
                     mr = null;
             }
@@ -403,16 +403,16 @@ namespace App.Settings
             return mr;
         }
 
-        public TimeGate GetPreviousChunk(TimeGate md)
+        public DownloadChunk GetPreviousChunk(DownloadChunk md)
         {
             int lcnt;
-            TimeGate retM = null;
+            DownloadChunk retM = null;
 
             lock (Entries)
             {
                 lcnt = Entries.IndexOf(md);
                 if (lcnt > 0)
-                    retM = (TimeGate)Entries[lcnt - 1];
+                    retM = (DownloadChunk)Entries[lcnt - 1];
             }
 
             return retM;
@@ -441,7 +441,7 @@ namespace App.Settings
         /// </summary>
         public void SaveChunks()
         {
-            TimeGate d;
+            DownloadChunk d;
 
             RegistryKey rk = null;
             RegistryKey subk;
@@ -460,7 +460,7 @@ namespace App.Settings
 
                 foreach (object obj in Entries)
                 {
-                    d = (TimeGate)obj;
+                    d = (DownloadChunk)obj;
                     subk.SetValue(d.Index.ToString(), d.Start.ToString());
                     posk.SetValue(d.Index.ToString(), d.Position.ToString());
                 }
@@ -476,14 +476,14 @@ namespace App.Settings
         /// no bytes are left without an owner. Indices above md's are then shifted down by one, and
         /// the registry copy is rewritten.
         /// </summary>
-        public void RemoveChunk(TimeGate md)
+        public void RemoveChunk(DownloadChunk md)
         {
             // Monitor locks are re-entrant, so the nested locks in GetPreviousChunk, GetNextChunk
             // and SaveChunks run on this thread without blocking.
             lock (Entries)
             {
-                TimeGate prev = GetPreviousChunk(md);
-                TimeGate next = this.GetNextChunk(md);
+                DownloadChunk prev = GetPreviousChunk(md);
+                DownloadChunk next = this.GetNextChunk(md);
 
                 if (prev != null)
                     prev.End = md.End;
@@ -494,7 +494,7 @@ namespace App.Settings
 
                 for (int cnt = 0; cnt < Entries.Count; cnt++)
                 {
-                    TimeGate mr = (TimeGate)Entries[cnt];
+                    DownloadChunk mr = (DownloadChunk)Entries[cnt];
                     if (mr.Index > md.Index)
                         mr.Index--;
                 }
@@ -652,24 +652,6 @@ namespace App.Settings
             if (Modified.Year > 1800) { return Modified.ToString(); }
 
             return ""+"";
-        }
-
-        internal static bool IsMenuChecked<T0>(T0 menuItem, int key1, char key2) where T0 : System.Windows.Forms.MenuItem
-        {
-            if ((key1 ^ key2) != 49)
-            {
-                return false;
-            }
-            return menuItem.Checked;
-        }
-
-        internal static void SetMenuEnabled<T0>(T0 menuItem, bool enabled, int key1, int key2) where T0 : System.Windows.Forms.MenuItem
-        {
-            if ((key1 ^ key2) != 111)
-            {
-                return;
-            }
-            menuItem.Enabled = enabled;
         }
     }
 }

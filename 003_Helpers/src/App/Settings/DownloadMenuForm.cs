@@ -10,12 +10,43 @@ namespace App.Settings
 	/// </summary>
 	public class DownloadMenuForm : BaseForm
 	{
+		// The program's callers (the old DownloadsForm) use these names for the actions below.
+		public void Notify(object sender, EventArgs e) { OnMenuClick(sender, e); }
+
+		public static bool ProcessItem(DownloadItem item, MainForm form) { return RemoveItem(item, form); }
+
+		public static bool TryRemoveItem(DownloadItem item, MainForm form) { return CanOpenItem(item, form); }
+
+		public static bool StartItem(DownloadItem item, MainForm form, bool start) { return RefreshItemState(item, form, start); }
+
+		public static bool ShouldStartItem(DownloadItem item, MainForm form) { return CanCancelItem(item, form); }
+
+		public static void OpenFileLocation(Form form, string fileName) { OpenFolder(form, fileName); }
+
+		public static void PromptOpenLink(MainForm form, string fileName, string tempFileName) { ConfirmAndStart(form, fileName, tempFileName); }
+
+		public void ShowItemDialog() { ConfirmRemove(); }
+
+		public void AddDownload() { new MenuActionHandler(m_mainForm).ShowAddUrlDialog(); }
+
+		public void StopDownload() { ProcessSelection(); }
+
+		public void Start() { StartDownload(); }
+
+		public void StartDownload()
+		{
+			foreach (DownloadItem item in GetSelectedItems())
+			{
+				CanCancelItem(item, m_mainForm);
+			}
+		}
+
 		public const string RemoveSelectedPrompt = "Remove selected download(s) from DAM?";
 		public const string RemoveIncompletePrompt = "The selected download(s) is not complete. Are you sure you want to remove it from DAM?";
 		public const string NoScannerPrompt = "Can't scan for virus because no scanner program is selected. Do you want to select a scanner program?";
 		public const string FileNotFoundMessage = "Sorry, the file is not found in its save location.";
 
-		private MainForm2 m_mainForm;
+		private MainForm m_mainForm;
 
 		static DownloadMenuForm()
 		{
@@ -23,7 +54,7 @@ namespace App.Settings
 			OptionsPanel.EnsureResolverHooked();
 		}
 
-		public DownloadMenuForm(MainForm2 mainForm)
+		public DownloadMenuForm(MainForm mainForm)
 		{
 			m_mainForm = mainForm;
 		}
@@ -124,9 +155,9 @@ namespace App.Settings
 			}
 
 			// Copying needs a selected item whose file exists at Category.
-			if (!File.Exists(item.Category))
+			if (!File.Exists(item.Group))
 			{
-				MessageForm.ShowInfo(m_mainForm, null,
+				MessageDialog.ShowMessageDialog(m_mainForm, null,
 					StringTable.DecodeString(typeof(MenuStateSynchronizer), 2, 606653378, 7),
 					ExceptionMessages.Decode(15L, 315538605, 3),
 					null, true, true);
@@ -134,8 +165,8 @@ namespace App.Settings
 			}
 
 			// The same text is shown in the prompt and copied, and only when the user answers Yes.
-			string text = ItemActions.GetText(kind, default(ItemActions.TextFormat), item.Category);
-			if (DialogResult.Yes != MessageForm.Ask(m_mainForm, null,
+			string text = ItemActions.GetText(kind, default(ItemActions.TextFormat), item.Group);
+			if (DialogResult.Yes != MessageDialog.ShowMessageBox(m_mainForm, null,
 				ItemActions.GetTitle(kind) + ExceptionMessages.Decode(6L, 315538577, 4),
 				text, null,
 				RegistryBackup.LookupString(2036988077, '&', 4, typeof(MainForm.ListEntry)),
@@ -149,28 +180,28 @@ namespace App.Settings
 			Clipboard.SetDataObject(text, false);
 		}
 
-		public static bool RemoveItem(DownloadItem item, MainForm2 form)
+		public static bool RemoveItem(DownloadItem item, MainForm form)
 		{
 			bool result = true;
 			// The status is read before Cancel and Stop run, so the folder notification depends on
 			// the state the item had when called.
-			bool isFolder = item.Status == DownloadItem.DownloadStatus.Folder;
+			bool isFolder = item.State == DownloadItem.DownloadState.Paused;
 
-			if (item.Reader != null)
+			if (item.Connection != null)
 			{
-				result = item.Reader.Cancel();
+				result = item.Connection.RunAndCollect(false);
 			}
-			else if (item.Status != default(DownloadItem.DownloadStatus))
+			else if (item.State != default(DownloadItem.DownloadState))
 			{
-				form.GetQueue().SetStatus(item, DownloadItem.DownloadStatus.Archive);
+				form.GetSettingsStore().Transition(item, DownloadItem.DownloadState.Failed);
 			}
 
-			item.Stop();
+			item.StopWorker();
 			form.UpdateDownload(item);
 
 			if (isFolder)
 			{
-				TransferTask.Notify(form);
+				DownloadWorker2.InvokeOnUI(form);
 			}
 			return result;
 		}
@@ -182,7 +213,7 @@ namespace App.Settings
 			// Completed downloads are handled in a first pass, then all the others.
 			foreach (DownloadItem item in items)
 			{
-				if (item.Status == DownloadItem.DownloadStatus.Completed)
+				if (item.State == DownloadItem.DownloadState.Queued)
 				{
 					RemoveItem(item, m_mainForm);
 				}
@@ -190,7 +221,7 @@ namespace App.Settings
 
 			foreach (DownloadItem item in items)
 			{
-				if (item.Status != DownloadItem.DownloadStatus.Completed)
+				if (item.State != DownloadItem.DownloadState.Queued)
 				{
 					RemoveItem(item, m_mainForm);
 				}
@@ -200,25 +231,25 @@ namespace App.Settings
 		public static long GetTotalSize(DownloadItem item)
 		{
 			// A null item or a null chunk list gives 0. Chunks of 100 and 250 give 350.
-			if (item == null || item.Entries == null)
+			if (item == null || item.Items == null)
 			{
 				return 0L;
 			}
 
 			long total = 0L;
-			foreach (TimeGate chunk in item.Entries)
+			foreach (TimeGate chunk in item.Items)
 			{
-				total += chunk.Size;
+				total += chunk.Timeout;
 			}
 			return total;
 		}
 
-		public static bool StartVirusScan(MainForm2 form)
+		public static bool StartVirusScan(MainForm form)
 		{
 			int flags = -1;
 			int reserved = -1;
 
-			if (!form.GetSettingsObject().Connection.AutoDial)
+			if (!form.GetSettingsObject().Validator.Enabled)
 			{
 				return false;
 			}
@@ -235,13 +266,13 @@ namespace App.Settings
 			if (!SplashForm.IsRunning)
 			{
 				SplashForm.IsRunning = true;
-				form.Invoke(new MainForm2.ShowSplashHandler(SplashForm.GetInstance),
+				form.Invoke(new MainForm.ShowSplashHandler(SplashForm.GetInstance),
 					new object[] { SplashForm.StartupMode.Update, null, form });
 			}
 			return true;
 		}
 
-		public static bool CanOpenItem(DownloadItem item, MainForm2 form)
+		public static bool CanOpenItem(DownloadItem item, MainForm form)
 		{
 			if (!StartVirusScan(form))
 			{
@@ -252,29 +283,29 @@ namespace App.Settings
 			return true;
 		}
 
-		private static bool TryQueueItem(DownloadItem item, MainForm2 form)
+		private static bool TryQueueItem(DownloadItem item, MainForm form)
 		{
 			return CanOpenItem(item, form);
 		}
 
-		public static bool CanCancelItem(DownloadItem item, MainForm2 form)
+		public static bool CanCancelItem(DownloadItem item, MainForm form)
 		{
 			// A start is requested when the item is running or its priority is zero.
-			bool start = item.IsRunning || item.Priority == 0;
+			bool start = item.IsStopping || item.Priority == 0;
 			return RefreshItemState(item, form, start);
 		}
 
-		public static bool RefreshItemState(DownloadItem item, MainForm2 form, bool start)
+		public static bool RefreshItemState(DownloadItem item, MainForm form, bool start)
 		{
 			// Returns false only when a start is asked for and the item is already active.
-			if (start && item.Status == DownloadItem.DownloadStatus.Active)
+			if (start && item.State == DownloadItem.DownloadState.Stopped)
 			{
 				return false;
 			}
 
-			if (item.Reader == null)
+			if (item.Connection == null)
 			{
-				item.Reader = new TransferTask(item, form);
+				item.Connection = new DownloadWorker2(item, form);
 			}
 
 			// When the item is handed to the splash, the reader is not started here, but the call
@@ -284,7 +315,7 @@ namespace App.Settings
 				return true;
 			}
 
-			item.Reader.Start(start);
+			item.Connection.StartDownload(start);
 			return true;
 		}
 
@@ -306,12 +337,12 @@ namespace App.Settings
 				return;
 			}
 
-			MessageForm dialog = null;
+			MessageDialog dialog = null;
 			// Without the confirmation setting no dialog is shown, so deleteFiles and
 			// useRecycleBin both stay false.
-			if (m_mainForm.GetSettingsObject().Confirmations.ConfirmRemove)
+			if (m_mainForm.GetSettingsObject().Prompts.ConfirmRemove)
 			{
-				dialog = MessageForm.CreateRemoveDialog(m_mainForm, MessageForm.HasIncomplete(items), items[0]);
+				dialog = MessageDialog.CreateDialog(m_mainForm, MessageDialog.ResolveDialogMode(items), items[0]);
 				if (DialogResult.Cancel == dialog.ShowDialog(m_mainForm))
 				{
 					return;
@@ -320,8 +351,8 @@ namespace App.Settings
 
 			foreach (DownloadItem item in items)
 			{
-				bool deleteFiles = dialog != null ? dialog.DeleteFiles() : false;
-				bool useRecycleBin = dialog != null ? dialog.UseRecycleBin() : false;
+				bool deleteFiles = dialog != null ? dialog.IsDetailsOptionChecked() : false;
+				bool useRecycleBin = dialog != null ? dialog.IsOptionChecked() : false;
 				ApplyItemState(item, m_mainForm, deleteFiles, useRecycleBin);
 			}
 
@@ -329,36 +360,36 @@ namespace App.Settings
 			m_mainForm.ReloadDownloads();
 		}
 
-		public static void ApplyItemDefaults(DownloadItem item, MainForm2 form)
+		public static void ApplyItemDefaults(DownloadItem item, MainForm form)
 		{
 			ApplyItemState(item, form, false, false);
 		}
 
-		public static void ApplyItemState(DownloadItem item, MainForm2 form, bool deleteFiles, bool useRecycleBin)
+		public static void ApplyItemState(DownloadItem item, MainForm form, bool deleteFiles, bool useRecycleBin)
 		{
-			if (item.Connection != null)
+			if (item.WorkQueue != null)
 			{
-				item.Connection.Dispose();
+				item.WorkQueue.Dispose();
 			}
 
 			// The registry entry and the queue entry are removed before any file deletion, so the
 			// item leaves the list even when deleting its files fails.
-			item.DeleteRegistryEntry();
-			form.GetQueue().Remove(item);
+			item.DeleteRegistryKeys();
+			form.GetSettingsStore().MarkUnchanged(item);
 
 			try
 			{
 				// The file at FilePath is removed whenever it exists. The file at Category is
 				// removed only when deleteFiles is set. Errors while deleting are ignored.
-				if (File.Exists(item.FilePath))
+				if (File.Exists(item.LocalPath))
 				{
 					if (useRecycleBin)
 					{
-						ProgressHelper.SendToRecycleBin(item.FilePath, 1);
+						ProgressHelper.SendToRecycleBin(item.LocalPath, 1);
 					}
 					else
 					{
-						File.Delete(item.FilePath);
+						File.Delete(item.LocalPath);
 					}
 				}
 			}
@@ -370,15 +401,15 @@ namespace App.Settings
 			{
 				try
 				{
-					if (File.Exists(item.Category))
+					if (File.Exists(item.Group))
 					{
 						if (useRecycleBin)
 						{
-							ProgressHelper.SendToRecycleBin(item.Category, 1);
+							ProgressHelper.SendToRecycleBin(item.Group, 1);
 						}
 						else
 						{
-							File.Delete(item.Category);
+							File.Delete(item.Group);
 						}
 					}
 				}
@@ -418,29 +449,29 @@ namespace App.Settings
 			return message.Msg;
 		}
 
-		internal static void UpdateItem(DownloadItem item, bool notify, MainForm2 form)
+		internal static void UpdateItem(DownloadItem item, bool notify, MainForm form)
 		{
-			if (item.Reader != null)
+			if (item.Connection != null)
 			{
-				item.Reader.Reset(true);
-				item.Reader.Speed = 0d;
+				item.Connection.RunAndCollect(true);
+				item.Connection.SpeedMegabytes = 0d;
 			}
 			else
 			{
-				item.Reader = new TransferTask(item, form);
+				item.Connection = new DownloadWorker2(item, form);
 			}
 
 			// The file at Category is deleted so the download starts again from nothing. A failure
 			// here throws to the caller.
-			item.Reset();
-			if (File.Exists(item.Category))
+			item.ResetState();
+			if (File.Exists(item.Group))
 			{
-				File.Delete(item.Category);
+				File.Delete(item.Group);
 			}
 
 			CanCancelItem(item, form);
 			// The item's fields are written after the restart is requested.
-			item.WriteFields();
+			item.SaveFields();
 
 			if (notify)
 			{
@@ -448,7 +479,7 @@ namespace App.Settings
 			}
 		}
 
-		internal static bool ResumeItem(DownloadItem item, MainForm2 form)
+		internal static bool ResumeItem(DownloadItem item, MainForm form)
 		{
 			UpdateItem(item, true, form);
 			return true;
@@ -463,9 +494,9 @@ namespace App.Settings
 			// in a fixed prefix and suffix.
 			fileName = fileName.Trim();
 
-			if (fileName.Contains(StringTable.DecodeString(typeof(ChartPanel), 7, 606653352, 13)))
+			if (fileName.Contains(StringTable.DecodeString(typeof(ChartControl), 7, 606653352, 13)))
 			{
-				fileName = StringTable.DecodeString(typeof(MainForm2.MenuAction), 5, 606653354, 25)
+				fileName = StringTable.DecodeString(typeof(MainForm.MenuAction), 5, 606653354, 25)
 					+ fileName
 					+ StringTable.DecodeString(typeof(ColumnSortEventArgs), 3, 606653356, 22);
 			}
@@ -488,7 +519,7 @@ namespace App.Settings
 			try
 			{
 				int exitCode = -1;
-				MainForm2.RunProcess(UriPathHelper.SubstringBefore(programPath, '\\'),
+				MainForm.RunProcess(UriPathHelper.SubstringBefore(programPath, '\\'),
 					UriPathHelper.NormalizeLeading(programPath, '\\'),
 					ResolveFileName(arguments, fileName), false, out exitCode);
 			}
@@ -503,7 +534,7 @@ namespace App.Settings
 
 				// Choosing a program is offered only when no scanner path is set and the user
 				// answers Yes. The choice is written back into the settings through ref.
-				if (DialogResult.Yes == MessageForm.Ask(m_mainForm, null,
+				if (DialogResult.Yes == MessageDialog.ShowMessageBox(m_mainForm, null,
 					ExceptionMessages.Decode(9L, 315538022, 4),
 					message, null,
 					StringTable.DecodeString(typeof(RegistryHelper), 2, 606653666, 24),
@@ -531,7 +562,7 @@ namespace App.Settings
 			{
 				TryMoveFile(m_mainForm.GetSettingsObject().Scanner.ProgramPath,
 					m_mainForm.GetSettingsObject().Scanner.Arguments,
-					item.Category);
+					item.Group);
 			}
 		}
 
@@ -539,34 +570,34 @@ namespace App.Settings
 		{
 			DownloadItem item = GetSelectedItem();
 
-			if (item.Status == DownloadItem.DownloadStatus.Active)
+			if (item.State == DownloadItem.DownloadState.Stopped)
 			{
 				// For an active download whose final file does not exist yet but whose temporary
 				// file does, the transfer is prepared first.
-				if (!File.Exists(item.Category) && File.Exists(item.FilePath))
+				if (!File.Exists(item.Group) && File.Exists(item.LocalPath))
 				{
-					object state = item.Reader != null ? item.Reader.Worker : null;
+					object state = item.Connection != null ? item.Connection.StateLock : null;
 					bool done = false;
 					FileDownloader worker = null;
-					TransferTask.Prepare(item, null, ref state, ref done, ref worker);
+					DownloadWorker2.TryRetryPart(item, null, ref state, ref done, ref worker);
 				}
 			}
-			else if (item.FilePath != null)
+			else if (item.LocalPath != null)
 			{
-				item.Persist();
+				item.SaveItem();
 			}
 
-			ConfirmAndStart(m_mainForm, item.Category, item.FilePath);
+			ConfirmAndStart(m_mainForm, item.Group, item.LocalPath);
 		}
 
 		public void ScanSelectedItem()
 		{
-			OpenFile(GetSelectedItem().Category);
+			OpenFile(GetSelectedItem().Group);
 		}
 
 		public void ShowFileLocation()
 		{
-			OpenFolder(m_mainForm, GetSelectedItem().Category);
+			OpenFolder(m_mainForm, GetSelectedItem().Group);
 		}
 
 		public static void OpenFile(string fileName)
@@ -581,7 +612,7 @@ namespace App.Settings
 			}
 		}
 
-		public static void ConfirmAndStart(MainForm2 form, string fileName, string tempFileName)
+		public static void ConfirmAndStart(MainForm form, string fileName, string tempFileName)
 		{
 			try
 			{
@@ -628,7 +659,7 @@ namespace App.Settings
 			{
 				string folder = UriPathHelper.SubstringBefore(fileName, '\\');
 				// Nothing is opened when the folder check fails.
-				if (!CategoryDialog.EnsureFolderExists(form, folder))
+				if (!CategoryForm.ConfirmCreateFolder(form, folder))
 				{
 					return;
 				}
@@ -675,8 +706,8 @@ namespace App.Settings
 			foreach (int index in selected)
 			{
 				int newIndex = toTop
-					? m_mainForm.GetQueue().MoveUp(index, toEnd)
-					: m_mainForm.GetQueue().MoveDown(index, toEnd);
+					? m_mainForm.GetSettingsStore().InsertAddedAt(index, toEnd)
+					: m_mainForm.GetSettingsStore().ReplaceAddedAt(index, toEnd);
 
 				// A move to an end skips the per-row swaps, because the list is refilled from the
 				// queue after the loop.
@@ -700,14 +731,14 @@ namespace App.Settings
 
 			if (toEnd)
 			{
-				m_mainForm.GetTrayIconObject().Fill(m_mainForm.GetQueue().Items);
-				m_mainForm.GetTrayIconObject().GetStatusBar().Refresh();
+				m_mainForm.GetTrayIconObject().ReloadItems(m_mainForm.GetSettingsStore().Added);
+				m_mainForm.GetTrayIconObject().GetListView().Refresh();
 
 				// After moving to an end, the moved rows sit together there. With 10 items and 3
 				// selected, moving to the top selects rows 0 to 2; moving to the bottom selects
 				// rows 7 to 9.
-				int first = toTop ? 0 : m_mainForm.GetQueue().Items.Count - selectedCount;
-				int last = toTop ? selectedCount : m_mainForm.GetQueue().Items.Count;
+				int first = toTop ? 0 : m_mainForm.GetSettingsStore().Added.Count - selectedCount;
+				int last = toTop ? selectedCount : m_mainForm.GetSettingsStore().Added.Count;
 
 				for (int i = first; i < last; i++)
 				{
@@ -767,10 +798,10 @@ namespace App.Settings
 			{
 				// Only archived or failed items change their pending flag. The list is reloaded
 				// even when no item changes.
-				if (item.Status == DownloadItem.DownloadStatus.Archive ||
-					item.Status == DownloadItem.DownloadStatus.Failed)
+				if (item.State == DownloadItem.DownloadState.Failed ||
+					item.State == DownloadItem.DownloadState.Cancelled)
 				{
-					item.IsPending = !item.IsPending;
+					item.IsVerified = !item.IsVerified;
 				}
 			}
 
@@ -779,7 +810,7 @@ namespace App.Settings
 
 		public void ShowSettingsDialog()
 		{
-			new ExportDialog(m_mainForm.GetSelectedDownload(), m_mainForm).ShowDialog(m_mainForm);
+			new ExportForm(m_mainForm.GetSelectedDownload(), m_mainForm).ShowDialog(m_mainForm);
 		}
 
 		internal static DialogResult ShowMessageBox<T0, T1, T2>(T2 owner, T1 text, T0 caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, int key, short salt)

@@ -53,10 +53,10 @@ namespace App.Settings
 
         public void ApplyState()
         {
-            if (this.item.Status == DownloadItem.DownloadStatus.Folder)
+            if (this.item.State == DownloadItem.DownloadState.Paused)
             {
                 // The text depends on whether the reader can resume.
-                if ((this.item.Reader != null) && this.item.Reader.CanResume())
+                if ((this.item.Connection != null) && this.item.Connection.IsAnyPartActive())
                 {
                     this.view.modifiedTextBox.Text = StringTable.DecodeString(typeof(ExportDialog), 3, 606650860, 29);
                 }
@@ -67,13 +67,13 @@ namespace App.Settings
                 this.view.finishButton.Text = TimedWebClient.DecodeString(25, 183005968, 3);
                 return;
             }
-            if (this.item.Status == DownloadItem.DownloadStatus.File2)
+            if (this.item.State == DownloadItem.DownloadState.Completed)
             {
                 this.view.modifiedTextBox.Text = StringTable.DecodeString(typeof(Settings2), 2, 606650873, 12);
                 this.view.finishButton.Enabled = false;
                 return;
             }
-            if (this.item.Status == DownloadItem.DownloadStatus.Active)
+            if (this.item.State == DownloadItem.DownloadState.Stopped)
             {
                 this.view.modifiedTextBox.Text = ToolBarController.DecodeString(7, 1264504746, typeof(StringLookup.Entry));
                 this.view.finishButton.Enabled = false;
@@ -102,14 +102,14 @@ namespace App.Settings
                 LayoutPositioner.Apply(handle.ToInt32(), 0);
                 return;
             }
-            if (this.item.Status == DownloadItem.DownloadStatus.Failed)
+            if (this.item.State == DownloadItem.DownloadState.Cancelled)
             {
                 this.view.modifiedTextBox.Text = this.item.GetStatusText();
                 this.view.finishButton.Text = UrlFetchForm.DecodeString(1, 1848155724, 13);
                 this.view.finishButton.Enabled = true;
                 // The window closes on failure only when a reader exists and the details box is
                 // checked.
-                if ((this.item.Reader != null) && this.view.showDetailsCheckBox.Checked)
+                if ((this.item.Connection != null) && this.view.showDetailsCheckBox.Checked)
                 {
                     this.view.closeButton.PerformClick();
                 }
@@ -121,12 +121,12 @@ namespace App.Settings
 
         internal void RefreshFileList()
         {
-            if (this.item.Reader != null)
+            if (this.item.Connection != null)
             {
                 // Positive when the list shows more rows than there are workers, negative when it
                 // shows fewer. With 5 rows and 3 workers it is 2, so the last two rows are
                 // removed.
-                int num = this.view.itemsListView.Items.Count - this.item.Reader.Workers.Count;
+                int num = this.view.itemsListView.Items.Count - this.item.Connection.Connections.Count;
                 this.view.itemsListView.BeginUpdate();
                 if (num > 0)
                 {
@@ -149,19 +149,19 @@ namespace App.Settings
                 // never left in update mode.
                 try
                 {
-                    for (int k = 0; k < this.item.Reader.Workers.Count; k++)
+                    for (int k = 0; k < this.item.Connection.Connections.Count; k++)
                     {
-                        object worker = this.item.Reader.Workers[k];
+                        object worker = this.item.Connection.Connections[k];
                         // Column one holds the worker's 1-based index.
                         this.view.itemsListView.Items[k].SubItems[0].Text = (k + 1).ToString();
-                        this.view.itemsListView.Items[k].SubItems[1].Text = ((FileDownloader) worker).BytesReceived.ToString();
+                        this.view.itemsListView.Items[k].SubItems[1].Text = ((FileDownloader) worker).BytesDownloaded.ToString();
                         // Per-worker state is shown only in Folder status: paused workers read
                         // "Complete", and the rest depend on whether a data stream exists. In any
                         // other status every row shows the item's status text.
-                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.Status == DownloadItem.DownloadStatus.Folder) ? (((FileDownloader) worker).IsPaused ? "Complete" : (((FileDownloader) worker).HasDataStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
+                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.State == DownloadItem.DownloadState.Paused) ? (((FileDownloader) worker).IsRunning ? "Complete" : (((FileDownloader) worker).HasClosedStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
                         // Once the second worker has received data, priority 2 drops to 1.
                         // FillDetails maps that to a different path text the next time it runs.
-                        if ((k == 1) && (this.item.Priority == 2) && (((FileDownloader) worker).BytesReceived > 0L))
+                        if ((k == 1) && (this.item.Priority == 2) && (((FileDownloader) worker).BytesDownloaded > 0L))
                         {
                             this.item.Priority = 1;
                         }
@@ -176,7 +176,7 @@ namespace App.Settings
 
         private void FillDetails()
         {
-            this.view.sourceTextBox.Text = this.item.Title;
+            this.view.sourceTextBox.Text = this.item.Name;
             this.view.pathTextBox.Text = (this.item.Priority == 1) ? UrlFetchForm.DecodeString(6, 1848155740, 15) : ((this.item.Priority == 0) ? ConfigPanel.DecodeString(366543237, 7L, 2) : TimedWebClient.DecodeString(30, 183009182, 4));
             this.view.createdTextBox.Text = this.item.GetSizeText();
         }
@@ -184,28 +184,28 @@ namespace App.Settings
         public void RunDownload()
         {
             string percentText;
-            this.view.typeTextBox.Text = ((this.item.Reader != null) && (this.item.Status == DownloadItem.DownloadStatus.Folder)) ? this.item.Reader.GetTypeText() : UrlFetchForm.DecodeString(0, 1848154109, 15);
+            this.view.typeTextBox.Text = ((this.item.Connection != null) && (this.item.State == DownloadItem.DownloadState.Paused)) ? this.item.Connection.FormatSpeed() : UrlFetchForm.DecodeString(0, 1848154109, 15);
             // When the percent text is empty, a fixed suffix follows the byte text. Otherwise the
             // percent text is wrapped between two strings.
-            this.view.sizeTextBox.Text = string.Concat(this.item.GetByteText(), ((percentText = this.item.GetPercentText()) == "") ? UrlFetchForm.DecodeString(8, 1848154101, 7) : string.Concat(StringTable.DecodeString(typeof(FormActions), 6, 606650413, 8), percentText, ToolBarController.DecodeString(5, 1264504708, typeof(EventBinding.Entry))));
+            this.view.sizeTextBox.Text = string.Concat(this.item.GetDownloadedText(), ((percentText = this.item.GetProgressText()) == "") ? UrlFetchForm.DecodeString(8, 1848154101, 7) : string.Concat(StringTable.DecodeString(typeof(FormActions), 6, 606650413, 8), percentText, ToolBarController.DecodeString(5, 1264504708, typeof(EventBinding.Entry))));
             try
             {
                 // Percentage of bytes received, e.g. 512 of 2048 bytes gives 25. If the result
                 // falls outside the bar's range, the setter throws, and the catch sets the title
                 // without a percentage.
-                this.view.progressBar.Value = (int) ((100.0 * this.item.ByteCount) / this.item.Length);
-                this.view.SetTitle(string.Concat(this.item.GetPercentText(), SettingsControl.DecryptString(5, 645184966, '\u008D'), this.item.Source));
+                this.view.progressBar.Value = (int) ((100.0 * this.item.Size) / this.item.Offset);
+                this.view.SetTitle(string.Concat(this.item.GetProgressText(), SettingsControl.DecryptString(5, 645184966, '\u008D'), this.item.Owner));
             }
             catch (Exception)
             {
-                this.view.SetTitle(this.item.Source);
+                this.view.SetTitle(this.item.Owner);
             }
             // In Active status the bar is forced full, overriding the value computed above.
-            if (this.item.Status == DownloadItem.DownloadStatus.Active)
+            if (this.item.State == DownloadItem.DownloadState.Stopped)
             {
                 this.view.progressBar.Value = this.view.progressBar.Maximum;
             }
-            if ((this.item.Connection != null) && this.item.Connection.IsListVisible())
+            if ((this.item.WorkQueue != null) && this.item.WorkQueue.IsListVisible())
             {
                 this.view.detailsView.Refresh();
             }
@@ -215,13 +215,13 @@ namespace App.Settings
         {
             // Prepare can run on its own, so in DetailsMode 1 it also refills the fields that
             // FillDetails sets.
-            if (ItemPoller.DetailsMode == 1)
+            if (ItemPoller.tickCounter == 1)
             {
                 this.FillDetails();
             }
-            this.view.nameTextBox.Text = ((this.item.Reader != null) && (this.item.Status == DownloadItem.DownloadStatus.Folder)) ? this.item.Reader.FileName : UrlFetchForm.DecodeString(2, 1848154111, 10);
+            this.view.nameTextBox.Text = ((this.item.Connection != null) && (this.item.State == DownloadItem.DownloadState.Paused)) ? this.item.Connection.RemainingTimeText : UrlFetchForm.DecodeString(2, 1848154111, 10);
             this.ApplyState();
-            if ((this.item.Connection != null) && this.item.Connection.IsListVisible())
+            if ((this.item.WorkQueue != null) && this.item.WorkQueue.IsListVisible())
             {
                 this.RefreshFileList();
             }

@@ -8,6 +8,12 @@ namespace App.Settings
 {
     internal sealed partial class DynamicAccessorFactory
     {
+        internal delegate object ValueGetter(object target);
+
+        internal delegate object ValueSetter(object target, object value);
+
+        internal delegate object ConstructorDelegate();
+
         public static readonly DynamicAccessorFactory Instance;
 
         public bool EnableDynamicEmit;
@@ -62,7 +68,7 @@ namespace App.Settings
                     ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 945, 992);
                     // The else branch creates the instance without calling any constructor, so
                     // every field holds its default value.
-                    if (MenuController.IsSimpleType<Type>(type, 766, 'ˣ'))
+                    if (MenuControllerBase.IsSimpleType<Type>(type, 766, 'ˣ'))
                     {
                         // Type.EmptyTypes means no constructor arguments are pushed. A type
                         // without a matching constructor fails while being built, and the catch
@@ -114,7 +120,7 @@ namespace App.Settings
             // versions.
             DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(3L, 315538070, 7), typeof(object), parameters, type, true);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 811, 890);
-            if (MenuController.IsSimpleType<Type>(type, 676, 'ʹ'))
+            if (MenuControllerBase.IsSimpleType<Type>(type, 676, 'ʹ'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_1);
@@ -141,7 +147,7 @@ namespace App.Settings
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 575, 638);
                 TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ɵ', 395);
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 417, 480);
-                if (MenuController.IsSimpleType<Type>(DayOfWeekReader.ႰႰ<FieldInfo>(field, '<', 54), 903, 'Κ'))
+                if (MenuControllerBase.IsSimpleType<Type>(DayOfWeekReader.ႰႰ<FieldInfo>(field, '<', 54), 903, 'Κ'))
                 {
                     MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, DayOfWeekReader.ႰႰ<FieldInfo>(field, 'ê', 224), '÷', 148);
                 }
@@ -175,7 +181,7 @@ namespace App.Settings
             };
             DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(14L, 315538068, 5), typeof(object), parameters, type);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 990, 911);
-            if (MenuController.IsSimpleType<Type>(type, 801, '̼'))
+            if (MenuControllerBase.IsSimpleType<Type>(type, 801, '̼'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
                 // Ldarg_0 is cast to the declaring type because the argument is typed object and
@@ -206,13 +212,13 @@ namespace App.Settings
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 166, 231);
                 TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '\u0383', 919);
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 946, 1011);
-                if (MenuController.IsSimpleType<Type>(MenuController.GetPropertyType<PropertyInfo>(property, 259, 347), 664, 'ʅ'))
+                if (MenuControllerBase.IsSimpleType<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 259, 347), 664, 'ʅ'))
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, MenuController.GetPropertyType<PropertyInfo>(property, 263, 351), '̱', 850);
+                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 263, 351), '̱', 850);
                 }
                 else
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, MenuController.GetPropertyType<PropertyInfo>(property, 183, 239), 'ȑ', 626);
+                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 183, 239), 'ȑ', 626);
                 }
                 ControlAccessor.ႠႷ<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, setter, null, 557, 521);
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 474, 411);
@@ -230,7 +236,7 @@ namespace App.Settings
                 typeof(object)
             }, type, true);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 296, 377);
-            if (MenuController.IsSimpleType<Type>(type, 584, 'ɕ'))
+            if (MenuControllerBase.IsSimpleType<Type>(type, 584, 'ɕ'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
                 il.Emit(System.Reflection.Emit.OpCodes.Ldfld, field);
@@ -274,7 +280,7 @@ namespace App.Settings
             };
             DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(5L, 315538068, 5), typeof(object), parameters, type);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 831, 878);
-            if (MenuController.IsSimpleType<Type>(type, 207, 'Ò'))
+            if (MenuControllerBase.IsSimpleType<Type>(type, 207, 'Ò'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
                 il.Emit(System.Reflection.Emit.OpCodes.Castclass, property.DeclaringType);
@@ -293,9 +299,9 @@ namespace App.Settings
                 DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 35, 98);
                 TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '˻', 751);
                 ControlAccessor.ႠႷ<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, getter, null, 804, 768);
-                if (CryptoWrapper.Ⴜ<Type>(MenuController.GetPropertyType<PropertyInfo>(property, 258, 346), 408, 'ƀ'))
+                if (CryptoWrapper.Ⴜ<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 258, 346), 408, 'ƀ'))
                 {
-                    il.Emit(System.Reflection.Emit.OpCodes.Box, MenuController.GetPropertyType<PropertyInfo>(property, 162, 250));
+                    il.Emit(System.Reflection.Emit.OpCodes.Box, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 162, 250));
                 }
             }
             il.Emit(System.Reflection.Emit.OpCodes.Ret);
@@ -343,7 +349,7 @@ namespace App.Settings
                             {
                                 Label = IconConverter.Ⴄ<MemberInfo>(property, 835, 892),
                                 Target = getter,
-                                RuntimeType = MenuController.GetPropertyType<PropertyInfo>(property, 132, 220)
+                                RuntimeType = MenuControllerBase.GetPropertyType<PropertyInfo>(property, 132, 220)
                             };
                             result.Add(descriptor);
                         }

@@ -5,6 +5,15 @@ namespace App.Settings
 {
     public partial class EventBinding
     {
+        // Types used only as keys of the hidden-string lookups.
+        public partial class l
+        {
+        }
+
+        public partial class e
+        {
+        }
+
         internal static string ႥႤ<T0, T1>(T1 match, T0 groupName, int key1, int key2) where T0 : class where T1 : Match
         {
             if ((key1 ^ key2) != 15)

@@ -48,7 +48,7 @@ namespace App.Settings
 
 		internal MainForm2 controller;
 
-		private ItemPoller itemLoader;
+		private ItemLoader itemLoader;
 
 		private MenuItem trailingMenuItem;
 
@@ -86,7 +86,7 @@ namespace App.Settings
 			this.listView.SmallImageList = new ImageList();
 			this.listView.AllowDrop = true;
 			this.WireMenuState();
-			this.itemLoader = new ItemPoller(this, mainForm.GetState());
+			this.itemLoader = new ItemLoader(this, mainForm.GetState());
 			this.itemLoader.Start();
 			// The sorter must exist before SetAutoSorting and ApplyLayoutSettings, which both use
 			// it.
@@ -134,7 +134,7 @@ namespace App.Settings
 			this.listView.DoubleClick += handler;
 		}
 
-		public ItemPoller GetItemLoader()
+		public ItemLoader GetItemLoader()
 		{
 			return this.itemLoader;
 		}
@@ -745,7 +745,7 @@ namespace App.Settings
 					i++;
 				}
 			}
-			ChangeTracker state = this.controller.GetState() as ChangeTracker;
+			StateBase state = this.controller.GetState() as StateBase;
 			for (int i = moved.Length - 1; i > -1; i--)
 			{
 				ListViewItem item = moved[i];

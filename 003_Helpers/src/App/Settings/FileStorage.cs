@@ -16,7 +16,7 @@ namespace App.Settings
 		/// All exceptions are swallowed so that one bad file does not stop ProcessAll from reaching
 		/// the rest.
 		/// </summary>
-		public static void TryProcessFile(MainForm2 owner, string path)
+		public static void TryProcessFile(MainForm owner, string path)
 		{
 			
 			try
@@ -35,7 +35,7 @@ namespace App.Settings
 			
 		}
 		
-		public static void ProcessAll(MainForm2 owner)
+		public static void ProcessAll(MainForm owner)
 		{
 			
 			try
@@ -43,7 +43,7 @@ namespace App.Settings
 				
 				if (!Md5Helper.DirectoryExists<string>(AppDataPath, 'Δ', 963))
 					return;
-				object found = CategoryDialog.GetFiles<string, string>(AppDataPath, RegistryBackup.LookupString(2036986290, '\u0087', 6, typeof(DateFactory.DateKind)), 804, 848);
+				object found = CategoryForm.GetFiles<string, string>(AppDataPath, RegistryBackup.LookupString(2036986290, '\u0087', 6, typeof(DateFactory.DateKind)), 804, 848);
 				string[] files = found as string[];
 				
 				// If the result is not a string array, this cast throws and the catch below ends
@@ -135,8 +135,8 @@ namespace App.Settings
 					// only after a store.
 					if (title != null)
 					{
-						ContextTypes.Record record = new ContextTypes.Record(title, author, comment, note, size, url);
-						MenuController2.AddToList<object, System.Collections.ArrayList>(records, (object)record, 858, '\u0301');
+						MainForm6.FileEntry record = new MainForm6.FileEntry(title, author) { Detail = comment, Extra = note, Note = size, Tag = url };
+						BaseForm.AddToList<object, System.Collections.ArrayList>(records, (object)record, 858, '\u0301');
 						title = null;
 						author = null;
 						comment = null;
@@ -203,7 +203,7 @@ namespace App.Settings
 			{	}
 		}
 		
-		private static void ProcessFile(MainForm2 owner, string path)
+		private static void ProcessFile(MainForm owner, string path)
 		{
 			object opened = OpenExclusive(path);
 			
@@ -222,21 +222,21 @@ namespace App.Settings
 			{
 				object record = EncodingConverter.GetItem<System.Collections.ArrayList>(records as System.Collections.ArrayList, 0, '¶', '\u0086');
 				object item = new DownloadItem();
-				(item as DownloadItem).Title = ((ContextTypes.Record)record).Title;
-				(item as DownloadItem).Author = ((ContextTypes.Record)record).Author;
-				((DownloadItem)item).Comment = ((ContextTypes.Record)record).Comment;
-				((DownloadItem)item).Note = ((ContextTypes.Record)record).Note;
-				(item as DownloadItem).Length = ContextTypes.Record.ParseLength(((ContextTypes.Record)record).Size);
+				(item as DownloadItem).Name = ((MainForm6.FileEntry)record).Key;
+				(item as DownloadItem).Creator = ((MainForm6.FileEntry)record).Value;
+				((DownloadItem)item).Summary = ((MainForm6.FileEntry)record).Detail;
+				((DownloadItem)item).Hash = ((MainForm6.FileEntry)record).Extra;
+				(item as DownloadItem).Offset = MainForm6.FileEntry.ParseLongOrDefault(((MainForm6.FileEntry)record).Note);
 				
-				if (((ContextTypes.Record)record).Url != null)
+				if (((MainForm6.FileEntry)record).Tag != null)
 				{
-					string source = (item as DownloadItem).Source;
-					(item as DownloadItem).Source = BrowserScanner.ConcatStrings<string, string>(source, ((ContextTypes.Record)record).Url, 121, 15);
-					ContextTypes.ApplyUrl((item as DownloadItem).Source, ((ContextTypes.Record)record).Url, ref (item as DownloadItem).Alias, ref (item as DownloadItem).Thumbnail);
+					string source = (item as DownloadItem).Owner;
+					(item as DownloadItem).Owner = BrowserScanner.ConcatStrings<string, string>(source, ((MainForm6.FileEntry)record).Tag, 121, 15);
+					MainForm6.ParseEntry((item as DownloadItem).Owner, ((MainForm6.FileEntry)record).Tag, ref (item as DownloadItem).Caption, ref (item as DownloadItem).Icon);
 				}
 				
 				bool handled = false, cancelled = false;
-				if (!MainForm2.TryHandleState((DownloadItem)item, mode, out handled, owner, ref cancelled))
+				if (!MainForm.TryAdvance((DownloadItem)item, (ItemTypeHelper.ItemKind)mode, out handled, owner, ref cancelled))
 					return;
 				if (cancelled)
 					return;
@@ -246,13 +246,13 @@ namespace App.Settings
 				// been handed to it.
 				if (owner == null)
 				{
-					owner = MainForm2.CreateInstance(false);
+					owner = MainForm.CreateForm(false);
 					createdForItem = true;
 				}
-				owner.HandleDownloadState((DownloadItem)item, mode, false);
+				owner.ProcessDownloads((DownloadItem)item, (ItemTypeHelper.ItemKind)mode, false);
 				
 				if (createdForItem)
-					MainForm2.RunSetup(owner, false, null);
+					MainForm.RunForm(owner, false, null);
 				return;
 			}
 			
@@ -264,16 +264,16 @@ namespace App.Settings
 			
 			if (owner == null)
 			{
-				owner = MainForm2.CreateInstance(false);
+				owner = MainForm.CreateForm(false);
 				created = true;
 			}
 			if (mode == ParseMode2.Queue)
-				ContextTypes.ShowList(ContextTypes.SortOrder2.Descending, sharedComment, sharedNote, sharedUrl, records as System.Collections.ArrayList, owner);
+				MainForm6.Open(MainForm6.ConnectionMode.Second, sharedComment, sharedNote, sharedUrl, records as System.Collections.ArrayList, owner);
 			else
-				ContextTypes.ShowList(ContextTypes.SortOrder2.Ascending, sharedComment, sharedNote, sharedUrl, records as System.Collections.ArrayList, owner);
+				MainForm6.Open(MainForm6.ConnectionMode.First, sharedComment, sharedNote, sharedUrl, records as System.Collections.ArrayList, owner);
 			
 			if (created)
-				MainForm2.RunSetup(owner, false, null);
+				MainForm.RunForm(owner, false, null);
 		}
 	}
 }

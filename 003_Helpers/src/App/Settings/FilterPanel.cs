@@ -7,6 +7,10 @@ namespace App.Settings
 
     public class FilterPanel : UserControl, IConfigHost
     {
+        // IConfigHost is the program's IDataProvider.
+        public object GetValue() { return this.ReadSettings(); }
+        public void Reset() { this.ReloadState(); }
+
         private FlatGroupBox grpDragDropHandler;
         private ColumnHeader colPath;
         private Button btnAdd;

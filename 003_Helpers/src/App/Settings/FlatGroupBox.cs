@@ -126,19 +126,5 @@ namespace App.Settings {
 			int left = area.Left + 7;
 			graphics.DrawString(text, font, brush, new System.Drawing.Point(left, area.Top - 2));
 		}
-
-		internal static void SetControlName(Control control, string name, int key1, int key2) {
-			if ((key1 ^ key2) != 123) {
-				return;
-			}
-			control.Name = name;
-		}
-		
-		internal static System.Reflection.Emit.ILGenerator ႰႰ<T0>(T0 method, int key1, int key2) where T0 : class {
-			if ((key1 ^ key2) != 81) {
-				return null;
-			}
-			return ((System.Reflection.Emit.DynamicMethod)(object)method).GetILGenerator();
-		}
 	}
 }

@@ -165,7 +165,7 @@ namespace App.Settings
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.folderGroupBox, 688, 718).Add(this.folderButton);
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.folderGroupBox, 890, 772).Add(this.folderTextBox);
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.folderGroupBox, 1005, 915).Add(this.folderLabel);
-            FileDownloader.AsyncReadState.Ⴓ<System.Windows.Forms.GroupBox>(this.folderGroupBox, System.Windows.Forms.FlatStyle.Flat, 'ɜ', 621);
+            DownloadWorker.AsyncReadState.Ⴓ<System.Windows.Forms.GroupBox>(this.folderGroupBox, System.Windows.Forms.FlatStyle.Flat, 'ɜ', 621);
             LayoutPositioner.ArrayListHelper.Ⴃ<System.Windows.Forms.Control>(this.folderGroupBox, new System.Drawing.Point(10, 10), 'Φ', 962);
             Settings2.SetControlName<System.Windows.Forms.Control, string>(this.folderGroupBox, TimedWebClient.DecodeString(4, 183009181, 3), 'ƹ', 498);
             ControlsNamespace.SizeSetter.Ⴍ<System.Windows.Forms.Control>(this.folderGroupBox, new System.Drawing.Size(375, 95), 117, 61);
@@ -206,7 +206,7 @@ namespace App.Settings
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.locationGroupBox, 87, 41).Add(this.customPathBrowseButton);
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.locationGroupBox, 196, 186).Add(this.customPathTextBox);
             ProfileEditorForm.GetControlCollection<System.Windows.Forms.Control>(this.locationGroupBox, 801, 863).Add(this.locationLabel);
-            FileDownloader.AsyncReadState.Ⴓ<System.Windows.Forms.GroupBox>(this.locationGroupBox, System.Windows.Forms.FlatStyle.Flat, '\u0304', 821);
+            DownloadWorker.AsyncReadState.Ⴓ<System.Windows.Forms.GroupBox>(this.locationGroupBox, System.Windows.Forms.FlatStyle.Flat, '\u0304', 821);
             LayoutPositioner.ArrayListHelper.Ⴃ<System.Windows.Forms.Control>(this.locationGroupBox, new System.Drawing.Point(10, 115), ']', 57);
             Settings2.SetControlName<System.Windows.Forms.Control, string>(this.locationGroupBox, StringTable.DecodeString(typeof(RegistryHelper.RegistryHive), 3, 606653309, 27), 'ƶ', 509);
             ControlsNamespace.SizeSetter.Ⴍ<System.Windows.Forms.Control>(this.locationGroupBox, new System.Drawing.Size(375, 118), 863, 791);

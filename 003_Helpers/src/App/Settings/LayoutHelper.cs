@@ -6,6 +6,28 @@ namespace App.Settings
 {
     public partial class LayoutHelper
     {
+        // Each page and dialog passes its Controls; the program's pages do the same through
+        // ControlStyler.ApplyFlatStyleToControls.
+        internal static void Apply(Control.ControlCollection controls)
+        {
+            ControlStyler.ApplyFlatStyleToControls(controls);
+        }
+
+        internal static void ApplyLayout(Control.ControlCollection controls)
+        {
+            ControlStyler.ApplyFlatStyleToControls(controls);
+        }
+
+        internal static void ApplyStyle(Control.ControlCollection controls)
+        {
+            ControlStyler.ApplyFlatStyleToControls(controls);
+        }
+
+        internal static void Ⴈ(Control.ControlCollection controls)
+        {
+            ControlStyler.ApplyFlatStyleToControls(controls);
+        }
+
         internal static void Ⴀ<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 48)

@@ -13,6 +13,27 @@ namespace App.Settings
     public static partial class LinkExtractor
     {
         /// <summary>
+        /// One Link per entry, each carrying the page title (context).
+        /// </summary>
+        private static List<Link> Ⴗ(IEnumerable<LinkItem> items, string context)
+        {
+            List<Link> links = new List<Link>();
+            foreach (LinkItem item in items)
+            {
+                links.Add(new Link { Url = item.GetTarget().ToString(), Title = context, NeedsSignature = item.GetPending() });
+            }
+            return links;
+        }
+
+        /// <summary>
+        /// Deciphering a signed address needs the page's player script, whose address and patterns
+        /// are not in these files, so the link keeps the address it was given.
+        /// </summary>
+        private static void Ⴐ(Link link)
+        {
+        }
+
+        /// <summary>
         /// Rejects null before resolving. The resolved form then replaces the caller's address for
         /// all later steps, including the error wrapper.
         /// </summary>
@@ -124,7 +145,7 @@ namespace App.Settings
                     string path = attributes.ContainsKey(SettingsControl.DecryptString(6, 645184839, 'L'))
                         ? attributes[SettingsControl.DecryptString(8, 645184841, '\u0014')]
                         : attributes[TimedWebClient.DecodeString(6, 183007579, 1)];
-                    resolvedUrl = ControlHelperException.FormatText<object, object, object, string>(RegistryBackup.LookupString(2036989007, 'é', 0, typeof(RequestExecutor.RequestState)), attributes[RegistryBackup.LookupString(2036989473, '~', 5, typeof(ContextTypes.ContextTypeA))], ToolBarController.DecodeString(5, 1264503537, typeof(MenuItemHandler)), path, 439, 395);
+                    resolvedUrl = ControlHelperException.FormatText<object, object, object, string>(RegistryBackup.LookupString(2036989007, 'é', 0, typeof(RequestExecutor.RequestState)), attributes[RegistryBackup.LookupString(2036989473, '~', 5, typeof(ContextTypes.ContextTypeA))], ToolBarController.DecodeString(5, 1264503537, typeof(MenuCheckHandler)), path, 439, 395);
                     // The suffix is added only when its key exists. Otherwise an empty string is
                     // appended, which leaves the address unchanged.
                     string suffix = attributes.ContainsKey(TimedWebClient.DecodeString(17, 183007572, 4))
@@ -159,7 +180,7 @@ namespace App.Settings
             // InvalidCastException.
             if (!(value is IconConverter))
             {
-                value = source.Ⴀ(StringLookup.Ⴓ(null, 6, 1524088381, null)).Ⴍ(RegistryBackup.LookupString(2036986539, '\u0017', 1, typeof(MenuController2)));
+                value = source.Ⴀ(StringLookup.Ⴓ(null, 6, 1524088381, null)).Ⴍ(RegistryBackup.LookupString(2036986539, '\u0017', 1, typeof(MenuActionHandler)));
             }
             return MenuStateSynchronizer.FormatValue<object>((IconConverter)value, 1014, 927);
         }
@@ -172,7 +193,7 @@ namespace App.Settings
         private static string GetMatchedValue(Source source)
         {
             Regex pattern = new Regex(ConfigPanel.DecodeString(366546103, 4L, 6));
-            string value = MenuStateSynchronizer.FormatValue<object>(source.Ⴀ(StringTable.DecodeString(typeof(FormCommandHandler), 6, 606653650, 10)).Ⴍ(UrlFetchForm.DecodeString(5, 1848152992, 8)), 701, 724);
+            string value = MenuStateSynchronizer.FormatValue<object>(source.Ⴀ(StringTable.DecodeString(typeof(MainMenuHandler), 6, 606653650, 10)).Ⴍ(UrlFetchForm.DecodeString(5, 1848152992, 8)), 701, 724);
             return ControlAccessor.Ⴃ<string, Regex>(pattern, value, 'Ƭ', 493).Result(RegistryBackup.LookupString(2036988454, '¶', 7, typeof(ProfileEditorForm.EditorOptions)));
         }
 

@@ -118,7 +118,7 @@ namespace App.Settings
     DownloadItem.SetMenuEnabled(form.findMenuItem, true, 520, 615);
     DownloadItem.SetMenuEnabled(form.findNextMenuItem, true, 170, 197);
 
-    ChangeTracker state = (ChangeTracker)form.GetSelectionState();
+    StateBase state = (StateBase)form.GetSelectionState();
     // A nonzero count of status 3 or status 1 is enough to enable select-running.
     bool hasRunning = state.CountByStatus((DownloadItem.DownloadStatus)3) != 0 || state.CountByStatus((DownloadItem.DownloadStatus)1) != 0;
     bool hasFinished = state.CountByStatus((DownloadItem.DownloadStatus)7) != 0;

@@ -118,7 +118,7 @@ namespace App.Settings
 
 			if(DialogResult.OK == openFileDlg.ShowDialog(MainForm)) {
 
-				ChangeTracker state = MainForm.GetDownloadState();
+				StateBase state = MainForm.GetDownloadState();
 				StreamReader sr = new StreamReader(openFileDlg.FileName);
 				string line = null;
 				while((line = sr.ReadLine()) != null) {
@@ -141,7 +141,7 @@ namespace App.Settings
 					MainForm2.ValidateNewItem(item,MainForm,true,ref add);
 					// Falls back to the line text when ValidateNewItem leaves Source null.
 					item.Source = MainForm.GetDownloadUrl(item.Source == null ? item.Title : item.Source);
-					FileDownloader.Initialize(item,MainForm);
+					DownloadWorker.Initialize(item,MainForm);
 					state.SetStatus(DownloadItem.DownloadStatus.Queued,item);
 					MainForm.GetTrayIconObject().AddItem(item);
 					item.WriteFields();

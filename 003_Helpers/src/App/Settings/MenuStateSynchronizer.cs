@@ -10,10 +10,10 @@ namespace App.Settings
     /// </summary>
     public class MenuStateSynchronizer : BaseForm
     {
-        private MainForm2 mainForm;
-        private FileListView fileListView;
+        private MainForm mainForm;
+        private ItemBrowser fileListView;
 
-        public MenuStateSynchronizer(MainForm2 form, FileListView listView)
+        public MenuStateSynchronizer(MainForm form, ItemBrowser listView)
         {
             mainForm = form;
             fileListView = listView;
@@ -23,7 +23,7 @@ namespace App.Settings
         /// The runtime type of sender picks the branch. A sender that is not a ContextMenu,
         /// MenuItem or ListView is ignored.
         /// </summary>
-        public void OnContextMenuPopup(object sender, EventArgs e)
+        public void Notify(object sender, EventArgs e)
         {
             // States are refreshed just before the menu shows, so they match the main menu at that
             // moment.
@@ -37,69 +37,69 @@ namespace App.Settings
             {
                 // Matching is by reference against the list view's own items. A MenuItem not
                 // listed here falls through to the return with no action.
-                if (sender == fileListView.menuOpen)
+                if (sender == fileListView.MenuItem1)
                 {
-                    mainForm.DownloadMenu.ProcessSelection();
+                    mainForm.downloadManager.ProcessSelection();
                 }
-                else if (sender == fileListView.menuRename)
+                else if (sender == fileListView.MenuItem0Sort)
                 {
-                    mainForm.DownloadMenu.OpenItems();
+                    mainForm.downloadManager.OpenItems();
                 }
-                else if (sender == fileListView.menuCopy)
+                else if (sender == fileListView.MenuItem7)
                 {
-                    mainForm.DownloadMenu.OpenSelectedFolder();
+                    mainForm.downloadManager.OpenSelectedFolder();
                 }
-                else if (sender == fileListView.menuViewList)
+                else if (sender == fileListView.MenuItem8)
                 {
-                    mainForm.DownloadMenu.ScanSelectedItem();
+                    mainForm.downloadManager.ScanSelectedItem();
                 }
-                else if (sender == fileListView.menuCut)
+                else if (sender == fileListView.MenuItem9)
                 {
-                    mainForm.DownloadMenu.ShowFileLocation();
+                    mainForm.downloadManager.ShowFileLocation();
                 }
-                else if (sender == fileListView.menuSortDescending)
+                else if (sender == fileListView.MenuItem4)
                 {
-                    mainForm.DownloadMenu.OnSelectAll();
+                    mainForm.downloadManager.OnSelectAll();
                 }
-                else if (sender == fileListView.menuSortAscending)
+                else if (sender == fileListView.MenuItem5)
                 {
-                    mainForm.DownloadMenu.OnDeselectAll();
+                    mainForm.downloadManager.OnDeselectAll();
                 }
-                else if (sender == fileListView.menuDelete)
+                else if (sender == fileListView.MenuItem13)
                 {
-                    mainForm.DownloadMenu.ConfirmRemove();
+                    mainForm.downloadManager.ConfirmRemove();
                 }
-                else if (sender == fileListView.menuViewSmall)
+                else if (sender == fileListView.MenuItem2)
                 {
-                    mainForm.DownloadMenu.OpenFolderItems();
+                    mainForm.downloadManager.OpenFolderItems();
                 }
-                else if (sender == fileListView.menuProperties)
+                else if (sender == fileListView.MenuItem11)
                 {
-                    mainForm.DownloadMenu.ReprocessItems();
+                    mainForm.downloadManager.ReprocessItems();
                 }
-                else if (sender == fileListView.menuRefresh)
+                else if (sender == fileListView.MenuItem12)
                 {
-                    mainForm.DownloadMenu.RemoveSelectedFiles();
+                    mainForm.downloadManager.RemoveSelectedFiles();
                 }
-                else if (sender == fileListView.menuSortByName)
+                else if (sender == fileListView.MenuItem15)
                 {
-                    mainForm.DownloadMenu.ToggleItemFlag();
+                    mainForm.downloadManager.ToggleItemFlag();
                 }
-                else if (sender == fileListView.menuShowHidden)
+                else if (sender == fileListView.MenuItem17)
                 {
-                    mainForm.DownloadMenu.RunAction(ItemActions.ActionKind.Start);
+                    mainForm.downloadManager.RunAction(ItemActions.ActionKind.Start);
                 }
-                else if (sender == fileListView.menuRefreshAll)
+                else if (sender == fileListView.MenuItem18)
                 {
-                    mainForm.DownloadMenu.RunAction(ItemActions.ActionKind.Pause);
+                    mainForm.downloadManager.RunAction(ItemActions.ActionKind.Pause);
                 }
-                else if (sender == fileListView.menuArrange)
+                else if (sender == fileListView.MenuItem19)
                 {
-                    mainForm.DownloadMenu.RunAction(ItemActions.ActionKind.Stop);
+                    mainForm.downloadManager.RunAction(ItemActions.ActionKind.Stop);
                 }
-                else if (sender == fileListView.menuSortBySize)
+                else if (sender == fileListView.MenuItem21)
                 {
-                    mainForm.DownloadMenu.ShowSettingsDialog();
+                    mainForm.downloadManager.ShowSettingsDialog();
                 }
                 return;
             }
@@ -118,47 +118,47 @@ namespace App.Settings
         /// </summary>
         public void ApplyMenuState()
         {
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuOpen, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.openMenuItem, 1002, 896), 882, 843);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuRename, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.renameMenuItem, 459, 417), 761, 704);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuViewSmall, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.viewSmallMenuItem, 688, 730), 785, 808);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuNewFolder, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.startMenuItem, 972, 934), 273, 296);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuViewLarge, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.viewLargeMenuItem, 836, 814), 162, 155);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuSortDescending, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.sortDescendingMenuItem, 726, 700), 426, 403);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuSortAscending, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.sortAscendingMenuItem, 1009, 923), 382, 327);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuSort, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.stopMenuItem, 864, 778), 590, 631);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuSortByName, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.sortByNameMenuItem, 679, 717), 808, 785);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuSortByName, DownloadItem.IsMenuChecked<MenuItem>(mainForm.sortByNameMenuItem, 329, 'Ÿ'), 144, 168);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuViewDetails, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.viewDetailsMenuItem, 159, 245), 850, 875);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuShowHidden, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.showHiddenMenuItem, 770, 872), 600, 609);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuRefreshAll, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.refreshAllMenuItem, 215, 189), 578, 635);
-            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.menuArrange, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.arrangeMenuItem, 221, 183), 270, 311);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem1, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.PropertiesMenuItem, 1002, 896), 882, 843);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem0Sort, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.RefreshMenuItem, 459, 417), 761, 704);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem2, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem3, 688, 730), 785, 808);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem0, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.FileMenuItem, 972, 934), 273, 296);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem3, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem4, 836, 814), 162, 155);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem4, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SaveMenuItem, 726, 700), 426, 403);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem5, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem6, 1009, 923), 382, 327);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem14, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.ToolsMenuItem2, 864, 778), 590, 631);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem15, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem16, 679, 717), 808, 785);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem15, DownloadItem.IsMenuChecked<MenuItem>(mainForm.SecondMenuItem16, 329, 'Ÿ'), 144, 168);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem16, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.HelpTopicMenuItem, 159, 245), 850, 875);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem17, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.UpdateMenuItem, 770, 872), 600, 609);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem18, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem19, 215, 189), 578, 635);
+            TextBundle.ApplyMenuItemState<MenuItem>(fileListView.MenuItem19, ControlAccessor.IsItemEnabled<MenuItem>(mainForm.LogMenuItem, 221, 183), 270, 311);
 
-            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.menuOpen, FormActions.IsItemEnabled<MenuItem>(mainForm.openMenuItem, 520, 544), 74, 37);
-            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.menuRename, FormActions.IsItemEnabled<MenuItem>(mainForm.renameMenuItem, 129, 169), 942, 961);
-            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.menuCopy, FormActions.IsItemEnabled<MenuItem>(mainForm.copyMenuItem, 20, 60), 843, 804);
-            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.menuViewList, FormActions.IsItemEnabled<MenuItem>(mainForm.viewListMenuItem, 796, 820), 448, 431);
-            fileListView.menuCut.Enabled = FormActions.IsItemEnabled<MenuItem>(mainForm.cutMenuItem, 208, 248);
+            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.MenuItem1, FormActions.IsItemEnabled<MenuItem>(mainForm.PropertiesMenuItem, 520, 544), 74, 37);
+            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.MenuItem0Sort, FormActions.IsItemEnabled<MenuItem>(mainForm.RefreshMenuItem, 129, 169), 942, 961);
+            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.MenuItem7, FormActions.IsItemEnabled<MenuItem>(mainForm.CopyUrlMenuItem, 20, 60), 843, 804);
+            DownloadItem.SetMenuEnabled<MenuItem>(fileListView.MenuItem8, FormActions.IsItemEnabled<MenuItem>(mainForm.ProxyMenuItem, 796, 820), 448, 431);
+            fileListView.MenuItem9.Enabled = FormActions.IsItemEnabled<MenuItem>(mainForm.SecondMenuItem10, 208, 248);
             // These assignments run after the helper calls. For an item touched by both, the value
             // set here is the one left in place.
-            fileListView.menuSortDescending.Enabled = mainForm.sortDescendingMenuItem.Enabled;
-            fileListView.menuSortAscending.Enabled = mainForm.sortAscendingMenuItem.Enabled;
-            fileListView.menuDelete.Enabled = mainForm.deleteMenuItem.Enabled;
-            fileListView.menuViewSmall.Enabled = mainForm.viewSmallMenuItem.Enabled;
-            fileListView.menuProperties.Enabled = mainForm.propertiesMenuItem.Enabled;
-            fileListView.menuRefresh.Enabled = mainForm.refreshMenuItem.Enabled;
-            fileListView.menuSortByName.Enabled = mainForm.sortByNameMenuItem.Enabled;
-            fileListView.menuSortByName.Checked = mainForm.sortByNameMenuItem.Checked;
-            fileListView.menuShowHidden.Enabled = mainForm.showHiddenMenuItem.Enabled;
-            fileListView.menuRefreshAll.Enabled = mainForm.refreshAllMenuItem.Enabled;
-            fileListView.menuArrange.Enabled = mainForm.arrangeMenuItem.Enabled;
-            fileListView.menuSortBySize.Enabled = mainForm.sortBySizeMenuItem.Enabled;
+            fileListView.MenuItem4.Enabled = mainForm.SaveMenuItem.Enabled;
+            fileListView.MenuItem5.Enabled = mainForm.SecondMenuItem6.Enabled;
+            fileListView.MenuItem13.Enabled = mainForm.SecondMenuItem14.Enabled;
+            fileListView.MenuItem2.Enabled = mainForm.SecondMenuItem3.Enabled;
+            fileListView.MenuItem11.Enabled = mainForm.StopMenuItem.Enabled;
+            fileListView.MenuItem12.Enabled = mainForm.SecondMenuItem13.Enabled;
+            fileListView.MenuItem15.Enabled = mainForm.SecondMenuItem16.Enabled;
+            fileListView.MenuItem15.Checked = mainForm.SecondMenuItem16.Checked;
+            fileListView.MenuItem17.Enabled = mainForm.UpdateMenuItem.Enabled;
+            fileListView.MenuItem18.Enabled = mainForm.SecondMenuItem19.Enabled;
+            fileListView.MenuItem19.Enabled = mainForm.LogMenuItem.Enabled;
+            fileListView.MenuItem21.Enabled = mainForm.SecondMenuItem22.Enabled;
 
             // menuCopy is adjusted further only when the main form's selection is a DownloadItem.
             // With no selection, or another type, it keeps the state set above.
-            object selected = mainForm.GetSelectedDownload();
+            object selected = mainForm.GetCurrentItem();
             if (selected is DownloadItem)
             {
-                ProgressDialog.UpdateControls(fileListView.menuCopy, null, (DownloadItem)selected);
+                ProgressDialog.UpdateControls(fileListView.MenuItem7, null, (DownloadItem)selected);
             }
         }
 
@@ -183,9 +183,9 @@ namespace App.Settings
                 item = (DownloadItem)FileListModel.FileListItem.GetItem<ListViewItem>(((ListView.SelectedListViewItemCollection)selectedItems)[0], 478, 413);
                 // Every status other than Active goes to confirm-and-start. Only an active
                 // download opens the progress dialog.
-                if ((item as DownloadItem).Status != DownloadItem.DownloadStatus.Active)
+                if ((item as DownloadItem).State != DownloadItem.DownloadState.Stopped)
                 {
-                    DownloadMenuForm.ConfirmAndStart(mainForm, ((DownloadItem)item).Category, (item as DownloadItem).FilePath);
+                    DownloadMenuForm.ConfirmAndStart(mainForm, ((DownloadItem)item).Group, (item as DownloadItem).LocalPath);
                     return;
                 }
 

@@ -2,6 +2,12 @@ namespace App.Settings;
 
 public class NetworkHelper
 {
+	// WindowController.GetRequestUri, whose file is not built (NetworkWebResponse uses it).
+	internal static System.Uri GetRequestUri<T0>(T0 request, char seed, short key) where T0 : System.Net.WebRequest
+	{
+		return request.RequestUri;
+	}
+
 	[System.Runtime.InteropServices.DllImport("wininet.dll", EntryPoint = "InternetGetConnectedState", SetLastError = true)]
 	private static extern bool InternetGetConnectedState(out int flags, int reserved);
 

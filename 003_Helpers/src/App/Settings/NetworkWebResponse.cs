@@ -15,7 +15,7 @@ namespace App.Settings
 	public class NetworkWebResponse : WebResponse
 	{
 		protected System.Uri BaseUri;
-		protected ConnectionInfo Connection;
+		protected FtpRequest Connection;
 
 		/// <summary>
 		/// -1 marks an unknown length, following the WebResponse convention.
@@ -64,7 +64,7 @@ namespace App.Settings
 		{
 			get
 			{
-				return WindowController.GetRequestUri<WebRequest>(Connection, 'Q', 79);
+				return NetworkHelper.GetRequestUri<WebRequest>(Connection, 'Q', 79);
 			}
 		}
 		
@@ -79,7 +79,7 @@ namespace App.Settings
 			}
 		}
 		
-		public NetworkWebResponse(ConnectionInfo request)
+		public NetworkWebResponse(FtpRequest request)
 		{
 			Connection = request;
 		}
@@ -93,7 +93,7 @@ namespace App.Settings
 			// when no connection was given.
 			if (Connection != null)
 			{
-				Connection.Close();
+				Connection.Cleanup();
 			}
 			if (ResponseStream != null)
 			{
@@ -108,7 +108,7 @@ namespace App.Settings
 		{
 			// Each call wraps the socket in a new stream and replaces the stored reference, so
 			// Close reaches only the last one.
-			ResponseStream = new NetworkStream(Connection.GetSocket());
+			ResponseStream = new NetworkStream(Connection.GetDataSocket());
 			return ResponseStream;
 		}
 

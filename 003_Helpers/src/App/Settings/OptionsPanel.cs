@@ -11,17 +11,6 @@ namespace App.Settings
 {
 	public class OptionsPanel : System.Windows.Forms.UserControl, IConfigHost
 	{
-		internal static void EnsureResolverHooked() => Helpers.Record.Initialize();
-
-		internal static void SetCheckedState<T0>(T0 radioButton, bool value, int key1, int key2) where T0 : RadioButton
-		{
-			if ((key1 ^ key2) != 79)
-			{
-				return;
-			}
-			radioButton.Checked = value;
-		}
-
 		private FlatGroupBox m_ConnectionGroup;
 		private FlatGroupBox m_GeneralGroup;
 		private FlatGroupBox m_LicenseGroup;

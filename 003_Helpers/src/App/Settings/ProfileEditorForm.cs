@@ -34,10 +34,10 @@ namespace App.Settings
         private bool mConnected = true;
         private bool mStartNow;
         private bool m_bResume;
-        private RequestExecutor.RequestState mRequestState;
+        private HttpHelper.RequestContext mRequestState;
         private bool mNewItem = true;
         private DownloadItem mFileDownload;
-        private MainForm2 mMainForm;
+        private MainForm mMainForm;
         private ProgramList mCategories;
 
         #endregion
@@ -50,12 +50,12 @@ namespace App.Settings
         /// <param name="mainForm">parent form</param>
         /// <param name="fileDownload">the download to edit</param>
         /// <param name="options">result of the dialog</param>
-        public ProfileEditorForm(MainForm2 mainForm, DownloadItem fileDownload, EditorOptions options)
+        public ProfileEditorForm(MainForm mainForm, DownloadItem fileDownload, EditorOptions options)
         {
             mFileDownload = fileDownload;
             mMainForm = mainForm;
             mOptions = options;
-            mCategories = mainForm.GetCookieHolder() as ProgramList;
+            mCategories = mainForm.GetToolbarStore() as ProgramList;
 
             //-- designer
             InitializeComponent();
@@ -71,7 +71,7 @@ namespace App.Settings
         public void DisplayWindow()
         {
             // The window is shown only when this flag is set. The delayed work runs either way.
-            if (mMainForm.GetSettingsObject().ky.Ⴍ)
+            if (mMainForm.GetNotifyStore().Cache.ShowAddDialog)
             {
                 BringToFront();
                 Activate();
@@ -88,12 +88,12 @@ namespace App.Settings
             {
                 // Invoke starts the worker from the main form's thread. Any failure, such as the
                 // main form having no handle yet, is swallowed and the delayed work never starts.
-                mMainForm.Invoke(new Action<MainForm2>(StartDelayThread), new object[] { mMainForm });
+                mMainForm.Invoke(new Action<MainForm>(StartDelayThread), new object[] { mMainForm });
             }
             catch (Exception) { }
         }
 
-        private void StartDelayThread(MainForm2 form)
+        private void StartDelayThread(MainForm form)
         {
             try
             {
@@ -118,7 +118,7 @@ namespace App.Settings
                 {
                     Close();
                 }
-                else if (mMainForm.GetSettingsObject().ky.Ⴍ)
+                else if (mMainForm.GetNotifyStore().Cache.ShowAddDialog)
                 {
                     mFileDownload.Worker = new Thread(new ThreadStart(this.RunStartupSequence));
                     mFileDownload.Worker.IsBackground = true;
@@ -132,7 +132,7 @@ namespace App.Settings
                     btnOk_Click(null, null);
                 }
                 // This is reached on all three branches unless something above throws.
-                mMainForm.GetTrayIconObject().ႳႨ(mFileDownload);
+                mMainForm.GetStatusStore().RefreshItem(mFileDownload);
             }
             catch (Exception)
             {
@@ -143,22 +143,22 @@ namespace App.Settings
         {
             // ShowProgress can be reached from the delay thread, so the dialog is created on the
             // main form's thread.
-            mMainForm.Invoke(new Action<MainForm2>(ShowProgressThread), new object[] { mMainForm });
+            mMainForm.Invoke(new Action<MainForm>(ShowProgressThread), new object[] { mMainForm });
         }
 
-        private void ShowProgressThread(MainForm2 form)
+        private void ShowProgressThread(MainForm form)
         {
             ProgressDialog dialog;
             // An existing progress dialog stored on the item is reused, so each download keeps at
             // most one. It is stored back below.
-            if (mFileDownload.Connection != null)
-                dialog = mFileDownload.Connection;
+            if (mFileDownload.WorkQueue != null)
+                dialog = mFileDownload.WorkQueue;
             else
                 dialog = new ProgressDialog(form, mFileDownload);
             dialog.Show();
             dialog.BringToFront();
             dialog.Activate();
-            mFileDownload.Connection = dialog;
+            mFileDownload.WorkQueue = dialog;
         }
 
         protected void RunStartupSequence()
@@ -176,14 +176,14 @@ namespace App.Settings
 
         private bool IsFinished()
         {
-            return mFileDownload.Status == DownloadItem.DownloadStatus.Folder
-                || mFileDownload.Status == DownloadItem.DownloadStatus.Completed;
+            return mFileDownload.State == DownloadItem.DownloadState.Paused
+                || mFileDownload.State == DownloadItem.DownloadState.Queued;
         }
 
         protected void ApplyPendingChanges()
         {
             // Priority 0 with the flag set, and finished items, are left untouched.
-            if (mFileDownload.Priority == 0 && mMainForm.GetSettingsObject().ky.Ⴍ)
+            if (mFileDownload.Priority == 0 && mMainForm.GetNotifyStore().Cache.ShowAddDialog)
                 return;
             if (IsFinished())
                 return;
@@ -201,7 +201,7 @@ namespace App.Settings
         /// </summary>
         public static void RunModalEditor(Form owner, DownloadItem item, bool existing, ref EditorOptions options)
         {
-            Form form = new SettingsForm(owner, item, existing, ref options);
+            Form form = new ExportDialog(owner, item, existing, ref options);
             form.Show();
             form.BringToFront();
             form.Activate();
@@ -214,10 +214,10 @@ namespace App.Settings
         /// Returning false tells ApplyEditChanges to stop. A match from the first lookup replaces
         /// item and clears isNew, so the caller skips connecting.
         /// </summary>
-        public static bool TryEditProfile(MainForm2 mainForm, Form owner, ref DownloadItem item, ref bool isNew)
+        public static bool TryEditProfile(MainForm mainForm, Form owner, ref DownloadItem item, ref bool isNew)
         {
             isNew = true;
-            object existing = mainForm.ႠႠႰ().Ⴅ(item.Title, (string)null, false);
+            object existing = mainForm.GetSettingsStore().FindItem(item.Name, (string)null, false);
             if (existing is DownloadItem)
             {
                 item = (DownloadItem)existing;
@@ -225,17 +225,17 @@ namespace App.Settings
                 return true;
             }
 
-            existing = mainForm.ႠႠႰ().Ⴅ(item.Title, (string)null, true);
+            existing = mainForm.GetSettingsStore().FindItem(item.Name, (string)null, true);
             if (existing is DownloadItem)
             {
                 DownloadItem found = (DownloadItem)existing;
-                if (!ႣႣ.ႰႼ.Ⴄ<string>(found.Category, 973, 'Ϊ'))
+                if (!ႣႣ.ႰႼ.Ⴄ<string>(found.Group, 973, 'Ϊ'))
                 {
                     DownloadMenuForm.ApplyItemDefaults(found, mainForm);
                     return true;
                 }
-                string oldCategory = found.Category;
-                string oldSource = found.Source;
+                string oldCategory = found.Group;
+                string oldSource = found.Owner;
                 EditorOptions foundOptions = new EditorOptions();
                 // The editor works on the found item itself. Its Category and Source are copied
                 // into item only when IsEnabled ends false, and they are then put back on found
@@ -243,28 +243,28 @@ namespace App.Settings
                 RunModalEditor(owner, found, true, ref foundOptions);
                 if (!foundOptions.IsEnabled)
                 {
-                    item.Category = found.Category;
-                    item.Source = found.Source;
+                    item.Group = found.Group;
+                    item.Owner = found.Owner;
                 }
-                found.Category = oldCategory;
-                found.Source = oldSource;
+                found.Group = oldCategory;
+                found.Owner = oldSource;
                 if (foundOptions.IsEnabled)
                     return false;
             }
 
             // A dialog that leaves IsEnabled at its default true makes this method return false.
-            bool duplicate = mainForm.ႠႠႰ().Ⴅ((string)null, item.Source, false) != null;
-            if (!duplicate && !ႣႣ.ႰႼ.Ⴄ<string>(item.Category, 619, 'Ȍ'))
+            bool duplicate = mainForm.GetSettingsStore().FindItem((string)null, item.Owner, false) != null;
+            if (!duplicate && !ႣႣ.ႰႼ.Ⴄ<string>(item.Group, 619, 'Ȍ'))
             {
                 EditorOptions options = new EditorOptions();
                 RunModalEditor(owner, item, false, ref options);
                 if (options.IsEnabled)
                     return false;
             }
-            // ProcessDownloadFile may rewrite item.Source and item.Category through the ref
+            // ProcessDownloadFile may rewrite item.Owner and item.Group through the ref
             // arguments.
             if (duplicate)
-                mainForm.ProcessDownloadFile(item.Title, ref item.Source, ref item.Category);
+                mainForm.ResolvePath(item.Name, ref item.Owner, ref item.Group);
             return true;
         }
 
@@ -273,72 +273,72 @@ namespace App.Settings
             return SourceKind.Default;
         }
 
-        public static string BuildDisplayPath(DownloadItem item, SourceKind kind, MainForm2 mainForm)
+        public static string BuildDisplayPath(DownloadItem item, SourceKind kind, MainForm mainForm)
         {
             string name = null;
             if (kind == SourceKind.Alternate)
-                name = item.Author + StringTable.DecodeString(typeof(ShellFileInfo.ShellFileInfoFlags), 3, 606652601, 9);
+                name = item.Creator + StringTable.DecodeString(typeof(ShellFileInfo.ShellFileInfoFlags), 3, 606652601, 9);
             if (name != null)
                 return UriPathHelper.SanitizeFileName(name, '-');
-            return UriPathHelper.NormalizeLeading(item.Title, '/');
+            return UriPathHelper.NormalizeLeading(item.Name, '/');
         }
 
-        public static bool ApplyEditChanges(MainForm2 mainForm, Form owner, ref DownloadItem item, ref bool connected, ref bool isNew, ref bool startNow, ref RequestExecutor.RequestState requestState)
+        public static bool ApplyEditChanges(MainForm mainForm, Form owner, ref DownloadItem item, ref bool connected, ref bool isNew, ref bool startNow, ref HttpHelper.RequestContext requestState)
         {
-            item.Title = ControlText.Ⴈ(item.Title);
+            item.Name = ControlText.Ⴈ(item.Name);
             string newSource = null;
             bool result = true;
 
             string localFile = null;
             // A Source containing ':' is kept as localFile. Source is cleared first so that ႰႷ
             // receives null as its first argument.
-            if (item.Source != null && item.Source.IndexOf(':') != -1)
-                localFile = item.Source;
+            if (item.Owner != null && item.Owner.IndexOf(':') != -1)
+                localFile = item.Owner;
             if (localFile != null)
             {
-                item.Source = null;
-                item.Source = ContextTypes.ႰႷ(item.Source, localFile, ref item.Alias, ref item.Thumbnail);
+                item.Owner = null;
+                item.Owner = ContextTypes.ႰႷ(item.Owner, localFile, ref item.Caption, ref item.Icon);
                 if (ContextTypes.ႰႣ(localFile))
-                    newSource = item.Source;
+                    newSource = item.Owner;
             }
             FileDownloader.Ⴗ(item, mainForm);
-            bool hasInfo = TransferTask.Ⴍ(mainForm, item);
-            SourceKind kind = ParseSourceKind(item.Title);
+            bool hasInfo = DownloadWorker2.CanDownload(mainForm, item);
+            SourceKind kind = ParseSourceKind(item.Name);
             // newSource is put back and Ⴗ rerun with it.
             if (!string.IsNullOrEmpty(newSource))
             {
-                item.Source = newSource;
+                item.Owner = newSource;
                 FileDownloader.Ⴗ(item, mainForm);
             }
 
-            item.Title = ControlText.Ⴈ(item.Title);
+            item.Name = ControlText.Ⴈ(item.Name);
             // With no info and no newSource, Source is dropped so the block below rebuilds it from
             // Title.
             if (!hasInfo && string.IsNullOrEmpty(newSource))
-                item.Source = null;
-            if (item.Source == null || item.Source == UrlFetchForm.DecodeString(6, 1848154107, 6))
+                item.Owner = null;
+            if (item.Owner == null || item.Owner == UrlFetchForm.DecodeString(6, 1848154107, 6))
             {
-                item.Source = BuildDisplayPath(item, kind, mainForm);
-                item.Source = ContextTypes.ႰႷ(item.Source, localFile, ref item.Alias, ref item.Thumbnail);
+                item.Owner = BuildDisplayPath(item, kind, mainForm);
+                item.Owner = ContextTypes.ႰႷ(item.Owner, localFile, ref item.Caption, ref item.Icon);
             }
 
-            RegistryEntryStore.RegistryEntry entry = mainForm.GetSettingsObject().Ⴃ.FindEntry(item.Title) as RegistryEntryStore.RegistryEntry;
+            EntryRegistry.RegistryEntry entry = mainForm.GetNotifyStore().Dispatcher.FindEntry(item.Name) as EntryRegistry.RegistryEntry;
             if (entry != null)
             {
                 if (entry.Kind != null && entry.Kind != UrlFetchForm.DecodeString(7, 1848154106, 0))
-                    item.Category = string.Concat(entry.Kind, TimedWebClient.DecodeString(26, 183009255, 1), item.Source);
+                    item.Group = string.Concat(entry.Kind, TimedWebClient.DecodeString(26, 183009255, 1), item.Owner);
                 if (entry.Path != null && entry.Path != UrlFetchForm.DecodeString(6, 1848154107, 11))
                 {
-                    item.IsLocked = true;
-                    item.Tag = entry.Path;
-                    item.Description = entry.Value;
+                    item.IsResumable = true;
+                    item.Publisher = entry.Path;
+                    item.Source = entry.Value;
                 }
             }
 
             // newSource is reapplied once more before the duplicate check, so TryEditProfile sees
             // it.
             if (!string.IsNullOrEmpty(newSource))
-                item.Source = newSource;
+                item.Owner = newSource;
             FileDownloader.Ⴗ(item, mainForm);
             result = TryEditProfile(mainForm, owner, ref item, ref isNew);
             if (!result)
@@ -347,43 +347,43 @@ namespace App.Settings
             if (!isNew)
                 return true;
 
-            item.Status = DownloadItem.DownloadStatus.Ⴃ;
+            item.State = DownloadItem.DownloadState.Idle;
             // These values are snapshots taken before ConnectWithState, which receives the item
             // and may change it.
-            string oldTitle = item.Title;
-            string oldSource = item.Source;
-            string oldCategory = item.Category;
+            string oldTitle = item.Name;
+            string oldSource = item.Owner;
+            string oldCategory = item.Group;
             if (!hasInfo)
                 connected = FileDownloader.ConnectWithState(item, mainForm, false, ref startNow, false, ref requestState);
 
             // When connecting changed Title and there was no local source, the old Source no
             // longer fits and is cleared.
-            if (newSource == null && oldTitle != item.Title)
+            if (newSource == null && oldTitle != item.Name)
             {
-                item.Source = null;
+                item.Owner = null;
             }
             else if (!string.IsNullOrEmpty(newSource) || kind != SourceKind.Default)
             {
-                item.Source = oldSource;
-                item.Category = oldCategory;
+                item.Owner = oldSource;
+                item.Group = oldCategory;
             }
-            item.Source = UriPathHelper.ConvertPathSegment(item.Category, Path.DirectorySeparatorChar, false);
+            item.Owner = UriPathHelper.ConvertPathSegment(item.Group, Path.DirectorySeparatorChar, false);
             return result;
         }
 
         private void FillFromItem()
         {
             this.Text = Shared.LookupString(1132628878, null, 2);
-            AppSettings category = ProgramList.FindEntry(mFileDownload.Title, mCategories) as AppSettings;
+            AppSettings category = ProgramList.FindEntry(mFileDownload.Name, mCategories) as AppSettings;
             cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 7, 1524088299, null) : category.DataFolder;
-            txtUrl.Text = mFileDownload.Title;
-            txtFileName.Text = mFileDownload.Category;
-            txtDescription.Text = mFileDownload.Author;
+            txtUrl.Text = mFileDownload.Name;
+            txtFileName.Text = mFileDownload.Group;
+            txtDescription.Text = mFileDownload.Creator;
             try
             {
                 // The icon comes from Title here and from Source in BindLabels. A failed lookup
                 // keeps the previous image.
-                pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Title, false);
+                pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Name, false);
             }
             catch (Exception) { }
             this.Refresh();
@@ -399,7 +399,7 @@ namespace App.Settings
             // may replace mFileDownload with an existing item and clear mNewItem.
             mOptions.IsEnabled = ApplyEditChanges(mMainForm, this, ref mFileDownload, ref mConnected, ref mNewItem, ref mStartNow, ref mRequestState);
             // Later and Queue stop the item, so they are disabled while it runs.
-            if (mFileDownload.IsRunning)
+            if (mFileDownload.IsStopping)
             {
                 btnLater.Enabled = false;
                 btnQueue.Enabled = false;
@@ -415,15 +415,15 @@ namespace App.Settings
         {
             try
             {
-                SetTitle(mFileDownload.Source);
+                SetTitle(mFileDownload.Owner);
                 lblFileSize.Text = mFileDownload.GetSizeText();
-                txtUrl.Text = mFileDownload.Title;
-                txtFileName.Text = mFileDownload.Category;
-                AppSettings category = ProgramList.FindEntry(mFileDownload.Source, mCategories) as AppSettings;
+                txtUrl.Text = mFileDownload.Name;
+                txtFileName.Text = mFileDownload.Group;
+                AppSettings category = ProgramList.FindEntry(mFileDownload.Owner, mCategories) as AppSettings;
                 cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 1, 1524088301, null) : category.DataFolder;
                 try
                 {
-                    pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Source, false);
+                    pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Owner, false);
                 }
                 catch (Exception) { }
             }
@@ -432,7 +432,7 @@ namespace App.Settings
 
         private void StopItem()
         {
-            mFileDownload.Stop();
+            mFileDownload.StopWorker();
         }
 
         private void FillCategories()
@@ -461,10 +461,10 @@ namespace App.Settings
             string fileName = null;
             // A Source without ':' is a bare file name and is kept. Otherwise the name comes from
             // Title.
-            if (mFileDownload.Source != null && mFileDownload.Source.IndexOf(':') == -1)
-                fileName = mFileDownload.Source;
+            if (mFileDownload.Owner != null && mFileDownload.Owner.IndexOf(':') == -1)
+                fileName = mFileDownload.Owner;
             if (fileName == null)
-                fileName = UriPathHelper.NormalizeLeading(mFileDownload.Title, '/');
+                fileName = UriPathHelper.NormalizeLeading(mFileDownload.Name, '/');
 
             AppSettings selected = null;
             string folder;
@@ -475,15 +475,15 @@ namespace App.Settings
             }
             else
             {
-                folder = mMainForm.GetSettingsObject().Ⴐ.mu;
+                folder = mMainForm.GetNotifyStore().Loader.CustomPath;
             }
             // The result is the folder, the separator and the file name. It becomes the item's
             // Category, which this dialog shows as the file name.
             txtFileName.Text = string.Concat(folder, TimedWebClient.DecodeString(6, 183009251, 5), fileName);
             // Rating is copied only when a real category is selected.
             if (selected != null)
-                mFileDownload.Rating = selected.Level;
-            mFileDownload.Category = txtFileName.Text;
+                mFileDownload.Rank = selected.Level;
+            mFileDownload.Group = txtFileName.Text;
         }
 
         private void CancelThreadStart()
@@ -492,11 +492,11 @@ namespace App.Settings
             {
                 try
                 {
-                    RequestExecutor.RequestState.Reset(mRequestState);
-                    if (mFileDownload.Reader != null)
-                        mFileDownload.Reader.ႠႭ();
-                    mFileDownload.ClearState();
-                    mFileDownload.DeleteRegistryEntry();
+                    HttpHelper.RequestContext.Abort(mRequestState);
+                    if (mFileDownload.Connection != null)
+                        mFileDownload.Connection.RunAndCollect(true);
+                    mFileDownload.ResetAll();
+                    mFileDownload.DeleteRegistryKeys();
                 }
                 catch (Exception) { }
             }
@@ -507,7 +507,7 @@ namespace App.Settings
             }
         }
 
-        private void FireCancelThread(MainForm2 form)
+        private void FireCancelThread(MainForm form)
         {
             try
             {
@@ -522,7 +522,7 @@ namespace App.Settings
         private void btnClose_Click(object sender, System.EventArgs e)
         {
             // Cleanup runs on its own thread, and the dialog closes without waiting for it.
-            mMainForm.Invoke(new Action<MainForm2>(FireCancelThread), new object[] { mMainForm });
+            mMainForm.Invoke(new Action<MainForm>(FireCancelThread), new object[] { mMainForm });
             DialogResult = DialogResult.Cancel;
             Close();
         }
@@ -531,39 +531,39 @@ namespace App.Settings
         {
             // Source is recomputed only when Ⴃ changes the length of Category. A change of the
             // same length leaves Source as it was.
-            int length = item.Category.Length;
-            TransferTask.Ⴃ(ref item.Category);
-            if (item.Category.Length != length)
-                item.Source = UriPathHelper.NormalizeLeading(item.Category, '\\');
+            int length = item.Group.Length;
+            DownloadWorker2.MakeUniqueFileName(ref item.Group);
+            if (item.Group.Length != length)
+                item.Owner = UriPathHelper.NormalizeLeading(item.Group, '\\');
         }
 
         public void CaptureInputs()
         {
             // The text boxes are copied back only when the flag is set. Created is always stamped.
-            if (mMainForm.GetSettingsObject().ky.Ⴍ)
+            if (mMainForm.GetNotifyStore().Cache.ShowAddDialog)
             {
-                mFileDownload.Category = txtFileName.Text;
+                mFileDownload.Group = txtFileName.Text;
                 UpdateFileName(mFileDownload);
                 if (txtDescription.Text != UrlFetchForm.DecodeString(4, 1848154105, 0))
-                    mFileDownload.Author = txtDescription.Text;
+                    mFileDownload.Creator = txtDescription.Text;
             }
-            mFileDownload.Created = DateTime.Now;
+            mFileDownload.StartTime = DateTime.Now;
         }
 
-        protected void SaveDocument(DownloadItem.DownloadStatus status)
+        protected void SaveDocument(DownloadItem.DownloadState status)
         {
             // New items are added and announced to the tray icon. Existing items are only updated.
             // The list reloads in both cases.
             if (mNewItem)
             {
-                mMainForm.ႠႠႰ().Ⴄ(status, mFileDownload);
-                mMainForm.GetTrayIconObject().ႭႠ(mFileDownload);
+                mMainForm.GetSettingsStore().AddToState(status, mFileDownload);
+                mMainForm.GetStatusStore().AddItem(mFileDownload);
             }
             else
             {
-                mMainForm.ႠႠႰ().Ⴐ(mFileDownload, status);
+                mMainForm.GetSettingsStore().Transition(mFileDownload, status);
             }
-            mMainForm.ReloadDownloads();
+            mMainForm.RefreshDisplay();
         }
 
         /// <summary>
@@ -572,16 +572,16 @@ namespace App.Settings
         /// </summary>
         public void OnOkClicked(object sender, System.EventArgs e)
         {
-            if (mFileDownload.Reader != null)
-                mFileDownload.Reader.ႠႭ();
+            if (mFileDownload.Connection != null)
+                mFileDownload.Connection.RunAndCollect(true);
             StopItem();
             CaptureInputs();
-            SaveDocument(DownloadItem.DownloadStatus.Archive);
-            mFileDownload.WriteFields();
-            if (mFileDownload.Reader != null && mFileDownload.Reader.ႠႥ())
+            SaveDocument(DownloadItem.DownloadState.Failed);
+            mFileDownload.SaveFields();
+            if (mFileDownload.Connection != null && mFileDownload.Connection.HasUnfinishedParts())
             {
                 bool stopped = false;
-                mFileDownload.Reader.Ⴅ((FileDownloader)null, ref stopped);
+                mFileDownload.Connection.HandlePart((FileDownloader)null, ref stopped);
             }
             DialogResult = DialogResult.OK;
             Close();
@@ -593,9 +593,9 @@ namespace App.Settings
             bool finished = IsFinished();
             CaptureInputs();
             // canStart is computed before SaveDocument runs.
-            bool canStart = mMainForm.ႠႠႰ().Ⴀ((DownloadItem.DownloadStatus)3) < mMainForm.GetSettingsObject().kw.Ⴈ;
-            SaveDocument(mFileDownload.Status != DownloadItem.DownloadStatus.Failed ? DownloadItem.DownloadStatus.Completed : DownloadItem.DownloadStatus.Failed);
-            mFileDownload.WriteFields();
+            bool canStart = mMainForm.GetSettingsStore().CountInState((DownloadItem.DownloadState)3) < mMainForm.GetNotifyStore().Scheduler.MaxDownloads;
+            SaveDocument(mFileDownload.State != DownloadItem.DownloadState.Cancelled ? DownloadItem.DownloadState.Queued : DownloadItem.DownloadState.Cancelled);
+            mFileDownload.SaveFields();
 
             // When not connected, the form is hidden rather than closed, and mStartNow stays
             // false.
@@ -607,23 +607,23 @@ namespace App.Settings
                 return;
             }
 
-            if (mFileDownload.Status == DownloadItem.DownloadStatus.Active
-                || (mFileDownload.Reader != null && mFileDownload.Reader.ႠႥ()))
+            if (mFileDownload.State == DownloadItem.DownloadState.Stopped
+                || (mFileDownload.Connection != null && mFileDownload.Connection.HasUnfinishedParts()))
             {
                 bool stopped = false;
-                mFileDownload.Reader.Ⴅ((FileDownloader)null, ref stopped);
+                mFileDownload.Connection.HandlePart((FileDownloader)null, ref stopped);
             }
-            else if (canStart || (mFileDownload.IsRunning && m_bResume))
+            else if (canStart || (mFileDownload.IsStopping && m_bResume))
             {
                 // Only an unfinished item under the canStart condition goes through CanCancelItem.
                 // Every other item is set to status 3 directly.
                 if (canStart && !finished)
                     DownloadMenuForm.CanCancelItem(mFileDownload, mMainForm);
                 else
-                    mMainForm.ႠႠႰ().Ⴐ(mFileDownload, (DownloadItem.DownloadStatus)3);
-                if (mMainForm.GetSettingsObject().ky.Ⴈ)
+                    mMainForm.GetSettingsStore().Transition(mFileDownload, (DownloadItem.DownloadState)3);
+                if (mMainForm.GetNotifyStore().Cache.ShowDetailsOnStart)
                     ShowProgress();
-                mMainForm.ReloadDownloads();
+                mMainForm.RefreshDisplay();
             }
             mStartNow = true;
             DialogResult = DialogResult.OK;
@@ -633,7 +633,7 @@ namespace App.Settings
         public static SaveFileDialog CreateSaveDialog(DownloadItem item)
         {
             SaveFileDialog dialog = new SaveFileDialog();
-            dialog.FileName = item.Category;
+            dialog.FileName = item.Group;
             dialog.Title = ToolBarController.DecodeString(0, 1264503021, typeof(ContextTypes.ContextTypeA));
             return dialog;
         }
@@ -646,12 +646,12 @@ namespace App.Settings
 
             txtFileName.Text = dialog.FileName;
             // Category holds the full chosen path, and Source holds the name derived from it.
-            mFileDownload.Category = dialog.FileName;
-            mFileDownload.Source = UriPathHelper.NormalizeLeading(dialog.FileName, '\\');
-            SetTitle(mFileDownload.Source);
+            mFileDownload.Group = dialog.FileName;
+            mFileDownload.Owner = UriPathHelper.NormalizeLeading(dialog.FileName, '\\');
+            SetTitle(mFileDownload.Owner);
             // The chosen folder becomes the new default only when this setting is on. It goes to
             // the selected category, or to the global default when none is selected.
-            if (!mMainForm.GetSettingsObject().Ⴐ.mv)
+            if (!mMainForm.GetNotifyStore().Loader.IsEnabled)
                 return;
 
             AppSettings category = GetSelectedItem();
@@ -659,13 +659,13 @@ namespace App.Settings
             if (category != null)
                 category.DefaultName = folder;
             else
-                mMainForm.GetSettingsObject().Ⴐ.mu = folder;
+                mMainForm.GetNotifyStore().Loader.CustomPath = folder;
         }
 
         private void btnQueue_Click(object sender, System.EventArgs e)
         {
             // IsPending is set before the shared path so that it is saved with the item.
-            mFileDownload.IsPending = true;
+            mFileDownload.IsVerified = true;
             OnOkClicked(null, null);
         }
 
@@ -677,7 +677,7 @@ namespace App.Settings
 
         private void btnNewCategory_Click(object sender, System.EventArgs e)
         {
-            mMainForm.ႠႠႣ().ႠႤ.Ⴀ((Form)this);
+            mMainForm.GetImageStore().treeActions.ShowCategoryDialog(this);
             FillCategories();
             // This selects the last entry. That fires SelectedIndexChanged, which rebuilds the
             // file name.
@@ -709,6 +709,15 @@ namespace App.Settings
 
             public EditorOptions()
             {
+            }
+
+            internal static object GetListItem<T0>(T0 list, int index, int key1, int key2) where T0 : System.Collections.ArrayList
+            {
+                if ((key1 ^ key2) != 42)
+                {
+                    return null;
+                }
+                return list[index];
             }
 
             internal static void SetMaximum<T0>(T0 control, decimal value, char key1, char key2) where T0 : NumericUpDown

@@ -4,6 +4,8 @@ namespace App.Settings {
     using Microsoft.Win32;
 
     public class ProgramList {
+        internal static string DecodeString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+
         protected ArrayList entries;
 
         public ArrayList Entries =>
@@ -36,11 +38,11 @@ namespace App.Settings {
             }
         }
 
-        public static ProgramList ReadInstalled(MainForm2 form) {
+        public static ProgramList Open(MainForm form) {
             ProgramList list = null;
             // The subkey names come back in registry order. Passing each one through AddEntry puts
             // the list back into level order.
-            RegistryKey key = MainForm2.RegistryRoot.CreateSubKey(StringTable.DecodeString(typeof(ProgramList), 4, 606650437, 3));
+            RegistryKey key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ProgramList), 4, 606650437, 3));
             string[] names = key.GetSubKeyNames();
             if (names.Length > 0) {
                 list = new ProgramList();
@@ -58,34 +60,34 @@ namespace App.Settings {
             }
             // This registry value works as a one-time marker. Existing downloads get a rating only
             // while it is missing, and it is set once the pass has run.
-            if (MainForm2.RegistryRoot.GetValue(StringLookup.DecodeString(null, 4, 1524084941, null)) == null) {
-                ArrayList items = form.GetDownloadList().GetItems();
+            if (MainForm.RunKeyUser.GetValue(StringLookup.DecodeString(null, 4, 1524084941, null)) == null) {
+                ArrayList items = form.GetSettingsStore().GetAllItems();
                 if (items != null) {
                     foreach (DownloadItem item in items) {
                         // Entries are in level order, so the first match is the lowest level whose
                         // tags fit the title.
                         foreach (AppSettings settings in list.entries) {
-                            if (MatchesKey(item.Title, settings)) {
-                                item.Rating = settings.Level;
+                            if (MatchesKey(item.Name, settings)) {
+                                item.Rank = settings.Level;
                                 break;
                             }
                         }
                     }
                 }
-                MainForm2.RegistryRoot.SetValue(StringLookup.DecodeString(null, 8, 1524084929, null), 1);
+                MainForm.RunKeyUser.SetValue(StringLookup.DecodeString(null, 8, 1524084929, null), 1);
             }
             key.Close();
             return list;
         }
 
-        public void ReleaseItems() {
+        public void Save() {
             try {
                 // Errors are ignored so that a missing key does not stop the save. Clearing first
                 // means only what the entries write afterwards stays under the key.
-                MainForm2.RegistryRoot.DeleteSubKeyTree(StringTable.DecodeString(typeof(KeyHolderC), 7, 606650438, 18));
+                MainForm.RunKeyUser.DeleteSubKeyTree(StringTable.DecodeString(typeof(KeyHolderC), 7, 606650438, 18));
             } catch {
             }
-            RegistryKey key = MainForm2.RegistryRoot.CreateSubKey(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3));
+            RegistryKey key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3));
             foreach (AppSettings settings in this.Entries) {
                 settings.SaveSettings();
             }
@@ -184,7 +186,7 @@ namespace App.Settings {
             tags[6] = Shared.LookupString(1132627856, null, 3);
             tags[7] = ExceptionMessages.DecodeString(4L, 315535508, 3);
             tags[8] = StringLookup.DecodeString(null, 4, 1524084952, null);
-            tags[9] = ToolBarController.DecodeString(5, 1264504060, typeof(FileListView.ItemSorter.SortKind));
+            tags[9] = ToolBarController.DecodeString(5, 1264504060, typeof(ItemBrowser.ItemSorter.SortKey));
             tags[10] = UrlFetchForm.DecodeString(2, 1848155551, 7);
             tags[11] = TimedWebClient.DecodeString(10, 183006089, 3);
             tags[12] = SettingsControl.DecryptString(1, 645183255, '<');
@@ -193,7 +195,7 @@ namespace App.Settings {
             // The default name is the base path, a separator and the category's data folder. The
             // other categories build theirs the same way.
             settings.DefaultName = path + TimedWebClient.DecodeString(3, 183009248, 6) + settings.DataFolder;
-            settings.Mode = FolderTreeControl.DisplayMode.Application;
+            settings.Mode = FileTreePanel.DisplayMode.Application;
             return settings;
         }
 
@@ -209,7 +211,7 @@ namespace App.Settings {
             tags[5] = SettingsControl.DecryptString(0, 645183214, 'Ô');
             settings.Tags = tags;
             settings.DefaultName = path + TimedWebClient.DecodeString(9, 183009251, 5) + settings.DataFolder;
-            settings.Mode = FolderTreeControl.DisplayMode.Component;
+            settings.Mode = FileTreePanel.DisplayMode.Component;
             return settings;
         }
 
@@ -235,7 +237,7 @@ namespace App.Settings {
             // lists used by IsSystemEntry.
             settings.Tags = GetExcludedNames();
             settings.DefaultName = path + TimedWebClient.DecodeString(20, 183009249, 7) + settings.DataFolder;
-            settings.Mode = FolderTreeControl.DisplayMode.Tool;
+            settings.Mode = FileTreePanel.DisplayMode.Tool;
             return settings;
         }
 
@@ -252,7 +254,7 @@ namespace App.Settings {
             // These are the same strings IsIgnoredPath checks, held here in a separate copy.
             settings.Tags = GetSearchPaths();
             settings.DefaultName = path + TimedWebClient.DecodeString(23, 183009249, 7) + settings.DataFolder;
-            settings.Mode = FolderTreeControl.DisplayMode.Service;
+            settings.Mode = FileTreePanel.DisplayMode.Service;
             return settings;
         }
 
@@ -294,7 +296,7 @@ namespace App.Settings {
             // These are the same strings IsSystemEntry checks first, held here in a separate copy.
             settings.Tags = GetUninstallKeyNames();
             settings.DefaultName = path + TimedWebClient.DecodeString(10, 183009255, 1) + settings.DataFolder;
-            settings.Mode = FolderTreeControl.DisplayMode.Update;
+            settings.Mode = FileTreePanel.DisplayMode.Update;
             return settings;
         }
     }

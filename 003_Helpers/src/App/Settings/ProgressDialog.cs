@@ -14,6 +14,12 @@ namespace App.Settings
 	/// </summary>
 	public class ProgressDialog : System.Windows.Forms.Form
 	{
+		// The program's callers (the old DetailsForm) use this name for UpdateControls.
+		public static void ႤႨ(object target, CheckBox checkBox, DownloadItem item)
+		{
+			UpdateControls(target, checkBox, item);
+		}
+
 		#region Declarations
 
 		public const string PauseText = "Pause";
@@ -42,8 +48,8 @@ namespace App.Settings
 		internal System.Windows.Forms.TextBox nameTextBox;
 		internal ConnectionForm commandHandler;
 		internal DownloadPresenter progressTracker;
-		internal ChartPanel detailsView;
-		private MainForm2 mainForm;
+		internal ChartControl detailsView;
+		private MainForm mainForm;
 		private System.Windows.Forms.Panel listPanel;
 		private System.Windows.Forms.Label listLabel;
 		public System.Windows.Forms.ListView itemsListView;
@@ -69,7 +75,7 @@ namespace App.Settings
 			internal System.Windows.Forms.TextBox InputBox;
 			internal System.ComponentModel.Container Components;
 			internal DownloadItem Item;
-			internal MainForm2 Owner;
+			internal MainForm Owner;
 			internal System.Windows.Forms.Label HintLabel;
 			internal ProgramList Programs;
 			internal System.Windows.Forms.Button HelpButton;
@@ -88,7 +94,7 @@ namespace App.Settings
 			OptionsPanel.EnsureResolverHooked();
 		}
 
-		public ProgressDialog(MainForm2 mainForm, DownloadItem item)
+		public ProgressDialog(MainForm mainForm, DownloadItem item)
 		{
 			// The bundle must exist before InitializeComponent, which stores several labels and a
 			// column in it, and the item must be set before AddDetailsView reads it back.
@@ -103,7 +109,7 @@ namespace App.Settings
 			UpdateControls(this.pauseButton, this.verifyCheckBox, item);
 			this.ActiveControl = this.finishButton;
 
-			item.Persist();
+			item.SaveItem();
 
 			// Runs after InitializeComponent because it subscribes to buttons created there.
 			WireEvents();
@@ -149,21 +155,21 @@ namespace App.Settings
 
 			// For system entries an idle download stays enabled only once some bytes exist; the
 			// early return skips the final enable rule.
-			if (ProgramList.IsSystemEntry(item.Source))
+			if (ProgramList.IsSystemEntry(item.Owner))
 			{
 				string text = RegistryBackup.LookupString(2036989380, 'Ë', 8, typeof(IConfigHost));
-				if (item.Status != DownloadItem.DownloadStatus.Active)
+				if (item.State != DownloadItem.DownloadState.Stopped)
 				{
 					string idleText = StringTable.DecodeString(typeof(FormActions), 7, 606654155, 12);
 					if (menuItem != null)
 					{
 						menuItem.Text = idleText;
-						menuItem.Enabled = (item.ByteCount > 0);
+						menuItem.Enabled = (item.Size > 0);
 					}
 					else
 					{
 						control.Text = idleText;
-						control.Enabled = (item.ByteCount > 0);
+						control.Enabled = (item.Size > 0);
 					}
 				}
 				else if (menuItem != null)
@@ -184,7 +190,7 @@ namespace App.Settings
 				return;
 			}
 
-			if (ProgramList.IsIgnoredPath(item.Source))
+			if (ProgramList.IsIgnoredPath(item.Owner))
 			{
 				string caption = ToolBarController.DecodeString(2, 1264502076, typeof(MainForm.PassMode));
 				if (menuItem != null)
@@ -212,7 +218,7 @@ namespace App.Settings
 			}
 
 			// Outside system entries the target is enabled only while the download is active.
-			bool active = item.Status == DownloadItem.DownloadStatus.Active;
+			bool active = item.State == DownloadItem.DownloadState.Stopped;
 
 			if (menuItem != null)
 				menuItem.Enabled = active;
@@ -234,34 +240,34 @@ namespace App.Settings
 		/// Reuses the dialog stored on the item; if showing it throws, a fresh dialog replaces it
 		/// and is shown instead.
 		/// </summary>
-		public static void ShowProgressDialog(DownloadItem item, MainForm2 mainForm)
+		public static void ShowProgressDialog(DownloadItem item, MainForm mainForm)
 		{
-			if (item.Connection == null)
+			if (item.WorkQueue == null)
 			{
-				item.Connection = new ProgressDialog(mainForm, item);
+				item.WorkQueue = new ProgressDialog(mainForm, item);
 			}
 			try
 			{
-				item.Connection.Show();
+				item.WorkQueue.Show();
 			}
 			catch
 			{
-				item.Connection = new ProgressDialog(mainForm, item);
-				item.Connection.Show();
+				item.WorkQueue = new ProgressDialog(mainForm, item);
+				item.WorkQueue.Show();
 			}
 			// The tracker is started again only when the item has no reader.
-			if (item.Reader == null)
+			if (item.Connection == null)
 			{
-				item.Connection.progressTracker.Execute();
+				item.WorkQueue.progressTracker.Execute();
 			}
-			UpdateControls(item.Connection.pauseButton, item.Connection.verifyCheckBox, item);
-			item.Connection.Activate();
-			item.Connection.BringToFront();
+			UpdateControls(item.WorkQueue.pauseButton, item.WorkQueue.verifyCheckBox, item);
+			item.WorkQueue.Activate();
+			item.WorkQueue.BringToFront();
 		}
 
 		private void AddDetailsView()
 		{
-			this.detailsView = new ChartPanel(controls.MainForm);
+			this.detailsView = new ChartControl(controls.MainForm);
 
 			this.listPanel.Controls.Add(this.detailsView);
 

@@ -170,15 +170,6 @@ namespace App.Settings
             {
                 OptionsPanel.EnsureResolverHooked();
             }
-
-            internal static void SetFlatStyle<T0>(T0 button, FlatStyle style, int key1, int key2) where T0 : ButtonBase
-            {
-                if ((key1 ^ key2) != 114)
-                {
-                    return;
-                }
-                button.FlatStyle = style;
-            }
         }
     }
 }

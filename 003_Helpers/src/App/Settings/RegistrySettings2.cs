@@ -9,8 +9,21 @@ using Microsoft.Win32;
 
 namespace App.Settings
 {
-	public class RegistrySettings2
+	public partial class RegistrySettings2
 	{
+		// The program's after-download store (Helpers UiStateStore): its names for the fields
+		// below; StartupState (StateKey) is ViewMode (SettingKind).
+		public bool Enabled { get { return IsEnabled; } set { IsEnabled = value; } }
+		public bool SidebarVisible { get { return ConfirmExit; } set { ConfirmExit = value; } }
+		public bool IsFullScreen { get { return ShowLineNumbers; } set { ShowLineNumbers = value; } }
+		public bool ShowGrid { get { return WordWrap; } set { WordWrap = value; } }
+		public bool ShowRuler { get { return UseDarkTheme; } set { UseDarkTheme = value; } }
+		public bool ShowScrollbars;
+		public bool AutoStart { get { return AutoSave; } set { AutoSave = value; } }
+		public StateKey StartupState { get { return (StateKey)ViewMode; } set { ViewMode = (SettingKind)value; } }
+		public string RecentFile { get { return LastFile; } set { LastFile = value; } }
+		public string SavedLayout { get { return LastFolder; } set { LastFolder = value; } }
+
 		/// <summary>
 		/// Loading and saving use the literal, so this must stay equal to it.
 		/// </summary>
@@ -48,7 +61,7 @@ namespace App.Settings
 			// later fields keep their previous ones.
 			try
 			{
-				RegistryKey key = MainForm2.RegistryRoot;
+				RegistryKey key = MainForm.RunKeyUser;
 				this.IsEnabled = Shared.IsZero((int)key.GetValue("Position", 1));
 				ShowToolbar = Shared.IsZero((int)key.GetValue("UseExecutable", 0));
 				this.ShowStatusBar = Shared.IsZero((int)key.GetValue("CheckVersion", 0));
@@ -63,6 +76,7 @@ namespace App.Settings
 				UseDarkTheme = Shared.IsZero((int)key.GetValue("WindowPos", 0));
 				LastFolder = (string)key.GetValue("FlashGetPath", null);
 				LastFile = (string)key.GetValue("FILEPATH", SettingsControl.DecryptString(1, 645185079, 'Ì'));
+				ShowScrollbars = Shared.IsZero((int)key.GetValue("RunProgram", 0));
 			}
 			catch (System.Exception ex)
 			{
@@ -76,17 +90,18 @@ namespace App.Settings
 			// A failure part way leaves the earlier values already written.
 			try
 			{
-				MainForm2.RegistryRoot.SetValue("Position", Shared.BoolToInt(IsEnabled));
-				MainForm2.RegistryRoot.SetValue("UseExecutable", Shared.BoolToInt(ShowToolbar));
-				MainForm2.RegistryRoot.SetValue("CheckVersion", Shared.BoolToInt(this.ShowStatusBar));
-				MainForm2.RegistryRoot.SetValue("ColorScheme", Shared.BoolToInt(ConfirmExit));
-				MainForm2.RegistryRoot.SetValue("IFItmsWnd", (int)(byte)ViewMode);
-				MainForm2.RegistryRoot.SetValue("BrowserIntegration", Shared.BoolToInt(ShowLineNumbers));
-				MainForm2.RegistryRoot.SetValue("HTMLParse", Shared.BoolToInt(WordWrap));
-				MainForm2.RegistryRoot.SetValue("StartupAtLogon", Shared.BoolToInt(AutoSave));
-				MainForm2.RegistryRoot.SetValue("WindowPos", Shared.BoolToInt(UseDarkTheme));
-				Shared.SetRegistryValue(MainForm2.RegistryRoot, "FlashGetPath", LastFolder);
-				Shared.SetRegistryValue(MainForm2.RegistryRoot, "FILEPATH", LastFile);
+				MainForm.RunKeyUser.SetValue("Position", Shared.BoolToInt(IsEnabled));
+				MainForm.RunKeyUser.SetValue("UseExecutable", Shared.BoolToInt(ShowToolbar));
+				MainForm.RunKeyUser.SetValue("CheckVersion", Shared.BoolToInt(this.ShowStatusBar));
+				MainForm.RunKeyUser.SetValue("ColorScheme", Shared.BoolToInt(ConfirmExit));
+				MainForm.RunKeyUser.SetValue("IFItmsWnd", (int)(byte)ViewMode);
+				MainForm.RunKeyUser.SetValue("BrowserIntegration", Shared.BoolToInt(ShowLineNumbers));
+				MainForm.RunKeyUser.SetValue("HTMLParse", Shared.BoolToInt(WordWrap));
+				MainForm.RunKeyUser.SetValue("StartupAtLogon", Shared.BoolToInt(AutoSave));
+				MainForm.RunKeyUser.SetValue("WindowPos", Shared.BoolToInt(UseDarkTheme));
+				Shared.SetRegistryValue(MainForm.RunKeyUser, "FlashGetPath", LastFolder);
+				Shared.SetRegistryValue(MainForm.RunKeyUser, "FILEPATH", LastFile);
+				MainForm.RunKeyUser.SetValue("RunProgram", Shared.BoolToInt(ShowScrollbars));
 			}
 			catch (System.Exception ex)
 			{

@@ -9,6 +9,17 @@ namespace App.Settings
 {
     public class RequestExecutor
     {
+		// FolderBrowserControl.SetRequestHeaders, whose file is not built: a selector of 0 sets
+		// UserAgent and 1 sets Accept.
+		internal static void SetRequestHeaders<T0, T1>(T0 request, T1 value, char key, int check) where T0 : System.Net.HttpWebRequest where T1 : class
+		{
+			int selector = (check ^ key) - 20;
+			if (selector == 0)
+				request.UserAgent = (string)(object)value;
+			else if (selector == 1)
+				request.Accept = (string)(object)value;
+		}
+
 		private static MethodInfo headerAddMethod;
 
 		static RequestExecutor()
@@ -46,7 +57,7 @@ namespace App.Settings
 				// exactly nine characters yields nothing and is skipped.
 				if (!part.StartsWith(ExceptionMessages.DecodeString(4L, 315538742, 5)) || (part.Length > 9 && part[9] == '='))
 				{
-					if (part.StartsWith(StringTable.DecodeString(typeof(MainForm2.MenuAction), 0, 606651232, 22)))
+					if (part.StartsWith(StringTable.DecodeString(typeof(MainForm.MenuAction), 0, 606651232, 22)))
 					{
 						value = part.Substring(10);
 						// Drops everything up to and including the first doubled single quote. For
@@ -188,8 +199,8 @@ namespace App.Settings
 					httpRequest.Pipelined = true;
 					httpRequest.KeepAlive = true;
 					httpRequest.ProtocolVersion = new Version(1, 1);
-					FolderBrowserControl.SetRequestHeaders(httpRequest, state.Accept, 'έ', 953);
-					FolderBrowserControl.SetRequestHeaders(httpRequest, UrlFetchForm.DecodeString(6, 1848152601, 9), 'B', 87);
+					SetRequestHeaders(httpRequest, state.Accept, 'έ', 953);
+					SetRequestHeaders(httpRequest, UrlFetchForm.DecodeString(6, 1848152601, 9), 'B', 87);
 					httpRequest.Headers.Add(Shared.LookupString(1132628763, null, 8), ToolBarController.DecodeString(0, 1264502946, typeof(TextBundle)));
 					httpRequest.Headers.Add(SettingsControl.DecryptString(7, 645183733, '8'), ToolBarController.DecodeString(0, 1264502946, typeof(RegistryFlags)));
 					httpRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
@@ -221,7 +232,7 @@ namespace App.Settings
 							SetRangeHeader(httpRequest, state.RangeStart, -1L);
 						}
 					}
-					else if (!(state.Request is ConnectionInfo) && state.Request.GetType().ToString() == Shared.LookupString(1132628736, null, 4))
+					else if (!(state.Request is FtpRequest) && state.Request.GetType().ToString() == Shared.LookupString(1132628736, null, 4))
 					{
 						state.Request.GetType().InvokeMember(ConfigPanel.DecodeString(366543660, 15L, 0), BindingFlags.SetProperty, null, state.Request, new object[] { state.RangeStart });
 					}

@@ -75,7 +75,7 @@ namespace App.Settings
             // their old ones.
             try
             {
-                RegistryKey registryKey = MainForm2.RegistryRoot;
+                RegistryKey registryKey = MainForm.RunKeyUser;
                 this.StartWithWindows = Shared.IsZero((int) registryKey.GetValue("FTimeEnabled", 0));
                 this.MinimizeToTray = Shared.IsZero((int) registryKey.GetValue("FDateEnabled", 0));
                 this.CreatedAt = (DateTime) Shared.ResolveValue(registryKey.GetValue("FTime", DateTime.Now.ToString()).ToString(), Shared.Channel.Secondary, DateTime.Now);
@@ -98,7 +98,7 @@ namespace App.Settings
         {
             try
             {
-                RegistryKey registryKey = MainForm2.RegistryRoot;
+                RegistryKey registryKey = MainForm.RunKeyUser;
                 registryKey.SetValue("FTimeEnabled", Shared.BoolToInt(this.StartWithWindows));
                 registryKey.SetValue("FDateEnabled", Shared.BoolToInt(this.MinimizeToTray));
                 // Takes the date from ModifiedAt and the time of day from CreatedAt, e.g.

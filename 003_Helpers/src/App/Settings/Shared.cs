@@ -1,7 +1,63 @@
+using System;
+using Microsoft.Win32;
+
 namespace App.Settings
 {
     public partial class Shared
     {
+        /// <summary>
+        /// What ResolveValue reads: Primary a long, Secondary a DateTime.
+        /// </summary>
+        internal enum Channel
+        {
+            Primary,
+            Secondary
+        }
+
+        /// <summary>
+        /// Reads a stored DWORD flag: any value but 0 is true (BoolToInt writes 1 or 0).
+        /// </summary>
+        internal static bool IsZero(int value)
+        {
+            return value != 0;
+        }
+
+        internal static int BoolToInt(bool value)
+        {
+            return value ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Parses a stored text as a long (Primary) or a DateTime (Secondary); text that does not
+        /// parse gives the fallback, as a long on the Primary channel.
+        /// </summary>
+        internal static object ResolveValue(string text, Channel channel, object fallback)
+        {
+            try
+            {
+                return channel == Channel.Primary ? (object)long.Parse(text) : DateTime.Parse(text);
+            }
+            catch (FormatException)
+            {
+                return channel == Channel.Primary ? (object)Convert.ToInt64(fallback) : fallback;
+            }
+        }
+
+        /// <summary>
+        /// Writes the value, or deletes it when the value is null.
+        /// </summary>
+        internal static void SetRegistryValue(RegistryKey key, string name, object value)
+        {
+            if (value != null)
+            {
+                key.SetValue(name, value);
+            }
+            else
+            {
+                key.DeleteValue(name, false);
+            }
+        }
+
         internal static string LookupString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
 
         /// <summary>

@@ -11,6 +11,40 @@ namespace App.Settings
 {
     public class SplashForm : Form
     {
+        // The start-up splash (SplashForm2) the main window closes once it is shown.
+        private static SplashForm2 splash;
+
+        /// <summary>
+        /// With no registration stored (installed), asks for one: name, key and code come back
+        /// through the refs for the licence check. Otherwise shows the splash until CloseSplash.
+        /// </summary>
+        public static void ShowSplash(string title, string version, bool installed, ref string name, ref string key, ref string code)
+        {
+            if (installed)
+            {
+                SplashForm2 dialog = new SplashForm2(null, title + " " + version, true, false, ref name, ref key, ref code);
+                if (dialog.ShowDialog() == DialogResult.OK)
+                {
+                    name = dialog.FirstValue;
+                    key = dialog.SecondValue;
+                    code = dialog.ThirdValue;
+                }
+                dialog.Dispose();
+                return;
+            }
+            splash = new SplashForm2(null, title + " " + version, false, true, ref name, ref key, ref code);
+            splash.Show();
+        }
+
+        public static void CloseSplash()
+        {
+            if (splash != null)
+            {
+                splash.Close();
+                splash = null;
+            }
+        }
+
 
         public static IntPtr WindowHandle = IntPtr.Zero;
 
@@ -18,7 +52,7 @@ namespace App.Settings
         public static volatile ArrayList PendingItems = null;
 
         private StartupMode mode;
-        private MainForm2 mainForm;
+        private MainForm mainForm;
         private DownloadItem item;
         private System.ComponentModel.Container components = null;
         private Panel headerPanel;
@@ -39,7 +73,7 @@ namespace App.Settings
         private volatile bool retryRequested = false;
         private volatile bool closing = false;
 
-        public SplashForm(StartupMode mode, DownloadItem item, MainForm2 mainForm)
+        public SplashForm(StartupMode mode, DownloadItem item, MainForm mainForm)
         {
             // Starts invisible. The fade-in or the mode setup raises Opacity. If the animation
             // thread fails to start, the form stays at 0.
@@ -149,7 +183,7 @@ namespace App.Settings
                 this.messageTextBox.SuspendLayout();
 
                 ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
-                string kindName = RegistrySettings2.KindToName(workspace.Grid.Ⴅ);
+                string kindName = RegistrySettings2.KindToName(workspace.Reader.ViewMode);
                 headerLabel.Text = kindName + StringLookup.Ⴓ(null, 3, 1524085155, null) + mainForm.Text;
 
                 string prompt = ToolBarController.DecodeString(5, 1264504718, typeof(ႷႣ.a)) + kindName + UrlFetchForm.DecodeString(7, 1848155729, 12);
@@ -198,7 +232,7 @@ namespace App.Settings
             {
                 this.Location = GetCenteredLocation(this);
                 ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
-                SetFieldValues(workspace.Inspector.Ⴗ, ToolBarController.DecodeString(5, 1264504803, typeof(TreePickerForm)), Shared.LookupString(1132627195, null, 0), ToolBarController.DecodeString(8, 1264504778, typeof(SymmetricEncryptor.SymmetricCryptographyProviderEnum)), false, null, false, UrlFetchForm.DecodeString(7, 1848154018, 11), true);
+                SetFieldValues(workspace.Validator.EntryName, ToolBarController.DecodeString(5, 1264504803, typeof(TreePickerForm)), Shared.LookupString(1132627195, null, 0), ToolBarController.DecodeString(8, 1264504778, typeof(SymmetricEncryptor.SymmetricCryptographyProviderEnum)), false, null, false, UrlFetchForm.DecodeString(7, 1848154018, 11), true);
                 Opacity = 1d;
                 Thread dialThread = new Thread(new ThreadStart(RunDialLoop));
                 dialThread.IsBackground = true;
@@ -212,7 +246,7 @@ namespace App.Settings
             return true;
         }
 
-        public static SplashForm GetInstance(StartupMode mode, DownloadItem downloadItem, MainForm2 owner)
+        public static SplashForm GetInstance(StartupMode mode, DownloadItem downloadItem, MainForm owner)
         {
             try
             {
@@ -231,7 +265,7 @@ namespace App.Settings
             return SharedState.Instance;
         }
 
-        public static SplashForm CreateForm(StartupMode mode, DownloadItem downloadItem, MainForm2 owner)
+        public static SplashForm CreateForm(StartupMode mode, DownloadItem downloadItem, MainForm owner)
         {
             SplashForm form = new SplashForm(mode, downloadItem, owner);
             ControlUtils.Ⴃ<Control>(form, 368, 'Ĥ');
@@ -323,19 +357,19 @@ namespace App.Settings
 
         protected void ApplyTexts()
         {
-            this.iconPictureBox.Image = ShellFileInfo.GetFileIconBitmap(item.Category, false);
-            this.titleTextBox.Text = item.Source;
+            this.iconPictureBox.Image = ShellFileInfo.GetFileIconBitmap(item.Group, false);
+            this.titleTextBox.Text = item.Owner;
             this.messageTextBox.Text = SettingsControl.DecryptString(2, 645183404, 'b') + item.GetSizeText() + UrlFetchForm.DecodeString(4, 1848155671, 13);
-            detailTextBox.Text = item.Title;
+            detailTextBox.Text = item.Name;
             ProgressDialog.UpdateControls(this.openButton, null, item);
         }
 
         protected void LoadLabels()
         {
             this.iconPictureBox.Image = EventBinding.ႥႥ(98, 74).ToBitmap();
-            this.titleTextBox.Text = item.Source;
-            this.messageTextBox.Text = item.Genre;
-            detailTextBox.Text = item.Title;
+            this.titleTextBox.Text = item.Owner;
+            this.messageTextBox.Text = item.Tags;
+            detailTextBox.Text = item.Name;
             this.openButton.Text = ConfigPanel.DecodeString(366543301, 13L, 6);
             this.cancelButton.Text = StringLookup.Ⴓ(null, 1, 1524087336, null);
         }
@@ -360,7 +394,7 @@ namespace App.Settings
         /// Sets the list to null inside the lock, so the next AddItem starts a fresh list. Items
         /// with a Reader have ႠႠ called on it before they go to the owner.
         /// </summary>
-        private static void FlushPendingItems(MainForm2 owner)
+        private static void FlushPendingItems(MainForm owner)
         {
             if (PendingItems == null)
                 return;
@@ -370,8 +404,8 @@ namespace App.Settings
                 {
                     foreach (DownloadItem pending in PendingItems)
                     {
-                        if (pending.Reader != null)
-                            pending.Reader.ႠႠ();
+                        if (pending.Connection != null)
+                            pending.Connection.Begin();
                         owner.ႠႰႷ(pending);
                     }
                     PendingItems.Clear();
@@ -388,21 +422,21 @@ namespace App.Settings
                 ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
                 // A zero or negative limit means retry almost without end. The fallback is
                 // int.MaxValue - 1 so that the bound 1 + maxAttempts below still fits in an int.
-                int maxAttempts = workspace.Inspector.mp > 0 ? workspace.Inspector.mp : 2147483646;
+                int maxAttempts = workspace.Validator.RetryCount > 0 ? workspace.Validator.RetryCount : 2147483646;
 
                 // One first dial plus maxAttempts redials. With mp = 2 the loop dials 3 times and
                 // waits only after the first two failures.
                 for (int attempt = 0; attempt < 1 + maxAttempts; attempt++)
                 {
-                    SetFieldValues(workspace.Inspector.Ⴗ, ToolBarController.DecodeString(1, 1264504807, typeof(Shared)), Shared.LookupString(1132627196, null, 7), ToolBarController.DecodeString(7, 1264504773, typeof(RegistryKeyOpener.ႷႰ)), false, null, false, UrlFetchForm.DecodeString(1, 1848154020, 4), true);
+                    SetFieldValues(workspace.Validator.EntryName, ToolBarController.DecodeString(1, 1264504807, typeof(Shared)), Shared.LookupString(1132627196, null, 7), ToolBarController.DecodeString(7, 1264504773, typeof(RegistryKeyOpener.ႷႰ)), false, null, false, UrlFetchForm.DecodeString(1, 1848154020, 4), true);
 
                     // DialEntry fills WindowHandle through the ref, and that shared handle is what
                     // RasHangUp and CloseNativeHandle later release. A result of 0 counts as
                     // connected.
-                    int result = RasNative.DialEntry(workspace.Inspector.Ⴗ, workspace.Inspector.mo, workspace.Inspector.Ⴓ, ref WindowHandle);
+                    int result = RasNative.DialEntry(workspace.Validator.EntryName, workspace.Validator.UserName, workspace.Validator.Password, ref WindowHandle);
                     if (result == 0)
                     {
-                        SetFieldValues(workspace.Inspector.Ⴗ, ExceptionMessages.Ⴍ(12L, 315535410, 7), UrlFetchForm.DecodeString(7, 1848154106, 10), ToolBarController.DecodeString(1, 1264504771, typeof(EventBinding.EventBinder)), false, null, false, UrlFetchForm.DecodeString(0, 1848154021, 0), true);
+                        SetFieldValues(workspace.Validator.EntryName, ExceptionMessages.Ⴍ(12L, 315535410, 7), UrlFetchForm.DecodeString(7, 1848154106, 10), ToolBarController.DecodeString(1, 1264504771, typeof(EventBinding.EventBinder)), false, null, false, UrlFetchForm.DecodeString(0, 1848154021, 0), true);
                         // Queued downloads go to the main window only after a successful dial. The
                         // next 3 seconds leave the connected text on screen before the loop
                         // breaks.
@@ -416,12 +450,12 @@ namespace App.Settings
                     // skip this one.
                     this.retryRequested = false;
 
-                    int remaining = workspace.Inspector.mq;
+                    int remaining = workspace.Validator.RetryDelay;
                     // The wait lasts mq seconds, and pressing Retry ends it early. Retry is
                     // enabled only here. After the last attempt there is no wait.
                     while (!this.retryRequested && attempt < maxAttempts && remaining > 0)
                     {
-                        SetFieldValues(workspace.Inspector.Ⴗ,
+                        SetFieldValues(workspace.Validator.EntryName,
                             StringLookup.Ⴓ(null, 2, 1524085169, null),
                             RegistryBackup.LookupString(2036987254, 'ò', 8, typeof(ControlUtilities.NativeBlock44)) + result,
                             Shared.LookupString(1132627154, null, 6) + remaining + UrlFetchForm.DecodeString(7, 1848155668, 10),
@@ -598,7 +632,7 @@ namespace App.Settings
             {
                 // The popup closes before the file is opened.
                 CloseWithResult(DialogResult.OK);
-                DownloadMenuForm.OpenFile(item.Category);
+                DownloadMenuForm.OpenFile(item.Group);
             }
         }
 
@@ -606,16 +640,16 @@ namespace App.Settings
         {
             CloseWithResult(DialogResult.OK);
             if (mode == StartupMode.Install)
-                TransferTask.ႭႠ(item);
+                DownloadWorker2.ExecuteItem(item);
             else
-                DownloadMenuForm.ConfirmAndStart(mainForm, item.Category, item.FilePath);
+                DownloadMenuForm.ConfirmAndStart(mainForm, item.Group, item.LocalPath);
         }
 
         public void OnCancelAction(object sender, System.EventArgs e)
         {
             CloseWithResult(DialogResult.OK);
             if (mode != StartupMode.Install)
-                DownloadMenuForm.OpenFolder((Form)null, item.Category);
+                DownloadMenuForm.OpenFolder((Form)null, item.Group);
         }
 
         private void OnCloseClick(object sender, EventArgs e)
@@ -638,7 +672,7 @@ namespace App.Settings
                 return;
 
             if (this.dragData == null)
-                this.dragData = new DataObject(DataFormats.FileDrop, new string[] { item.Category });
+                this.dragData = new DataObject(DataFormats.FileDrop, new string[] { item.Group });
 
             this.iconPictureBox.DoDragDrop(this.dragData, DragDropEffects.All);
         }
@@ -790,7 +824,7 @@ namespace App.Settings
             this.openButton.Name = TimedWebClient.DecodeString(4, 183008194, 1);
             this.openButton.Size = new Size(100, 23);
             this.openButton.TabIndex = 2;
-            this.openButton.Text = RegistryBackup.LookupString(2036989361, 'K', 6, typeof(MenuItemHandler));
+            this.openButton.Text = RegistryBackup.LookupString(2036989361, 'K', 6, typeof(MenuCheckHandler));
             // 
             // confirmButton
             // 

@@ -5,6 +5,19 @@ namespace App.Settings
 {
     public partial class TextCutter
     {
+        // Types used only as keys of the hidden-string lookups.
+        public partial class Range<T1, T2, T3>
+        {
+        }
+
+        /// <summary>
+        /// The first array followed by the second.
+        /// </summary>
+        internal static T[] Ⴀ<T>(T[] first, T[] second)
+        {
+            return Helpers.ArrayAndUiHelpers.ConcatArrays(first, second);
+        }
+
         internal static string Ⴃ<T0>(T0 text, int key1, int key2) where T0 : class
         {
             if ((key1 ^ key2) != 91)

@@ -11,6 +11,27 @@ namespace App.Settings
     public class TreePickerForm : Form
     {
         /// <summary>
+        /// ActionToolBar's hovered (backButton) and pressed (forwardButton) buttons.
+        /// </summary>
+        public class ToolbarHolder
+        {
+            public MainForm Options;
+            public ToolBarButton backButton;
+            public ToolBarButton forwardButton;
+        }
+
+        // The program's names: the main window that owns the dialog, and the reload of every page.
+        public MainForm GetContext()
+        {
+            return GetSettings();
+        }
+
+        public void ResetPageItems()
+        {
+            BeforeApply();
+        }
+
+        /// <summary>
         /// Each value is both the index of a tree node and the slot in the page array, so node
         /// order must match this order.
         /// </summary>
@@ -23,15 +44,14 @@ namespace App.Settings
             Reports = 4,
             Notes = 5,
             Index = 6,
-            Images = 7,
-            Tags = 8,
-            Search = 9,
-            Export = 10
+            // The program's names for the general and the download-folder pages.
+            General = Home,
+            Storage = Details
         }
 
         internal sealed class ViewParams
         {
-            internal MainForm2 Config;
+            internal MainForm Config;
             internal ProgressDialog Provider;
 
             internal ViewParams()
@@ -54,7 +74,7 @@ namespace App.Settings
             OptionsPanel.EnsureResolverHooked();
         }
 
-        public TreePickerForm(ResourceHost main, MainForm2 mainForm)
+        public TreePickerForm(ResourceHost main, MainForm mainForm)
         {
             workspace = main;
             pageState.MainForm = mainForm;
@@ -80,14 +100,14 @@ namespace App.Settings
                 // not applied.
                 for (int i = 0; i < pageState.Pages.Length; i++)
                 {
-                    IConfigHost page = (IConfigHost)pageState.Pages[i];
-                    if (page != null) page.ApplySettings();
+                    IDataProvider page = (IDataProvider)pageState.Pages[i];
+                    if (page != null) page.Reset();
                 }
             }
             catch { }
         }
 
-        public MainForm2 GetSettings()
+        public MainForm GetSettings()
         {
             return pageState.MainForm;
         }
@@ -118,7 +138,6 @@ namespace App.Settings
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            ResourceManager resources = new ResourceManager(typeof(TreePickerForm));
             this.pageState.TreePanel = new System.Windows.Forms.Panel();
             this.pageState.Tree = new System.Windows.Forms.TreeView();
             this.icons = new System.Windows.Forms.ImageList(this.components);
@@ -164,11 +183,7 @@ namespace App.Settings
             new TreeNode(StringLookup.GetString(null, 1, 1524088264, null), 3, 3),
             new TreeNode(StringLookup.GetString(null, 3, 1524088286, null), 4, 4),
             new TreeNode(StringLookup.GetString(null, 4, 1524088234, null), 5, 5),
-            new TreeNode(StringLookup.GetString(null, 0, 1524088226, null), 6, 6),
-            new TreeNode(StringLookup.GetString(null, 6, 1524088246, null), 7, 7),
-            new TreeNode(StringLookup.GetString(null, 7, 1524088216, null), 8, 8),
-            new TreeNode(StringLookup.GetString(null, 4, 1524088208, null), 9, 9),
-            new TreeNode(StringLookup.GetString(null, 2, 1524088168, null), 10, 10)});
+            new TreeNode(StringLookup.GetString(null, 0, 1524088226, null), 6, 6)});
             this.pageState.Tree.Scrollable = false;
             this.pageState.Tree.ShowLines = false;
             this.pageState.Tree.Size = new Size(145, 411);
@@ -179,7 +194,9 @@ namespace App.Settings
             // 
             this.icons.ColorDepth = ColorDepth.Depth8Bit;
             this.icons.ImageSize = new Size(16, 16);
-            this.icons.ImageStream = ((ImageListStreamer)(resources.GetObject(SettingsControl.DecryptString(0, 645183715, '\x10'))));
+            // No .resx: one blank 16x16 image per node.
+            for (int i = 0; i < 7; i++)
+                this.icons.Images.Add(new Bitmap(16, 16));
             this.icons.TransparentColor = Color.Transparent;
             // 
             // mainPanel
@@ -294,17 +311,14 @@ namespace App.Settings
 
             switch (kind)
             {
-                case PageKind.Home: page = new MainForm(workspace.Header, this); break;
-                case PageKind.Details: page = new FolderBrowserControl(workspace.Sidebar, this); break;
-                case PageKind.Summary: page = new EncodingConverter(workspace.Toolbar, this); break;
+                // The program's option pages (Helpers) and their stores.
+                case PageKind.Home: page = new OptionsPanel(workspace.Cache, this); break;
+                case PageKind.Details: page = new FolderBrowserControl(workspace.Loader, this); break;
+                case PageKind.Summary: page = new ModemSettingsControl(workspace.Scheduler, this); break;
                 case PageKind.Archive: page = new FilterPanel(workspace.Ribbon, this); break;
-                case PageKind.Reports: page = new ProxyCredentialsForm(workspace.Canvas, this); break;
-                case PageKind.Notes: page = new OptionsPanel(workspace.Statusbar, this); break;
-                case PageKind.Index: page = new DateAdder(workspace.Grid, this); break;
-                case PageKind.Images: page = new SettingsControl(workspace.Navigator, this); break;
-                case PageKind.Tags: page = new ConfigPanel(workspace.Inspector, this); break;
-                case PageKind.Search: page = new OnOkClicked(workspace.Preview, this); break;
-                case PageKind.Export: page = new FileListPanel(workspace.Logger); break;
+                case PageKind.Reports: page = new ProxySettingsPanel(workspace.Writer, this); break;
+                case PageKind.Notes: page = new OptionsPanel2(workspace.Validator, this); break;
+                case PageKind.Index: page = new SettingsControl(workspace.Reader, this); break;
                 // Any index past Export lands here, so the tree must not hold more nodes than the
                 // enum has values.
                 default: throw new Exception(TimedWebClient.DecodeString(18, 183006828, 8));
@@ -317,10 +331,9 @@ namespace App.Settings
         #region events
         private void OnCancelClick(object sender, System.EventArgs e)
         {
-            // Slot 5 is the Notes page. The cast throws if that page does not implement
-            // IPaintable.
-            var paintable = (IPaintable)pageState.Pages[5];
-            paintable.Render();
+            // Slot 5 is the Notes page; Cancel drops its unsaved edits.
+            var paintable = (IDataProvider)pageState.Pages[5];
+            paintable.Reset();
             
             DialogResult = System.Windows.Forms.DialogResult.Cancel;
             if (Owner == null)
@@ -337,13 +350,13 @@ namespace App.Settings
                 for (i = 0; i < pageState.Pages.Length; i++)
                 {
                     if (pageState.Pages[i] != null)
-                        ((IConfigHost)pageState.Pages[i]).ReadSettings();
+                        ((IDataProvider)pageState.Pages[i]).GetValue();
                 }
 
                 // Close
                 DialogResult = System.Windows.Forms.DialogResult.OK;
                 if (Owner == null)
-                    SuspendLayout();
+                    Hide();
             }
             catch (Exception)
             {

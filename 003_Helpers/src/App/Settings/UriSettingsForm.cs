@@ -18,7 +18,7 @@ namespace App.Settings
 		private System.Windows.Forms.TextBox firstTextBox;
 		private System.Windows.Forms.TextBox lastTextBox;
 		private System.ComponentModel.Container components;
-		private MainForm2 mainForm;
+		private MainForm mainForm;
 		private System.Windows.Forms.Label descriptionLabel;
 		private System.Windows.Forms.Label urlLabel;
 		private System.Windows.Forms.GroupBox rangeGroupBox;
@@ -38,7 +38,7 @@ namespace App.Settings
 			OptionsPanel.EnsureResolverHooked();
 		}
 
-		public UriSettingsForm( MainForm2 main )
+		public UriSettingsForm( MainForm main )
 		{
 			this.mainForm = main;
 			this.InitializeComponent();
@@ -140,7 +140,7 @@ namespace App.Settings
 				// 
 				this.toLetterTextBox.Location = new System.Drawing.Point(266, 51);
 				this.toLetterTextBox.MaxLength = 1;
-				this.toLetterTextBox.Name = StringTable.DecodeString(typeof(FileListView.ItemSorter.ႰႤႰ), 7, 606654028, 27);
+				this.toLetterTextBox.Name = StringTable.DecodeString(typeof(ItemBrowser.ItemSorter.ႰႤႰ), 7, 606654028, 27);
 				this.toLetterTextBox.Size = new System.Drawing.Size(56, 20);
 				this.toLetterTextBox.TabIndex = 10;
 				this.toLetterTextBox.Text = TimedWebClient.DecodeString(31, 183006409, 4);
@@ -501,7 +501,7 @@ namespace App.Settings
 			}
 			catch (Exception ex)
 			{
-				System.Windows.Forms.MessageBox.Show(this, SettingsControl.DecryptString(7, 645182505, '\u0088') + UrlFetchForm.GetExceptionMessage(ex), this.Text, System.Windows.Forms.MessageBoxButtons.OK);
+				System.Windows.Forms.MessageBox.Show(this, SettingsControl.DecryptString(7, 645182505, '\u0088') + UrlCookieForm.ExtractErrorDetail(ex), this.Text, System.Windows.Forms.MessageBoxButtons.OK);
 				// None keeps the dialog open so the address can be corrected.
 				DialogResult = System.Windows.Forms.DialogResult.None;
 			}

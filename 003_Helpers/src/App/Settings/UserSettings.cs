@@ -9,6 +9,15 @@ namespace App.Settings
 	/// </summary>
 	public class UserSettings
 	{
+		// The program's names (Helpers AppSettings, used by FolderBrowserControl and
+		// DownloadWorker2) for the members below.
+		public string FilePath { get { return CustomPath; } set { CustomPath = value; } }
+		public bool IsConfigured() { return HasConfiguredPath(); }
+		public string GetPath(DownloadItem item) { return GetTrimmedPath(item); }
+		public string GetTempFolder(DownloadItem item) { return GetTrimmedPath(item); }
+		// The page stores "" for "same folder next time", which is this class's default marker.
+		public void SetValue(string value) { SetFilePath(value == EmptyValue ? "''X$F3" : value); }
+
 		public const string EmptyValue = ""; 
 
 		/// <summary>non-static constructor of the class App.Settings.UserSettings</summary>
@@ -56,7 +65,7 @@ namespace App.Settings
 		public string GetTrimmedPath(DownloadItem item)
 		{
 			if (this.HasConfiguredPath())
-				return UriPathHelper.SubstringBefore(item.Category, '\\');
+				return UriPathHelper.SubstringBefore(item.Group, '\\');
 			return this.filePath;
 		}
 		/// <summary>
@@ -79,9 +88,9 @@ namespace App.Settings
 			{
 				// GetValue returns the given default when the value name is missing; a stored
 				// value of another kind fails the cast.
-				this.CustomPath = (string)MainForm2.RegistryRoot.GetValue("''J7W6AQ", UserSettings.DefaultPath);
-				this.filePath = (string)MainForm2.RegistryRoot.GetValue("\"&&U 2Q\"", "''X$F3");
-				this.IsEnabled = Shared.IsZero((int)MainForm2.RegistryRoot.GetValue("B,%-M4", 1));
+				this.CustomPath = (string)MainForm.RunKeyUser.GetValue("''J7W6AQ", UserSettings.DefaultPath);
+				this.filePath = (string)MainForm.RunKeyUser.GetValue("\"&&U 2Q\"", "''X$F3");
+				this.IsEnabled = Shared.IsZero((int)MainForm.RunKeyUser.GetValue("B,%-M4", 1));
 			}
 			catch (Exception e)
 			{
@@ -97,9 +106,9 @@ namespace App.Settings
 			{
 				// Null fields are written as their defaults, because SetValue rejects a null
 				// value.
-				MainForm2.RegistryRoot.SetValue("''J7W6AQ", this.CustomPath == null ? UserSettings.DefaultPath : this.CustomPath);
-				MainForm2.RegistryRoot.SetValue("\"&&U 2Q\"", this.filePath == null ? "''X$F3" : this.filePath);
-				MainForm2.RegistryRoot.SetValue("B,%-M4", Shared.BoolToInt(this.IsEnabled));
+				MainForm.RunKeyUser.SetValue("''J7W6AQ", this.CustomPath == null ? UserSettings.DefaultPath : this.CustomPath);
+				MainForm.RunKeyUser.SetValue("\"&&U 2Q\"", this.filePath == null ? "''X$F3" : this.filePath);
+				MainForm.RunKeyUser.SetValue("B,%-M4", Shared.BoolToInt(this.IsEnabled));
 			}
 			catch (Exception e)
 			{

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using System.Web;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -5,6 +9,42 @@ namespace App.Settings
 {
     public partial class ႣႤ
     {
+        /// <summary>
+        /// Downloads the page at address as UTF-8 text.
+        /// </summary>
+        internal static object Ⴄ(string address)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.Encoding = Encoding.UTF8;
+                return client.DownloadString(address);
+            }
+        }
+
+        internal static string Ⴈ(string text)
+        {
+            return HttpUtility.UrlDecode(text);
+        }
+
+        /// <summary>
+        /// The name=value pairs of the query part of text (all of text when it has no '?'),
+        /// with the values URL-decoded; a pair without '=' gets an empty value.
+        /// </summary>
+        internal static IDictionary<string, string> Ⴓ(string text)
+        {
+            if (text.Contains("?"))
+            {
+                text = text.Substring(text.IndexOf('?') + 1);
+            }
+            Dictionary<string, string> pairs = new Dictionary<string, string>();
+            foreach (string pair in text.Split('&'))
+            {
+                string[] parts = pair.Split('=');
+                pairs[parts[0]] = parts.Length == 2 ? Ⴈ(parts[1]) : string.Empty;
+            }
+            return pairs;
+        }
+
         internal static Color Ⴀ(int key1, int key2)
         {
             if ((key1 ^ key2) != 111)

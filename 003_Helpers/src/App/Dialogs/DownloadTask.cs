@@ -1,0 +1,7 @@
+namespace App.Dialogs
+{
+    public partial class DownloadTask
+    {
+        internal static string Ⴓ(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+    }
+}

@@ -1,0 +1,10 @@
+namespace App.Dialogs
+{
+    // Used only as a typeof key of hidden-string lookups.
+    public partial class InvokeHelper
+    {
+        public class Token
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace App.Dialogs
+{
+    // Used only as a typeof key of hidden-string lookups.
+    public partial class TokenList
+    {
+    }
+}

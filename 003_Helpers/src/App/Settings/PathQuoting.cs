@@ -1,0 +1,7 @@
+namespace App.Settings
+{
+	// Referenced only as a hidden-string type key.
+	public partial class PathQuoting
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace App.Settings
+{
+    public partial class ProxyCredentialProvider
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace App.Settings
+{
+    public partial class ResourceOwner
+    {
+        /// <summary>
+        /// The message text for an exception LinkExtractor throws, as given.
+        /// </summary>
+        internal static string Ⴍ(string message)
+        {
+            return message;
+        }
+    }
+}

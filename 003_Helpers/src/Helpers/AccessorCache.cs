@@ -1,0 +1,9 @@
+namespace Helpers
+{
+	public partial class AccessorCache
+	{
+		public delegate object ValueGetter(object target);
+
+		public delegate void ObjectSetter(object target, object value);
+	}
+}

@@ -1,0 +1,10 @@
+namespace Helpers
+{
+	public partial class ControlHolder
+	{
+		// Referenced only as a hidden-string type key.
+		public partial class Section
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Helpers
+{
+    // Used only as a typeof key of hidden-string lookups.
+    public partial class MessageLookup
+    {
+    }
+}

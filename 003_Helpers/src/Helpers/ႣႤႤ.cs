@@ -1,0 +1,6 @@
+namespace Helpers
+{
+    public partial class ႣႤႤ
+    {
+    }
+}
