@@ -1,20 +1,24 @@
 using System;
 using System.IO;
+using Helpers;
 using Xunit;
 
 public class WindowsHostTests
 {
     [Fact]
-    public void PhoneBookEntriesComeFromTheHostSettings()
+    public void ConnectionStateAndPhoneBookComeFromTheHostSettings()
     {
         var settings = Path.GetTempFileName();
         File.WriteAllText(settings, "online=0\nentry=Office\nentry=Home\n");
         Environment.SetEnvironmentVariable("WINHOST_SETTINGS", settings);
         try
         {
-            Assert.Equal(new[] { "Office", "Home" }, App.Settings.RasNative.EnumEntryNames());
+            int flags = 0, error = 0;
+            Assert.False(WinInet.IsInternetConnected(ref flags, ref error));
+            Assert.Equal(new[] { "Office", "Home" }, RasApi.GetEntryNames());
             File.WriteAllText(settings, "online=1\n");
-            Assert.Null(App.Settings.RasNative.EnumEntryNames());
+            Assert.True(WinInet.IsInternetConnected(ref flags, ref error));
+            Assert.Equal(-1, error);
         }
         finally
         {

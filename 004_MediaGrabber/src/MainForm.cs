@@ -68,6 +68,8 @@ namespace MediaGrabber
             toolbar = new MediaToolbar(this);
             Text = Application.ProductName;
             ClientSize = new Size(462, 216);
+            // LayoutPersistence sets Location, which only a manual start position keeps.
+            StartPosition = FormStartPosition.Manual;
 
             MediaList.View = View.Details;
             MediaList.CheckBoxes = true;

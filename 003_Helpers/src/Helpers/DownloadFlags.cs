@@ -14,7 +14,6 @@ namespace Helpers
             Process(form, form.TakeMessageData());
         }
 
-        // Without a window one is made, and runs once the page is handed to it.
         public static void Process(MainForm form, string page)
         {
             if (page == null)
@@ -31,7 +30,13 @@ namespace Helpers
             }
             if (links.Count == 0)
                 return;
-            bool created = form == null;
+            // Without a window one is made; it takes the page once shown (RunForm), since the
+            // new-download dialog works through the window's handle.
+            if (form == null)
+            {
+                MainForm.RunForm(MainForm.CreateForm(false), false, page);
+                return;
+            }
             if (links.Count == 1)
             {
                 string[] link = (string[])links[0];
@@ -45,8 +50,6 @@ namespace Helpers
                 bool handled, cancelled = false;
                 if (!MainForm.TryAdvance(item, ItemTypeHelper.ItemKind.Start, out handled, form, ref cancelled) || cancelled)
                     return;
-                if (created)
-                    form = MainForm.CreateForm(false);
                 form.ProcessDownloads(item, ItemTypeHelper.ItemKind.Start, false);
             }
             else
@@ -59,12 +62,8 @@ namespace Helpers
                     entry.Extra = link[3];
                     entries.Add(entry);
                 }
-                if (created)
-                    form = MainForm.CreateForm(false);
                 MainForm6.Open(MainForm6.ConnectionMode.First, null, null, null, entries, form);
             }
-            if (created)
-                MainForm.RunForm(form, false, null);
         }
     }
 }

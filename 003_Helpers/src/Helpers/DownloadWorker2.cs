@@ -29,7 +29,15 @@ namespace Helpers
       {
          if (Interlocked.Increment(ref retriesUsed) > MaxRetries)
             return false;
-         Thread.Sleep(RetryIntervalMs);
+         try
+         {
+            Thread.Sleep(RetryIntervalMs);
+         }
+         catch (ThreadInterruptedException)
+         {
+            // Cancel interrupts the wait: the connection is being stopped, no retry.
+            return false;
+         }
          return true;
       }
 

@@ -168,14 +168,15 @@ namespace Helpers {
 				return;
 			}
 
-			object items = this.context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Completed);
+			// Finished downloads are Stopped (7), as the engine sets them.
+			object items = this.context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Stopped);
 
 			// Each completed item is handled before the Completed group is cleared from the store.
 			foreach (DownloadItem item in (ArrayList)items) {
 				item.ႷႷ();
 			}
 
-			this.context.Data.GetSettingsStore().ResetState(DownloadItem.DownloadState.Completed);
+			this.context.Data.GetSettingsStore().ResetState(DownloadItem.DownloadState.Stopped);
 
 			// The status display is recalculated for the selected kind and data after the removal.
 			this.context.Data.GetStatusStore().ႷႭ(this.context.Data.GetSettingsStore().GetFiltered(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));

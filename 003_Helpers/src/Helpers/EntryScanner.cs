@@ -7,8 +7,8 @@ namespace Helpers
 	public partial class EntryScanner
 	{
 		// The saved cookies (ResourceHost.Encoder) that MainForm.RestoreCookies puts in CookieJar:
-		// one subkey per cookie under "Cookies" of RunKeyMachine; the user value "ClearCookies"
-		// empties the jar first.
+		// one subkey per cookie under "Cookies" of RunKeyUser (each subkey of RunKeyMachine loads
+		// as a download); the user value "ClearCookies" empties the jar first.
 		public bool ReadSucceeded;
 		public bool HasUserValue;
 		public bool HasMachineValue;
@@ -29,7 +29,7 @@ namespace Helpers
 			try
 			{
 				HasUserValue = MainForm.RunKeyUser.GetValue("ClearCookies") != null;
-				RegistryKey key = MainForm.RunKeyMachine.OpenSubKey("Cookies");
+				RegistryKey key = MainForm.RunKeyUser.OpenSubKey("Cookies");
 				HasMachineValue = key != null;
 				if (key != null)
 				{
@@ -58,7 +58,7 @@ namespace Helpers
 		{
 			try
 			{
-				RegistryKey key = MainForm.RunKeyMachine.CreateSubKey("Cookies");
+				RegistryKey key = MainForm.RunKeyUser.CreateSubKey("Cookies");
 				for (int i = 0; Records != null && i < Records.Length; i++)
 				{
 					RegistryKey sub = key.CreateSubKey(i.ToString());

@@ -101,6 +101,8 @@ namespace Helpers
 			if( new_diag && dam.Visible && dam.WindowState != FormWindowState.Minimized )
 			{
 				helpForm.ShowDialog( dam );
+				// Mono keeps the owner after ShowDialog (.NET restores it); OK/Cancel hide a modeless dialog only without one.
+				helpForm.Owner = null;
 				// ShowDialog blocks until closed; afterwards focus goes back to the main window.
 				dam.Activate();
 				dam.Show();

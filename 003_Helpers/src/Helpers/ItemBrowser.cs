@@ -403,12 +403,8 @@ namespace Helpers
 			{
 				return;
 			}
-			// A Stopped entry takes its row out of the list, and no text is written to it.
-			if (entry.State == DownloadItem.DownloadState.Stopped)
-			{
-				item.Remove();
-				return;
-			}
+			// A finished (Stopped) entry keeps its row and text, as in FileListView; removing it here
+			// blanked the finished list.
 			item.SubItems[0].Text = entry.Owner;
 			item.SubItems[1].Text = entry.GetSizeText();
 			item.SubItems[6].Text = entry.GetEndTimeText();

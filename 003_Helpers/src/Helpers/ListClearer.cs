@@ -9,14 +9,15 @@ namespace Helpers
             MainForm.RunKeyMachine.DeleteValue(name, false);
         }
 
-        // Between hiding and showing the new window at start: it lays itself out once.
+        // Between hiding and showing the new window at start: the MainForm constructor left it
+        // disabled (SetEnabledAndVisible), so it is enabled here.
         internal static void Prepare<T>(T form, char key1, char key2) where T : System.Windows.Forms.Form
         {
             if ((key1 ^ key2) != 16)
             {
                 return;
             }
-            form.PerformLayout();
+            form.Enabled = true;
         }
 
         internal static string ReplaceChar<T>(T text, char oldChar, char newChar, int key1, int key2) where T : class

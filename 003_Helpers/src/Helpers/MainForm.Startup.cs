@@ -60,10 +60,10 @@ namespace Helpers {
             RefreshTitle();
         }
 
-        // Every tick the running downloads' segment positions are saved, so a crash loses little.
+        // Every tick the running downloads' rows in the list are brought up to date.
         private void ProcessItems(ArrayList items) {
             foreach (DownloadItem item in items.ToArray()) {
-                item.WriteSegments();
+                GetStatusStore().RefreshItem(item);
             }
         }
 
@@ -236,7 +236,7 @@ namespace Helpers {
                 (speed == 0) ? ChangeTracker.DecodeString(2104074320, 4, null, '\u0015') :
                                ExportDialog.JoinText<object, object, object>(ChangeTracker.DecodeString(2104077174, 0, null, 'Ì'), speed, ResourceHost.DecodeString(null, 1600165868, 'Ë', 3), '̢', 798),
                 ResourceHost.DecodeString(null, 1600165846, '2', 1),
-                settings.Downloads.CountInState(DownloadItem.DownloadState.Running),
+                settings.Downloads.CountInState(DownloadItem.DownloadState.Paused),
                 FileDownloader.AbortTransferException.ReadLookupString(1382832109, null, 5)
             };
 

@@ -187,7 +187,8 @@ public sealed partial class MainForm : Form
 	{
 		Stopped = 0,
 		Active = 1,
-		PerDownload = 2,
+		// GetErrorText's edition text of the unregistered state (17).
+		PerDownload = 17,
 		Unregistered = 17,
 		Image = 17,
 		Global = 177

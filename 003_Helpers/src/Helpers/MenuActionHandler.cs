@@ -242,7 +242,8 @@ namespace Helpers
 			if(this.Owner.WindowState!=FormWindowState.Minimized)
 			{
 				ProgramControlConfig.Location=this.Owner.Location;
-				ProgramControlConfig.WindowSize=this.Owner.Size;
+				// ClientSize, as ApplyWindowLayout restores it (Size grew the window each start).
+				ProgramControlConfig.WindowSize=this.Owner.ClientSize;
 			}
 			ProgramControlConfig.WindowState=this.Owner.WindowState;
 			ProgramControlConfig.ShowGrid=this.Owner.HasVisibleMenus();
@@ -271,7 +272,8 @@ namespace Helpers
 			this.Owner.GetNotifyStore().Save();
 
 			StringBuilder uncemVale = new StringBuilder();
-			foreach(DownloadItem ProjectInfo in this.Owner.GetSettingsStore().GetAllItems())
+			// GetItems, not GetAllItems: that gives null when there are no downloads.
+			foreach(DownloadItem ProjectInfo in this.Owner.GetSettingsStore().GetItems())
 			{
 				ProjectInfo.SaveFields();
 				// Only verified items go into this space-separated list. TrimEnd removes the

@@ -169,7 +169,8 @@ namespace Helpers
             bool resumable = (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Stopped) != 0
                 || (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Paused) != 0;
             // ႠႼ is only enabled when at least one download has completed.
-            bool hasCompleted = ((ChangeTracker)(tracker)).CountInState(DownloadItem.DownloadState.Completed) != 0;
+            // Finished downloads are Stopped (7), as the engine sets them.
+            bool hasCompleted = ((ChangeTracker)(tracker)).CountInState(DownloadItem.DownloadState.Stopped) != 0;
             bool hasAdded = (tracker as ChangeTracker).HasAdded();
 
             if (resumable)

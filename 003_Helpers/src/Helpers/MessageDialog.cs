@@ -473,7 +473,7 @@ namespace Helpers
 			// callers must pass it explicitly.
 			bool found = false;
 				foreach (DownloadItem item in items)
-					if (item.State == DownloadItem.DownloadState.Completed) { found = true; break; }
+					if (item.State == DownloadItem.DownloadState.Stopped) { found = true; break; }
 			if (found) return items.Length < 2 ? MessageDialog.MessageKind.SingleCompleted : MessageDialog.MessageKind.MultipleCompleted;
 			return items.Length < 2 ? MessageDialog.MessageKind.Single : MessageDialog.MessageKind.Multiple;
  

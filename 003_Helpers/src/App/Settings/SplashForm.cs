@@ -682,6 +682,7 @@ namespace App.Settings
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(SplashForm));
+            // The .resx with the notice's four images is absent: they stay unset.
             this.headerPanel = new Panel();
             this.headerLabel = new Label();
             this.closePictureBox = new PictureBox();
@@ -705,7 +706,6 @@ namespace App.Settings
             // 
             // headerPanel
             // 
-            this.headerPanel.BackgroundImage = (Image)resources.GetObject(TimedWebClient.DecodeString(31, 183006045, 4));
             this.headerPanel.Controls.Add(this.headerLabel);
             this.headerPanel.Controls.Add(this.closePictureBox);
             this.headerPanel.Controls.Add(this.appIconPictureBox);
@@ -728,7 +728,6 @@ namespace App.Settings
             // closePictureBox
             // 
             this.closePictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.closePictureBox.Image = (Image)resources.GetObject(ExceptionMessages.Ⴍ(0L, 315535365, 5));
             this.closePictureBox.Location = new Point(303, 5);
             this.closePictureBox.Name = ExceptionMessages.Ⴍ(13L, 315538985, 5);
             this.closePictureBox.Size = new Size(13, 13);
@@ -739,7 +738,6 @@ namespace App.Settings
             // appIconPictureBox
             // 
             this.appIconPictureBox.BackColor = ControlLocator.ႳႳ(132, '¶');
-            this.appIconPictureBox.Image = (Image)resources.GetObject(UrlFetchForm.DecodeString(7, 1848155704, 3));
             this.appIconPictureBox.Location = new Point(3, 3);
             this.appIconPictureBox.Name = SettingsControl.DecryptString(5, 645185044, 'z');
             this.appIconPictureBox.Size = new Size(16, 16);
@@ -806,7 +804,6 @@ namespace App.Settings
             // bottomPanel
             // 
             this.bottomPanel.BackColor = EventBinding.EventBinder.Ⴓ('\u0304', 830);
-            this.bottomPanel.BackgroundImage = (Image)resources.GetObject(SettingsControl.DecryptString(1, 645183371, '¨'));
             this.bottomPanel.Controls.Add(this.openButton);
             this.bottomPanel.Controls.Add(this.confirmButton);
             this.bottomPanel.Controls.Add(this.cancelButton);

@@ -1,0 +1,427 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Helpers;
+using Microsoft.Win32;
+using Xunit;
+
+// Adding and managing downloads through the handlers the main window's menus call (File,
+// Download, Queue, View), against a loopback HTTP server. Paths hold a backslash as the program
+// builds them (MONO_IOMAP=all).
+public class DownloadListTests : IDisposable
+{
+    static MainForm form;
+    readonly Server server = new Server();
+    readonly string folder = Path.Combine(Path.GetTempPath(), "dllist-" + Guid.NewGuid().ToString("N"));
+
+    public DownloadListTests()
+    {
+        Directory.CreateDirectory(folder);
+        if (form == null)
+        {
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\" + MainForm.AppFolderName);
+            key.SetValue("ShowCompleteDialog", 0);
+            key.SetValue("ShowFailureMessage", 0);
+            key.SetValue("ShowAddDialog", 0);
+            form = new MainForm(true);
+            // The 5 s save timer is not part of these jobs.
+            form.refreshTimer.Stop();
+            // Shown once, as the window is at start: the category tree fills on its first load.
+            form.Show();
+            form.Hide();
+        }
+        ChangeTracker store = form.GetSettingsStore();
+        store.Added.Clear();
+        store.Removed.Clear();
+        store.Pending.Clear();
+        // The queue node: the one whose order the move items change.
+        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Archive, -1);
+        form.ReloadDownloads();
+    }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        try { Directory.Delete(folder, true); } catch { }
+    }
+
+    // Main menu item: 0 File, 1 Download, 2 Queue, 3 View.
+    static void Click(int menu, int item)
+    {
+        form.Menu.MenuItems[menu].MenuItems[item].PerformClick();
+    }
+
+    // As the "download selected links" dialog adds a link whose size it has probed.
+    DownloadItem Add(string name, DownloadItem.DownloadState state = DownloadItem.DownloadState.Queued)
+    {
+        DownloadItem item = new DownloadItem();
+        item.Offset = server.Size(name);
+        item.Name = server.Url + "/" + name;
+        item.Owner = name;
+        item.Group = folder + "\\" + name;
+        form.GetSettingsStore().AddToState(state, item);
+        form.GetStatusStore().AddItem(item);
+        return item;
+    }
+
+    static void Select(params DownloadItem[] items)
+    {
+        foreach (ListViewItem row in form.GetStatusStore().GetListView().Items)
+            row.Selected = items.Contains(row.Tag);
+        // As the list's selection change does: the menus follow the selected download.
+        form.GetPanelStore().RefreshView();
+    }
+
+    static DownloadItem[] Rows()
+    {
+        return form.GetStatusStore().GetListView().Items.Cast<ListViewItem>().Select(r => (DownloadItem)r.Tag).ToArray();
+    }
+
+    static bool WaitFor(Func<bool> done, int ms = 15000)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        return done();
+    }
+
+    static bool Finished(DownloadItem item) { return (int)item.State == 7; }
+
+    // Runs action on the UI thread once a form of type T is open (modal dialogs block the test).
+    static void When<T>(Action<T> action) where T : Form
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 50;
+        timer.Tick += delegate
+        {
+            T open = Application.OpenForms.OfType<T>().FirstOrDefault();
+            if (open == null || !open.Visible)
+                return;
+            timer.Stop();
+            timer.Dispose();
+            action(open);
+        };
+        timer.Start();
+    }
+
+    static object Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    [Fact]
+    public void BatchDialogAddsTheRangeAndOkDownloadsIt()
+    {
+        byte[] a = server.Add("fa.bin", 120000);
+        byte[] b = server.Add("fb.bin", 90000);
+        When<MainForm3>(dialog =>
+        {
+            ((Control)Field(dialog, "urlBox")).Text = server.Url + "/f*.bin";
+            object controls = Field(dialog, "dialogControls");
+            ((RadioButton)Field(controls, "SecondRadio")).Checked = true;
+            ((Control)Field(controls, "NameBox")).Text = "a";
+            ((Control)Field(dialog, "endLetterBox")).Text = "b";
+            ((Button)Field(controls, "OkButton")).PerformClick();
+        });
+        Click(0, 1);
+        MainForm6 links = null;
+        Assert.True(WaitFor(() => (links = Application.OpenForms.OfType<MainForm6>().FirstOrDefault()) != null));
+        ListView list = (ListView)Field(Field(links, "state"), "filterListView");
+        Assert.Equal(new[] { server.Url + "/fa.bin", server.Url + "/fb.bin" }, list.Items.Cast<ListViewItem>().Select(r => r.SubItems[3].Text));
+        foreach (ListViewItem row in list.Items)
+            row.SubItems[4].Text = folder + "\\" + row.Text;
+        ((Button)Field(links, "applyButton")).PerformClick();
+        DownloadItem[] added = form.GetSettingsStore().GetItems().Cast<DownloadItem>().ToArray();
+        Assert.Equal(2, added.Length);
+        Assert.True(WaitFor(() => added.All(Finished)));
+        Assert.Equal(a, File.ReadAllBytes(folder + "/fa.bin"));
+        Assert.Equal(b, File.ReadAllBytes(folder + "/fb.bin"));
+    }
+
+    [Fact]
+    public void PauseThenResumeFromTheDownloadMenuFinishesFromTheKeptBytes()
+    {
+        byte[] data = server.Add("slow.bin", 600000, true);
+        DownloadItem item = Add("slow.bin");
+        Select(item);
+        Click(1, 0); // start / resume
+        Assert.True(WaitFor(() => item.Size > 100000));
+        Click(1, 1); // pause
+        Assert.True(WaitFor(() => item.State == DownloadItem.DownloadState.Failed));
+        Assert.False(Finished(item));
+        long kept = item.Size;
+        server.Ranges.Clear();
+        Select(item);
+        Click(1, 0);
+        Assert.True(WaitFor(() => Finished(item)));
+        Assert.True(kept > 0);
+        Assert.DoesNotContain(server.Ranges, r => r == null || r.StartsWith("bytes=0-"));
+        Assert.Equal(data, File.ReadAllBytes(folder + "/slow.bin"));
+    }
+
+    [Fact]
+    public void RemoveFromTheDownloadMenuTakesTheDownloadOutOfTheListAndTheStore()
+    {
+        DownloadItem keep = Add("keep.bin");
+        DownloadItem gone = Add("gone.bin");
+        Select(gone);
+        When<MessageDialog>(dialog => dialog.DialogResult = DialogResult.OK);
+        Click(1, 13);
+        Assert.Equal(new[] { keep }, Rows());
+        Assert.DoesNotContain(gone, form.GetSettingsStore().GetItems().Cast<DownloadItem>());
+    }
+
+    [Fact]
+    public void MoveToTopAndToBottomReorderTheQueueAndTheList()
+    {
+        Add("1.bin");
+        Add("2.bin");
+        DownloadItem third = Add("3.bin");
+        Select(third);
+        Click(1, 4);
+        Assert.Equal("3.bin,1.bin,2.bin", Order(form.GetSettingsStore().Added.Cast<DownloadItem>()));
+        Assert.Equal("3.bin,1.bin,2.bin", Order(Rows()));
+        Select(third);
+        Click(1, 5);
+        Assert.Equal("1.bin,2.bin,3.bin", Order(form.GetSettingsStore().Added.Cast<DownloadItem>()));
+        Assert.Equal("1.bin,2.bin,3.bin", Order(Rows()));
+    }
+
+    static string Order(IEnumerable<DownloadItem> items)
+    {
+        return string.Join(",", items.Select(i => i.Owner));
+    }
+
+    [Fact]
+    public void ClearFinishedFromTheQueueMenuRemovesOnlyFinishedDownloads()
+    {
+        byte[] data = server.Add("done.bin", 50000);
+        DownloadItem done = Add("done.bin");
+        DownloadItem waiting = Add("waiting.bin", DownloadItem.DownloadState.Failed);
+        Select(done);
+        Click(1, 0);
+        Assert.True(WaitFor(() => Finished(done)));
+        // The node of finished downloads lists it with its name.
+        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Document, -1);
+        form.ReloadDownloads();
+        Assert.Equal(new[] { "done.bin" }, form.GetStatusStore().GetListView().Items.Cast<ListViewItem>().Select(r => r.Text));
+        When<MessageDialog>(dialog => dialog.DialogResult = DialogResult.OK);
+        Click(2, 3);
+        Assert.Equal(new[] { waiting }, form.GetSettingsStore().GetItems().Cast<DownloadItem>());
+        Assert.Empty(Rows());
+    }
+
+    [Fact]
+    public void SortByColumnFromTheViewMenuOrdersTheList()
+    {
+        // The queue node keeps the queue order; the node of all downloads sorts.
+        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Root, -1);
+        Add("b.bin");
+        Add("c.bin");
+        Add("a.bin");
+        MenuItem byName = form.MenuRoot.MenuItems[0];
+        byName.PerformClick();
+        string once = Order(Rows());
+        byName.PerformClick();
+        Assert.True(byName.Checked);
+        Assert.Contains(once, new[] { "a.bin,b.bin,c.bin", "c.bin,b.bin,a.bin" });
+        Assert.Equal(string.Join(",", once.Split(',').Reverse()), Order(Rows()));
+    }
+
+    [Fact]
+    public void ExportedListImportsBackAsPausedDownloads()
+    {
+        server.Add("x.bin", 1000);
+        server.Add("y.bin", 1000);
+        DownloadItem x = Add("x.bin");
+        DownloadItem y = Add("y.bin");
+        string file = folder + "/list.lst";
+        AnswerFileDialog(file);
+        Click(0, 3);
+        Assert.Equal(new[] { x.Name, y.Name }, File.ReadAllLines(file));
+
+        form.GetSettingsStore().Added.Clear();
+        form.ReloadDownloads();
+        AnswerFileDialog(file);
+        // Import asks the server for each name on the window's thread, which under Mono's
+        // HttpWebRequest only ends by the timeout (the options' Timeout, in seconds).
+        ushort timeout = form.GetNotifyStore().Scheduler.ColumnCount;
+        form.GetNotifyStore().Scheduler.ColumnCount = 1;
+        try { Click(0, 4); }
+        finally { form.GetNotifyStore().Scheduler.ColumnCount = timeout; }
+        DownloadItem[] imported = form.GetSettingsStore().GetItems().Cast<DownloadItem>().ToArray();
+        Assert.Equal(new[] { x.Name, y.Name }, imported.Select(i => i.Name));
+        Assert.All(imported, i => Assert.Equal(DownloadItem.DownloadState.Paused, i.State));
+        Assert.Equal(imported, Rows());
+    }
+
+    [Fact]
+    public void NewDownloadDialogRefusesAnEmptyAddress()
+    {
+        UrlCookieForm dialog = new UrlCookieForm(form);
+        string shown = null;
+        dialog.Shown += delegate
+        {
+            Form message = null;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (message == null) return;
+                timer.Stop();
+                shown = message.Text;
+                message.Close();
+                dialog.DialogResult = DialogResult.Cancel;
+            };
+            timer.Start();
+            ((ComboBox)Field(dialog, "urlComboBox")).Text = "  ";
+            ((Button)dialog.AcceptButton).PerformClick();
+        };
+        DialogResult result = dialog.ShowDialog(form);
+        Assert.NotNull(shown);
+        Assert.Equal(DialogResult.Cancel, result);
+        Assert.Empty(form.GetSettingsStore().GetItems());
+    }
+
+    // Mono's file dialogs are forms: type the name and press the accept button.
+    static void AnswerFileDialog(string path)
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 50;
+        timer.Tick += delegate
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f != form && f.AcceptButton != null && Descendants(f).OfType<ComboBox>().Any());
+            if (dialog == null || !dialog.Visible) return;
+            timer.Stop();
+            timer.Dispose();
+            ComboBox name = Descendants(dialog).OfType<ComboBox>().First(c => c.GetType().Name == "ComboBox" && c.DropDownStyle == ComboBoxStyle.DropDown);
+            name.Text = path;
+            ((Button)dialog.AcceptButton).PerformClick();
+        };
+        timer.Start();
+    }
+
+    static IEnumerable<Control> Descendants(Control control)
+    {
+        foreach (Control child in control.Controls)
+        {
+            yield return child;
+            foreach (Control inner in Descendants(child))
+                yield return inner;
+        }
+    }
+
+    // GET /NAME honours "Range: bytes=N-"; names added slow go out in small timed pieces.
+    sealed class Server : IDisposable
+    {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        readonly HashSet<string> slow = new HashSet<string>();
+        public readonly List<string> Ranges = new List<string>();
+        public readonly string Url;
+
+        public Server()
+        {
+            listener.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        public long Size(string name)
+        {
+            byte[] data;
+            return files.TryGetValue(name, out data) ? data.Length : -1L;
+        }
+
+        public byte[] Add(string name, int size, bool throttled = false)
+        {
+            byte[] data = new byte[size];
+            new Random(size).NextBytes(data);
+            files[name] = data;
+            if (throttled) slow.Add(name);
+            return data;
+        }
+
+        void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception) { }
+        }
+
+        void Serve(TcpClient client)
+        {
+            try
+            {
+                using (client)
+                using (NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+                    string request = reader.ReadLine();
+                    string range = null;
+                    string line;
+                    while (!string.IsNullOrEmpty(line = reader.ReadLine()))
+                        if (line.StartsWith("Range:", StringComparison.OrdinalIgnoreCase))
+                            range = line.Substring(6).Trim();
+                    string name = request.Split(' ')[1].TrimStart('/');
+                    bool head = request.StartsWith("HEAD");
+                    lock (Ranges) Ranges.Add(range);
+                    byte[] data;
+                    if (!files.TryGetValue(name, out data))
+                    {
+                        Write(stream, "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        return;
+                    }
+                    long start = 0, end = data.Length - 1;
+                    Match m = Regex.Match(range ?? "", @"bytes=(\d+)-(\d*)");
+                    string status = "200 OK";
+                    string extra = "";
+                    if (m.Success)
+                    {
+                        start = long.Parse(m.Groups[1].Value);
+                        if (m.Groups[2].Value.Length > 0) end = long.Parse(m.Groups[2].Value);
+                        status = "206 Partial Content";
+                        extra = "Content-Range: bytes " + start + "-" + end + "/" + data.Length + "\r\n";
+                    }
+                    Write(stream, "HTTP/1.1 " + status + "\r\nContent-Length: " + (end - start + 1) + "\r\n" + extra + "Connection: close\r\n\r\n");
+                    if (head) return;
+                    for (long i = start; i <= end; i += 4096)
+                    {
+                        stream.Write(data, (int)i, (int)Math.Min(4096, end + 1 - i));
+                        if (slow.Contains(name)) Thread.Sleep(15);
+                    }
+                }
+            }
+            catch (Exception) { }
+        }
+
+        static void Write(Stream stream, string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            stream.Write(bytes, 0, bytes.Length);
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+        }
+    }
+}
