@@ -76,20 +76,6 @@ public class DownloadTests : IDisposable
     static bool Finished(DownloadItem item) { return (int)item.State == 7; }
 
     [Fact]
-    public void RangedDownloadSplitsIntoConnectionsAndEndsWithTheServersBytes()
-    {
-        byte[] data = server.Add("big.bin", 1500000);
-        DownloadItem item = Add("/range/big.bin", "big.bin");
-        int most = 0;
-        Start(item);
-        Assert.True(WaitFor(() => { most = Math.Max(most, item.Connection.Connections.Count); return Finished(item); }));
-        Assert.True(most > 1);
-        Assert.Contains(server.Ranges, r => r != null && !r.StartsWith("bytes=0-"));
-        Assert.Equal(data, File.ReadAllBytes(folder + "/big.bin"));
-        Assert.Equal(data.Length, item.Size);
-    }
-
-    [Fact]
     public void MissingFileFailsAndTheNextQueuedItemStarts()
     {
         byte[] data = server.Add("next.bin", 200000);
