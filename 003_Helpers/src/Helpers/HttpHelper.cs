@@ -461,7 +461,12 @@ namespace Helpers
                     // blocking call with WebRequest.Timeout.
                     if (httpRequest != null || Environment.Version.Major != 1)
                     {
+                        // Mono posts the request's completion to the window's synchronization context, which
+                        // the WaitOne below blocks on the window's thread: begin the request without it.
+                        SynchronizationContext windowContext = SynchronizationContext.Current;
+                        SynchronizationContext.SetSynchronizationContext(null);
                         IAsyncResult asyncResult = context.Request.BeginGetResponse(null, null);
+                        SynchronizationContext.SetSynchronizationContext(windowContext);
                         context.Handle = new HttpHelper.ConnectionHandle(context.Request, asyncResult);
                         // executeOnlyOnce is true, so OnResponseReady runs exactly once, either on
                         // completion or on timeout. It always sets Completed, which releases the
