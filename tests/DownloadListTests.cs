@@ -295,6 +295,64 @@ public class DownloadListTests : IDisposable
         Assert.Empty(form.GetSettingsStore().GetItems());
     }
 
+    [Fact]
+    public void ToolbarAddButtonOpensTheNewDownloadDialog()
+    {
+        bool opened = false;
+        When<UrlCookieForm>(dialog => { opened = true; dialog.DialogResult = DialogResult.Cancel; });
+        ActionToolBar bar = form.ToolbarControl;
+        typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.ThirdButton) });
+        Assert.True(opened);
+    }
+
+    [Fact]
+    public void TrayMenuStartsTheQueueAndRestoresTheWindow()
+    {
+        byte[] data = server.Add("tray.bin", 40000);
+        DownloadItem item = Add("tray.bin");
+        form.trayIcon.ContextMenu.MenuItems[0].PerformClick(); // start all
+        Assert.True(WaitFor(() => Finished(item)));
+        Assert.Equal(data, File.ReadAllBytes(folder + "/tray.bin"));
+        Assert.False(form.Visible);
+        form.RestoreMenuItem.PerformClick();
+        Assert.True(form.Visible);
+        form.Hide();
+    }
+
+    // A new download whose file is not there yet goes on without the "file exists" prompt
+    // (a link the server does not have, so the download ends without writing anywhere).
+    [Fact]
+    public void LinkDroppedOnTheListBecomesADownload()
+    {
+        bool prompted = false;
+        When<ExportDialog>(dialog => { prompted = true; dialog.Close(); });
+        DragEventArgs drop = new DragEventArgs(new DataObject(DataFormats.Text, server.Url + "/dropped.bin"), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+        ListView list = form.GetStatusStore().GetListView();
+        foreach (string handler in new[] { "OnDragEnter", "OnDragDrop" })
+            typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { drop });
+        Assert.Equal(DragDropEffects.Copy, drop.Effect);
+        Assert.True(WaitFor(() => form.GetSettingsStore().GetItems().Count == 1));
+        DownloadItem item = form.GetSettingsStore().GetItems().Cast<DownloadItem>().Single();
+        Assert.Equal(server.Url + "/dropped.bin", item.Name);
+        Assert.True(WaitFor(() => server.Ranges.Count > 0));
+        Assert.False(prompted);
+    }
+
+    [Fact]
+    public void PropertiesDialogOkKeepsTheEditedPath()
+    {
+        DownloadItem item = Add("props.bin", DownloadItem.DownloadState.Paused);
+        Select(item);
+        When<ExportForm>(dialog =>
+        {
+            object controls = Field(dialog, "dialogControls");
+            ((Control)Field(controls, "UserBox")).Text = folder + "\\renamed.bin";
+            ((Button)Field(controls, "OkButton")).PerformClick();
+        });
+        form.settingsMenuItem.PerformClick();
+        Assert.Equal(folder + "\\renamed.bin", item.Group);
+    }
+
     // Mono's file dialogs are forms: type the name and press the accept button.
     static void AnswerFileDialog(string path)
     {

@@ -254,7 +254,7 @@ namespace App.Settings
 
             // A dialog that leaves IsEnabled at its default true makes this method return false.
             bool duplicate = mainForm.GetSettingsStore().FindItem((string)null, item.Owner, false) != null;
-            if (!duplicate && !ႣႣ.ႰႼ.Ⴄ<string>(item.Group, 619, 'Ȍ'))
+            if (!duplicate && ႣႣ.ႰႼ.Ⴄ<string>(item.Group, 619, 'Ȍ'))
             {
                 EditorOptions options = new EditorOptions();
                 RunModalEditor(owner, item, false, ref options);
