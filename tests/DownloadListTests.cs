@@ -240,6 +240,26 @@ public class DownloadListTests : IDisposable
     }
 
     [Fact]
+    public void ViewCheckItemsToggleGridLinesToolbarAndDropTarget()
+    {
+        ListView list = form.GetStatusStore().GetListView();
+        bool grid = list.GridLines, bar = form.ToolbarControl.Visible;
+        form.AboutMenu.PerformClick();
+        form.ClearMenu.PerformClick();
+        form.ItemsHost.PerformClick();
+        Assert.Equal(!grid, list.GridLines);
+        Assert.Equal(!grid, form.AboutMenu.Checked);
+        Assert.Equal(!bar, form.ClearMenu.Checked);
+        Assert.True(form.ItemsHost.Checked && form.DownloadsWindow.Visible && form.DownloadsWindow.AllowDrop);
+        form.AboutMenu.PerformClick();
+        form.ClearMenu.PerformClick();
+        form.ItemsHost.PerformClick();
+        Assert.Equal(grid, list.GridLines);
+        Assert.Equal(bar, form.ClearMenu.Checked);
+        Assert.False(form.DownloadsWindow.Visible);
+    }
+
+    [Fact]
     public void ExportedListImportsBackAsPausedDownloads()
     {
         server.Add("x.bin", 1000);

@@ -172,6 +172,8 @@ public class HelpAndRegistrationTests
                 }
                 Assert.True(sawConnected);
                 Assert.False(SplashForm.IsRunning);
+                // Closed, it is no longer the shared instance that a completion notice would reuse.
+                Assert.Null(SplashForm.SharedState.Instance);
             }
         }
         finally

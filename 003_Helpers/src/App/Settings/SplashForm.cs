@@ -532,9 +532,9 @@ namespace App.Settings
             this.DialogResult = result;
             this.Close();
 
-            // Only the download popup is the shared instance, so only that mode clears it.
-            // GetInstance then builds a new form next time.
-            if (mode == StartupMode.None)
+            // The download popup and the dial-up notice (both opened through GetInstance) clear
+            // the shared instance, so GetInstance builds a new form next time.
+            if (mode == StartupMode.None || SharedState.Instance == this)
             {
                 SharedState.CurrentItem = null;
                 SharedState.Instance = null;
