@@ -48,21 +48,25 @@ public class DownloadTests : IDisposable
         item.Name = server.Url + path;
         item.Owner = name;
         item.Group = folder + "\\" + name;
-        form.GetSettingsStore().AddToState(DownloadItem.DownloadState.Queued, item);
         return item;
     }
 
-    // As the new-download dialog's OK on its own thread: DownloadMenuForm.CanCancelItem →
-    // DownloadWorker2.StartDownload (a request waited for on the UI thread stalls under Mono).
-    static void Start(DownloadItem item)
+    // As the list menu's Start, on the window's thread: the items join the queue and the first
+    // starts (DownloadMenuForm.CanCancelItem → DownloadWorker2.StartDownload) in one step, so an
+    // earlier download's hand-off to the next queued item cannot start it a second time.
+    static void Start(params DownloadItem[] items)
     {
-        Thread thread = new Thread(() => App.Settings.DownloadMenuForm.CanCancelItem(item, form));
-        thread.SetApartmentState(ApartmentState.STA);
+        Thread thread = new Thread(() => form.Invoke(new Action(() =>
+        {
+            foreach (DownloadItem item in items)
+                form.GetSettingsStore().AddToState(DownloadItem.DownloadState.Queued, item);
+            App.Settings.DownloadMenuForm.CanCancelItem(items[0], form);
+        })));
         thread.Start();
         WaitFor(() => !thread.IsAlive);
     }
 
-    static bool WaitFor(Func<bool> done, int ms = 15000)
+    static bool WaitFor(Func<bool> done, int ms = 60000)
     {
         DateTime end = DateTime.Now.AddMilliseconds(ms);
         while (!done() && DateTime.Now < end)
@@ -76,12 +80,52 @@ public class DownloadTests : IDisposable
     static bool Finished(DownloadItem item) { return (int)item.State == 7; }
 
     [Fact]
+    public void RangedDownloadSplitsIntoConnectionsAndEndsWithTheServersBytes()
+    {
+        byte[] data = server.Add("big.bin", 1500000);
+        DownloadItem item = Add("/range/big.bin", "big.bin");
+        int most = 0;
+        Start(item);
+        Assert.True(WaitFor(() => { most = Math.Max(most, item.Connection.Connections.Count); return Finished(item); }));
+        Assert.True(most > 1);
+        Assert.Contains(server.Ranges, r => r != null && !r.StartsWith("bytes=0-"));
+        Assert.Equal(data, File.ReadAllBytes(folder + "/big.bin"));
+        Assert.Equal(data.Length, item.Size);
+    }
+
+    [Fact]
+    public void DownloadWithoutRangesKeepsToOneConnection()
+    {
+        byte[] data = server.Add("whole.bin", 1500000);
+        DownloadItem item = Add("/norange/whole.bin", "whole.bin");
+        int most = 0;
+        Start(item);
+        Assert.True(WaitFor(() => { most = Math.Max(most, item.Connection.Connections.Count); return Finished(item); }));
+        Assert.Equal(1, most);
+        Assert.Equal(data, File.ReadAllBytes(folder + "/whole.bin"));
+    }
+
+    // Too small to split: the one connection reads the size probe's response, which the server
+    // cuts; the connection asks again from its last byte instead of reading the spent response.
+    [Fact]
+    public void DroppedConnectionGoesOnFromItsLastByte()
+    {
+        byte[] data = server.Add("cut.bin", 50000);
+        server.CutAfter = 20000;
+        DownloadItem item = Add("/range/cut.bin", "cut.bin");
+        Start(item);
+        Assert.True(WaitFor(() => Finished(item)));
+        Assert.Contains("bytes=20000-", server.Ranges);
+        Assert.Equal(data, File.ReadAllBytes(folder + "/cut.bin"));
+    }
+
+    [Fact]
     public void MissingFileFailsAndTheNextQueuedItemStarts()
     {
         byte[] data = server.Add("next.bin", 200000);
         DownloadItem missing = Add("/range/none.bin", "none.bin");
         DownloadItem next = Add("/range/next.bin", "next.bin");
-        Start(missing);
+        Start(missing, next);
         Assert.True(WaitFor(() => (int)missing.State == 6));
         Assert.False(File.Exists(folder + "/none.bin"));
         Assert.True(WaitFor(() => Finished(next)));
@@ -104,12 +148,13 @@ public class DownloadTests : IDisposable
 
     // /range/NAME honours "Range: bytes=N-[M]"; /norange/NAME always sends 200 with the whole file;
     // anything else is 404. Bodies go out in small timed pieces so a download lasts long enough
-    // to split.
+    // to split; CutAfter ends the next whole-file body early by closing the connection.
     sealed class LoopbackServer : IDisposable
     {
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
         public readonly List<string> Ranges = new List<string>();
+        public int CutAfter;
         public readonly string Url;
 
         public LoopbackServer()
@@ -171,22 +216,23 @@ public class DownloadTests : IDisposable
                         Write(stream, "206 Partial Content", "Content-Range: bytes " + from + "-" + to + "/" + data.Length + "\r\n", body, head: request[0] == "HEAD");
                     }
                     else
-                        Write(stream, "200 OK", "", data, head: request[0] == "HEAD");
+                        Write(stream, "200 OK", "", data, head: request[0] == "HEAD", cut: Interlocked.Exchange(ref CutAfter, 0));
                 }
             }
             catch (Exception) { }
         }
 
-        static void Write(Stream stream, string status, string headers, byte[] body, bool head)
+        static void Write(Stream stream, string status, string headers, byte[] body, bool head, int cut = 0)
         {
             byte[] top = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nServer: loopback\r\nContent-Length: " + body.Length
                 + "\r\n" + headers + "Connection: close\r\n\r\n");
             stream.Write(top, 0, top.Length);
             if (head)
                 return;
-            for (int at = 0; at < body.Length; at += 16384)
+            int end = cut > 0 ? cut : body.Length;
+            for (int at = 0; at < end; at += 16384)
             {
-                stream.Write(body, at, Math.Min(16384, body.Length - at));
+                stream.Write(body, at, Math.Min(16384, end - at));
                 Thread.Sleep(5);
             }
         }

@@ -137,6 +137,22 @@ public class HelpAndRegistrationTests
     }
 
     [Fact]
+    public void HelpMenuOpensTheExceptionsListAndTheInformationWindow()
+    {
+        using (MainForm form = new MainForm(true))
+        {
+            IntPtr handle = form.Handle;
+            foreach (MenuItem item in new[] { form.ExitMenuItem2, form.ReloadMenuItem })
+            {
+                Form shown = null;
+                After(300, delegate { foreach (Form open in Application.OpenForms) if (open.Modal) shown = open; shown.Close(); });
+                item.PerformClick();
+                Assert.IsType(item == form.ExitMenuItem2 ? typeof(SplashForm2) : typeof(MainForm5), shown);
+            }
+        }
+    }
+
+    [Fact]
     public void OfflineAutoDialShowsTheDialUpNoticeThatDialsThePhoneBookEntry()
     {
         string settings = Path.GetTempFileName();

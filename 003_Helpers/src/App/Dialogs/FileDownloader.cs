@@ -498,7 +498,12 @@ namespace App.Dialogs
 			// The response saved by DownloadFile is reused only while there are fewer than two
 			// segments. With more, each segment needs its own ranged request.
 			if (cdef.Response != null && cdef.Items.Count < 2)
-				return cdef.Response;
+			{
+				// Taken once: a later request of a connection (a reconnect) must not get the spent stream.
+				WebResponse saved = cdef.Response;
+				cdef.Response = null;
+				return saved;
+			}
 
 			return HttpHelper.GetResponse(fileInfo);
 		}

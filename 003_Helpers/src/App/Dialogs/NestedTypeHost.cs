@@ -32,7 +32,9 @@ namespace App.Dialogs
 
             public static Stream Open(ref string path, ref IntPtr handle, FileAccess access, FileMode mode, FileShare share)
             {
-                FileStream stream = new FileStream(path, mode, access, share);
+                // No buffer of its own (size 1), as the native handle it stands in for: a byte a
+                // connection counts as written is in the file for the one that completes the download.
+                FileStream stream = new FileStream(path, mode, access, share, 1);
                 lock (streams)
                 {
                     handle = new IntPtr(++lastHandle);
