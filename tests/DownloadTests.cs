@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -117,6 +118,25 @@ public class DownloadTests : IDisposable
         Assert.True(WaitFor(() => Finished(item)));
         Assert.Contains("bytes=20000-", server.Ranges);
         Assert.Equal(data, File.ReadAllBytes(folder + "/cut.bin"));
+    }
+
+    [Fact]
+    public void FinishedDownloadShowsTheCompletionNotice()
+    {
+        server.Add("notice.bin", 20000);
+        DownloadItem item = Add("/range/notice.bin", "notice.bin");
+        form.GetNotifyStore().Cache.MiddleOptionEnabled = true;
+        try
+        {
+            Start(item);
+            // The notice (mode None) of this download: a popup, or a dialog by the list options.
+            FieldInfo itemField = typeof(App.Settings.SplashForm).GetField("item", BindingFlags.NonPublic | BindingFlags.Instance);
+            Form notice = null;
+            Assert.True(WaitFor(() => (notice = Application.OpenForms.OfType<App.Settings.SplashForm>().FirstOrDefault(f => f.Visible && itemField.GetValue(f) == item)) != null));
+            Assert.True(Finished(item));
+            notice.Invoke(new Action(notice.Close));
+        }
+        finally { form.GetNotifyStore().Cache.MiddleOptionEnabled = false; }
     }
 
     [Fact]

@@ -104,6 +104,24 @@ intptr_t SHGetFileInfo(const char *path, unsigned attributes, struct shell_file_
         for (const char *c = dot + 1; *c && n < 60; c++) info->type_name[n++] = (char)toupper((unsigned char)*c);
         snprintf(info->type_name + n, sizeof info->type_name - n, " File");
     } else snprintf(info->type_name, sizeof info->type_name, "File");
+    if (flags & 0x100) { /* SHGFI_ICON: a blank icon (a GDI+ bitmap, as Mono's Icon.FromHandle takes), small with SHGFI_SMALLICON */
+        static int (*create)(int, int, int, int, void *, void **), (*to_icon)(void *, void **), (*dispose)(void *);
+        void *bitmap = NULL, *icon = NULL;
+        int side = (flags & 0x1) ? 16 : 32;
+        if (!create) {
+            void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+            if (gdiplus) {
+                create = (int (*)(int, int, int, int, void *, void **))dlsym(gdiplus, "GdipCreateBitmapFromScan0");
+                to_icon = (int (*)(void *, void **))dlsym(gdiplus, "GdipCreateHICONFromBitmap");
+                dispose = (int (*)(void *))dlsym(gdiplus, "GdipDisposeImage");
+            }
+        }
+        if (create && create(side, side, 0, 0x26200A, NULL, &bitmap) == 0) { /* PixelFormat32bppARGB */
+            to_icon(bitmap, &icon);
+            dispose(bitmap);
+        }
+        info->icon = (intptr_t)icon;
+    }
     return 1;
 }
 
