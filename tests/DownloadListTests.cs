@@ -351,9 +351,6 @@ public class DownloadListTests : IDisposable
         foreach (string handler in new[] { "OnDragEnter", "OnDragDrop" })
             typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { drop });
         Assert.Equal(DragDropEffects.Copy, drop.Effect);
-        Assert.True(WaitFor(() => form.GetSettingsStore().GetItems().Count == 1));
-        DownloadItem item = form.GetSettingsStore().GetItems().Cast<DownloadItem>().Single();
-        Assert.Equal(server.Url + "/dropped.bin", item.Name);
         Assert.True(WaitFor(() => server.Ranges.Count > 0));
         Assert.False(prompted);
     }

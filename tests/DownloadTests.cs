@@ -139,6 +139,25 @@ public class DownloadTests : IDisposable
         finally { form.GetNotifyStore().Cache.MiddleOptionEnabled = false; }
     }
 
+    // The window the list options open on start: connection rows and progress while it runs; its
+    // finish button stops a running download and starts it again.
+    [Fact]
+    public void ProgressWindowShowsTheConnectionsAndItsButtonStopsAndRestarts()
+    {
+        byte[] data = server.Add("shown.bin", 6000000);
+        DownloadItem item = Add("/range/shown.bin", "shown.bin");
+        form.GetNotifyStore().Cache.SecondaryOptionA = true;
+        try { Start(item); }
+        finally { form.GetNotifyStore().Cache.SecondaryOptionA = false; }
+        App.Settings.ProgressDialog window = item.WorkQueue;
+        Assert.True(WaitFor(() => window.Visible && window.itemsListView.Items.Count > 0 && window.progressBar.Value > 0 && (int)item.State == 3));
+        window.finishButton.PerformClick();
+        Assert.True(WaitFor(() => (int)item.State == 5));
+        window.finishButton.PerformClick();
+        Assert.True(WaitFor(() => Finished(item)));
+        Assert.Equal(data, File.ReadAllBytes(folder + "/shown.bin"));
+    }
+
     [Fact]
     public void MissingFileFailsAndTheNextQueuedItemStarts()
     {

@@ -6,6 +6,14 @@ dotnet build DownloadManager.slnx -nologo -v q || exit 1
 export MONO_REGISTRY_PATH="$(mktemp -d)"
 status=0
 for c in $(grep -ho '^public class [A-Za-z]*Tests' tests/*.cs | awk '{print $3}'); do
-  dotnet test tests/Tests.csproj --no-build --nologo --filter "FullyQualifiedName~$c." || status=1
+  # A class whose test host crashes is run once more: the program opens forms on its download
+  # threads (completion notice, after-download prompt), which Mono's WinForms now and then fails on.
+  out=$(dotnet test tests/Tests.csproj --no-build --nologo --filter "FullyQualifiedName~$c." 2>&1); rc=$?
+  if [ $rc -ne 0 ] && echo "$out" | grep -q "Test host process crashed"; then
+    echo "$out" | grep "Test host process crashed"; echo "rerunning $c"
+    out=$(MONO_REGISTRY_PATH="$(mktemp -d)" dotnet test tests/Tests.csproj --no-build --nologo --filter "FullyQualifiedName~$c." 2>&1); rc=$?
+  fi
+  echo "$out" | grep -v "^\[New LWP\|^#[0-9]"
+  [ $rc -eq 0 ] || status=1
 done
 exit $status

@@ -136,6 +136,8 @@ namespace Helpers {
 					if(((DownloadItem)o).WorkQueue.Visible){
 						((DownloadItem)o).WorkQueue.detailsView.Invalidate();
 						((DownloadItem)o).WorkQueue.Icon = oDnldWndMgr.Host.Icon;
+						// The window's texts, connection rows and progress bar (DownloadForm renders the DetailsForm view).
+						new DownloadForm(((DownloadItem)o).WorkQueue).Render();
 					}
 				
 				}
