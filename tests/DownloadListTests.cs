@@ -49,6 +49,10 @@ public class DownloadListTests : IDisposable
 
     public void Dispose()
     {
+        // The countdown prompt a finished download opens on its own thread (unregistered, the
+        // after-download option is forced) is answered No, so no two threads draw at once later.
+        foreach (App.Settings.SplashForm prompt in Application.OpenForms.OfType<App.Settings.SplashForm>().ToArray())
+            prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Cancel));
         server.Dispose();
         try { Directory.Delete(folder, true); } catch { }
     }
