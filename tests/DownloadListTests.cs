@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Helpers;
-using Microsoft.Win32;
 using Xunit;
 
 // Adding and managing downloads through the handlers the main window's menus call (File,
@@ -19,7 +14,7 @@ using Xunit;
 public class DownloadListTests : IDisposable
 {
     static MainForm form;
-    readonly Server server = new Server();
+    readonly LoopbackServer server = new LoopbackServer();
     readonly string folder = Path.Combine(Path.GetTempPath(), "dllist-" + Guid.NewGuid().ToString("N"));
 
     public DownloadListTests()
@@ -27,13 +22,7 @@ public class DownloadListTests : IDisposable
         Directory.CreateDirectory(folder);
         if (form == null)
         {
-            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\" + MainForm.AppFolderName);
-            key.SetValue("ShowCompleteDialog", 0);
-            key.SetValue("ShowFailureMessage", 0);
-            key.SetValue("ShowAddDialog", 0);
-            form = new MainForm(true);
-            // The 5 s save timer is not part of these jobs.
-            form.refreshTimer.Stop();
+            form = DownloadWindow.Create();
             // Shown once, as the window is at start: the category tree fills on its first load.
             form.Show();
             form.Hide();
@@ -156,7 +145,7 @@ public class DownloadListTests : IDisposable
     [Fact]
     public void PauseThenResumeFromTheDownloadMenuFinishesFromTheKeptBytes()
     {
-        byte[] data = server.Add("slow.bin", 600000, true);
+        byte[] data = server.Add("slow.bin", 600000, 60);
         DownloadItem item = Add("slow.bin");
         Select(item);
         Click(1, 0); // start / resume
@@ -399,108 +388,6 @@ public class DownloadListTests : IDisposable
             yield return child;
             foreach (Control inner in Descendants(child))
                 yield return inner;
-        }
-    }
-
-    // GET /NAME honours "Range: bytes=N-"; names added slow go out in small timed pieces.
-    sealed class Server : IDisposable
-    {
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-        readonly HashSet<string> slow = new HashSet<string>();
-        public readonly List<string> Ranges = new List<string>();
-        public readonly string Url;
-
-        public Server()
-        {
-            listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        public long Size(string name)
-        {
-            byte[] data;
-            return files.TryGetValue(name, out data) ? data.Length : -1L;
-        }
-
-        public byte[] Add(string name, int size, bool throttled = false)
-        {
-            byte[] data = new byte[size];
-            new Random(size).NextBytes(data);
-            files[name] = data;
-            if (throttled) slow.Add(name);
-            return data;
-        }
-
-        void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    TcpClient client = listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (Exception) { }
-        }
-
-        void Serve(TcpClient client)
-        {
-            try
-            {
-                using (client)
-                using (NetworkStream stream = client.GetStream())
-                {
-                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-                    string request = reader.ReadLine();
-                    string range = null;
-                    string line;
-                    while (!string.IsNullOrEmpty(line = reader.ReadLine()))
-                        if (line.StartsWith("Range:", StringComparison.OrdinalIgnoreCase))
-                            range = line.Substring(6).Trim();
-                    string name = request.Split(' ')[1].TrimStart('/');
-                    bool head = request.StartsWith("HEAD");
-                    lock (Ranges) Ranges.Add(range);
-                    byte[] data;
-                    if (!files.TryGetValue(name, out data))
-                    {
-                        Write(stream, "HTTP/1.1 404 Not Found\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                        return;
-                    }
-                    long start = 0, end = data.Length - 1;
-                    Match m = Regex.Match(range ?? "", @"bytes=(\d+)-(\d*)");
-                    string status = "200 OK";
-                    string extra = "";
-                    if (m.Success)
-                    {
-                        start = long.Parse(m.Groups[1].Value);
-                        if (m.Groups[2].Value.Length > 0) end = long.Parse(m.Groups[2].Value);
-                        status = "206 Partial Content";
-                        extra = "Content-Range: bytes " + start + "-" + end + "/" + data.Length + "\r\n";
-                    }
-                    Write(stream, "HTTP/1.1 " + status + "\r\nContent-Length: " + (end - start + 1) + "\r\n" + extra + "Connection: close\r\n\r\n");
-                    if (head) return;
-                    for (long i = start; i <= end; i += 4096)
-                    {
-                        stream.Write(data, (int)i, (int)Math.Min(4096, end + 1 - i));
-                        if (slow.Contains(name)) Thread.Sleep(15);
-                    }
-                }
-            }
-            catch (Exception) { }
-        }
-
-        static void Write(Stream stream, string text)
-        {
-            byte[] bytes = Encoding.ASCII.GetBytes(text);
-            stream.Write(bytes, 0, bytes.Length);
-        }
-
-        public void Dispose()
-        {
-            listener.Stop();
         }
     }
 }

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Helpers;
-using Microsoft.Win32;
 using Xunit;
 
 // Downloads through the program's engine (DownloadWorker2 and its connections, FileDownloader)
@@ -26,13 +21,7 @@ public class DownloadTests : IDisposable
         Directory.CreateDirectory(folder);
         if (form == null)
         {
-            RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\" + MainForm.AppFolderName);
-            key.SetValue("ShowCompleteDialog", 0);
-            key.SetValue("ShowFailureMessage", 0);
-            key.SetValue("ShowAddDialog", 0);
-            form = new MainForm(true);
-            // The 5 s save timer is not part of these jobs.
-            form.refreshTimer.Stop();
+            form = DownloadWindow.Create();
             IntPtr handle = form.Handle;
         }
     }
@@ -83,7 +72,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void RangedDownloadSplitsIntoConnectionsAndEndsWithTheServersBytes()
     {
-        byte[] data = server.Add("big.bin", 1500000);
+        byte[] data = server.Add("big.bin", 1500000, 5);
         DownloadItem item = Add("/range/big.bin", "big.bin");
         int most = 0;
         Start(item);
@@ -97,7 +86,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void DownloadWithoutRangesKeepsToOneConnection()
     {
-        byte[] data = server.Add("whole.bin", 1500000);
+        byte[] data = server.Add("whole.bin", 1500000, 5);
         DownloadItem item = Add("/norange/whole.bin", "whole.bin");
         int most = 0;
         Start(item);
@@ -111,7 +100,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void DroppedConnectionGoesOnFromItsLastByte()
     {
-        byte[] data = server.Add("cut.bin", 50000);
+        byte[] data = server.Add("cut.bin", 50000, 5);
         server.CutAfter = 20000;
         DownloadItem item = Add("/range/cut.bin", "cut.bin");
         Start(item);
@@ -123,7 +112,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void FinishedDownloadShowsTheCompletionNotice()
     {
-        server.Add("notice.bin", 20000);
+        server.Add("notice.bin", 20000, 5);
         DownloadItem item = Add("/range/notice.bin", "notice.bin");
         form.GetNotifyStore().Cache.MiddleOptionEnabled = true;
         try
@@ -144,7 +133,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void ProgressWindowShowsTheConnectionsAndItsButtonStopsAndRestarts()
     {
-        byte[] data = server.Add("shown.bin", 6000000);
+        byte[] data = server.Add("shown.bin", 6000000, 5);
         DownloadItem item = Add("/range/shown.bin", "shown.bin");
         form.GetNotifyStore().Cache.SecondaryOptionA = true;
         try { Start(item); }
@@ -161,7 +150,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void MissingFileFailsAndTheNextQueuedItemStarts()
     {
-        byte[] data = server.Add("next.bin", 200000);
+        byte[] data = server.Add("next.bin", 200000, 5);
         DownloadItem missing = Add("/range/none.bin", "none.bin");
         DownloadItem next = Add("/range/next.bin", "next.bin");
         Start(missing, next);
@@ -174,7 +163,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void ExistingFileIsReplacedWhenTheUserSaysYes()
     {
-        byte[] data = server.Add("there.bin", 200000);
+        byte[] data = server.Add("there.bin", 200000, 5);
         File.WriteAllText(folder + "/there.bin", "old");
         DownloadItem item = Add("/range/there.bin", "there.bin");
         Start(item);
@@ -183,102 +172,5 @@ public class DownloadTests : IDisposable
         prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Yes));
         Assert.True(WaitFor(() => Finished(item)));
         Assert.Equal(data, File.ReadAllBytes(folder + "/there.bin"));
-    }
-
-    // /range/NAME honours "Range: bytes=N-[M]"; /norange/NAME always sends 200 with the whole file;
-    // anything else is 404. Bodies go out in small timed pieces so a download lasts long enough
-    // to split; CutAfter ends the next whole-file body early by closing the connection.
-    sealed class LoopbackServer : IDisposable
-    {
-        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
-        public readonly List<string> Ranges = new List<string>();
-        public int CutAfter;
-        public readonly string Url;
-
-        public LoopbackServer()
-        {
-            listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        public byte[] Add(string name, int size)
-        {
-            byte[] data = new byte[size];
-            new Random(size).NextBytes(data);
-            files[name] = data;
-            return data;
-        }
-
-        void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    TcpClient client = listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (Exception) { }
-        }
-
-        void Serve(TcpClient client)
-        {
-            try
-            {
-                using (client)
-                using (NetworkStream stream = client.GetStream())
-                {
-                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
-                    string[] request = reader.ReadLine().Split(' ');
-                    string range = null, line;
-                    while (!string.IsNullOrEmpty(line = reader.ReadLine()))
-                        if (line.StartsWith("Range:", StringComparison.OrdinalIgnoreCase))
-                            range = line.Substring(6).Trim();
-                    string[] parts = request[1].Split('/');
-                    byte[] data;
-                    if (parts.Length != 3 || !files.TryGetValue(parts[2], out data))
-                    {
-                        Write(stream, "404 Not Found", "", new byte[0], true);
-                        return;
-                    }
-                    lock (Ranges) Ranges.Add(range);
-                    Match m = Regex.Match(range ?? "", @"bytes=(\d+)-(\d*)");
-                    if (parts[1] == "range" && m.Success)
-                    {
-                        long from = long.Parse(m.Groups[1].Value);
-                        long to = m.Groups[2].Value.Length > 0 ? long.Parse(m.Groups[2].Value) : data.Length - 1;
-                        byte[] body = new byte[to - from + 1];
-                        Array.Copy(data, from, body, 0, body.Length);
-                        Write(stream, "206 Partial Content", "Content-Range: bytes " + from + "-" + to + "/" + data.Length + "\r\n", body, head: request[0] == "HEAD");
-                    }
-                    else
-                        Write(stream, "200 OK", "", data, head: request[0] == "HEAD", cut: Interlocked.Exchange(ref CutAfter, 0));
-                }
-            }
-            catch (Exception) { }
-        }
-
-        static void Write(Stream stream, string status, string headers, byte[] body, bool head, int cut = 0)
-        {
-            byte[] top = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nServer: loopback\r\nContent-Length: " + body.Length
-                + "\r\n" + headers + "Connection: close\r\n\r\n");
-            stream.Write(top, 0, top.Length);
-            if (head)
-                return;
-            int end = cut > 0 ? cut : body.Length;
-            for (int at = 0; at < end; at += 16384)
-            {
-                stream.Write(body, at, Math.Min(16384, end - at));
-                Thread.Sleep(5);
-            }
-        }
-
-        public void Dispose()
-        {
-            listener.Stop();
-        }
     }
 }
