@@ -90,6 +90,14 @@ int RasDial(intptr_t extensions, const char *phonebook, struct ras_dial_params *
 unsigned RasHangUp(intptr_t connection) { return 0; }
 
 /* shell32: a type name as Windows gives for an extension with no registered program */
+/* A function of libgdiplus, the GDI+ that Mono's System.Drawing runs on (already loaded in the process). */
+static void *gdiplus(const char *name)
+{
+    static void *library;
+    if (!library) library = dlopen("libgdiplus.so.0", RTLD_LAZY);
+    return library ? dlsym(library, name) : NULL;
+}
+
 struct shell_file_info { intptr_t icon; int icon_index; unsigned attributes; char display_name[260]; char type_name[80]; };
 intptr_t SHGetFileInfo(const char *path, unsigned attributes, struct shell_file_info *info, unsigned size, unsigned flags)
 {
@@ -109,12 +117,9 @@ intptr_t SHGetFileInfo(const char *path, unsigned attributes, struct shell_file_
         void *bitmap = NULL, *icon = NULL;
         int side = (flags & 0x1) ? 16 : 32;
         if (!create) {
-            void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
-            if (gdiplus) {
-                create = (int (*)(int, int, int, int, void *, void **))dlsym(gdiplus, "GdipCreateBitmapFromScan0");
-                to_icon = (int (*)(void *, void **))dlsym(gdiplus, "GdipCreateHICONFromBitmap");
-                dispose = (int (*)(void *))dlsym(gdiplus, "GdipDisposeImage");
-            }
+            create = (int (*)(int, int, int, int, void *, void **))gdiplus("GdipCreateBitmapFromScan0");
+            to_icon = (int (*)(void *, void **))gdiplus("GdipCreateHICONFromBitmap");
+            dispose = (int (*)(void *))gdiplus("GdipDisposeImage");
         }
         if (create && create(side, side, 0, 0x26200A, NULL, &bitmap) == 0) { /* PixelFormat32bppARGB */
             to_icon(bitmap, &icon);
@@ -139,10 +144,7 @@ intptr_t CreateRoundRectRgn(int left, int top, int right, int bottom, int width,
 {
     static int (*create)(const float *, void **);
     void *region = NULL;
-    if (!create) {
-        void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
-        if (gdiplus) create = (int (*)(const float *, void **))dlsym(gdiplus, "GdipCreateRegionRect");
-    }
+    if (!create) create = (int (*)(const float *, void **))gdiplus("GdipCreateRegionRect");
     float rect[4] = { (float)left, (float)top, (float)(right - left), (float)(bottom - top) };
     if (create) create(rect, &region);
     return (intptr_t)region;
