@@ -9,17 +9,6 @@ namespace App.Settings
 {
     public class RequestExecutor
     {
-		// FolderBrowserControl.SetRequestHeaders, whose file is not built: a selector of 0 sets
-		// UserAgent and 1 sets Accept.
-		internal static void SetRequestHeaders<T0, T1>(T0 request, T1 value, char key, int check) where T0 : System.Net.HttpWebRequest where T1 : class
-		{
-			int selector = (check ^ key) - 20;
-			if (selector == 0)
-				request.UserAgent = (string)(object)value;
-			else if (selector == 1)
-				request.Accept = (string)(object)value;
-		}
-
 		private static MethodInfo headerAddMethod;
 
 		static RequestExecutor()
@@ -199,8 +188,8 @@ namespace App.Settings
 					httpRequest.Pipelined = true;
 					httpRequest.KeepAlive = true;
 					httpRequest.ProtocolVersion = new Version(1, 1);
-					SetRequestHeaders(httpRequest, state.Accept, 'έ', 953);
-					SetRequestHeaders(httpRequest, UrlFetchForm.DecodeString(6, 1848152601, 9), 'B', 87);
+					FolderBrowserControl.SetRequestHeaders(httpRequest, state.Accept, 'έ', 953);
+					FolderBrowserControl.SetRequestHeaders(httpRequest, UrlFetchForm.DecodeString(6, 1848152601, 9), 'B', 87);
 					httpRequest.Headers.Add(Shared.LookupString(1132628763, null, 8), ToolBarController.DecodeString(0, 1264502946, typeof(TextBundle)));
 					httpRequest.Headers.Add(SettingsControl.DecryptString(7, 645183733, '8'), ToolBarController.DecodeString(0, 1264502946, typeof(RegistryFlags)));
 					httpRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
