@@ -235,21 +235,30 @@ public class DownloadListTests : IDisposable
     [Fact]
     public void ViewCheckItemsToggleGridLinesToolbarAndDropTarget()
     {
+        // Shown, so that the toolbar's Visible tells what the handler set (a hidden window's
+        // children all read hidden); the starting values come from the items, whatever the registry holds.
+        form.Show();
         ListView list = form.GetStatusStore().GetListView();
-        bool grid = list.GridLines, bar = form.ToolbarControl.Visible;
-        form.AboutMenu.PerformClick();
-        form.ClearMenu.PerformClick();
-        form.ItemsHost.PerformClick();
-        Assert.Equal(!grid, list.GridLines);
-        Assert.Equal(!grid, form.AboutMenu.Checked);
-        Assert.Equal(!bar, form.ClearMenu.Checked);
-        Assert.True(form.ItemsHost.Checked && form.DownloadsWindow.Visible && form.DownloadsWindow.AllowDrop);
-        form.AboutMenu.PerformClick();
-        form.ClearMenu.PerformClick();
-        form.ItemsHost.PerformClick();
-        Assert.Equal(grid, list.GridLines);
-        Assert.Equal(bar, form.ClearMenu.Checked);
-        Assert.False(form.DownloadsWindow.Visible);
+        bool grid = list.GridLines, bar = form.ClearMenu.Checked;
+        try
+        {
+            form.AboutMenu.PerformClick();
+            form.ClearMenu.PerformClick();
+            form.ItemsHost.PerformClick();
+            Assert.Equal(!grid, list.GridLines);
+            Assert.Equal(!grid, form.AboutMenu.Checked);
+            Assert.Equal(!bar, form.ClearMenu.Checked);
+            Assert.Equal(!bar, form.ToolbarControl.Visible);
+            Assert.True(form.ItemsHost.Checked && form.DownloadsWindow.Visible && form.DownloadsWindow.AllowDrop);
+            form.AboutMenu.PerformClick();
+            form.ClearMenu.PerformClick();
+            form.ItemsHost.PerformClick();
+            Assert.Equal(grid, list.GridLines);
+            Assert.Equal(bar, form.ClearMenu.Checked);
+            Assert.Equal(bar, form.ToolbarControl.Visible);
+            Assert.False(form.DownloadsWindow.Visible);
+        }
+        finally { form.Hide(); }
     }
 
     [Fact]
