@@ -275,7 +275,9 @@ public class DownloadListTests : IDisposable
         finally { form.GetNotifyStore().Scheduler.ColumnCount = timeout; }
         DownloadItem[] imported = form.GetSettingsStore().GetItems().Cast<DownloadItem>().ToArray();
         Assert.Equal(new[] { x.Name, y.Name }, imported.Select(i => i.Name));
-        Assert.All(imported, i => Assert.Equal(DownloadItem.DownloadState.Paused, i.State));
+        // Imported rows are stopped (5), not downloading: Exit goes ahead.
+        Assert.All(imported, i => Assert.Equal(DownloadItem.DownloadState.Failed, i.State));
+        Assert.True(form.queueManager.CanExit());
         Assert.Equal(imported, Rows());
     }
 

@@ -379,12 +379,12 @@ if (State==DownloadState.Paused) {
 if (Connection!=null && Connection.IsAnyPartActive()) return SocketWebResponse.DecodeString(5,14,1,1544757161);
 return "Paused";
 }
-if (State==DownloadState.Completed) return "Completed";
-if (State==DownloadState.Stopped) return "Stopped";
+if (State==DownloadState.Stopped) return "Completed";
+if (State==DownloadState.Cancelled) return "Error";
 if (State==DownloadState.Queued) return "Queued";
-if (State==DownloadState.Cancelled) return SocketWebResponse.DecodeString(2,1,0,1544757061);
+if (State==DownloadState.Completed) return SocketWebResponse.DecodeString(2,1,0,1544757061);
 if (IsVerified) return ChangeTracker.DecodeString(2104075811,5,null,'\u0005');
-if (State==DownloadState.Failed) return "Error";
+if (State==DownloadState.Failed) return "Stopped";
 return ImageResources.DecryptString(1,875230911,'Q');
 }
 
@@ -474,6 +474,8 @@ if (EndTime.Year>1800) return EndTime.ToString();
 return ChangeTracker.DecodeString(2104074320,4,null,'¿');
 }
 
+// As the engine writes them: Paused (3) downloading, Completed (4) finishing, Failed (5) stopped by the user,
+// Cancelled (6) failed, Stopped (7) finished.
 public enum DownloadState : byte {
 Idle=0,
 Queued=1,

@@ -946,7 +946,7 @@ namespace Helpers
 
          if (part != null)
          {
-            // A stop request or a stopped item ends processing here for a single connection.
+            // A stop request or an item already finished ends processing here for a single connection.
             if (StopAll || resourceDownloading.State == DownloadItem.DownloadState.Stopped)
                return;
 
@@ -1068,6 +1068,9 @@ namespace Helpers
             catch
             {
             }
+            // The list's poller draws the window only while the item downloads: the finished
+            // state (its texts, and the close box's close) is drawn once here, on the window's thread.
+            owner.Invoke(new MethodInvoker(new DownloadForm(resourceDownloading.WorkQueue).Render));
          }
 
          resourceDownloading.Items.Clear();

@@ -84,10 +84,10 @@ namespace Helpers {
 		public bool ProcessFinishedDownloads() {
 			object items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Queued);
 
-			// This result is overwritten below, so only the Running pass decides the return value.
+			// This result is overwritten below, so only the pass over running items decides the return value.
 			bool result = ProcessDownloads((ArrayList)items);
 
-			items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Running);
+			items = context.Data.GetSettingsStore().GetItemsInState(DownloadItem.DownloadState.Paused);
 
 			result = ProcessDownloads((ArrayList)items);
 
@@ -118,7 +118,7 @@ namespace Helpers {
 			}
 			
 			else {
-				startCount = form.GetNotifyStore().Scheduler.MaxDownloads - form.GetSettingsStore().CountInState(DownloadItem.DownloadState.Running);
+				startCount = form.GetNotifyStore().Scheduler.MaxDownloads - form.GetSettingsStore().CountInState(DownloadItem.DownloadState.Paused);
 			}
 
 			// Caps the start count at the list size; a negative count (more running than the
@@ -151,7 +151,7 @@ namespace Helpers {
 			ArrayList retryItems = new ArrayList();
 
 			foreach (DownloadItem item in (ArrayList)items) {
-				// Only failed items not marked verified are retried; they go through the
+				// Only stopped items not marked verified are restarted; they go through the
 				// parallel-limit restart.
 				if (!item.IsVerified) {
 					retryItems.Add(item);

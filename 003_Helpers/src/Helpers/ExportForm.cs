@@ -91,7 +91,7 @@ namespace Helpers
             // Called by hand because setting Checked to its current value raises no
             // CheckedChanged, and the login boxes' ReadOnly state must match it either way.
             OnRememberCheckChanged(null, null);
-            // Only a stopped download can be restarted from here.
+            // Only a finished download (Stopped, 7) has this button on.
             startButton.Enabled = file.State == DownloadItem.DownloadState.Stopped;
             dialogControls.PasswordBox.Hide();
             // With no tags the extra text box stays hidden and the layout keeps its designer size.

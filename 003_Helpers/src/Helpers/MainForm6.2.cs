@@ -67,8 +67,8 @@ namespace Helpers {
 			if (EditMode.Secondary == mode)
 			{
 				// Items already running count against the limit. For example, with a limit of 3
-				// and 2 running, only the first added item starts and the rest are stopped.
-				int running = state.Settings.GetSettingsStore().CountInState(DownloadItem.DownloadState.Running);
+				// and 2 running, only the first added item starts and the rest stay queued.
+				int running = state.Settings.GetSettingsStore().CountInState(DownloadItem.DownloadState.Paused);
 				foreach (DownloadItem item in added)
 				{
 					if (running < state.Settings.GetNotifyStore().Scheduler.MaxDownloads)
@@ -77,7 +77,7 @@ namespace Helpers {
 						running++;
 					}
 					else
-						state.Settings.GetSettingsStore().Transition(item, DownloadItem.DownloadState.Stopped);
+						state.Settings.GetSettingsStore().Transition(item, DownloadItem.DownloadState.Queued);
 				}
 			}
 

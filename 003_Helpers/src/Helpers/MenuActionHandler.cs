@@ -177,9 +177,9 @@ namespace Helpers
 					// GetSettingsPath.
 					urlInfo.Owner = this.Owner.GetSettingsPath(urlInfo.Owner == null ? urlInfo.Name : urlInfo.Owner);
 					FileDownloader.ComposeFilePath(urlInfo, this.Owner);
-					// Imported items enter the tracker in the Paused state, so importing never
+					// Imported items enter the tracker stopped (Failed, 5), so importing never
 					// starts a download.
-					tracker.AddToState(DownloadItem.DownloadState.Paused, urlInfo);
+					tracker.AddToState(DownloadItem.DownloadState.Failed, urlInfo);
 					this.Owner.GetStatusStore().AddItem(urlInfo);
 					urlInfo.SaveFields();
 				}

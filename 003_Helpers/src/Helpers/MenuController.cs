@@ -164,9 +164,9 @@ namespace Helpers
 
             var tracker = mainForm.GetSettingsStore();
 
-            // ႠႳ is enabled when at least one download is stopped or paused. For example, zero
-            // stopped and two paused gives true.
-            bool resumable = (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Stopped) != 0
+            // ႠႳ is enabled when at least one download is queued or running. For example, zero
+            // queued and two running gives true.
+            bool resumable = (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Queued) != 0
                 || (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Paused) != 0;
             // ႠႼ is only enabled when at least one download has completed.
             // Finished downloads are Stopped (7), as the engine sets them.

@@ -277,7 +277,7 @@ namespace App.Dialogs
 
 		public static void Complete(DownloadItem downloadInfo, MainForm hostFormInst)
 		{
-			hostFormInst.GetSettingsStore().Transition(downloadInfo, DownloadItem.DownloadState.Failed);
+			hostFormInst.GetSettingsStore().Transition(downloadInfo, DownloadItem.DownloadState.Cancelled);
 
 			hostFormInst.StopMonitoring();
 				

@@ -79,7 +79,7 @@ namespace App.Settings
 
 		/// <summary>
 		/// One branch runs per status, and all three then pass the item to the main form, even
-		/// after the Active branch has disposed the dialog.
+		/// after the finished branch has disposed the dialog.
 		/// </summary>
 		public void Connect()
 		{

@@ -184,14 +184,14 @@ namespace App.Settings
 		{
 			bool result = true;
 			// The status is read before Cancel and Stop run, so the folder notification depends on
-			// the state the item had when called.
+			// the state the item had when called. A finished item (Stopped) is left as it is.
 			bool isFolder = item.State == DownloadItem.DownloadState.Paused;
 
-			if (item.Connection != null)
+			if (item.Connection != null && item.State != DownloadItem.DownloadState.Stopped)
 			{
 				result = item.Connection.RunAndCollect(false);
 			}
-			else if (item.State != default(DownloadItem.DownloadState))
+			else if (item.State != default(DownloadItem.DownloadState) && item.State != DownloadItem.DownloadState.Stopped)
 			{
 				form.GetSettingsStore().Transition(item, DownloadItem.DownloadState.Failed);
 			}
@@ -210,7 +210,7 @@ namespace App.Settings
 		{
 			DownloadItem[] items = GetSelectedItems();
 
-			// Completed downloads are handled in a first pass, then all the others.
+			// Queued downloads are handled in a first pass, then all the others.
 			foreach (DownloadItem item in items)
 			{
 				if (item.State == DownloadItem.DownloadState.Queued)
@@ -297,7 +297,7 @@ namespace App.Settings
 
 		public static bool RefreshItemState(DownloadItem item, MainForm form, bool start)
 		{
-			// Returns false only when a start is asked for and the item is already active.
+			// Returns false only when a start is asked for and the item has already finished.
 			if (start && item.State == DownloadItem.DownloadState.Stopped)
 			{
 				return false;
@@ -572,7 +572,7 @@ namespace App.Settings
 
 			if (item.State == DownloadItem.DownloadState.Stopped)
 			{
-				// For an active download whose final file does not exist yet but whose temporary
+				// For a finished download whose final file does not exist yet but whose temporary
 				// file does, the transfer is prepared first.
 				if (!File.Exists(item.Group) && File.Exists(item.LocalPath))
 				{

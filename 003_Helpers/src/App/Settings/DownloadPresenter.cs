@@ -155,7 +155,7 @@ namespace App.Settings
                         // Column one holds the worker's 1-based index.
                         this.view.itemsListView.Items[k].SubItems[0].Text = (k + 1).ToString();
                         this.view.itemsListView.Items[k].SubItems[1].Text = ((FileDownloader) worker).BytesDownloaded.ToString();
-                        // Per-worker state is shown only in Folder status: paused workers read
+                        // Per-worker state is shown only while downloading: finished workers read
                         // "Complete", and the rest depend on whether a data stream exists. In any
                         // other status every row shows the item's status text.
                         this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.State == DownloadItem.DownloadState.Paused) ? (((FileDownloader) worker).IsRunning ? "Complete" : (((FileDownloader) worker).HasClosedStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
@@ -200,7 +200,7 @@ namespace App.Settings
             {
                 this.view.SetTitle(this.item.Owner);
             }
-            // In Active status the bar is forced full, overriding the value computed above.
+            // A finished download's bar is forced full, overriding the value computed above.
             if (this.item.State == DownloadItem.DownloadState.Stopped)
             {
                 this.view.progressBar.Value = this.view.progressBar.Maximum;

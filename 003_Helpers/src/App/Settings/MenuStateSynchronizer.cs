@@ -181,9 +181,9 @@ namespace App.Settings
                 // The direct cast needs the entry to resolve to a DownloadItem. Any other non-null
                 // object throws InvalidCastException here.
                 item = (DownloadItem)FileListModel.FileListItem.GetItem<ListViewItem>(((ListView.SelectedListViewItemCollection)selectedItems)[0], 478, 413);
-                // Every status other than Active goes to confirm-and-start. Only an active
+                // Every state other than downloading goes to confirm-and-start. Only a running
                 // download opens the progress dialog.
-                if ((item as DownloadItem).State != DownloadItem.DownloadState.Stopped)
+                if ((item as DownloadItem).State != DownloadItem.DownloadState.Paused)
                 {
                     DownloadMenuForm.ConfirmAndStart(mainForm, ((DownloadItem)item).Group, (item as DownloadItem).LocalPath);
                     return;

@@ -567,7 +567,7 @@ namespace App.Settings
         }
 
         /// <summary>
-        /// This is shared by Later and Queue. It stops the item and saves it as Archive rather than
+        /// This is shared by Later and Queue. It stops the item and saves it stopped (Failed, 5) rather than
         /// starting it.
         /// </summary>
         public void OnOkClicked(object sender, System.EventArgs e)

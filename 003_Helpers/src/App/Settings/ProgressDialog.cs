@@ -217,7 +217,7 @@ namespace App.Settings
 				}
 			}
 
-			// Outside system entries the target is enabled only while the download is active.
+			// Outside system entries the target is enabled only once the download has finished.
 			bool active = item.State == DownloadItem.DownloadState.Stopped;
 
 			if (menuItem != null)

@@ -1,0 +1,201 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Helpers;
+using Xunit;
+
+// What the list, the menus, the queue and the progress window do with a download's state, as the
+// engine writes it: 1 queued, 3 downloading, 5 stopped by the user, 6 failed, 7 finished.
+public class DownloadStateTests : IDisposable
+{
+    static MainForm form;
+    readonly LoopbackServer server = new LoopbackServer();
+    readonly string folder = Path.Combine(Path.GetTempPath(), "dlstate-" + Guid.NewGuid().ToString("N"));
+
+    public DownloadStateTests()
+    {
+        Directory.CreateDirectory(folder);
+        if (form == null)
+        {
+            form = DownloadWindow.Create();
+            form.Show();
+            form.Hide();
+        }
+        form.GetSettingsStore().Added.Clear();
+        form.GetSettingsStore().Removed.Clear();
+        form.GetSettingsStore().Pending.Clear();
+        // The node of all downloads, finished ones included.
+        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Root, -1);
+        form.ReloadDownloads();
+    }
+
+    public void Dispose()
+    {
+        foreach (App.Settings.SplashForm prompt in Application.OpenForms.OfType<App.Settings.SplashForm>().ToArray())
+            prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Cancel));
+        foreach (DownloadItem item in form.GetSettingsStore().GetItems())
+            if ((int)item.State == 3)
+                item.Connection.RunAndCollect(true);
+        server.Dispose();
+        try { Directory.Delete(folder, true); } catch { }
+    }
+
+    // Main menu item: 0 File, 1 Download, 2 Queue.
+    static void Click(int menu, int item)
+    {
+        form.Menu.MenuItems[menu].MenuItems[item].PerformClick();
+    }
+
+    DownloadItem Add(string name, DownloadItem.DownloadState state = DownloadItem.DownloadState.Queued)
+    {
+        DownloadItem item = new DownloadItem();
+        item.Offset = server.Size(name);
+        item.Name = server.Url + "/" + name;
+        item.Owner = name;
+        item.Group = folder + "\\" + name;
+        form.GetSettingsStore().AddToState(state, item);
+        form.GetStatusStore().AddItem(item);
+        return item;
+    }
+
+    // Download > Start on the given rows.
+    static void Start(params DownloadItem[] items)
+    {
+        foreach (ListViewItem row in form.GetStatusStore().GetListView().Items)
+            row.Selected = items.Contains(row.Tag);
+        form.GetPanelStore().RefreshView();
+        Click(1, 0);
+    }
+
+    // The list's status column of the item's row comes to show text.
+    static void Shows(string text, DownloadItem item)
+    {
+        Func<string> column = () => form.GetStatusStore().GetListView().Items.Cast<ListViewItem>().First(r => r.Tag == item).SubItems[2].Text;
+        WaitFor(() => column() == text);
+        Assert.Equal(text, column());
+    }
+
+    static bool WaitFor(Func<bool> done, int ms = 30000)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        return done();
+    }
+
+    static object Field(object owner, string name)
+    {
+        return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    [Fact]
+    public void LinksDialogWithOneDownloadAtOnceRunsThemOneAfterAnother()
+    {
+        byte[][] data = { server.Add("la.bin", 200000, 20), server.Add("lb.bin", 200000, 20), server.Add("lc.bin", 200000, 20) };
+        form.GetNotifyStore().Scheduler.PanelWidth = 1;
+        try
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                MainForm3 dialog = Application.OpenForms.OfType<MainForm3>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Dispose();
+                ((Control)Field(dialog, "urlBox")).Text = server.Url + "/l*.bin";
+                object controls = Field(dialog, "dialogControls");
+                ((RadioButton)Field(controls, "SecondRadio")).Checked = true;
+                ((Control)Field(controls, "NameBox")).Text = "a";
+                ((Control)Field(dialog, "endLetterBox")).Text = "c";
+                ((Button)Field(controls, "OkButton")).PerformClick();
+            };
+            timer.Start();
+            Click(0, 1);
+            MainForm6 links = null;
+            Assert.True(WaitFor(() => (links = Application.OpenForms.OfType<MainForm6>().FirstOrDefault()) != null));
+            foreach (ListViewItem row in ((ListView)Field(Field(links, "state"), "filterListView")).Items)
+                row.SubItems[4].Text = folder + "\\" + row.Text;
+            ((Button)Field(links, "applyButton")).PerformClick();
+            DownloadItem[] added = form.GetSettingsStore().GetItems().Cast<DownloadItem>().OrderBy(i => i.Owner).ToArray();
+            Assert.Equal(new[] { 3, 1, 1 }, added.Select(i => (int)i.State));
+            int most = 0;
+            Assert.True(WaitFor(() => { most = Math.Max(most, added.Count(i => (int)i.State == 3)); return added.All(i => (int)i.State == 7); }, 60000));
+            Assert.Equal(1, most);
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(data[i], File.ReadAllBytes(folder + "/" + added[i].Owner));
+        }
+        finally { form.GetNotifyStore().Scheduler.PanelWidth = 3; }
+    }
+
+    [Fact]
+    public void StatusColumnShowsTheTextOfEachState()
+    {
+        server.Add("run.bin", 3000000, 300);
+        server.Add("done.bin", 20000);
+        DownloadItem running = Add("run.bin"), done = Add("done.bin"), missing = Add("missing.bin");
+        // Shown, as the list refreshes the rows of running downloads only while it is visible.
+        form.Show();
+        try
+        {
+            Start(running, done, missing);
+            Shows(SocketWebResponse.DecodeString(5, 14, 1, 1544757161), running);
+            Shows("Completed", done);
+            Shows("Error", missing);
+            Start(running);
+            Click(1, 1); // stop
+            Shows("Stopped", running);
+        }
+        finally { form.Hide(); }
+    }
+
+    // Queue > stop stops what runs; Queue > stop every item leaves finished rows (this session's
+    // and one loaded at start, which has no engine) finished.
+    [Fact]
+    public void QueueStopStopsRunningDownloadsAndStopAllLeavesFinishedOnes()
+    {
+        server.Add("fin.bin", 20000);
+        server.Add("slow.bin", 3000000, 60);
+        DownloadItem finished = Add("fin.bin"), loaded = Add("old.bin", DownloadItem.DownloadState.Stopped);
+        Start(finished);
+        Assert.True(WaitFor(() => (int)finished.State == 7));
+        DownloadItem slow = Add("slow.bin");
+        Start(slow);
+        Assert.True(WaitFor(() => slow.Size > 0 && (int)slow.State == 3));
+        Click(2, 0);
+        Assert.Equal(5, (int)slow.State);
+        Click(2, 6);
+        Assert.Equal(new[] { 7, 7, 5 }, new[] { finished, loaded, slow }.Select(i => (int)i.State));
+    }
+
+    [Fact]
+    public void DoubleClickOnARunningRowOpensItsProgressWindow()
+    {
+        server.Add("dbl.bin", 3000000, 60);
+        DownloadItem item = Add("dbl.bin");
+        Start(item);
+        Assert.True(WaitFor(() => (int)item.State == 3));
+        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.GetStatusStore().GetListView(), new object[] { EventArgs.Empty });
+        Assert.True(item.WorkQueue != null && item.WorkQueue.Visible);
+        item.WorkQueue.Close();
+    }
+
+    [Fact]
+    public void ProgressWindowWithItsCloseBoxTickedClosesWhenTheDownloadEnds()
+    {
+        server.Add("shut.bin", 300000, 20);
+        DownloadItem item = Add("shut.bin");
+        form.GetNotifyStore().Cache.SecondaryOptionA = true;
+        try { Start(item); }
+        finally { form.GetNotifyStore().Cache.SecondaryOptionA = false; }
+        App.Settings.ProgressDialog window = item.WorkQueue;
+        window.showDetailsCheckBox.Checked = true;
+        Assert.True(WaitFor(() => (int)item.State == 7));
+        Assert.True(WaitFor(() => window.IsDisposed));
+        Assert.Null(item.WorkQueue);
+    }
+}
