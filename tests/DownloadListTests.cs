@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Helpers;
 using Xunit;
+using static DownloadWindow;
 
 // Adding and managing downloads through the handlers the main window's menus call (File,
 // Download, Queue, View), against a loopback HTTP server. Paths hold a backslash as the program
@@ -38,10 +39,7 @@ public class DownloadListTests : IDisposable
 
     public void Dispose()
     {
-        // The countdown prompt a finished download opens on its own thread (unregistered, the
-        // after-download option is forced) is answered No, so no two threads draw at once later.
-        foreach (App.Settings.SplashForm prompt in Application.OpenForms.OfType<App.Settings.SplashForm>().ToArray())
-            prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Cancel));
+        DownloadWindow.AnswerPrompts();
         server.Dispose();
         try { Directory.Delete(folder, true); } catch { }
     }
@@ -52,41 +50,19 @@ public class DownloadListTests : IDisposable
         form.Menu.MenuItems[menu].MenuItems[item].PerformClick();
     }
 
-    // As the "download selected links" dialog adds a link whose size it has probed.
     DownloadItem Add(string name, DownloadItem.DownloadState state = DownloadItem.DownloadState.Queued)
     {
-        DownloadItem item = new DownloadItem();
-        item.Offset = server.Size(name);
-        item.Name = server.Url + "/" + name;
-        item.Owner = name;
-        item.Group = folder + "\\" + name;
-        form.GetSettingsStore().AddToState(state, item);
-        form.GetStatusStore().AddItem(item);
-        return item;
+        return DownloadWindow.Add(form, server, folder, name, state);
     }
 
     static void Select(params DownloadItem[] items)
     {
-        foreach (ListViewItem row in form.GetStatusStore().GetListView().Items)
-            row.Selected = items.Contains(row.Tag);
-        // As the list's selection change does: the menus follow the selected download.
-        form.GetPanelStore().RefreshView();
+        DownloadWindow.Select(form, items);
     }
 
     static DownloadItem[] Rows()
     {
         return form.GetStatusStore().GetListView().Items.Cast<ListViewItem>().Select(r => (DownloadItem)r.Tag).ToArray();
-    }
-
-    static bool WaitFor(Func<bool> done, int ms = 15000)
-    {
-        DateTime end = DateTime.Now.AddMilliseconds(ms);
-        while (!done() && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        return done();
     }
 
     static bool Finished(DownloadItem item) { return (int)item.State == 7; }
@@ -239,7 +215,7 @@ public class DownloadListTests : IDisposable
         // children all read hidden); the starting values come from the items, whatever the registry holds.
         form.Show();
         ListView list = form.GetStatusStore().GetListView();
-        bool grid = list.GridLines, bar = form.ClearMenu.Checked;
+        bool grid = list.GridLines, bar = form.ClearMenu.Checked, drop = form.ItemsHost.Checked;
         try
         {
             form.AboutMenu.PerformClick();
@@ -249,14 +225,16 @@ public class DownloadListTests : IDisposable
             Assert.Equal(!grid, form.AboutMenu.Checked);
             Assert.Equal(!bar, form.ClearMenu.Checked);
             Assert.Equal(!bar, form.ToolbarControl.Visible);
-            Assert.True(form.ItemsHost.Checked && form.DownloadsWindow.Visible && form.DownloadsWindow.AllowDrop);
+            Assert.Equal(!drop, form.ItemsHost.Checked);
+            Assert.True(form.DownloadsWindow.Visible == !drop && form.DownloadsWindow.AllowDrop);
             form.AboutMenu.PerformClick();
             form.ClearMenu.PerformClick();
             form.ItemsHost.PerformClick();
             Assert.Equal(grid, list.GridLines);
             Assert.Equal(bar, form.ClearMenu.Checked);
             Assert.Equal(bar, form.ToolbarControl.Visible);
-            Assert.False(form.DownloadsWindow.Visible);
+            Assert.Equal(drop, form.ItemsHost.Checked);
+            Assert.Equal(drop, form.DownloadsWindow.Visible);
         }
         finally { form.Hide(); }
     }

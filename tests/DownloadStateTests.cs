@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Helpers;
 using Xunit;
+using static DownloadWindow;
 
 // What the list, the menus, the queue and the progress window do with a download's state, as the
 // engine writes it: 1 queued, 3 downloading, 5 stopped by the user, 6 failed, 7 finished.
@@ -34,8 +35,7 @@ public class DownloadStateTests : IDisposable
 
     public void Dispose()
     {
-        foreach (App.Settings.SplashForm prompt in Application.OpenForms.OfType<App.Settings.SplashForm>().ToArray())
-            prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Cancel));
+        AnswerPrompts();
         foreach (DownloadItem item in form.GetSettingsStore().GetItems())
             if ((int)item.State == 3)
                 item.Connection.RunAndCollect(true);
@@ -51,22 +51,13 @@ public class DownloadStateTests : IDisposable
 
     DownloadItem Add(string name, DownloadItem.DownloadState state = DownloadItem.DownloadState.Queued)
     {
-        DownloadItem item = new DownloadItem();
-        item.Offset = server.Size(name);
-        item.Name = server.Url + "/" + name;
-        item.Owner = name;
-        item.Group = folder + "\\" + name;
-        form.GetSettingsStore().AddToState(state, item);
-        form.GetStatusStore().AddItem(item);
-        return item;
+        return DownloadWindow.Add(form, server, folder, name, state);
     }
 
     // Download > Start on the given rows.
     static void Start(params DownloadItem[] items)
     {
-        foreach (ListViewItem row in form.GetStatusStore().GetListView().Items)
-            row.Selected = items.Contains(row.Tag);
-        form.GetPanelStore().RefreshView();
+        Select(form, items);
         Click(1, 0);
     }
 
@@ -76,17 +67,6 @@ public class DownloadStateTests : IDisposable
         Func<string> column = () => form.GetStatusStore().GetListView().Items.Cast<ListViewItem>().First(r => r.Tag == item).SubItems[2].Text;
         WaitFor(() => column() == text);
         Assert.Equal(text, column());
-    }
-
-    static bool WaitFor(Func<bool> done, int ms = 30000)
-    {
-        DateTime end = DateTime.Now.AddMilliseconds(ms);
-        while (!done() && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        return done();
     }
 
     static object Field(object owner, string name)

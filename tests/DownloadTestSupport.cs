@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using Helpers;
 using Microsoft.Win32;
 
@@ -131,5 +133,45 @@ static class DownloadWindow
         MainForm form = new MainForm(true);
         form.refreshTimer.Stop();
         return form;
+    }
+
+    // As the "download selected links" dialog adds a link whose size it has probed.
+    internal static DownloadItem Add(MainForm form, LoopbackServer server, string folder, string name, DownloadItem.DownloadState state)
+    {
+        DownloadItem item = new DownloadItem();
+        item.Offset = server.Size(name);
+        item.Name = server.Url + "/" + name;
+        item.Owner = name;
+        item.Group = folder + "\\" + name;
+        form.GetSettingsStore().AddToState(state, item);
+        form.GetStatusStore().AddItem(item);
+        return item;
+    }
+
+    internal static void Select(MainForm form, params DownloadItem[] items)
+    {
+        foreach (ListViewItem row in form.GetStatusStore().GetListView().Items)
+            row.Selected = items.Contains(row.Tag);
+        // As the list's selection change does: the menus follow the selected download.
+        form.GetPanelStore().RefreshView();
+    }
+
+    internal static bool WaitFor(Func<bool> done, int ms = 60000)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        return done();
+    }
+
+    // The countdown prompt a finished download opens on its own thread (unregistered, the
+    // after-download option is forced) is answered No, so no two threads draw at once later.
+    internal static void AnswerPrompts()
+    {
+        foreach (App.Settings.SplashForm prompt in Application.OpenForms.OfType<App.Settings.SplashForm>().ToArray())
+            prompt.Invoke(new Action(() => prompt.DialogResult = DialogResult.Cancel));
     }
 }

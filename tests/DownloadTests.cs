@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Helpers;
 using Xunit;
+using static DownloadWindow;
 
 // Downloads through the program's engine (DownloadWorker2 and its connections, FileDownloader)
 // against a loopback HTTP server. Paths hold a backslash as the program builds them (MONO_IOMAP=all).
@@ -54,17 +55,6 @@ public class DownloadTests : IDisposable
         })));
         thread.Start();
         WaitFor(() => !thread.IsAlive);
-    }
-
-    static bool WaitFor(Func<bool> done, int ms = 60000)
-    {
-        DateTime end = DateTime.Now.AddMilliseconds(ms);
-        while (!done() && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            Thread.Sleep(20);
-        }
-        return done();
     }
 
     static bool Finished(DownloadItem item) { return (int)item.State == 7; }
