@@ -56,24 +56,24 @@ namespace MediaGrabber
 			{
 				RegistryKey key = MainForm.SettingsKey as RegistryKey;
 
-				int left = (int)key.GetValue(OptionsPanel2.DecodeString(14, 8, 129426918, 15L), 300);
-				int top = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846833, 'v', 1, typeof(LayoutPersistence)), 100);
+				int left = (int)key.GetValue(OptionsPanel2.DecodeString(26, 7, 129426921, 15L), 300);
+				int top = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846835, '\u009B', 3, typeof(NumericInput)), 100);
 				NormalizeSizePair(ref left, ref top, 300, 100);
 				form.Location = new Point(left, top);
 
-				form.WindowState = (FormWindowState)(int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846844, '\u0092', 0, typeof(NumericInput)), FormWindowState.Normal);
-				form.TopMost = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846828, '\u0096', 6, typeof(UiHelpers)), 0) != 0;
+				form.WindowState = (FormWindowState)(int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846841, 'J', 5, typeof(PathUtility)), FormWindowState.Normal);
+				form.TopMost = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846818, '5', 8, typeof(MemoryLabelKey)), 0) != 0;
 
 				// The default of 3 sets bits 1 and 2, so video and images start checked and
 				// documents start unchecked.
-				int filters = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846872, 'Â', 5, typeof(ParentCheckKey)), 3);
+				int filters = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846872, 'µ', 5, typeof(DownloadQueue)), 3);
 				form.CheckVideo.Checked = (filters & 1) != 0;
 				form.CheckImages.Checked = (filters & 2) != 0;
 				form.CheckDocuments.Checked = (filters & 4) != 0;
 
-				form.SourceBox.SelectedIndex = (int)key.GetValue(OptionsPanel2.DecodeString(14, 5, 129425942, 8L), 1);
+				form.SourceBox.SelectedIndex = (int)key.GetValue(OptionsPanel2.DecodeString(26, 3, 129425936, 6L), 1);
 
-				string widths = (string)key.GetValue(RegistrySettings.Entry.DecodeString(1996846898, '\u0011', 0, typeof(ConfirmDialog)), null);
+				string widths = (string)key.GetValue(RegistrySettings.Entry.DecodeString(1996846896, '"', 2, typeof(EventWatcherHost)), null);
 				// Widths are split on single spaces. If there are more parts than columns, the
 				// column indexer throws and the size below is never restored.
 				if (widths != null)
@@ -85,8 +85,8 @@ namespace MediaGrabber
 					}
 				}
 
-				int width = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846929, '\u001F', 0, typeof(UiHelpers)), 470);
-				int height = (int)key.GetValue(OptionsPanel2.DecodeString(7, 0, 129425922, 3L), 250);
+				int width = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846937, '8', 8, typeof(RegistryHelpers)), 470);
+				int height = (int)key.GetValue(OptionsPanel2.DecodeString(4, 5, 129425927, 7L), 250);
 				NormalizeSizePair(ref width, ref height, 470, 250);
 				form.Width = width;
 				form.Height = height;

@@ -139,13 +139,13 @@ return index.ToString();
 }
 
 static void LoadSegments(RegistryKey key, DownloadItem item, bool keepExisting) {
-RegistryKey starts=key.OpenSubKey(ProfileEditorForm.Decode(1869460901,4L,3,null),true);
+RegistryKey starts=key.OpenSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null),true);
 string[] names=starts!=null ? starts.GetValueNames() : null;
 if (names==null) return;
 // Saved segments are reloaded only when resuming and the partial file still exists. Otherwise the
 // saved segment tree is removed so stale ranges are not reused later.
 if (keepExisting && File.Exists(item.LocalPath)) {
-RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982222,null,5,3));
+RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
 for (int i=0;i<names.Length;i++) {
 TimeGate segment=new TimeGate();
 segment.Start=long.Parse((string)starts.GetValue(names[i],ChangeTracker.DecodeString(2104074323,4,null,'è')));
@@ -160,7 +160,7 @@ starts.Close();
 return;
 }
 starts.Close();
-key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460902,15L,0,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null));
 }
 
 public static DownloadItem Load(string keyName) {
@@ -218,7 +218,7 @@ object pendingPath=key.GetValue(FileDownloader.AbortTransferException.ReadLookup
 // A pending path value is read once and then deleted. The whole existing file becomes one segment,
 // and saved segments are discarded.
 if (pendingPath!=null) {
-key.DeleteValue(FileDownloader.AbortTransferException.ReadLookupString(1382832705,null,2),false);
+key.DeleteValue(FileDownloader.AbortTransferException.ReadLookupString(1382832708,null,7),false);
 LocalPath=(string)pendingPath+SettingsStore.DecodeString(2119982875,null,1,5)+Owner+StringDecoder.LookupString(242927910,7,typeof(ControlHolder.Section),8L);
 Size=FileDownloader.GetFileSize(LocalPath);
 TimeGate segment=new TimeGate();
@@ -341,8 +341,8 @@ public void WriteSegments() {
 lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
-key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460901,1L,3,null));
-RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460899,12L,5,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null));
+RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null));
 RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
 foreach (TimeGate segment in Items) {
 starts.SetValue(segment.Mode.ToString(),segment.Start.ToString());
@@ -430,7 +430,7 @@ public void CloseRegistry() {
 RegistryKey key=MainForm.RunKeyMachine.OpenSubKey(KeyName,true);
 if (key==null) return;
 try {
-key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460910,1L,8,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null));
 } catch {}
 key.Close();
 }

@@ -511,7 +511,7 @@ namespace Helpers
 			{
 				return;
 			}
-			ListView.SelectedListViewItemCollection selectedItems = (ListView.SelectedListViewItemCollection)e.Data.GetData(ImageResources.DecryptString(4, 875233159, 'ï'));
+			ListView.SelectedListViewItemCollection selectedItems = (ListView.SelectedListViewItemCollection)e.Data.GetData(ImageResources.DecryptString(3, 875233152, 'x'));
 			Point point = categoryTree.PointToClient(new Point(e.X, e.Y));
 			TreeNode target = categoryTree.GetNodeAt(point);
 			if (target == null)

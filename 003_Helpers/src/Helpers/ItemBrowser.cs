@@ -606,7 +606,7 @@ namespace Helpers
 		}
 		private void OnItemDrag(object sender, ItemDragEventArgs e)
 		{
-			viewModel.ListView.DoDragDrop(viewModel.ListView.SelectedItems, DragDropEffects.All);
+			viewModel.ListView.DoDragDrop(new DataObject(ImageResources.DecryptString(3, 875233152, 'x'), viewModel.ListView.SelectedItems), DragDropEffects.All);
 		}
 		private void OnDragEnter(object sender, DragEventArgs e)
 		{
@@ -620,7 +620,7 @@ namespace Helpers
 			int lastFormat = e.Data.GetFormats().Length - 1;
 			for (int i = 0; i <= lastFormat; i++)
 			{
-				if (string.Equals(e.Data.GetFormats()[i], ImageResources.DecryptString(6, 875233157, '\u0093')))
+				if (string.Equals(e.Data.GetFormats()[i], ImageResources.DecryptString(3, 875233152, 'x')))
 				{
 					e.Effect = DragDropEffects.Move;
 				}

@@ -226,7 +226,7 @@ namespace Helpers
 			bool readBlobs = false;
 			try
 			{
-				object stored = RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461676, 0L, 7, null));
+				object stored = RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461674, 4L, 1, null));
 				if (stored == null)
 				{
 					readBlobs = true;
@@ -234,7 +234,7 @@ namespace Helpers
 				else
 				{
 					byte[] valueBytes = (byte[])stored;
-					byte[] secretBytes = (byte[])RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461684, 1L, 2, null));
+					byte[] secretBytes = (byte[])RunKeyUser.GetValue(ProfileEditorForm.Decode(1869461682, 12L, 4, null));
 					value = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(131, 227).GetString(valueBytes), 562, 'Ȗ');
 					string secret = PointMath.PrepareText<string>(MainForm4.ResolveEncoding(732, 700).GetString(secretBytes), 308, 'Đ');
 					DecryptValue(ref value, ref secret);

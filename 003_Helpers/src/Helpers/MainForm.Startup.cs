@@ -60,10 +60,10 @@ namespace Helpers {
             RefreshTitle();
         }
 
-        // Every tick the running downloads' rows in the list are brought up to date.
+        // Every tick the running downloads' segment positions are saved, so a crash loses little.
         private void ProcessItems(ArrayList items) {
             foreach (DownloadItem item in items.ToArray()) {
-                GetStatusStore().RefreshItem(item);
+                item.WriteSegments();
             }
         }
 

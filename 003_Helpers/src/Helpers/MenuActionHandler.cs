@@ -285,7 +285,7 @@ namespace Helpers
 				}
 			}
 
-			MainForm.RunKeyMachine.SetValue("UncemProject", uncemVale.ToString().TrimEnd());
+			MainForm.RunKeyMachine.SetValue(FileDownloader.AbortTransferException.ReadLookupString(1382831807, null, 7), uncemVale.ToString().TrimEnd());
 
 			StringBuilder voidVale = new StringBuilder();
 			foreach(DownloadItem ProjectInfo in this.Owner.GetSettingsStore().Added)
@@ -293,7 +293,7 @@ namespace Helpers
 				voidVale.Append(ProjectInfo.KeyName);
 				voidVale.Append(' ');
 			}
-			MainForm.RunKeyMachine.SetValue("VoidConfirmProject", voidVale.ToString().TrimEnd());
+			MainForm.RunKeyMachine.SetValue(MenuPresenter.ResolveString(4, typeof(FlatGroupBox), 571030056, null), voidVale.ToString().TrimEnd());
 		}
 
 		internal static int ConvertDecimalToInt(decimal value, int key1, int key2)

@@ -53,21 +53,21 @@ namespace App.Settings
             // values, and the rest keep their old ones.
             try
             {
-                this.DataFolder = (string)key.GetValue(RegistryBackup.LookupString(2036988916, 'Õ', 6, typeof(LegacyEntry)), TimedWebClient.DecodeString(21, 183009182, 4));
-                tagsValue = (string)key.GetValue(Shared.LookupString(1132628888, level, 1), null);
-                // When the value is absent, Tags keeps its previous value. Splitting on single
-                // spaces means "a  b" yields "a", "", "b".
+                this.DataFolder = (string)key.GetValue(RegistryBackup.LookupString(2036988918, 'Þ', 4, typeof(UriPathHelper)), TimedWebClient.DecodeString(21, 183009182, 4));
+                tagsValue = (string)key.GetValue(Shared.LookupString(1132628892, null, 5), null);
+                // When the value is absent, Tags keeps its previous value. Split on the separator
+                // SaveSettings joins with; two separators in a row yield an empty entry.
                 if (tagsValue is string)
                 {
-                    this.Tags = ((string)tagsValue).Split(new char[]
+                    this.Tags = ((string)tagsValue).Split(new string[]
                     {
-                        ' '
-                    });
+                        SettingsControl.DecryptString(4, 645184967, 'Ñ')
+                    }, StringSplitOptions.None);
                 }
-                this.DefaultName = (string)key.GetValue(UrlFetchForm.DecodeString(7, 1848153375, 11), UserSettings.DefaultPath);
+                this.DefaultName = (string)key.GetValue(UrlFetchForm.DecodeString(6, 1848153374, 10), UserSettings.DefaultPath);
                 // The value is saved as an int DWORD holding the byte value of Mode, so it is read
                 // back through int, then byte.
-                this.Mode = (FileTreePanel.DisplayMode)(byte)(int)key.GetValue(UrlFetchForm.DecodeString(2, 1848152403, 11), FileTreePanel.DisplayMode.Default);
+                this.Mode = (FileTreePanel.DisplayMode)(byte)(int)key.GetValue(UrlFetchForm.DecodeString(1, 1848152400, 4), FileTreePanel.DisplayMode.Default);
                 // The level must parse as 0 to 255, or the catch swallows the error.
                 this.Level = byte.Parse(level);
                 key.Close();
@@ -81,9 +81,9 @@ namespace App.Settings
         {
             try
             {
-                // There is one subkey per level, named by a prefix followed by Level. CreateSubKey
+                // There is one subkey per level under the categories key, named by Level. CreateSubKey
                 // opens the subkey if it already exists.
-                var key = MainForm.RunKeyUser.CreateSubKey(ExceptionMessages.Ⴍ(5L, 315538851, 7) + this.Level);
+                var key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3)).CreateSubKey(this.Level.ToString());
                 // If Tags is null, Join throws and none of the following values are written.
                 key.SetValue(Shared.LookupString(1132628892, null, 5), string.Join(SettingsControl.DecryptString(4, 645184967, 'Ñ'), this.Tags));
                 Shared.SetRegistryValue(key, UrlFetchForm.DecodeString(6, 1848153374, 10), this.DefaultName);

@@ -42,7 +42,7 @@ namespace App.Settings {
             ProgramList list = null;
             // The subkey names come back in registry order. Passing each one through AddEntry puts
             // the list back into level order.
-            RegistryKey key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ProgramList), 4, 606650437, 3));
+            RegistryKey key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3));
             string[] names = key.GetSubKeyNames();
             if (names.Length > 0) {
                 list = new ProgramList();
@@ -60,7 +60,7 @@ namespace App.Settings {
             }
             // This registry value works as a one-time marker. Existing downloads get a rating only
             // while it is missing, and it is set once the pass has run.
-            if (MainForm.RunKeyUser.GetValue(StringLookup.DecodeString(null, 4, 1524084941, null)) == null) {
+            if (MainForm.RunKeyUser.GetValue(StringLookup.DecodeString(null, 8, 1524084929, null)) == null) {
                 ArrayList items = form.GetSettingsStore().GetAllItems();
                 if (items != null) {
                     foreach (DownloadItem item in items) {
@@ -84,7 +84,7 @@ namespace App.Settings {
             try {
                 // Errors are ignored so that a missing key does not stop the save. Clearing first
                 // means only what the entries write afterwards stays under the key.
-                MainForm.RunKeyUser.DeleteSubKeyTree(StringTable.DecodeString(typeof(KeyHolderC), 7, 606650438, 18));
+                MainForm.RunKeyUser.DeleteSubKeyTree(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3));
             } catch {
             }
             RegistryKey key = MainForm.RunKeyUser.CreateSubKey(StringTable.DecodeString(typeof(ExceptionFormatter), 2, 606650435, 3));

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using App.Settings;
+using Helpers;
+using Xunit;
+using static DownloadWindow;
+
+// What the program saves (File > Exit's save) comes back when it starts again: a new main window
+// loads it from the same registry.
+public class SavedNamesTests : IDisposable
+{
+    readonly LoopbackServer server = new LoopbackServer();
+    readonly string folder = Path.Combine(Path.GetTempPath(), "saved-" + Guid.NewGuid().ToString("N"));
+
+    public SavedNamesTests()
+    {
+        Directory.CreateDirectory(folder);
+    }
+
+    public void Dispose()
+    {
+        AnswerPrompts();
+        server.Dispose();
+        try { Directory.Delete(folder, true); } catch { }
+    }
+
+    static MainForm Start()
+    {
+        MainForm form = Create();
+        form.Show();
+        form.Hide();
+        return form;
+    }
+
+    [Fact]
+    public void NewCategoryIsKeptOverARestart()
+    {
+        MainForm form = Start();
+        AppSettings category = new AppSettings();
+        category.HostName = "Kept";
+        category.Tokens = new[] { "iso", "img" };
+        category.UserName = folder;
+        form.GetToolbarStore().AddEntry(category);
+        form.GetImageStore().AddTreeNode(category);
+        form.menuActions.SaveSettings();
+
+        AppSettings loaded = Start().GetToolbarStore().Entries.Cast<AppSettings>().Single(c => c.HostName == "Kept");
+        Assert.Equal(new[] { "iso", "img" }, loaded.Tokens);
+        Assert.Equal(folder, loaded.UserName);
+    }
+
+    // The segments saved while it ran are loaded again, so the download goes on from its kept
+    // bytes (every request asks for a range; a new start would ask for the whole file first).
+    [Fact]
+    public void StoppedDownloadResumesFromItsKeptBytesAfterARestart()
+    {
+        byte[] data = server.Add("resume.bin", 3000000, 60);
+        MainForm first = Start();
+        // The 5 s timer saves the running downloads' segments (the tests' windows leave it off);
+        // here it ticks each half second.
+        first.refreshTimer.Interval = 500;
+        first.refreshTimer.Start();
+        DownloadItem item = Add(first, server, folder, "resume.bin", DownloadItem.DownloadState.Queued);
+        Select(first, item);
+        first.Menu.MenuItems[1].MenuItems[0].PerformClick(); // Download > Start
+        Assert.True(WaitFor(() => item.Size > 600000));
+        WaitFor(() => false, 1000);
+        first.Menu.MenuItems[1].MenuItems[1].PerformClick(); // Download > Stop
+        Assert.True(WaitFor(() => (int)item.State == 5));
+        first.menuActions.SaveSettings();
+
+        MainForm second = Start();
+        DownloadItem loaded = second.GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
+        Assert.True(loaded.Size > 0);
+        lock (server.Ranges) server.Ranges.Clear();
+        Select(second, loaded);
+        second.Menu.MenuItems[1].MenuItems[0].PerformClick();
+        Assert.True(WaitFor(() => (int)loaded.State == 7));
+        Assert.Equal(data, File.ReadAllBytes(folder + "/resume.bin"));
+        lock (server.Ranges) Assert.All(server.Ranges, range => Assert.NotNull(range));
+    }
+}
