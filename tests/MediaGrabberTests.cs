@@ -212,7 +212,10 @@ public class MediaGrabberTests
         timer.Tick += delegate
         {
             if (++ticks == 1)
+            {
+                form.Location = new System.Drawing.Point(210, 140);
                 form.TrayOpenItem.PerformClick();
+            }
             else if (ticks == 20)
                 form.Close();   // Exit did nothing: end the loop so the test fails, not hangs.
         };
@@ -220,7 +223,10 @@ public class MediaGrabberTests
         Application.Run(form);
         timer.Dispose();
         Assert.True(ticks < 20);
-        // Closing saves the two settings and the window's placement.
+        // Closing saves the two settings and the window's placement, which the next start takes.
         Assert.True(MainForm.SettingsKey.GetValueNames().Length > 2);
+        MainForm again = new MainForm();
+        Assert.Equal(new System.Drawing.Point(210, 140), again.Location);
+        again.Dispose();
     }
 }
