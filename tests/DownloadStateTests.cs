@@ -98,6 +98,8 @@ public class DownloadStateTests : IDisposable
             Click(0, 1);
             MainForm6 links = null;
             Assert.True(WaitFor(() => (links = Application.OpenForms.OfType<MainForm6>().FirstOrDefault()) != null));
+            // As a user waits for the dialog's probe to name and size each link.
+            Assert.True(WaitFor(() => !((Thread)Field(Field(links, "state"), "WorkerThread")).IsAlive));
             foreach (ListViewItem row in ((ListView)Field(Field(links, "state"), "filterListView")).Items)
                 row.SubItems[4].Text = folder + "\\" + row.Text;
             ((Button)Field(links, "applyButton")).PerformClick();

@@ -56,7 +56,7 @@ public class SavedNamesTests : IDisposable
     [Fact]
     public void StoppedDownloadResumesFromItsKeptBytesAfterARestart()
     {
-        byte[] data = server.Add("resume.bin", 3000000, 60);
+        byte[] data = server.Add("resume.bin", 3000000, 250);
         MainForm first = Start();
         // The 5 s timer saves the running downloads' segments (the tests' windows leave it off);
         // here it ticks each half second.
@@ -65,7 +65,7 @@ public class SavedNamesTests : IDisposable
         DownloadItem item = Add(first, server, folder, "resume.bin", DownloadItem.DownloadState.Queued);
         Select(first, item);
         first.Menu.MenuItems[1].MenuItems[0].PerformClick(); // Download > Start
-        Assert.True(WaitFor(() => item.Size > 600000));
+        Assert.True(WaitFor(() => item.Size > 200000));
         WaitFor(() => false, 1000);
         first.Menu.MenuItems[1].MenuItems[1].PerformClick(); // Download > Stop
         Assert.True(WaitFor(() => (int)item.State == 5));
