@@ -121,7 +121,7 @@ public class DownloadListTests : IDisposable
     [Fact]
     public void PauseThenResumeFromTheDownloadMenuFinishesFromTheKeptBytes()
     {
-        byte[] data = server.Add("slow.bin", 600000, 60);
+        byte[] data = server.Add("slow.bin", 600000, 150);
         DownloadItem item = Add("slow.bin");
         Select(item);
         Click(1, 0); // start / resume

@@ -123,7 +123,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void ProgressWindowShowsTheConnectionsAndItsButtonStopsAndRestarts()
     {
-        byte[] data = server.Add("shown.bin", 6000000, 5);
+        byte[] data = server.Add("shown.bin", 6000000, 40);
         DownloadItem item = Add("/range/shown.bin", "shown.bin");
         form.GetNotifyStore().Cache.SecondaryOptionA = true;
         try { Start(item); }
