@@ -128,7 +128,7 @@ public class DownloadStateTests : IDisposable
             Shows(SocketWebResponse.DecodeString(5, 14, 1, 1544757161), running);
             Shows("Completed", done);
             Shows("Error", missing);
-            Start(running);
+            Select(form, running);
             Click(1, 1); // stop
             Shows("Stopped", running);
         }
