@@ -22,19 +22,9 @@ public class DownloadListTests : IDisposable
     {
         Directory.CreateDirectory(folder);
         if (form == null)
-        {
-            form = DownloadWindow.Create();
-            // Shown once, as the window is at start: the category tree fills on its first load.
-            form.Show();
-            form.Hide();
-        }
-        ChangeTracker store = form.GetSettingsStore();
-        store.Added.Clear();
-        store.Removed.Clear();
-        store.Pending.Clear();
+            form = DownloadWindow.CreateShown();
         // The queue node: the one whose order the move items change.
-        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Archive, -1);
-        form.ReloadDownloads();
+        DownloadWindow.Empty(form, FileTreePanel.NodeKind.Archive);
     }
 
     public void Dispose()

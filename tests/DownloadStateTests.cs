@@ -20,17 +20,9 @@ public class DownloadStateTests : IDisposable
     {
         Directory.CreateDirectory(folder);
         if (form == null)
-        {
-            form = DownloadWindow.Create();
-            form.Show();
-            form.Hide();
-        }
-        form.GetSettingsStore().Added.Clear();
-        form.GetSettingsStore().Removed.Clear();
-        form.GetSettingsStore().Pending.Clear();
+            form = CreateShown();
         // The node of all downloads, finished ones included.
-        form.GetImageStore().SelectNode(FileTreePanel.NodeKind.Root, -1);
-        form.ReloadDownloads();
+        Empty(form, FileTreePanel.NodeKind.Root);
     }
 
     public void Dispose()

@@ -135,6 +135,26 @@ static class DownloadWindow
         return form;
     }
 
+    // Shown once and hidden, as the window is at start: the category tree fills on its first load.
+    internal static MainForm CreateShown()
+    {
+        MainForm form = Create();
+        form.Show();
+        form.Hide();
+        return form;
+    }
+
+    // An empty list and store, showing the given node of the category tree.
+    internal static void Empty(MainForm form, FileTreePanel.NodeKind node)
+    {
+        ChangeTracker store = form.GetSettingsStore();
+        store.Added.Clear();
+        store.Removed.Clear();
+        store.Pending.Clear();
+        form.GetImageStore().SelectNode(node, -1);
+        form.ReloadDownloads();
+    }
+
     // As the "download selected links" dialog adds a link whose size it has probed.
     internal static DownloadItem Add(MainForm form, LoopbackServer server, string folder, string name, DownloadItem.DownloadState state)
     {

@@ -26,18 +26,10 @@ public class SavedNamesTests : IDisposable
         try { Directory.Delete(folder, true); } catch { }
     }
 
-    static MainForm Start()
-    {
-        MainForm form = Create();
-        form.Show();
-        form.Hide();
-        return form;
-    }
-
     [Fact]
     public void NewCategoryIsKeptOverARestart()
     {
-        MainForm form = Start();
+        MainForm form = CreateShown();
         AppSettings category = new AppSettings();
         category.HostName = "Kept";
         category.Tokens = new[] { "iso", "img" };
@@ -46,7 +38,7 @@ public class SavedNamesTests : IDisposable
         form.GetImageStore().AddTreeNode(category);
         form.menuActions.SaveSettings();
 
-        AppSettings loaded = Start().GetToolbarStore().Entries.Cast<AppSettings>().Single(c => c.HostName == "Kept");
+        AppSettings loaded = CreateShown().GetToolbarStore().Entries.Cast<AppSettings>().Single(c => c.HostName == "Kept");
         Assert.Equal(new[] { "iso", "img" }, loaded.Tokens);
         Assert.Equal(folder, loaded.UserName);
     }
@@ -57,7 +49,7 @@ public class SavedNamesTests : IDisposable
     public void StoppedDownloadResumesFromItsKeptBytesAfterARestart()
     {
         byte[] data = server.Add("resume.bin", 3000000, 250);
-        MainForm first = Start();
+        MainForm first = CreateShown();
         // The 5 s timer saves the running downloads' segments (the tests' windows leave it off);
         // here it ticks each half second.
         first.refreshTimer.Interval = 500;
@@ -71,7 +63,7 @@ public class SavedNamesTests : IDisposable
         Assert.True(WaitFor(() => (int)item.State == 5));
         first.menuActions.SaveSettings();
 
-        MainForm second = Start();
+        MainForm second = CreateShown();
         DownloadItem loaded = second.GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
         Assert.True(loaded.Size > 0);
         lock (server.Ranges) server.Ranges.Clear();
