@@ -208,7 +208,7 @@ return null;
 }
 
 public void SaveItem() {
-try {
+lock (Items) try {
 // Segments are loaded only into an empty list, so repeated calls do not add the same ranges twice.
 if (Items.Count!=0) return;
 RegistryKey key=MainForm.RunKeyMachine.OpenSubKey(KeyName,true);
@@ -276,12 +276,14 @@ key.Close();
 }
 
 public void WriteSegment(TimeGate segment) {
+lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
 RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null));
 starts.SetValue(segment.Mode.ToString(),segment.Start.ToString());
 starts.Close();
 key.Close();
+}
 }
 
 /// <summary>
@@ -341,7 +343,7 @@ public void WriteSegments() {
 lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
-key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null));
+key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null),false);
 RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null));
 RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
 foreach (TimeGate segment in Items) {
@@ -427,12 +429,14 @@ if (File.Exists(LocalPath)) File.Delete(LocalPath);
 }
 
 public void CloseRegistry() {
+lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.OpenSubKey(KeyName,true);
 if (key==null) return;
 try {
 key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null));
 } catch {}
 key.Close();
+}
 }
 
 /// <summary>
