@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using App.Settings;
 using Helpers;
@@ -41,6 +42,32 @@ public class SavedNamesTests : IDisposable
         AppSettings loaded = CreateShown().GetToolbarStore().Entries.Cast<AppSettings>().Single(c => c.HostName == "Kept");
         Assert.Equal(new[] { "iso", "img" }, loaded.Tokens);
         Assert.Equal(folder, loaded.UserName);
+    }
+
+    // With no unfinished download the order and verified lists are saved empty; the next start
+    // loads only the downloads, no row for the program's own key.
+    [Fact]
+    public void FinishedDownloadAloneComesBackAloneAfterARestart()
+    {
+        MainForm form = CreateShown();
+        Empty(form, FileTreePanel.NodeKind.Root);
+        DownloadItem item = Add(form, server, folder, "done.bin", DownloadItem.DownloadState.Stopped);
+        form.menuActions.SaveSettings();
+
+        DownloadItem[] loaded = CreateShown().GetSettingsStore().GetItems().Cast<DownloadItem>().ToArray();
+        Assert.Contains(loaded, i => i.KeyName == item.KeyName);
+        Assert.DoesNotContain(loaded, i => i.KeyName == "");
+    }
+
+    // The 5 s timer saves the segments of every running download, also of one whose worker is
+    // still asking a late server for the size and has saved none yet.
+    [Fact]
+    public void TimerSaveTakesARunningDownloadThatHasNoSegmentsYet()
+    {
+        MainForm form = CreateShown();
+        DownloadItem item = Add(form, server, folder, "late.bin", DownloadItem.DownloadState.Paused);
+        typeof(MainForm).GetMethod("OnTimerTick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        Assert.NotNull(MainForm.RunKeyMachine.OpenSubKey(item.KeyName + "\\" + ProfileEditorForm.Decode(1869460900, 3L, 2, null)));
     }
 
     // The segments saved while it ran are loaded again, so the download goes on from its kept

@@ -277,7 +277,8 @@ namespace Helpers
 			{
 				ProjectInfo.SaveFields();
 				// Only verified items go into this space-separated list. TrimEnd removes the
-				// trailing separator, so three keys give "a b c", and no keys give an empty value.
+				// trailing separator, so three keys give "a b c"; no keys give the empty-list value
+				// that the start-up load skips.
 				if(ProjectInfo.IsVerified)
 				{
 					uncemVale.Append(ProjectInfo.KeyName);
@@ -285,7 +286,7 @@ namespace Helpers
 				}
 			}
 
-			MainForm.RunKeyMachine.SetValue(FileDownloader.AbortTransferException.ReadLookupString(1382831807, null, 7), uncemVale.ToString().TrimEnd());
+			MainForm.RunKeyMachine.SetValue(FileDownloader.AbortTransferException.ReadLookupString(1382831807, null, 7), uncemVale.Length == 0 ? ChangeTracker.DecodeString(2104074321, 5, null, 'ö') : uncemVale.ToString().TrimEnd());
 
 			StringBuilder voidVale = new StringBuilder();
 			foreach(DownloadItem ProjectInfo in this.Owner.GetSettingsStore().Added)
@@ -293,7 +294,7 @@ namespace Helpers
 				voidVale.Append(ProjectInfo.KeyName);
 				voidVale.Append(' ');
 			}
-			MainForm.RunKeyMachine.SetValue(MenuPresenter.ResolveString(4, typeof(FlatGroupBox), 571030056, null), voidVale.ToString().TrimEnd());
+			MainForm.RunKeyMachine.SetValue(MenuPresenter.ResolveString(4, typeof(FlatGroupBox), 571030056, null), voidVale.Length == 0 ? ChangeTracker.DecodeString(2104074320, 4, null, '¦') : voidVale.ToString().TrimEnd());
 		}
 
 		internal static int ConvertDecimalToInt(decimal value, int key1, int key2)
