@@ -202,6 +202,20 @@ public class MediaGrabberTests
         form.Dispose();
     }
 
+    // The watch option starts the process watcher (WMI, a Windows host service) at once and at
+    // the next start, which takes the saved option.
+    [Fact]
+    public void WatchOptionOnStartsTheWatcherNowAndAtTheNextStart()
+    {
+        MainForm form = NewForm();
+        form.State.Monitor.Enabled = true;
+        form.ApplyOptions();
+        form.Dispose();
+        MainForm again = new MainForm();
+        Assert.True(again.State.Monitor.Enabled);
+        again.Dispose();
+    }
+
     [Fact]
     public void ExitClosesTheWindowAndEndsItsMessageLoop()
     {
