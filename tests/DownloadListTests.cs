@@ -96,6 +96,8 @@ public class DownloadListTests : IDisposable
         Click(0, 1);
         MainForm6 links = null;
         Assert.True(WaitFor(() => (links = Application.OpenForms.OfType<MainForm6>().FirstOrDefault()) != null));
+        // As a user waits for the dialog's probe to name and size each link.
+        Assert.True(WaitFor(() => !((Thread)Field(Field(links, "state"), "WorkerThread")).IsAlive));
         ListView list = (ListView)Field(Field(links, "state"), "filterListView");
         Assert.Equal(new[] { server.Url + "/fa.bin", server.Url + "/fb.bin" }, list.Items.Cast<ListViewItem>().Select(r => r.SubItems[3].Text));
         foreach (ListViewItem row in list.Items)

@@ -9,8 +9,7 @@ status=0
 for c in $(grep -ho '^public class [A-Za-z]*Tests' tests/*.cs | awk '{print $3}'); do
   # A class that fails is run once more, on fresh registries: the program opens forms on its
   # download threads (completion notice, after-download prompt), which Mono's WinForms now and then
-  # crashes on, and its threads race on Mono's registry now and then (see README). A broken job
-  # fails both runs.
+  # crashes on (see README). A broken job fails both runs.
   out=$(dotnet test tests/Tests.csproj --no-build --nologo --filter "FullyQualifiedName~$c." 2>&1); rc=$?
   if [ $rc -ne 0 ]; then
     echo "$out" | grep -E "Test host process crashed|\[FAIL\]"; echo "rerunning $c"
