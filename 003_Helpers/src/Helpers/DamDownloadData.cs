@@ -244,7 +244,7 @@ else key.DeleteValue(name,false);
 }
 
 public void SaveFields() {
-try {
+lock (Items) try {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
 WriteValue(key,"SaveLocation",Name);
