@@ -38,17 +38,16 @@ namespace System.Management
 
         public ManagementObjectCollection GetInstances()
         {
-            return new ManagementObjectCollection(new List<ManagementObject>());
+            return new ManagementObjectCollection();
         }
     }
 
     public class ManagementObjectCollection : IEnumerable
     {
-        readonly List<ManagementObject> instances;
+        readonly List<ManagementObject> instances = new List<ManagementObject>();
 
-        internal ManagementObjectCollection(List<ManagementObject> instances)
+        internal ManagementObjectCollection()
         {
-            this.instances = instances;
         }
 
         public ManagementObjectEnumerator GetEnumerator()

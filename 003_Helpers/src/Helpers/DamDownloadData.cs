@@ -243,8 +243,8 @@ if (value!=null) key.SetValue(name,value);
 else key.DeleteValue(name,false);
 }
 
-// Every write of this download's key holds its segment lock: under Mono, closing one handle of a
-// key ends the handles that other threads hold open on it.
+// The field save, SaveItem and the segment writes and deletes hold this download's segment lock:
+// under Mono, closing one handle of a key ends the handles that other threads hold open on it.
 public void SaveFields() {
 lock (Items) try {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
