@@ -70,6 +70,25 @@ public class SavedNamesTests : IDisposable
         Assert.NotNull(MainForm.RunKeyMachine.OpenSubKey(item.KeyName + "\\" + ProfileEditorForm.Decode(1869460900, 3L, 2, null)));
     }
 
+    // Download > Stop saves each segment's kept bytes (the 5 s timer is off), and the next start
+    // loads them to go on from.
+    [Fact]
+    public void StopSavesEachSegmentsKeptBytesForTheNextStart()
+    {
+        server.Add("stop.bin", 3000000, 250);
+        MainForm first = CreateShown();
+        DownloadItem item = Add(first, server, folder, "stop.bin", DownloadItem.DownloadState.Queued);
+        Select(first, item);
+        first.Menu.MenuItems[1].MenuItems[0].PerformClick(); // Download > Start
+        Assert.True(WaitFor(() => item.Size > 200000));
+        first.Menu.MenuItems[1].MenuItems[1].PerformClick(); // Download > Stop
+        first.menuActions.SaveSettings();
+
+        DownloadItem loaded = CreateShown().GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
+        loaded.SaveItem();
+        Assert.Equal(item.Items.Cast<TimeGate>().Select(s => s.Timeout), loaded.Items.Cast<TimeGate>().Select(s => s.Timeout));
+    }
+
     // The segments saved while it ran are loaded again, so the download goes on from its kept
     // bytes (every request asks for a range; a new start would ask for the whole file first).
     [Fact]
