@@ -109,8 +109,6 @@ namespace System.Management
 
     public class ManagementEventWatcher : IDisposable
     {
-        bool started;
-
         public ManagementEventWatcher(string scope, string query)
         {
             Query = new EventQuery(query);
@@ -123,17 +121,14 @@ namespace System.Management
 
         public void Start()
         {
-            started = true;
         }
 
         public void Stop()
         {
-            started = false;
         }
 
         public void Dispose()
         {
-            Stop();
         }
     }
 }
