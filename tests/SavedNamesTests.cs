@@ -70,41 +70,18 @@ public class SavedNamesTests : IDisposable
         Assert.NotNull(MainForm.RunKeyMachine.OpenSubKey(item.KeyName + "\\" + ProfileEditorForm.Decode(1869460900, 3L, 2, null)));
     }
 
-    // Download > Stop saves each segment's kept bytes (the 5 s timer is off), and the next start
-    // loads them to go on from.
-    [Fact]
-    public void StopSavesEachSegmentsKeptBytesForTheNextStart()
-    {
-        server.Add("stop.bin", 3000000, 250);
-        MainForm first = CreateShown();
-        DownloadItem item = Add(first, server, folder, "stop.bin", DownloadItem.DownloadState.Queued);
-        Select(first, item);
-        first.Menu.MenuItems[1].MenuItems[0].PerformClick(); // Download > Start
-        Assert.True(WaitFor(() => item.Size > 200000));
-        first.Menu.MenuItems[1].MenuItems[1].PerformClick(); // Download > Stop
-        first.menuActions.SaveSettings();
-
-        DownloadItem loaded = CreateShown().GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
-        loaded.SaveItem();
-        Assert.Equal(item.Items.Cast<TimeGate>().Select(s => s.Timeout), loaded.Items.Cast<TimeGate>().Select(s => s.Timeout));
-    }
-
-    // The segments saved while it ran are loaded again, so the download goes on from its kept
-    // bytes (every request asks for a range; a new start would ask for the whole file first).
+    // Download > Stop saves each segment's kept bytes (the tests' windows leave the 5 s timer off);
+    // the next start loads them, so the download goes on from there (every request asks for a
+    // range; a new start would ask for the whole file first).
     [Fact]
     public void StoppedDownloadResumesFromItsKeptBytesAfterARestart()
     {
         byte[] data = server.Add("resume.bin", 3000000, 250);
         MainForm first = CreateShown();
-        // The 5 s timer saves the running downloads' segments (the tests' windows leave it off);
-        // here it ticks each half second.
-        first.refreshTimer.Interval = 500;
-        first.refreshTimer.Start();
         DownloadItem item = Add(first, server, folder, "resume.bin", DownloadItem.DownloadState.Queued);
         Select(first, item);
         first.Menu.MenuItems[1].MenuItems[0].PerformClick(); // Download > Start
         Assert.True(WaitFor(() => item.Size > 200000));
-        WaitFor(() => false, 1000);
         first.Menu.MenuItems[1].MenuItems[1].PerformClick(); // Download > Stop
         Assert.True(WaitFor(() => (int)item.State == 5));
         first.menuActions.SaveSettings();
@@ -112,6 +89,8 @@ public class SavedNamesTests : IDisposable
         MainForm second = CreateShown();
         DownloadItem loaded = second.GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
         Assert.True(loaded.Size > 0);
+        loaded.SaveItem();
+        Assert.Equal(item.Items.Cast<TimeGate>().Select(s => s.Timeout), loaded.Items.Cast<TimeGate>().Select(s => s.Timeout));
         lock (server.Ranges) server.Ranges.Clear();
         Select(second, loaded);
         second.Menu.MenuItems[1].MenuItems[0].PerformClick();
