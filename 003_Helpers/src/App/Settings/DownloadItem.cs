@@ -453,7 +453,8 @@ namespace App.Settings
 
                 if (rk == null) { return; }
 
-                rk.DeleteSubKeyTree("" + "Mirrors");
+                try { rk.DeleteSubKeyTree("" + "Mirrors"); }
+                catch (ArgumentException) { }
 
                 subk = rk.CreateSubKey("" + "Mirrors");
                 posk = subk.CreateSubKey(TimedWebClient.DecodeString(29, 183007788, 5));
