@@ -699,11 +699,19 @@ namespace App.Settings
 			ListView listView = m_mainForm.GetTrayIconObject().GetListView();
 
 			int selectedCount = selected.Count;
+			int[] indices = new int[selectedCount];
+			selected.CopyTo(indices, 0);
+			// Moving down handles the lowest rows last, so a moved row is not moved again.
+			if (!toTop)
+			{
+				Array.Sort(indices);
+				Array.Reverse(indices);
+			}
 			// Redraws are held back until EndUpdate, so the rows are repainted once after all the
 			// moves.
 			listView.BeginUpdate();
 
-			foreach (int index in selected)
+			foreach (int index in indices)
 			{
 				int newIndex = toTop
 					? m_mainForm.GetSettingsStore().InsertAddedAt(index, toEnd)
