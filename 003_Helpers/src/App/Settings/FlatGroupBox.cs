@@ -64,6 +64,7 @@ namespace App.Settings {
 		/// </summary>
 		/// <param name="e">The <see cref="System.EventArgs"/> of the event</param>
 		protected override void OnForeColorChanged(System.EventArgs e) {
+			base.OnForeColorChanged(e);
 			UpdateForeBrush();
 			this.Refresh();
 		}
