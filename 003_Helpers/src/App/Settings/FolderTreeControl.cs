@@ -236,7 +236,7 @@ namespace App.Settings
 
 		public short GetSelectedIndex()
 		{
-			if (!IsSelectable(GetSelectedNode()))
+			if (GetSelectedNode() != null && !IsSelectable(GetSelectedNode()))
 				return (short)GetSelectedNode().Index;
 			return -1;
 		}
