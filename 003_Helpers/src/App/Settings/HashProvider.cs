@@ -11,12 +11,12 @@ namespace App.Settings {
             byte[] hash;
             MD5 md5 = new MD5CryptoServiceProvider();
 
-            if (kind == HashInputKind.Text) {
+            if (kind == HashInputKind.File) {
                 Stream stream = new FileStream((string)value, FileMode.Open, FileAccess.Read, FileShare.Read);
                 hash = md5.ComputeHash(stream);
                 stream.Close();
             }
-            else if (kind == HashInputKind.File)
+            else if (kind == HashInputKind.Text)
                 hash = md5.ComputeHash(Encoding.Unicode.GetBytes((string)value));
             else
                 throw new Exception(ExceptionMessages.Ⴍ(2L, 315539193, 5));
