@@ -74,9 +74,6 @@ namespace App.Settings
                     state.LastStart = lastRefresh;
                     if (!settings.MinimizeToTray)
                         lastRefresh = ComputeNextRun();
-                    // Without a recompute the same time would still match on later ticks. The
-                    // shift moves it out of the 3-second window.
-                    lastRefresh = lastRefresh.AddSeconds(9000.0);
                     NotifyChanged();
                 }
             }
@@ -92,7 +89,6 @@ namespace App.Settings
             lastStop = state.Deadline;
             if (!settings.MinimizeToTray)
                 state.Deadline = ComputeDeadline();
-            state.Deadline = state.Deadline.AddSeconds(9000.0);
             NotifyStateChanged();
         }
 
