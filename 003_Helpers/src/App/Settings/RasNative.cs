@@ -132,7 +132,7 @@ namespace App.Settings
 		public struct RasEntryName
 		{
 			public int Size;
-			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
 			public string Name;
 		}
 	}
