@@ -146,6 +146,7 @@ namespace App.Settings
 			byte redirects = 15;
 			WebResponse response = null;
 			short retries = (short)state.RetryCount;
+			string credentialHost = null;
 			while (state.Timeout > 0 && redirects > 0)
 			{
 				// The previous hop's request and response are released before a new request is
@@ -226,7 +227,11 @@ namespace App.Settings
 						state.Request.GetType().InvokeMember(ConfigPanel.DecodeString(366543660, 15L, 0), BindingFlags.SetProperty, null, state.Request, new object[] { state.RangeStart });
 					}
 				}
-				if (state.Credentials != null)
+				if (credentialHost == null)
+				{
+					credentialHost = state.Request.RequestUri.Host;
+				}
+				if (state.Credentials != null && string.Equals(state.Request.RequestUri.Host, credentialHost, StringComparison.OrdinalIgnoreCase))
 				{
 					state.Request.Credentials = state.Credentials;
 				}
@@ -324,6 +329,11 @@ namespace App.Settings
 				}
 				if (UriPathHelper.HasScheme(location))
 				{
+					Uri target;
+					if (Uri.TryCreate(location, UriKind.Absolute, out target) && target.IsFile)
+					{
+						return response;
+					}
 					state.Url = location;
 				}
 				else
