@@ -426,7 +426,7 @@ namespace App.Settings
 
                 // One first dial plus maxAttempts redials. With mp = 2 the loop dials 3 times and
                 // waits only after the first two failures.
-                for (int attempt = 0; attempt < 1 + maxAttempts; attempt++)
+                for (int attempt = 0; attempt < 1 + maxAttempts && !this.closing; attempt++)
                 {
                     SetFieldValues(workspace.Validator.EntryName, ToolBarController.DecodeString(1, 1264504807, typeof(Shared)), Shared.LookupString(1132627196, null, 7), ToolBarController.DecodeString(7, 1264504773, typeof(RegistryKeyOpener.ႷႰ)), false, null, false, UrlFetchForm.DecodeString(1, 1848154020, 4), true);
 
@@ -453,7 +453,7 @@ namespace App.Settings
                     int remaining = workspace.Validator.RetryDelay;
                     // The wait lasts mq seconds, and pressing Retry ends it early. Retry is
                     // enabled only here. After the last attempt there is no wait.
-                    while (!this.retryRequested && attempt < maxAttempts && remaining > 0)
+                    while (!this.retryRequested && !this.closing && attempt < maxAttempts && remaining > 0)
                     {
                         SetFieldValues(workspace.Validator.EntryName,
                             StringLookup.Ⴓ(null, 2, 1524085169, null),
@@ -613,11 +613,11 @@ namespace App.Settings
 
         public void OnButtonClick(object sender, System.EventArgs e)
         {
-            // Opening from the button or the icon works only for a finished download. An install
-            // prompt ignores it.
+            // Opening from the button or the icon works for a finished download. An install
+            // prompt installs from the button only.
             if (sender == this.openButton || sender == this.iconPictureBox)
             {
-                if (mode == StartupMode.None)
+                if (mode == StartupMode.None || sender == this.openButton)
                     this.OnOpenClick(sender, e);
                 return;
             }
