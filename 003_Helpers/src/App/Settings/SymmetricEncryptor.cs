@@ -44,7 +44,7 @@ namespace App.Settings {
             int keySize;
             if (algorithm.LegalKeySizes.Length > 0) {
                 keySize = algorithm.LegalKeySizes[0].MinSize;
-                while (key.Length * 8 > keySize)
+                while (key.Length * 8 > keySize && keySize < algorithm.LegalKeySizes[0].MaxSize)
                     keySize += algorithm.LegalKeySizes[0].SkipSize;
                 paddedKey = key.PadRight(keySize/8,' ');
             }
@@ -53,12 +53,18 @@ namespace App.Settings {
             return System.Text.Encoding.ASCII.GetBytes(paddedKey);
         }
 
+        byte[] GetLegalIV(byte[] legalKey) {
+            byte[] iv = (byte[])legalKey.Clone();
+            Array.Resize(ref iv, algorithm.BlockSize / 8);
+            return iv;
+        }
+
         public string Encrypt(string source, string key) {
             byte[] input = Encoding.Unicode.GetBytes(source);
             MemoryStream stream = new MemoryStream();
             byte[] legalKey = GetLegalKey(key);
             algorithm.Key = legalKey;
-            algorithm.IV = legalKey;
+            algorithm.IV = GetLegalIV(legalKey);
             ICryptoTransform encryptor = algorithm.CreateEncryptor();
             CryptoStream cryptoStream = new CryptoStream(stream, encryptor, CryptoStreamMode.Write);
             cryptoStream.Write(input, 0, input.Length);
@@ -73,7 +79,7 @@ namespace App.Settings {
 
             byte[] legalKey = GetLegalKey(key);
             algorithm.Key = legalKey;
-            algorithm.IV = legalKey;
+            algorithm.IV = GetLegalIV(legalKey);
 
             ICryptoTransform decryptor = algorithm.CreateDecryptor();
             CryptoStream cryptoStream = new CryptoStream(stream, decryptor, CryptoStreamMode.Read);
