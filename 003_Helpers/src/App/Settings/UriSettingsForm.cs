@@ -43,10 +43,10 @@ namespace App.Settings
 			this.mainForm = main;
 			this.InitializeComponent();
 
-			// Raises the upper bound from the default of 100 to decimal.MaxValue.
-			this.fromNumericUpDown.Maximum = new Decimal(-1, -1, -1, false, 0);
-			this.toNumericUpDown.Maximum = new Decimal(-1, -1, -1, false, 0);
-			this.wildcardLengthNumericUpDown.Maximum = new Decimal(-1, -1, -1, false, 0);
+			// Raises the upper bound from the default of 100 to int.MaxValue.
+			this.fromNumericUpDown.Maximum = int.MaxValue;
+			this.toNumericUpDown.Maximum = int.MaxValue;
+			this.wildcardLengthNumericUpDown.Maximum = int.MaxValue;
 			
 			this.OnModeChanged(null, null);
 			
@@ -409,7 +409,7 @@ namespace App.Settings
 
 			if (numeric)
 			{
-				int limit = (int)Math.Pow(10d, digits);
+				double limit = Math.Pow(10d, digits);
 				for (int i = from; i <= to; i++)
 				{
 					// In preview only i = from, from+1, to-1 and to are kept. For from=1, to=100
@@ -431,7 +431,7 @@ namespace App.Settings
 						// Counts how many times i can be multiplied by 10 before it reaches
 						// 10^digits. For i=5 and digits=3 the count is 3, so two padding pieces go
 						// before "5". Values at or above the limit get no padding.
-						for (int n = i; n / limit <= 0; n *= 10)
+						for (double n = i; n < limit; n *= 10)
 						{
 							zeros++;
 						}
@@ -481,8 +481,17 @@ namespace App.Settings
 
 		public string[] GetValues()
 		{
-			string[] values = SplitValues(this.urlTextBox.Text, '*', this.numbersRadioButton.Checked, (int)this.fromNumericUpDown.Value, (int)this.toNumericUpDown.Value, (int)this.wildcardLengthNumericUpDown.Value, this.fromLetterTextBox.Text[0], this.toLetterTextBox.Text[0], false); 
+			if (!this.numbersRadioButton.Checked && (this.fromLetterTextBox.Text.Length == 0 || this.toLetterTextBox.Text.Length == 0))
+			{
+				return new string[0];
+			}
+			string[] values = SplitValues(this.urlTextBox.Text, '*', this.numbersRadioButton.Checked, (int)this.fromNumericUpDown.Value, (int)this.toNumericUpDown.Value, (int)this.wildcardLengthNumericUpDown.Value, FirstChar(this.fromLetterTextBox), FirstChar(this.toLetterTextBox), false); 
 			return values;
+		}
+
+		private static char FirstChar(System.Windows.Forms.TextBox box)
+		{
+			return box.Text.Length != 0 ? box.Text[0] : '\0';
 		}
 
 		private void OnOkClick(object sender, System.EventArgs e)
@@ -539,8 +548,12 @@ namespace App.Settings
 			{
 				return;
 			}
+			else if (!this.numbersRadioButton.Checked && (this.fromLetterTextBox.Text.Length == 0 || this.toLetterTextBox.Text.Length == 0))
+			{
+				return;
+			}
 
-			string[] values = SplitValues(url, '*', this.numbersRadioButton.Checked, (int)this.fromNumericUpDown.Value, (int)this.toNumericUpDown.Value, (int)this.wildcardLengthNumericUpDown.Value, this.fromLetterTextBox.Text[0], this.toLetterTextBox.Text[0], true);
+			string[] values = SplitValues(url, '*', this.numbersRadioButton.Checked, (int)this.fromNumericUpDown.Value, (int)this.toNumericUpDown.Value, (int)this.wildcardLengthNumericUpDown.Value, FirstChar(this.fromLetterTextBox), FirstChar(this.toLetterTextBox), true);
 
 			if (values == null)
 			{
