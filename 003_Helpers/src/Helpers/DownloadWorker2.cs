@@ -117,6 +117,8 @@ namespace Helpers
 
          // StateLock serializes moving the finished file into place
          StateLock = new object();
+         // No download thread runs yet, so a pause before the first start does not wait.
+         Completed = true;
 
          dl.Connection = this;
       }
