@@ -40,6 +40,7 @@ namespace Helpers {
         }
 
         protected override void OnForeColorChanged(EventArgs e) {
+            base.OnForeColorChanged(e);
             this.UpdateBrush();
             this.Refresh();
         }
