@@ -188,7 +188,7 @@ namespace Helpers
 				bytes = data.Receive(connection.Buffer, connection.Buffer.Length, SocketFlags.None);
 				received = received + encoding.GetString(connection.Buffer, 0, bytes);
 			}
-			while (bytes >= connection.Buffer.Length);
+			while (bytes > 0);
 
 			char[] tree = new char[] {'\n'};
 			// Lines are split on '\n' only, so each entry may still end with '\r', and the last
@@ -389,6 +389,7 @@ namespace Helpers
 			}
 			while (connection.Port > 0);
 
+			fs.SetLength(fs.Position);
 			fs.Close();
 
 			// The lock taken when the file was opened is released here, and Handle is reset to
@@ -549,7 +550,7 @@ namespace Helpers
 
 			writeln("MKD " + name);
 
-			if (connection.BytesSent != 250) {
+			if (connection.BytesSent != 257 && connection.BytesSent != 250) {
 				throw new IOException(response.Substring(4));
 			}
 		}
@@ -711,9 +712,15 @@ namespace Helpers
 			char ch;
 
 			// Every data connection first asks for the size of the request URI's path, so
-			// ContentLength reflects that file and a server that rejects SIZE makes connect throw
-			// before PASV is sent.
-			ContentLength = GetFileSize(RequestUri.PathAndQuery);
+			// ContentLength reflects that file; when the server rejects SIZE, ContentLength is -1.
+			try
+			{
+				ContentLength = GetFileSize(RequestUri.PathAndQuery);
+			}
+			catch (IOException)
+			{
+				ContentLength = -1;
+			}
 			writeln("PASV");
 
 			if (connection.BytesSent != 227) {
@@ -796,7 +803,7 @@ namespace Helpers
 			{
 				writeln("REST " + RestartOffset);
 
-				if (connection.BytesSent == 350) {
+				if (connection.BytesSent == 350 && ContentLength != -1) {
 					ContentLength = ContentLength - RestartOffset;
 				}
 			}
