@@ -334,6 +334,7 @@ namespace Helpers
             // which allows four attempts in all. With RetryCount 0 the first failure ends the
             // call.
             short retriesLeft = (short)context.RetryCount;
+            string credentialHost = null;
 
             while (context.Timeout > 0 && redirectsLeft > 0)
             {
@@ -423,7 +424,12 @@ namespace Helpers
                     }
                 }
 
-                if (context.Credentials != null)
+                if (credentialHost == null)
+                {
+                    credentialHost = context.Request.RequestUri.Host;
+                }
+
+                if (context.Credentials != null && string.Equals(context.Request.RequestUri.Host, credentialHost, StringComparison.OrdinalIgnoreCase))
                 {
                     context.Request.Credentials = context.Credentials;
                 }
@@ -481,6 +487,11 @@ namespace Helpers
                         {
                             throw context.Handle.Error;
                         }
+
+                        if (response == null)
+                        {
+                            return null;
+                        }
                     }
                     else
                     {
@@ -490,6 +501,18 @@ namespace Helpers
                 }
                 catch (Exception ex)
                 {
+                    WebException webEx = ex as WebException;
+                    if (webEx != null && webEx.Response != null)
+                    {
+                        try
+                        {
+                            webEx.Response.Close();
+                        }
+                        catch
+                        {
+                        }
+                    }
+
                     if (context.Request == null)
                     {
                         return null;
@@ -546,6 +569,12 @@ namespace Helpers
 
                 if (PathHelper.HasScheme(location))
                 {
+                    Uri target;
+                    if (Uri.TryCreate(location, UriKind.Absolute, out target) && target.IsFile)
+                    {
+                        return response;
+                    }
+
                     context.Url = location;
                 }
                 else
