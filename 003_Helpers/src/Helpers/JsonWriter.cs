@@ -52,7 +52,7 @@ namespace Helpers
 					{
 						// The quote has just been appended, so the check starts from the character
 						// before it.
-						if (!IsEscaped(stringBuilder, stringBuilder.Length - 1))
+						if (c2 == c && !IsEscaped(stringBuilder, stringBuilder.Length - 1))
 						{
 							c = null;
 						}
