@@ -64,8 +64,8 @@ namespace Helpers
             // The saved position is reset to the origin when the window would sit wholly right of
             // or below the working area, or wholly left of or above it. For example, X = 2500 on a
             // 1920-wide area moves the window to (0, 0).
-            if (Location.X > screen.Width || Location.Y > screen.Height
-                || Location.X + Width < 0 || Location.Y + Height < 0)
+            if (Location.X > screen.Right || Location.Y > screen.Bottom
+                || Location.X + Width < screen.Left || Location.Y + Height < screen.Top)
             {
                 Location = new Point(0, 0);
             }
