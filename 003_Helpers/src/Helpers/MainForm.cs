@@ -406,7 +406,7 @@ public sealed partial class MainForm : Form
 		try
 		{
 			SecurityProtocolType protocols = TreePickerForm.GetSecurityProtocol('Ȥ', 'ɖ');
-			ControlStyler.SetSecurityProtocol(SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | protocols, '\u0019', 62);
+			ControlStyler.SetSecurityProtocol((SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | protocols) & ~SecurityProtocolType.Ssl3, '\u0019', 62);
 			ControlHelpers2.SetExpect100Continue(false, 12, 3);
 		}
 		catch (Exception)
