@@ -328,9 +328,9 @@ namespace Helpers
 
 			InitializeComponent();
 
-			DownloadForm.SetMaximum<NumericUpDown>(startInput, new decimal(-1, -1, -1, false, (byte)0), 36, 65);
-			DownloadForm.SetMaximum<NumericUpDown>(dialogControls.CountInput, new decimal(-1, -1, -1, false, (byte)0), 249, 156);
-			DownloadForm.SetMaximum<NumericUpDown>(digitsInput, new decimal(-1, -1, -1, false, (byte)0), 757, 656);
+			DownloadForm.SetMaximum<NumericUpDown>(startInput, int.MaxValue, 36, 65);
+			DownloadForm.SetMaximum<NumericUpDown>(dialogControls.CountInput, int.MaxValue, 249, 156);
+			DownloadForm.SetMaximum<NumericUpDown>(digitsInput, int.MaxValue, 757, 656);
 
 			OnModeChanged(null, null);
 			ControlStyler.ApplyFlatStyleToControls(Controls);
@@ -394,7 +394,7 @@ namespace Helpers
 			{
 				// limit is 10 to the power of digits, e.g. 1000 for a width of 3; scaling a number
 				// up by tens until it reaches limit counts the padding it needs.
-				int limit = (int)MenuPresenter.ComputePower(10d, digits, 220, 153);
+				double limit = MenuPresenter.ComputePower(10d, digits, 220, 153);
 				for (int current = from; current <= to; current++)
 				{
 					// Skips every number except the first two and the last two, so a range of a
@@ -414,7 +414,7 @@ namespace Helpers
 						// Counts multiplications by ten until the value reaches limit: with digits
 						// 3, the value 7 goes 7, 70, 700 and gives zeros 2, so one padding
 						// character is added below and the result is "007".
-						for (int scaled = current; scaled / limit <= 0; scaled *= 10)
+						for (double scaled = current; scaled < limit; scaled *= 10)
 							zeros++;
 					}
 
@@ -465,14 +465,21 @@ namespace Helpers
 		}
 		public string[] ReadInputs()
 		{
-			// Passes the first character of each letter box, so both boxes must be non-empty or
-			// indexing throws. Summary is false here, so every address is returned.
+			// An empty letter box in letters mode gives no addresses. Summary is false here, so
+			// every address is returned.
+			if (!dialogControls.FirstRadio.Checked && (dialogControls.NameBox.Text.Length == 0 || endLetterBox.Text.Length == 0))
+				return new string[0];
 			string[] fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 467, 'ƺ'), '*',
 				FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 25, '\n'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(startInput, '¤', 162), 481, 'Ɖ'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(dialogControls.CountInput, '˵', 755), 346, 'Ĳ'),
-				(int)digitsInput.Value, dialogControls.NameBox.Text[0], endLetterBox.Text[0], false);
+				(int)digitsInput.Value, FirstChar(dialogControls.NameBox), FirstChar(endLetterBox), false);
 			return fields;
+		}
+
+		private static char FirstChar(TextBox box)
+		{
+			return box.Text.Length != 0 ? box.Text[0] : '\0';
 		}
 		private void OnOkClick(object sender, System.EventArgs e)
 		{
@@ -522,14 +529,16 @@ namespace Helpers
 				return;
 			if (MainPresenter.IndexOfChar<string>(RegistryHelper.GetControlText<Control>(urlBox, 947, 'Ϛ'), '*', 342, 344) == -1)
 				return;
+			if (!dialogControls.FirstRadio.Checked && (dialogControls.NameBox.Text.Length == 0 || endLetterBox.Text.Length == 0))
+				return;
 
 			object fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 212, '½'), '*',
 				FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 257, 'Ē'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(startInput, 'E', 67), 886, '̞'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(dialogControls.CountInput, '{', 125), 33, 'I'),
 				MenuActionHandler.ConvertDecimalToInt(CustomWebRequestFactory.ReadNumericValue<NumericUpDown>(digitsInput, '\u0004', 2), 183, 'ß'),
-				ImageLoader.GetCharAt<string>(RegistryHelper.GetControlText<Control>(dialogControls.NameBox, 619, 'Ȃ'), 0, 144, 187),
-				ImageLoader.GetCharAt<string>(RegistryHelper.GetControlText<Control>(endLetterBox, 848, '̹'), 0, 922, 945),
+				FirstChar(dialogControls.NameBox),
+				FirstChar(endLetterBox),
 				true);
 			// SplitFields can return null for an empty range or a missing wildcard; the preview
 			// then keeps its last values.
