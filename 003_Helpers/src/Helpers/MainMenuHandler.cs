@@ -110,9 +110,8 @@ namespace Helpers
 		{
 			try
 			{
-				// The data folder path is prefixed to the address, so the launched target depends
-				// on that folder value.
-				System.Diagnostics.Process.Start(MainForm.GetDataFolder() + "http://www.teltanex.com/damlinkhandler/?version=");
+				// The address is launched as is, so the default browser opens it.
+				System.Diagnostics.Process.Start("http://www.teltanex.com/damlinkhandler/?version=");
 			}
 			catch (Exception) { }
 		}
