@@ -246,7 +246,7 @@ namespace Helpers
 				return;
 			}
 
-			bindings.HostTextBox.Text = webProxy.Address.AbsoluteUri;
+			bindings.HostTextBox.Text = webProxy.Address.Host;
 			portTextBox.Text = webProxy.Address.Port.ToString();
 
 			// Only NetworkCredential fills the fields. Any other credentials leave the user and
