@@ -88,10 +88,13 @@ namespace Helpers
                         lastRun = ComputeNextWeeklyRun();
                     }
 
-                    lastRun = lastRun.AddSeconds(9000);
-
                     RaiseTickHandler();
                 }
+            }
+            else if (timerHost.Owner.IsFirstRun && !timerHost.Owner.IsCollapsed && lastRun == previousRun &&
+                     DateTime.Now > lastRun)
+            {
+                lastRun = ComputeNextWeeklyRun();
             }
 
             // The same once-only guard as the start check, using LastTick for the stop time.
@@ -107,10 +110,13 @@ namespace Helpers
                         timerHost.StartTime = ComputeNextDailyRun();
                     }
 
-                    timerHost.StartTime = timerHost.StartTime.AddSeconds(9000);
-
                     RaiseTick();
                 }
+            }
+            else if (timerHost.Owner.IsPinned && !timerHost.Owner.IsCollapsed &&
+                     timerHost.StartTime == timerHost.LastTick)
+            {
+                timerHost.StartTime = ComputeNextDailyRun();
             }
         }
         public static DateTime WithTime(DateTime dt, int hours, int minutes, int seconds)
