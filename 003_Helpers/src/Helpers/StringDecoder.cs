@@ -36,11 +36,12 @@ namespace Helpers
         public static IDictionary<string, string> ParseParameters(string query)
         {
             var parameters = new Dictionary<string, string>();
-            // If there is no '?' but an '=' is present, IndexOf gives -1 and the whole string is
-            // kept; a query with no '=' is left as is, so a plain address becomes one key with an
-            // empty value.
-            if (query.Contains("="))
+            // If there is no '?' but an '=' is present, the whole string is kept as a bare query;
+            // a string with neither has no query part and yields no parameters.
+            if (query.Contains("?"))
                 query = query.Substring(query.IndexOf("?") + 1);
+            else if (!query.Contains("="))
+                return parameters;
             foreach (var pair in query.Split(new char[] { '&' }))
             {
                 var parts = pair.Split(new char[] { '=' });
@@ -51,8 +52,8 @@ namespace Helpers
                 else
                     if (parts.Length > 2)
                         value = String.Join("=", parts, 1, parts.Length - 1);
-                // Add throws on a repeated name, so a query such as "x=1&x=2" fails.
-                parameters.Add(key, value);
+                // The indexer keeps the last value of a repeated name, so "x=1&x=2" gives x=2.
+                parameters[key] = value;
             }
             return parameters;
         }
