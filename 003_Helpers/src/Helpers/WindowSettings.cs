@@ -95,7 +95,8 @@ namespace Helpers
                 rk.SetValue(@"DAM_DPPROTOCOL", (int)(byte)Level);
                 rk.SetValue(@"DAM_DFFOLDER", (int)(byte)Shading);
                 rk.SetValue(@"DAM_CLIMGEXPSTATUS", (int)SelectedIndex);
-                rk.SetValue(@"DAM_BINIMGEXPSTATUS", JoinValues(Values));
+                if (Values != null)
+                    rk.SetValue(@"DAM_BINIMGEXPSTATUS", JoinValues(Values));
                 rk.SetValue(@"DAM_SAVECL", RegistryHelper.FromBoolean(false));
                 rk.SetValue(@"DAM_SRUNONCE", RegistryHelper.FromBoolean(StartupFlag));
 			}catch(Exception)
