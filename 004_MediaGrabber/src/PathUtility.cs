@@ -92,7 +92,8 @@ namespace MediaGrabber {
 
         public static string GetFirstSegment(string A_0) {
             A_0 = UrlCodec.TrimText<string>(A_0, new char[] { '/' }, 858, 821);
-            int num = MediaToolbar.FindCharIndex<string>(A_0, ':', 'Ͼ', 'θ') + 3;
+            int num = MediaToolbar.FindCharIndex<string>(A_0, ':', 'Ͼ', 'θ');
+            num = (num == -1) ? 0 : num + 3;
             // If the computed start runs past the end, the search falls back to index 0.
             int num2 = RegistryHelpers.IndexOfCharFrom<string>(A_0, '/', num < AppLauncher.GetLength<string>(A_0, 555, 563) ? num : 0, 184, 207);
             return ((num2 == -1) ? A_0 : A_0.Substring(0, num2));
@@ -109,7 +110,8 @@ namespace MediaGrabber {
             int num = 0;
             if (A_0 != null) {
                 A_0 = UrlCodec.TrimText<string>(A_0, new char[] { '/' }, 548, 587);
-                num = MediaToolbar.FindCharIndex<string>(A_0, ':', 'Ā', 'ņ') + 3;
+                num = MediaToolbar.FindCharIndex<string>(A_0, ':', 'Ā', 'ņ');
+                num = (num == -1) ? 0 : num + 3;
                 int num2 = RegistryHelpers.IndexOfCharFrom<string>(A_0, '/', num < AppLauncher.GetLength<string>(A_0, 574, 550) ? num : 0, 879, 792);
                 // With no '/' after the host, everything from the host onward is returned.
                 return ((num2 == -1) ? A_0.Substring(num) : A_0.Substring(num, num2 - num));
