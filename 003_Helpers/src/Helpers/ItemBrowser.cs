@@ -308,7 +308,7 @@ namespace Helpers
 			DownloadItem entry = (DownloadItem)item.Tag;
 			item.SubItems[2].Text = entry.GetStatusText();
 			item.SubItems[3].Text = ((entry.Size > 0L) ? entry.GetProgressText() : ChangeTracker.DecodeString(2104074326, 2, null, 'L'));
-			if (entry.State == DownloadItem.DownloadState.Paused)
+			if (entry.Connection != null && entry.State == DownloadItem.DownloadState.Paused)
 			{
 				item.SubItems[4].Text = entry.Connection.RemainingTimeText;
 				item.SubItems[5].Text = entry.Connection.FormatSpeed();
