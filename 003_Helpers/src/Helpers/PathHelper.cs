@@ -148,14 +148,14 @@ namespace Helpers
             if (path == null)
                 return ChangeTracker.DecodeString(2104074325, 1, null, '\0');
 
-            int separator = path.LastIndexOf(Ancestor);
-            int dot = path.LastIndexOf('.');
-
-            // The separator and dot positions are found before the query is cut, so a dot inside
-            // the query can still pass the check.
+            // The query is cut before the separator and dot positions are found, so a dot inside
+            // the query is not taken for the extension.
             int query = path.LastIndexOf('?');
             if (query != -1)
                 path = path.Substring(0, query);
+
+            int separator = path.LastIndexOf(Ancestor);
+            int dot = path.LastIndexOf('.');
 
             // A dot inside a folder name, or a trailing dot as in "file.", yields no extension.
             if (separator >= dot || path.Length <= dot + 1)
@@ -187,7 +187,10 @@ namespace Helpers
             if (query != -1)
             {
                 url = url.Substring(0, query);
-                return url.Substring(0, url.LastIndexOf('/') + 1);
+                int lastSlash = url.LastIndexOf('/');
+                if (lastSlash == url.IndexOf(':') + 2)
+                    return url + '/';
+                return url.Substring(0, lastSlash + 1);
             }
 
             // Throws on an empty string.
