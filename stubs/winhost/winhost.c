@@ -11,7 +11,7 @@
 
 #define MAX_ENTRIES 32
 static int online = 1, dial_ok = 1, entry_count = 0;
-static char entries[MAX_ENTRIES][21];
+static char entries[MAX_ENTRIES][257];
 
 static void load_settings(void)
 {
@@ -29,7 +29,7 @@ static void load_settings(void)
         if (!strncmp(line, "online=", 7)) online = atoi(line + 7);
         else if (!strncmp(line, "dial=", 5)) dial_ok = atoi(line + 5);
         else if (!strncmp(line, "entry=", 6) && entry_count < MAX_ENTRIES)
-            snprintf(entries[entry_count++], 21, "%s", line + 6);
+            snprintf(entries[entry_count++], 257, "%s", line + 6);
     }
     fclose(f);
 }
@@ -68,7 +68,7 @@ int InternetHangUp(int connection, int reserved) { return 0; }
 int InternetAutodialHangup(int reserved) { return 1; }
 
 /* rasapi32; strings are 8-bit under Mono (CharSet.Auto) */
-struct ras_entry_name { int size; char name[21]; };
+struct ras_entry_name { int size; char name[257]; };
 struct ras_dial_params { int size; char entry[257], phone[129], callback[129], user[257], password[257], domain[16]; };
 
 unsigned RasEnumEntries(const char *reserved, const char *phonebook, struct ras_entry_name *buffer, int *buffer_size, int *count)
@@ -77,7 +77,7 @@ unsigned RasEnumEntries(const char *reserved, const char *phonebook, struct ras_
     int need = entry_count * (int)sizeof(struct ras_entry_name);
     *count = entry_count;
     if (*buffer_size < need) { *buffer_size = need; return 603; /* ERROR_BUFFER_TOO_SMALL */ }
-    for (int i = 0; i < entry_count; i++) memcpy(buffer[i].name, entries[i], 21);
+    for (int i = 0; i < entry_count; i++) memcpy(buffer[i].name, entries[i], 257);
     return 0;
 }
 int RasDial(intptr_t extensions, const char *phonebook, struct ras_dial_params *params, int notifier_type, intptr_t notifier, intptr_t *connection)

@@ -153,7 +153,7 @@ namespace Helpers
 
 			public int Size;
 
-			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
 			public string Name;
 		}
 
