@@ -210,7 +210,7 @@ namespace App.Settings
       // message and leaves the fields untouched.
       if (proxy is WebProxy && ((WebProxy) proxy).Address != null)
       {
-        formControls.AddressBox.Text = WindowController.GetAbsoluteUri(((WebProxy) proxy).Address, 'ȿ', 545);
+        formControls.AddressBox.Text = ((WebProxy) proxy).Address.Host;
         formControls.PortBox.Text = ((WebProxy) proxy).Address.Port.ToString();
         NetworkCredential credential = (NetworkCredential) ((WebProxy) proxy).Credentials;
         // Without credentials the address and port are still replaced, but the user name and
