@@ -348,7 +348,7 @@ namespace App.Settings
 			DownloadItem download = (DownloadItem)item.Tag;
 			item.SubItems[2].Text = download.GetStatusText();
 			item.SubItems[3].Text = ((download.ByteCount > 0L) ? download.GetPercentText() : UrlFetchForm.DecodeString(5, 1848154104, 13));
-			if (download.Status == DownloadItem.DownloadStatus.Folder)
+			if (download.Reader != null && download.Status == DownloadItem.DownloadStatus.Folder)
 			{
 				item.SubItems[4].Text = download.Reader.InfoText;
 				item.SubItems[5].Text = download.Reader.GetRateText();
