@@ -146,6 +146,47 @@ public class DownloadStateTests : IDisposable
         Assert.Equal(new[] { 7, 7, 5 }, new[] { finished, loaded, slow }.Select(i => (int)i.State));
     }
 
+    // The queue's start and stop times, set for every day: on their tick each fires once, and the
+    // next is a day later at the same time.
+    [Fact]
+    public void ScheduledStartAndStopFireOnceAndMoveOnADay()
+    {
+        Scheduler scheduler = form.TrayState;
+        ChangeEventArgs.TimerHost host = (ChangeEventArgs.TimerHost)Field(scheduler, "timerHost");
+        FieldInfo startField = typeof(Scheduler).GetField("onTimeReached", BindingFlags.Instance | BindingFlags.NonPublic);
+        EventHandler start = (EventHandler)startField.GetValue(scheduler), stop = host.TickHandler;
+        int starts = 0, stops = 0;
+        startField.SetValue(scheduler, start + delegate { starts++; });
+        host.TickHandler = stop + delegate { stops++; };
+        UserPreferences times = form.GetNotifyStore().Session;
+        App.Settings.Settings2 saved = (App.Settings.Settings2)times.Clone();
+        DateTime now = DateTime.Now;
+        DateTime at = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second).AddSeconds(1);
+        times.StartWithWindows = times.ConfirmOnExit = true;
+        times.MinimizeToTray = false;
+        times.FlagBits = 0x7F;
+        times.CreatedAt = times.LastRun = at;
+        try
+        {
+            scheduler.RefreshSchedule();
+            while (DateTime.Now <= at)
+                Thread.Sleep(20);
+            MethodInfo tick = typeof(Scheduler).GetMethod("OnTick", BindingFlags.Instance | BindingFlags.NonPublic);
+            tick.Invoke(scheduler, new object[] { null, EventArgs.Empty });
+            tick.Invoke(scheduler, new object[] { null, EventArgs.Empty });
+            Assert.Equal(new[] { 1, 1 }, new[] { starts, stops });
+            Assert.Equal(at.AddDays(1), scheduler.lastRun);
+            Assert.Equal(at.AddDays(1), host.StartTime);
+        }
+        finally
+        {
+            startField.SetValue(scheduler, start);
+            host.TickHandler = stop;
+            times.CopyFrom(saved);
+            scheduler.RefreshSchedule();
+        }
+    }
+
     [Fact]
     public void DoubleClickOnARunningRowOpensItsProgressWindow()
     {

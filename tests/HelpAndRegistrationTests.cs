@@ -201,4 +201,44 @@ public class HelpAndRegistrationTests
             File.Delete(settings);
         }
     }
+
+    [Fact]
+    public void HangingUpDuringTheWaitBetweenDialsStopsTheRedials()
+    {
+        string settings = Path.GetTempFileName();
+        File.WriteAllText(settings, "online=0\nentry=Office\ndial=0\n");
+        Environment.SetEnvironmentVariable("WINHOST_SETTINGS", settings);
+        try
+        {
+            using (MainForm form = new MainForm(true))
+            {
+                IntPtr handle = form.Handle;
+                CharTable dial = form.GetSettingsObject().Validator;
+                dial.Enabled = true;
+                dial.EntryName = "Office";
+                dial.RetryCount = 5;
+                dial.RetryDelay = 2;
+
+                Assert.True(DownloadMenuForm.StartVirusScan(form));
+                SplashForm notice = SplashForm.SharedState.Instance;
+                // The first dial failed: Retry is enabled only during the wait before the next one.
+                Button retry = (Button)typeof(SplashForm).GetField("openButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
+                Assert.True(DownloadWindow.WaitFor(() => retry.Enabled, 5000));
+                notice.cancelButton.PerformClick();
+                Assert.False(notice.Visible);
+
+                // A dial from now on would connect and keep its connection handle.
+                File.WriteAllText(settings, "online=0\nentry=Office\ndial=1\n");
+                Assert.False(DownloadWindow.WaitFor(() => SplashForm.WindowHandle != IntPtr.Zero, 3000));
+            }
+        }
+        finally
+        {
+            SplashForm.SharedState.Instance = null;
+            SplashForm.IsRunning = false;
+            SplashForm.WindowHandle = IntPtr.Zero;
+            Environment.SetEnvironmentVariable("WINHOST_SETTINGS", null);
+            File.Delete(settings);
+        }
+    }
 }

@@ -245,6 +245,7 @@ public class OptionsTests : IDisposable
         });
         server.IsBackground = true;
         server.Start();
+        IWebProxy system = WebRequest.DefaultWebProxy;
         try
         {
             using (MainForm form = new MainForm(true))
@@ -252,6 +253,13 @@ public class OptionsTests : IDisposable
                 TreePickerForm dialog = Open(form);
                 ProxySettingsPanel page = Page<ProxySettingsPanel>(dialog);
                 Get<CheckBox>(page, "enableCheckBox").Checked = true;
+                // Detect takes the host name of the system's proxy, which the engine then no longer has.
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port + "/");
+                EventBinder.PageState pages = Get<EventBinder.PageState>(dialog, "pageState");
+                pages.Tree.SelectedNode = pages.Tree.Nodes[Array.IndexOf(pages.Pages, page)];
+                Get<Button>(page, "detectButton").PerformClick();
+                WebRequest.DefaultWebProxy = system;
+                Assert.Equal("127.0.0.1", Get<TextBox>(page, "bindings.HostTextBox").Text);
                 Get<TextBox>(page, "bindings.HostTextBox").Text = "127.0.0.1";
                 Get<TextBox>(page, "portTextBox").Text = ((IPEndPoint)proxy.LocalEndpoint).Port.ToString();
                 Get<TextBox>(page, "bindings.UserTextBox").Text = "bob";
@@ -279,6 +287,7 @@ public class OptionsTests : IDisposable
         }
         finally
         {
+            WebRequest.DefaultWebProxy = system;
             proxy.Stop();
         }
     }
