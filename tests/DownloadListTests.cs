@@ -84,16 +84,28 @@ public class DownloadListTests : IDisposable
     {
         byte[] a = server.Add("fa.bin", 120000);
         byte[] b = server.Add("fb.bin", 90000);
+        string preview = null;
+        Exception edit = null;
         When<MainForm3>(dialog =>
         {
-            ((Control)Field(dialog, "urlBox")).Text = server.Url + "/f*.bin";
+            Control url = (Control)Field(dialog, "urlBox");
             object controls = Field(dialog, "dialogControls");
-            ((RadioButton)Field(controls, "SecondRadio")).Checked = true;
-            ((Control)Field(controls, "NameBox")).Text = "a";
             ((Control)Field(dialog, "endLetterBox")).Text = "b";
+            url.Text = server.Url + "/f*";
+            ((NumericUpDown)Field(dialog, "digitsInput")).Value = 10;
+            preview = ((Control)Field(controls, "PathBox")).Text;
+            ((RadioButton)Field(controls, "SecondRadio")).Checked = true;
+            // The address is edited while a letter box is empty.
+            ((Control)Field(controls, "NameBox")).Text = "";
+            edit = Xunit.Record.Exception(() => url.Text = server.Url + "/f*.bin");
+            ((Control)Field(controls, "NameBox")).Text = "a";
             ((Button)Field(controls, "OkButton")).PerformClick();
         });
         Click(0, 1);
+        Assert.Null(edit);
+        // A width of 10 pads the first number to 10 places.
+        string pad = ChangeTracker.DecodeString(2104074326, 1, null, 't');
+        Assert.Equal(server.Url + "/f" + ChangeTracker.DecodeString(2104074325, 1, null, 'b') + string.Concat(Enumerable.Repeat(pad, 9)) + "1", preview);
         MainForm6 links = null;
         Assert.True(WaitFor(() => (links = Application.OpenForms.OfType<MainForm6>().FirstOrDefault()) != null));
         // As a user waits for the dialog's probe to name and size each link.
@@ -157,6 +169,12 @@ public class DownloadListTests : IDisposable
         Click(1, 5);
         Assert.Equal("1.bin,2.bin,3.bin", Order(form.GetSettingsStore().Added.Cast<DownloadItem>()));
         Assert.Equal("1.bin,2.bin,3.bin", Order(Rows()));
+        Add("4.bin");
+        Select(Rows()[1], Rows()[2]);
+        Click(1, 5);
+        string order = Order(form.GetSettingsStore().Added.Cast<DownloadItem>());
+        Assert.StartsWith("1.bin,4.bin,", order);
+        Assert.Equal(order, Order(Rows()));
     }
 
     static string Order(IEnumerable<DownloadItem> items)

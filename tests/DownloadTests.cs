@@ -137,6 +137,20 @@ public class DownloadTests : IDisposable
         Assert.Equal(data, File.ReadAllBytes(folder + "/shown.bin"));
     }
 
+    // As the Download menu's Stop on a queued download whose worker was made but never started.
+    [Fact]
+    public void StopOfADownloadWhoseWorkerNeverStartedReturns()
+    {
+        DownloadItem item = Add("/range/never.bin", "never.bin");
+        item.Offset = 1000;
+        item.Priority = 1;
+        form.GetSettingsStore().AddToState(DownloadItem.DownloadState.Queued, item);
+        item.Connection = new DownloadWorker2(item, form);
+        Thread thread = new Thread(() => App.Settings.DownloadMenuForm.RemoveItem(item, form)) { IsBackground = true };
+        thread.Start();
+        Assert.True(WaitFor(() => !thread.IsAlive, 5000));
+    }
+
     [Fact]
     public void MissingFileFailsAndTheNextQueuedItemStarts()
     {
