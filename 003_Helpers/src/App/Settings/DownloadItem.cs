@@ -196,7 +196,7 @@ namespace App.Settings
                 di.Length = (long)Shared.ResolveValue(rk.GetValue("" + "FileSizeBytes", "-1").ToString(), Shared.Channel.Primary, -1);
                 di.ByteCount = (long)Shared.ResolveValue(rk.GetValue("" + "DownloadedBytes", "0").ToString(), Shared.Channel.Primary, 0);
                 di.Priority = (byte)(int)rk.GetValue("" + "Categories", (int)2);
-                di.IsLocked = Shared.IsZero((int)rk.GetValue("" + "FileExists", 0));
+                di.IsLocked = Shared.IsNonZero((int)rk.GetValue("" + "FileExists", 0));
                 di.Created = (DateTime)Shared.ResolveValue(rk.GetValue("" + "DateTimeStarted", CaptionText.GetDate(775, 792).ToString()).ToString(), Shared.Channel.Secondary, CaptionText.GetDate(749, 754));
                 di.Modified = (DateTime)Shared.ResolveValue(rk.GetValue("" + "DateTimeCompleted", CaptionText.GetDate(188, 163).ToString()).ToString(), Shared.Channel.Secondary, CaptionText.GetDate(233, 246));
                 di.Location = (string)rk.GetValue("" + "ExtendedStatus", null);

@@ -62,21 +62,21 @@ namespace App.Settings
 			try
 			{
 				RegistryKey key = MainForm.RunKeyUser;
-				this.IsEnabled = Shared.IsZero((int)key.GetValue("Position", 1));
-				ShowToolbar = Shared.IsZero((int)key.GetValue("UseExecutable", 0));
-				this.ShowStatusBar = Shared.IsZero((int)key.GetValue("CheckVersion", 0));
-				ConfirmExit = Shared.IsZero((int)key.GetValue("ColorScheme", 0));
+				this.IsEnabled = Shared.IsNonZero((int)key.GetValue("Position", 1));
+				ShowToolbar = Shared.IsNonZero((int)key.GetValue("UseExecutable", 0));
+				this.ShowStatusBar = Shared.IsNonZero((int)key.GetValue("CheckVersion", 0));
+				ConfirmExit = Shared.IsNonZero((int)key.GetValue("ColorScheme", 0));
 				// The value is unboxed as int, then kept only in its low byte. For example, 260
 				// loads as 4 (Color), and anything above 5 loads as a kind KindToName rejects. A
 				// value stored as a non-DWORD throws InvalidCastException.
 				this.ViewMode = (RegistrySettings2.SettingKind)(byte)(int)key.GetValue("IFItmsWnd", 0);
-				ShowLineNumbers = Shared.IsZero((int)key.GetValue("BrowserIntegration", 0));
-				WordWrap = Shared.IsZero((int)key.GetValue("HTMLParse", 0));
-				AutoSave = Shared.IsZero((int)key.GetValue("StartupAtLogon", 0));
-				UseDarkTheme = Shared.IsZero((int)key.GetValue("WindowPos", 0));
+				ShowLineNumbers = Shared.IsNonZero((int)key.GetValue("BrowserIntegration", 0));
+				WordWrap = Shared.IsNonZero((int)key.GetValue("HTMLParse", 0));
+				AutoSave = Shared.IsNonZero((int)key.GetValue("StartupAtLogon", 0));
+				UseDarkTheme = Shared.IsNonZero((int)key.GetValue("WindowPos", 0));
 				LastFolder = (string)key.GetValue("FlashGetPath", null);
 				LastFile = (string)key.GetValue("FILEPATH", SettingsControl.DecryptString(1, 645185079, 'Ì'));
-				ShowScrollbars = Shared.IsZero((int)key.GetValue("RunProgram", 0));
+				ShowScrollbars = Shared.IsNonZero((int)key.GetValue("RunProgram", 0));
 			}
 			catch (System.Exception ex)
 			{

@@ -76,8 +76,8 @@ namespace App.Settings
             try
             {
                 RegistryKey registryKey = MainForm.RunKeyUser;
-                this.StartWithWindows = Shared.IsZero((int) registryKey.GetValue("FTimeEnabled", 0));
-                this.MinimizeToTray = Shared.IsZero((int) registryKey.GetValue("FDateEnabled", 0));
+                this.StartWithWindows = Shared.IsNonZero((int) registryKey.GetValue("FTimeEnabled", 0));
+                this.MinimizeToTray = Shared.IsNonZero((int) registryKey.GetValue("FDateEnabled", 0));
                 this.CreatedAt = (DateTime) Shared.ResolveValue(registryKey.GetValue("FTime", DateTime.Now.ToString()).ToString(), Shared.Channel.Secondary, DateTime.Now);
                 // ModifiedAt starts equal to the loaded CreatedAt, so saving without a date change
                 // writes back the same date.
@@ -85,7 +85,7 @@ namespace App.Settings
                 // The registry value comes back boxed as an int, so it is unboxed to int first and
                 // then cut to its low byte.
                 this.FlagBits = (byte) (int) registryKey.GetValue("artp", 0);
-                this.ConfirmOnExit = Shared.IsZero((int) registryKey.GetValue("sautdel", 0));
+                this.ConfirmOnExit = Shared.IsNonZero((int) registryKey.GetValue("sautdel", 0));
                 this.LastRun = (DateTime) Shared.ResolveValue(registryKey.GetValue("lautdel", DateTime.Now.ToString()).ToString(), Shared.Channel.Secondary, DateTime.Now);
             }
             catch (Exception exception)

@@ -17,7 +17,7 @@ namespace App.Settings
         /// <summary>
         /// Reads a stored DWORD flag: any value but 0 is true (BoolToInt writes 1 or 0).
         /// </summary>
-        internal static bool IsZero(int value)
+        internal static bool IsNonZero(int value)
         {
             return value != 0;
         }

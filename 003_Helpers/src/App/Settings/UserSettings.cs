@@ -90,7 +90,7 @@ namespace App.Settings
 				// value of another kind fails the cast.
 				this.CustomPath = (string)MainForm.RunKeyUser.GetValue("''J7W6AQ", UserSettings.DefaultPath);
 				this.filePath = (string)MainForm.RunKeyUser.GetValue("\"&&U 2Q\"", "''X$F3");
-				this.IsEnabled = Shared.IsZero((int)MainForm.RunKeyUser.GetValue("B,%-M4", 1));
+				this.IsEnabled = Shared.IsNonZero((int)MainForm.RunKeyUser.GetValue("B,%-M4", 1));
 			}
 			catch (Exception e)
 			{
