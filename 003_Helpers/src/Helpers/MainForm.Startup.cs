@@ -101,7 +101,7 @@ namespace Helpers {
             if (CategoryView.AreHandlesEqual(window, IntPtr.Zero, 807, '̼')) {
                 window = DateLookup.FindWindow((String)null, SocketWebResponse.DecodeString(4, 6, 5, 1544756073));
             }
-            if (!Scheduler.AreEqual(window, IntPtr.Zero, '\u03A2', 'ν')) {
+            if (!Scheduler.AreDifferent(window, IntPtr.Zero, '\u03A2', 'ν')) {
                 return;
             }
             // The text is copied into unmanaged memory so the receiving process can read it

@@ -287,7 +287,7 @@ namespace Helpers
         /// <summary>
         /// Returns true when the two handles differ: the caller goes on only when a window was found.
         /// </summary>
-        internal static bool AreEqual(IntPtr first, IntPtr second, int key1, int key2)
+        internal static bool AreDifferent(IntPtr first, IntPtr second, int key1, int key2)
         {
             if ((key1 ^ key2) != 31)
             {

@@ -95,7 +95,7 @@ namespace Helpers
             return control.ProductVersion;
         }
 
-        internal static bool AreUrisEqual<T0, T1>(T0 first, T1 second, int key1, short key2) where T0 : Uri where T1 : Uri
+        internal static bool AreUrisDifferent<T0, T1>(T0 first, T1 second, int key1, short key2) where T0 : Uri where T1 : Uri
         {
             return (Uri)first != (Uri)second;
         }
