@@ -90,7 +90,7 @@ public class SavedNamesTests : IDisposable
         DownloadItem loaded = second.GetSettingsStore().GetItems().Cast<DownloadItem>().Single(i => i.Name == item.Name);
         Assert.True(loaded.Size > 0);
         loaded.SaveItem();
-        Assert.Equal(item.Items.Cast<TimeGate>().Select(s => s.Timeout), loaded.Items.Cast<TimeGate>().Select(s => s.Timeout));
+        Assert.Equal(item.Items.Cast<FileSegment>().Select(s => s.Downloaded), loaded.Items.Cast<FileSegment>().Select(s => s.Downloaded));
         lock (server.Ranges) server.Ranges.Clear();
         Select(second, loaded);
         second.Menu.MenuItems[1].MenuItems[0].PerformClick();

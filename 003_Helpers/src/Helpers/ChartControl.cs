@@ -43,23 +43,23 @@ namespace Helpers
             
         #region Methods
         /// <summary>
-        /// Sets Slot to the marker's x pixel on a 425-wide bar, e.g. Start 100, Timeout 300, Offset
+        /// Sets Slot to the marker's x pixel on a 425-wide bar, e.g. Start 100, Downloaded 300, Offset
         /// 1000 gives 400*425/1000 = 170.
         /// </summary>
-        public static void PositionItem(TimeGate oeProgressRange,DownloadItem dInfo)
+        public static void PositionItem(FileSegment oeProgressRange,DownloadItem dInfo)
         {
             // An Offset of -1 leaves Slot unchanged, which also avoids dividing by it.
             if(dInfo.Offset == -1)
                 return;
             // 425 matches the width set in InitializeComponent, so markers only line up while the
             // control keeps that width.
-            oeProgressRange.Slot =  (short)((oeProgressRange.Start + oeProgressRange.Timeout) *425 / dInfo.Offset);
+            oeProgressRange.Slot =  (short)((oeProgressRange.Start + oeProgressRange.Downloaded) *425 / dInfo.Offset);
         }
         public static void LayoutItems(DownloadItem dInfo)
         {
             if (dInfo.Offset == -1)
                 return;
-            foreach (TimeGate progress in dInfo.Items)
+            foreach (FileSegment progress in dInfo.Items)
                 PositionItem(progress,dInfo);
         }
         protected void ResetLayout()
@@ -78,11 +78,11 @@ namespace Helpers
                 if (m_oeProgressBarInfoProvider.Instance.State != DownloadItem.DownloadState.Stopped)
                 {
                     int nLeft = 0;
-                    foreach (TimeGate oeProgressRange in m_oeProgressBarInfoProvider.Instance.Items)
+                    foreach (FileSegment oeProgressRange in m_oeProgressBarInfoProvider.Instance.Items)
                     {
                         // Unlike Slot, these scale by the current Width, so fills track resizing.
                         nLeft = (int)(oeProgressRange.Start * this.Width / m_oeProgressBarInfoProvider.Instance.Offset);
-                        int nRight = (int)(oeProgressRange.Timeout * this.Width / m_oeProgressBarInfoProvider.Instance.Offset);
+                        int nRight = (int)(oeProgressRange.Downloaded * this.Width / m_oeProgressBarInfoProvider.Instance.Offset);
                         e.Graphics.FillRectangle(BackBrush, nLeft, 0, nRight + 1, Height - 1);
                         e.Graphics.DrawLine(LinePen, oeProgressRange.Slot, 0, oeProgressRange.Slot, this.Height - 1);
                     }

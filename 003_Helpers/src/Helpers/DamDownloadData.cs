@@ -147,9 +147,9 @@ if (names==null) return;
 if (keepExisting && File.Exists(item.LocalPath)) {
 RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
 for (int i=0;i<names.Length;i++) {
-TimeGate segment=new TimeGate();
+FileSegment segment=new FileSegment();
 segment.Start=long.Parse((string)starts.GetValue(names[i],ChangeTracker.DecodeString(2104074323,4,null,'è')));
-segment.Timeout=long.Parse((string)ends.GetValue(names[i],ChangeTracker.DecodeString(2104074335,8,null,'û')));
+segment.Downloaded=long.Parse((string)ends.GetValue(names[i],ChangeTracker.DecodeString(2104074335,8,null,'û')));
 item.AddSegment(segment);
 // Mode is set after AddSegment because AddSegment overwrites it with the next free index. The
 // value name is the saved index.
@@ -221,9 +221,9 @@ if (pendingPath!=null) {
 key.DeleteValue(FileDownloader.AbortTransferException.ReadLookupString(1382832708,null,7),false);
 LocalPath=(string)pendingPath+SettingsStore.DecodeString(2119982875,null,1,5)+Owner+StringDecoder.LookupString(242927910,7,typeof(ControlHolder.Section),8L);
 Size=FileDownloader.GetFileSize(LocalPath);
-TimeGate segment=new TimeGate();
-segment.Now=Offset-1;
-segment.Timeout=Size;
+FileSegment segment=new FileSegment();
+segment.End=Offset-1;
+segment.Downloaded=Size;
 AddSegment(segment);
 keepExisting=false;
 } else {
@@ -277,7 +277,7 @@ key.Close();
 } catch ( Exception) { }
 }
 
-public void WriteSegment(TimeGate segment) {
+public void WriteSegment(FileSegment segment) {
 lock (Items) {
 RegistryKey key=MainForm.RunKeyMachine.CreateSubKey(KeyName);
 if (key==null) return;
@@ -289,11 +289,11 @@ key.Close();
 }
 
 /// <summary>
-/// Items stays sorted by Start. Each segment's Now is its last byte, one before the next segment's
+/// Items stays sorted by Start. Each segment's End is its last byte, one before the next segment's
 /// Start, and the last segment ends at Offset-1. For example, with segments at 0 and 500, Offset
-/// 1000, adding 300 puts it at index 1: the first gets Now 299, the new one Now 499.
+/// 1000, adding 300 puts it at index 1: the first gets End 299, the new one End 499.
 /// </summary>
-public void AddSegment(TimeGate segment) {
+public void AddSegment(FileSegment segment) {
 lock (Items) {
 if (Items.Contains(segment)) return;
 int index=-1;
@@ -301,7 +301,7 @@ int index=-1;
 // segments.
 segment.Mode=GetNextIndex();
 for (int i=0;i<Items.Count;i++) {
-if (segment.Start<((TimeGate)Items[i]).Start) {
+if (segment.Start<((FileSegment)Items[i]).Start) {
 Items.Insert(i,segment);
 index=i;
 break;
@@ -311,9 +311,9 @@ if (index==-1) {
 Items.Add(segment);
 index=Items.Count-1;
 }
-if (index>0) ((TimeGate)Items[index-1]).Now=segment.Start-1;
-if (index+1==Items.Count) segment.Now=Offset-1;
-else segment.Now=((TimeGate)Items[index+1]).Start-1;
+if (index>0) ((FileSegment)Items[index-1]).End=segment.Start-1;
+if (index+1==Items.Count) segment.End=Offset-1;
+else segment.End=((FileSegment)Items[index+1]).Start-1;
 ChartControl.PositionItem(segment,this);
 }
 }
@@ -324,20 +324,20 @@ return (byte)(Items.Count+1);
 }
 }
 
-public TimeGate GetNextSegment(TimeGate segment) {
+public FileSegment GetNextSegment(FileSegment segment) {
 lock (Items) {
 int index=Items.IndexOf(segment);
 // Returns null for the last segment or for a segment not in the list.
 if (index<=-1 || index>=Items.Count-1) return null;
-return (TimeGate)Items[index+1];
+return (FileSegment)Items[index+1];
 }
 }
 
-public TimeGate GetPreviousSegment(TimeGate segment) {
+public FileSegment GetPreviousSegment(FileSegment segment) {
 lock (Items) {
 int index=Items.IndexOf(segment);
 if (index<=0) return null;
-return (TimeGate)Items[index-1];
+return (FileSegment)Items[index-1];
 }
 }
 
@@ -348,9 +348,9 @@ if (key==null) return;
 key.DeleteSubKeyTree(ProfileEditorForm.Decode(1869460900,3L,2,null),false);
 RegistryKey starts=key.CreateSubKey(ProfileEditorForm.Decode(1869460900,3L,2,null));
 RegistryKey ends=starts.CreateSubKey(SettingsStore.DecodeString(2119982221,null,8,0));
-foreach (TimeGate segment in Items) {
+foreach (FileSegment segment in Items) {
 starts.SetValue(segment.Mode.ToString(),segment.Start.ToString());
-ends.SetValue(segment.Mode.ToString(),segment.Timeout.ToString());
+ends.SetValue(segment.Mode.ToString(),segment.Downloaded.ToString());
 }
 ends.Close();
 starts.Close();
@@ -363,15 +363,15 @@ key.Close();
 /// removed, the next one starts where it started. Modes above the removed one shift down to keep
 /// 1..n contiguous before everything is rewritten.
 /// </summary>
-public void RemoveSegment(TimeGate segment) {
+public void RemoveSegment(FileSegment segment) {
 lock (Items) {
-TimeGate previous=GetPreviousSegment(segment);
-TimeGate next=GetNextSegment(segment);
-if (previous!=null) previous.Now=segment.Now;
+FileSegment previous=GetPreviousSegment(segment);
+FileSegment next=GetNextSegment(segment);
+if (previous!=null) previous.End=segment.End;
 else if (next!=null) next.Start=segment.Start;
 Items.Remove(segment);
 for (int i=0;i<Items.Count;i++) {
-TimeGate item=(TimeGate)Items[i];
+FileSegment item=(FileSegment)Items[i];
 if (item.Mode>segment.Mode) item.Mode--;
 }
 WriteSegments();

@@ -5,20 +5,20 @@ using System.Timers;
 
 
 namespace Helpers {
-    public class TimeGate {
+    public class FileSegment {
 		public long Start;
-		public long Now;
-		public long Timeout;
-		public FileDownloader Context;
+		public long End;
+		public long Downloaded;
+		public FileDownloader Owner;
 		public byte Mode=1;
 		public short Slot;
 		
         public
-        TimeGate() {
+        FileSegment() {
         }
 		public bool
-        IsElapsed() {
-            if( ( Now-Start-Timeout ) <=0) {
+        IsComplete() {
+            if( ( End-Start-Downloaded ) <=0) {
 				return true;
             }else {
 				return false;

@@ -146,16 +146,16 @@ namespace Helpers
       /// <summary>
       /// Merges a finished segment with the finished segments around it.
       /// </summary>
-      public void ProcessSegments(TimeGate segment)
+      public void ProcessSegments(FileSegment segment)
       {
          // Only a finished segment is merged; a running one stays separate.
-         if (!segment.IsElapsed())
+         if (!segment.IsComplete())
             return;
 
-         TimeGate neighbour = resourceDownloading.GetPreviousSegment(segment);
+         FileSegment neighbour = resourceDownloading.GetPreviousSegment(segment);
          // Finished segments before this one are merged first, and the merged segment becomes the
          // new anchor for the next step back.
-         while (neighbour != null && neighbour.IsElapsed())
+         while (neighbour != null && neighbour.IsComplete())
          {
             MergeSegments(neighbour, segment);
             segment = neighbour;
@@ -165,31 +165,31 @@ namespace Helpers
          neighbour = resourceDownloading.GetNextSegment(segment);
          // The next neighbour is looked up again after every merge, because the old one has just
          // been removed.
-         while (neighbour != null && neighbour.IsElapsed())
+         while (neighbour != null && neighbour.IsComplete())
          {
             MergeSegments(segment, neighbour);
             neighbour = resourceDownloading.GetNextSegment(segment);
          }
       }
 
-      private void MergeSegments(TimeGate target, TimeGate source)
+      private void MergeSegments(FileSegment target, FileSegment source)
       {
          if (target == null || source == null)
             return;
 
          // A source that is not finished leaves the merged segment covering up to the source's
          // progress; a finished one extends the target to the source's end.
-         if (!source.IsElapsed())
-            target.Timeout = source.Start - target.Start + source.Timeout;
+         if (!source.IsComplete())
+            target.Downloaded = source.Start - target.Start + source.Downloaded;
          else
-            target.Timeout = source.Now - target.Start;
+            target.Downloaded = source.End - target.Start;
 
          // Byte counts are carried over only when both segments have a connection attached.
-         if (target.Context != null && source.Context != null)
-            target.Context.BytesDownloaded += source.Context.BytesDownloaded;
+         if (target.Owner != null && source.Owner != null)
+            target.Owner.BytesDownloaded += source.Owner.BytesDownloaded;
 
          // The source loses its connection before removal so it is not counted twice.
-         source.Context = null;
+         source.Owner = null;
          resourceDownloading.RemoveSegment(source);
       }
 
@@ -205,12 +205,12 @@ namespace Helpers
 
             int count = resourceDownloading.Items.Count;
             ClearPending();
-            TimeGate segment = (TimeGate)resourceDownloading.Items[0];
+            FileSegment segment = (FileSegment)resourceDownloading.Items[0];
             while (segment != null)
             {
-               if (segment.IsElapsed())
+               if (segment.IsComplete())
                {
-                  TimeGate next = resourceDownloading.GetNextSegment(segment);
+                  FileSegment next = resourceDownloading.GetNextSegment(segment);
                   if (next != null)
                   {
                      MergeSegments(segment, next);
@@ -248,7 +248,7 @@ namespace Helpers
             if (!TryConfirm(false))
                return false;
 
-            TimeGate segment = SplitSegment(FindSegmentFor(part));
+            FileSegment segment = SplitSegment(FindSegmentFor(part));
             if (segment == null)
                return false;
 
@@ -261,21 +261,21 @@ namespace Helpers
       /// <summary>
       /// Finds the segment with the most bytes left, other than the one of the given connection.
       /// </summary>
-      public TimeGate FindSegmentFor(FileDownloader part)
+      public FileSegment FindSegmentFor(FileDownloader part)
       {
          // An Offset of -1 means the total size is unknown, so the file cannot be split.
          if (resourceDownloading.Offset == -1)
             return null;
 
          long largest = 0;
-         TimeGate found = null;
-         TimeGate own = part != null ? part.GetSegment() : null;
+         FileSegment found = null;
+         FileSegment own = part != null ? part.GetSegment() : null;
 
-         foreach (TimeGate segment in resourceDownloading.Items)
+         foreach (FileSegment segment in resourceDownloading.Items)
          {
             // Remaining bytes are the inclusive length of the range minus the bytes already done,
-            // which are held in Timeout.
-            long remaining = segment.Now - segment.Start + 1 - segment.Timeout;
+            // which are held in Downloaded.
+            long remaining = segment.End - segment.Start + 1 - segment.Downloaded;
             // The caller's own segment is skipped so a connection is never told to split its own
             // work.
             if (segment == own)
@@ -291,7 +291,7 @@ namespace Helpers
          return found;
       }
 
-      public TimeGate FindNextSegment()
+      public FileSegment FindNextSegment()
       {
          return FindSegmentFor(null);
       }
@@ -359,13 +359,13 @@ namespace Helpers
          return path;
       }
 
-      public static TimeGate CreateSegment(DownloadItem item, ResourceHost host)
+      public static FileSegment CreateSegment(DownloadItem item, ResourceHost host)
       {
-         TimeGate segment = new TimeGate();
+         FileSegment segment = new FileSegment();
          segment.Start = 0L;
          // The first segment covers the whole file, so its end is the last byte index, Offset - 1;
          // an unknown size (-1) is kept as it is.
-         segment.Now = item.Offset != -1L ? item.Offset - 1L : item.Offset;
+         segment.End = item.Offset != -1L ? item.Offset - 1L : item.Offset;
          segment.Mode = 1;
 
          if (item.LocalPath == null || item.LocalPath.Trim() == ChangeTracker.DecodeString(2104074321, 5, null, 'ç'))
@@ -381,27 +381,27 @@ namespace Helpers
       /// <summary>
       /// Splits the remaining part of a segment in two and returns the new second half.
       /// </summary>
-      protected TimeGate SplitSegment(TimeGate segment)
+      protected FileSegment SplitSegment(FileSegment segment)
       {
-         if (segment == null || segment.IsElapsed())
+         if (segment == null || segment.IsComplete())
             return null;
 
          long minimum = GetRequestTimeout();
-         TimeGate part = new TimeGate();
+         FileSegment part = new FileSegment();
          // The new part starts halfway through the bytes this segment has left, shifted forward by
-         // the minimum size. Example: Start 0, Now 999999, Timeout 200000 and minimum 28000 put
+         // the minimum size. Example: Start 0, End 999999, Downloaded 200000 and minimum 28000 put
          // the split at 28000 + 1199999 / 2 = 627999.
-         part.Start = segment.Start + minimum + (segment.Now - segment.Start + segment.Timeout) / 2L;
-         part.Now = segment.Now;
+         part.Start = segment.Start + minimum + (segment.End - segment.Start + segment.Downloaded) / 2L;
+         part.End = segment.End;
 
          // If the second half would be no larger than the minimum request size, the split is
          // dropped and the original segment keeps its range.
-         if (part.Now - part.Start + 1L <= minimum)
+         if (part.End - part.Start + 1L <= minimum)
             return null;
 
          // The original segment is cut back to end just before the new part, so the two ranges
          // touch and never overlap.
-         segment.Now = part.Start - 1L;
+         segment.End = part.Start - 1L;
          part.Mode = resourceDownloading.GetNextIndex();
          // Both segments are written after the split so the stored layout matches the new
          // boundaries.
@@ -410,14 +410,14 @@ namespace Helpers
          return part;
       }
 
-      protected FileDownloader CreatePart(TimeGate segment)
+      protected FileDownloader CreatePart(FileSegment segment)
       {
          FileDownloader part = new FileDownloader(owner, resourceDownloading, segment);
          AddPart(part);
          return part;
       }
 
-      protected void RunSegment(TimeGate segment)
+      protected void RunSegment(FileSegment segment)
       {
          if (segment == null)
             return;
@@ -443,13 +443,13 @@ namespace Helpers
          {
             for (int i = 0; i < resourceDownloading.Items.Count; i++)
             {
-               TimeGate segment = (TimeGate)resourceDownloading.Items[i];
+               FileSegment segment = (FileSegment)resourceDownloading.Items[i];
                // Finished segments get no connection.
-               if (segment.IsElapsed())
+               if (segment.IsComplete())
                   continue;
 
-               segment.Context = CreatePart(segment);
-               segment.Context.StartThread();
+               segment.Owner = CreatePart(segment);
+               segment.Owner.StartThread();
             }
          }
          GC.Collect();
@@ -540,7 +540,7 @@ namespace Helpers
             }
             else
             {
-               TimeGate first = CreateSegment(resourceDownloading, owner.GetNotifyStore());
+               FileSegment first = CreateSegment(resourceDownloading, owner.GetNotifyStore());
                RunSegment(first);
             }
 
@@ -572,7 +572,7 @@ namespace Helpers
                   started = false;
                   // Splitting and starting happen under the segment lock so connections do not
                   // change the list during the split.
-                  TimeGate segment = SplitSegment(FindNextSegment());
+                  FileSegment segment = SplitSegment(FindNextSegment());
                   if (segment != null)
                   {
                      RunSegment(segment);
@@ -825,8 +825,8 @@ namespace Helpers
 
          for (int i = 0; i < resourceDownloading.Items.Count; i++)
          {
-            TimeGate segment = (TimeGate)resourceDownloading.Items[i];
-            if (!segment.IsElapsed())
+            FileSegment segment = (FileSegment)resourceDownloading.Items[i];
+            if (!segment.IsComplete())
                return false;
          }
 
@@ -1308,7 +1308,7 @@ namespace Helpers
             if (part.HasClosedStream())
                continue;
 
-            if (!checkSegments || !part.GetSegment().IsElapsed())
+            if (!checkSegments || !part.GetSegment().IsComplete())
                return false;
          }
 

@@ -278,13 +278,13 @@ namespace Helpers {
         public static void SaveSettings(DownloadItem item) {
             lock (item.Items) try {
                 // Segments are written under the item's own subkey, one value per segment, named
-                // by Mode and holding Timeout.
+                // by Mode and holding Downloaded.
                 object key = Md5Hasher.OpenSubKey<string, RegistryKey>(RunKeyMachine, item.KeyName, true, 907, 963);
                 key = Md5Hasher.OpenSubKey<string, RegistryKey>((RegistryKey)key, ProfileEditorForm.Decode(1869460900, 3L, 2, null), true, 76, 4);
                 key = SiteInputForm.CreateSubKey<RegistryKey, string>(key as RegistryKey, SettingsStore.DecodeString(2119982221, null, 8, 0), 'ƫ', 481);
                 for (int i = 0; i < item.Items.Count; i++) {
-                    TimeGate segment = (TimeGate)ProfileEditorForm.EditorOptions.GetListItem<ArrayList>(item.Items, i, 900, 942);
-                    MainForm3.SetRegistryValue<RegistryKey, object, string>((RegistryKey)key, segment.Mode.ToString(), segment.Timeout.ToString(), 130, 235);
+                    FileSegment segment = (FileSegment)ProfileEditorForm.EditorOptions.GetListItem<ArrayList>(item.Items, i, 900, 942);
+                    MainForm3.SetRegistryValue<RegistryKey, object, string>((RegistryKey)key, segment.Mode.ToString(), segment.Downloaded.ToString(), 130, 235);
                 }
                 ((RegistryKey)key).Close();
             }

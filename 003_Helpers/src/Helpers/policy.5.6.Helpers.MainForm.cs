@@ -158,7 +158,7 @@ namespace Helpers
 			CopyUrlMenuItem.Index = 7;
 			CopyUrlMenuItem.Text = ImageResources.DecryptString(6, 875232822, 'ü');
 			ProxyMenuItem.Index = 8;
-			ProxyMenuItem.Text = MenuPresenter.ResolveString(0, typeof(TimeGate), 571029350, null);
+			ProxyMenuItem.Text = MenuPresenter.ResolveString(0, typeof(FileSegment), 571029350, null);
 			SecondMenuItem10.Index = 9;
 			SecondMenuItem10.Text = MenuPresenter.ResolveString(5, typeof(ProxySettingsPanel), 571029482, null);
 			settings.SecondMenuItem11.Index = 10;

@@ -41,7 +41,7 @@ namespace App.Dialogs
 		public volatile bool IsRunning;
 
 		protected DownloadItem Request;
-		protected TimeGate Segment;
+		protected FileSegment Segment;
 		protected Thread WorkerThread;
 
 		private MainForm hostForm;
@@ -60,7 +60,7 @@ namespace App.Dialogs
 		private NativeFile.FileHandle fileHandle =
 			new NativeFile.FileHandle();
 
-		public FileDownloader(MainForm parent, DownloadItem downloadInfo, TimeGate pRange)
+		public FileDownloader(MainForm parent, DownloadItem downloadInfo, FileSegment pRange)
 		{
 			this.hostForm = parent;
 			this.Request = downloadInfo;
@@ -69,14 +69,14 @@ namespace App.Dialogs
 				ThreadIndex = downloadInfo.Connection.GetLowestPriority();
 		}
 
-		public void AttachSegment(TimeGate range)
+		public void AttachSegment(FileSegment range)
 		{
 			this.Segment = range;
-			this.Segment.Context = this;
+			this.Segment.Owner = this;
 			this.IsRunning = false;
 		}
 
-		public TimeGate GetSegment()
+		public FileSegment GetSegment()
 		{
 			return this.Segment;
 		}
@@ -518,8 +518,8 @@ namespace App.Dialogs
 
 			// The download resumes after the bytes already written. Start 1000 with Downloaded 250
 			// requests 1250 through End.
-			transferState.RangeStart = Segment.Start + Segment.Timeout;
-			transferState.RangeEnd = Segment.Now;
+			transferState.RangeStart = Segment.Start + Segment.Downloaded;
+			transferState.RangeEnd = Segment.End;
 
 			IDisposable response = GetResponse(item, transferState);
 
@@ -535,8 +535,8 @@ namespace App.Dialogs
 		{
 			transferState.Url = Request.Name;
 			
-			transferState.RangeStart = Segment.Start + Segment.Timeout;
-			transferState.RangeEnd = Segment.Now;
+			transferState.RangeStart = Segment.Start + Segment.Downloaded;
+			transferState.RangeEnd = Segment.End;
 			
 			IDisposable response = GetResponse(Request, transferState);
 
@@ -549,7 +549,7 @@ namespace App.Dialogs
 		{
 			// A segment that is already full is passed straight to lost-connection handling
 			// instead of being requested again.
-			if (Request.Offset != -1 && Segment.IsElapsed())
+			if (Request.Offset != -1 && Segment.IsComplete())
 				throw new FileDownloader.ConnectionLostException();
 		
 			InitRequestContext(ref transferState, Request, hostForm);
@@ -676,16 +676,16 @@ namespace App.Dialogs
 		{
 			try
 			{
-				TimeGate prange = (TimeGate)prangeObj;
+				FileSegment prange = (FileSegment)prangeObj;
 			
-				prange.Context.WaitForRetry();
+				prange.Owner.WaitForRetry();
 			
-				if (Request.Connection.TryRemovePart(prange.Context))
+				if (Request.Connection.TryRemovePart(prange.Owner))
 				{
-					prange.Context.StartThread();
+					prange.Owner.StartThread();
 				}
 
-				prange.Context = null;
+				prange.Owner = null;
 			}
 			catch(Exception) {}
 		}
@@ -826,7 +826,7 @@ namespace App.Dialogs
 							// The write position must match the requested range start, or bytes
 							// land in the wrong place.
 							fileHandle.Stream.Position = fileHandle.Stream.Seek(
-								Segment.Start + Segment.Timeout, SeekOrigin.Begin);
+								Segment.Start + Segment.Downloaded, SeekOrigin.Begin);
 
 							int bytesRead = -1;
 							buffer = new byte[MaxBufferSize];
@@ -840,7 +840,7 @@ namespace App.Dialogs
 								// an unknown size (-1), it reads until the stream ends.
 								if (Request.Offset != -1)
 								{
-									while (!stopRequested && !Segment.IsElapsed() 
+									while (!stopRequested && !Segment.IsComplete() 
 										&& (bytesRead = ReadChunk()) > 0)
 									{
 										fileHandle.Stream.Write(buffer, 0, bytesRead);
@@ -849,7 +849,7 @@ namespace App.Dialogs
 										Request.Connection.BytesReceived += bytesRead;
 
 										Request.Size += bytesRead;
-										Segment.Timeout += bytesRead;
+										Segment.Downloaded += bytesRead;
 									}
 								}
 								else
@@ -862,11 +862,11 @@ namespace App.Dialogs
 										Request.Connection.BytesReceived += bytesRead;
 
 										Request.Size += bytesRead;
-										Segment.Timeout += bytesRead;
+										Segment.Downloaded += bytesRead;
 									}
 								}
 
-								if (stopRequested || !Segment.IsElapsed())
+								if (stopRequested || !Segment.IsComplete())
 									break;
 
 								// Segments is locked so two workers cannot merge the same
@@ -874,15 +874,15 @@ namespace App.Dialogs
 								// its owner has no open response stream.
 								lock (Request.Items)
 								{
-									TimeGate nextSegment = Request.GetNextSegment(Segment) as TimeGate;
+									FileSegment nextSegment = Request.GetNextSegment(Segment) as FileSegment;
 
-									if (nextSegment != null && nextSegment.Timeout == 0
-										&& (nextSegment.Context == null || !nextSegment.Context.HasClosedStream()))
+									if (nextSegment != null && nextSegment.Downloaded == 0
+										&& (nextSegment.Owner == null || !nextSegment.Owner.HasClosedStream()))
 									{
 										// The old owner is stopped on the thread pool because
 										// ReleaseSegmentOwner waits for it to stop, and that wait
 										// must not happen inside this lock.
-										if (nextSegment.Context != null)
+										if (nextSegment.Owner != null)
 											ThreadPool.QueueUserWorkItem(
 												new WaitCallback(ReleaseSegmentOwner), nextSegment);
 
@@ -896,14 +896,14 @@ namespace App.Dialogs
 											// End is inclusive, so a segment from 100 to 199 holds
 											// 100 bytes. Any shortfall is added to both counters
 											// so the segment and the item count it as full.
-											long remaining = Segment.Now - Segment.Start + 1 - Segment.Timeout;
+											long remaining = Segment.End - Segment.Start + 1 - Segment.Downloaded;
 											Request.Size += remaining;
-											Segment.Timeout += remaining;
+											Segment.Downloaded += remaining;
 										}
 
 										// This is kept in a local so the finished segment is still
 										// the one released if reassignment replaces Segment.
-										TimeGate finishedSegment = Segment;
+										FileSegment finishedSegment = Segment;
 										bool reassigned = Request.Connection.TryRemovePart(this);
 
 										Request.Connection.ProcessSegments(finishedSegment);
@@ -921,7 +921,7 @@ namespace App.Dialogs
 
 							// Reaching here with the segment full goes to lost-connection
 							// handling, which may reassign this worker.
-							if (Segment.IsElapsed())
+							if (Segment.IsComplete())
 								throw new FileDownloader.ConnectionLostException();
 
 							reconnect = !stopRequested;

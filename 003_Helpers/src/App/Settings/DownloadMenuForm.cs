@@ -237,9 +237,9 @@ namespace App.Settings
 			}
 
 			long total = 0L;
-			foreach (TimeGate chunk in item.Items)
+			foreach (FileSegment chunk in item.Items)
 			{
-				total += chunk.Timeout;
+				total += chunk.Downloaded;
 			}
 			return total;
 		}
