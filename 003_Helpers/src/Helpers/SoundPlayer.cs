@@ -6,11 +6,11 @@ namespace Helpers
     public sealed class SoundPlayer
     {
         /// <summary>
-        /// Plays a sound file without waiting; AliasId (131072) is the value of SND_FILENAME.
+        /// Plays a sound file without waiting.
         /// </summary>
         public static bool PlayFile(string path)
         {
-            return PlaySound(path, IntPtr.Zero, SoundFlags.AliasId | SoundFlags.Async | SoundFlags.NoDefault);
+            return PlaySound(path, IntPtr.Zero, SoundFlags.FileName | SoundFlags.Async | SoundFlags.NoDefault);
         }
 
         public static bool Ⴗ(string path)
@@ -36,12 +36,12 @@ namespace Helpers
             Loop = 8,
             NoStop = 16,
             NoWait = 8192,
-            NoInterrupt = 65536,
+            Alias = 65536,
             /// <summary>
-            /// Alias is 0x110000, so it also sets the bit that AliasId uses on its own.
+            /// AliasId is 0x110000, so it also sets the bit that Alias uses on its own.
             /// </summary>
-            Alias = 1114112,
-            AliasId = 131072,
+            AliasId = 1114112,
+            FileName = 131072,
             Resource = 262148,
         }
     }
