@@ -1,6 +1,6 @@
 namespace Helpers
 {
-    // Used only as a typeof key of hidden-string lookups (ExportForm, MainForm.4).
+    // Used only as a typeof key of hidden-string lookups (ExportForm, MainForm.PathsAndMenus).
     public partial class ႣႥႰ
     {
     }
