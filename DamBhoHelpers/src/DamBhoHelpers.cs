@@ -15,7 +15,7 @@ internal sealed class ValueConverters
         {
             return null;
         }
-        return ((object)value).ToString();
+        return value.ToString();
     }
 
     internal static string ToUpperOrNull<T>(T value, short key1, int key2) where T : class
@@ -72,7 +72,7 @@ internal sealed class ValueConverters
             {
                 return 7;
             }
-            return Marshal.ReleaseComObject((object)comObject);
+            return Marshal.ReleaseComObject(comObject);
         }
 
         internal static string FormatGuid<T>(ref Guid guid, T format, short key1, char key2) where T : class
@@ -216,7 +216,7 @@ internal sealed class ComInteropHelpers
             {
                 return default(IntPtr);
             }
-            return Marshal.GetIUnknownForObject((object)value);
+            return Marshal.GetIUnknownForObject(value);
         }
 
         static StringDecoder()

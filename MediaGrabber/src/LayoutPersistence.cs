@@ -54,7 +54,7 @@ namespace MediaGrabber
 		{
 			try
 			{
-				RegistryKey key = MainForm.SettingsKey as RegistryKey;
+				RegistryKey key = MainForm.SettingsKey;
 
 				int left = (int)key.GetValue(OptionsPanel2.DecodeString(26, 7, 129426921, 15L), 300);
 				int top = (int)key.GetValue(RegistrySettings.Entry.DecodeString(1996846835, '\u009B', 3, typeof(NumericInput)), 100);
@@ -81,7 +81,7 @@ namespace MediaGrabber
 					string[] parts = widths.Split(new char[] { ' ' });
 					for (int i = 0; i < parts.Length; i++)
 					{
-						form.MediaList.Columns[i].Width = (int)ResourceLocator.ParseShortValue(parts[i], 'W', 98);
+						form.MediaList.Columns[i].Width = ResourceLocator.ParseShortValue(parts[i], 'W', 98);
 					}
 				}
 
@@ -100,7 +100,7 @@ namespace MediaGrabber
 		{
 			try
 			{
-				RegistryKey key = MainForm.SettingsKey as RegistryKey;
+				RegistryKey key = MainForm.SettingsKey;
 
 				// When the window is maximized, its location and size are not saved, so the last
 				// normal placement stays stored.
@@ -189,7 +189,7 @@ namespace MediaGrabber
 
 		internal static string ConcatToString<T0, T1>(T0 first, T1 second, int check, short key)
 		{
-			return string.Concat((object)first, (object)second);
+			return string.Concat(first, second);
 		}
 
 		internal static AppDomain GetCurrentDomain(int check, short key)

@@ -63,7 +63,7 @@ public class ThreadSafeList {
     object syncRoot;
     ConfirmDialog.RunLocked<object>(syncRoot = RegistrySettings.GetSyncRoot<ArrayList>(this.holder.items, 399, 448), 626, 'ȝ');
     try {
-      this.holder.items.Remove((object) launcher);
+      this.holder.items.Remove(launcher);
     }
     finally {
       Monitor.Exit(syncRoot);
@@ -125,7 +125,7 @@ public class ThreadSafeList {
     object syncRoot;
     ConfirmDialog.RunLocked<object>(syncRoot = RegistrySettings.GetSyncRoot<ArrayList>(this.holder.items, 305, 382), 416, 'Ǐ');
     try {
-      IEnumerator enumerator = (IEnumerator) PageCache.GetEnumeratorOf<ArrayList>(this.holder.items, 672, 676);
+      IEnumerator enumerator = PageCache.GetEnumeratorOf<ArrayList>(this.holder.items, 672, 676);
       try {
         while (enumerator.MoveNext()) {
           AppLauncher launcher = (AppLauncher) enumerator.Current;
@@ -159,7 +159,7 @@ public class ThreadSafeList {
       num2 = -1;
       for (int index = DownloadQueue.CountItems<ArrayList>(this.holder.items, 'ż', 'Ŧ') - 1; index >= 0; --index) {
         object candidate = UiHelpers.GetListItem<ArrayList>(this.holder.items, index, 'I', 2) as AppLauncher;
-        if (candidate == (object) launcher) {
+        if (candidate == launcher) {
           num2 = index;
           break;
         }

@@ -33,7 +33,7 @@ namespace MediaGrabber
           return OptionsPanel2.DecodeString(20, 3, 129425760, 13L);
         case Severity.High:
           string s = RegistrySettings.Entry.DecodeString(1996845935, '´', 8, typeof(ControlHelpers.LargeLayoutBlock));
-          CharTable.Chars[303] = (char)(((uint)CharTable.Chars[303] | (uint)CharTable.Chars[72]) & 247u);
+          CharTable.Chars[303] = (char)((CharTable.Chars[303] | (uint)CharTable.Chars[72]) & 247u);
           return s;
         case Severity.Critical:
           return OptionsPanel2.DecodeString(24, 3, 129428757, 4L);
@@ -51,7 +51,7 @@ namespace MediaGrabber
     }
     internal static int AddListItem<TList, TItem>(TList list, TItem item, short key, int salt) where TList: ArrayList
     {
-      return list.Add((object)item);
+      return list.Add(item);
     }
     /// <summary>
     /// Returns the startup folder when (key ^ kind) - 72 is 0 and the product name when it is 1.
@@ -100,11 +100,11 @@ namespace MediaGrabber
           control.Show();
           break;
       }
-      ByteTable.Bytes[309] = (byte)(((uint)ByteTable.Bytes[309] | (uint)ByteTable.Bytes[421]) & 115u);
+      ByteTable.Bytes[309] = (byte)((ByteTable.Bytes[309] | (uint)ByteTable.Bytes[421]) & 115u);
     }
     internal static System.Drawing.Graphics GetGraphics<TArgs>(TArgs args, short key, short salt) where TArgs: PaintEventArgs
     {
-      return (System.Drawing.Graphics)args.Graphics;
+      return args.Graphics;
     }
     internal static void SetTextAlignment<TBox>(TBox textBox, HorizontalAlignment alignment, int key, char salt) where TBox: TextBox
     {

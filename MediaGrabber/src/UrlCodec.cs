@@ -156,7 +156,7 @@ namespace MediaGrabber
     internal static bool ObjectsEqual<T0, T1>(T1 first, T0 second, char key, char salt)
     {
       if ((key ^ salt) - 72 == 0)
-        return ((object)first).Equals((object)second);
+        return first.Equals(second);
       return false;
     }
 

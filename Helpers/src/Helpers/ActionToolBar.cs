@@ -108,10 +108,10 @@ namespace Helpers
             foreach (ToolBarButton btn in this.Buttons)
             {
                 if (btn is ToolBarButton
-                    && ((ToolBarButton)btn).Rectangle.X <= x
-                    && ((ToolBarButton)btn).Rectangle.X + ((ToolBarButton)btn).Rectangle.Width >= x)
+                    && btn.Rectangle.X <= x
+                    && btn.Rectangle.X + btn.Rectangle.Width >= x)
                 {
-                    return (ToolBarButton)btn;
+                    return btn;
 
                 }
             }
@@ -133,13 +133,13 @@ namespace Helpers
                 {
                    this.DrawButton(e.Graphics, btn, false, true);                
                 }
-                else if (buttonState.backButton == btn as ToolBarButton)
+                else if (buttonState.backButton == btn)
                 {
-                    this.DrawButton(e.Graphics, btn as ToolBarButton, true, false);
+                    this.DrawButton(e.Graphics, btn, true, false);
                 }
                 else
                 {
-                    this.DrawButton(e.Graphics, btn as ToolBarButton, false, false);
+                    this.DrawButton(e.Graphics, btn, false, false);
                 }
 
             }

@@ -98,7 +98,7 @@ namespace Helpers
 				T item = items[index];
 				// The object cast lets the null test compile for any T; value types are never
 				// null, so they are all kept.
-				if ((object)item != null)
+				if (item != null)
 				{
 					list.Add(item);
 				}

@@ -113,7 +113,7 @@ namespace Helpers
 			}
 			// The category is stored and shown in the tree before the prompt, so declining to move
 			// downloads still keeps the new category.
-			AppSettings dirDown = (AppSettings)conf.BuildCategory();
+			AppSettings dirDown = conf.BuildCategory();
 
 			context.SecondValue.GetToolbarStore().AddEntry(dirDown);
 			context.FirstValue.AddTreeNode(dirDown);

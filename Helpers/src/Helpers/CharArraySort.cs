@@ -45,7 +45,7 @@ namespace Helpers
 
         internal static int EndReadBytes<TStream, TResult>(TStream stream, TResult result, int check1, char check2) where TStream : Stream where TResult : IAsyncResult
         {
-            return stream.EndRead((IAsyncResult)result);
+            return stream.EndRead(result);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Helpers
 
         public ChartControl(DownloadItem dInfo)
         {
-            m_oeProgressBarInfoProvider.Instance = dInfo as DownloadItem;
+            m_oeProgressBarInfoProvider.Instance = dInfo;
             InitializeComponent();
 
             SetStyle(ControlStyles.UserPaint,						true);

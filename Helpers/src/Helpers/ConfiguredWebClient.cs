@@ -73,7 +73,7 @@ namespace Helpers
         internal static void LoadSchema<T0, T1>(T0 dataSet, T1 reader, short keyA, int keyB) where T0 : DataSet where T1 : TextReader
         {
             // Reads only the schema into the data set; no rows are loaded.
-            dataSet.ReadXmlSchema((TextReader)reader);
+            dataSet.ReadXmlSchema(reader);
         }
 
         internal static void CloseForm<T0>(T0 form, char keyA, int keyB) where T0 : Form

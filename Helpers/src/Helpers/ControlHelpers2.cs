@@ -33,7 +33,7 @@ namespace Helpers
         {
             for (int i = 0;; i++)
             {
-                switch ((virtualkeycode ^ (int)c) - 33 ^ i)
+                switch ((virtualkeycode ^ c) - 33 ^ i)
                 {
                     case 0:
                         o.Effect = dde;

@@ -466,7 +466,7 @@ public string GetProgressText() {
 // This guards the division when the total size is unknown (-1) or zero.
 if (Offset<=0) return ChangeTracker.DecodeString(2104074323,7,null,'ò');
 // The ratio is rounded before scaling. For example, 250 of 1000 gives 0.25, which prints as "25%".
-double percent=Math.Round((double)Size/(double)Offset,5)*100d;
+double percent=Math.Round(Size/(double)Offset,5)*100d;
 return percent.ToString()+"%";
 }
 

@@ -41,7 +41,7 @@ namespace Helpers {
 		public
 		ItemPoller( ItemBrowser obj_downloadwndmgr,ChangeTracker data) {
 			oDnldWndMgr = obj_downloadwndmgr;
-			this.dwndMgr_state.Tracker = (ChangeTracker)data;
+			this.dwndMgr_state.Tracker = data;
 			Start();
 		}
 		

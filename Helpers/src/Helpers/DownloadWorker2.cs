@@ -605,7 +605,7 @@ namespace Helpers
 
       protected static void StartWorker(MainForm owner)
       {
-         DownloadItem item = owner.GetSettingsStore().FindFirstInState(DownloadItem.DownloadState.Queued) as DownloadItem;
+         DownloadItem item = owner.GetSettingsStore().FindFirstInState(DownloadItem.DownloadState.Queued);
          if (item == null)
             return;
 

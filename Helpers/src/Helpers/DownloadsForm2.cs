@@ -36,23 +36,23 @@ namespace Helpers {
 		}
 
 		public void Notify(object sender, EventArgs e) {
-			if (sender == (object)context.Data.ႠႳ) {
+			if (sender == context.Data.ႠႳ) {
 				ProcessFinishedDownloads();
 			}
 			
-			else if (sender == (object)context.Data.ႠႰ) {
+			else if (sender == context.Data.ႠႰ) {
 				FilterFinishedDownloads();
 			}
 			
-			else if (sender == (object)context.Data.ႠႼ) {
+			else if (sender == context.Data.ႠႼ) {
 				this.ClearFinishedDownloads(false);
 			}
 			
-			else if (sender == (object)context.Data.ScheduleMenuItem) {
+			else if (sender == context.Data.ScheduleMenuItem) {
 				RefreshList();
 			}
 			
-			else if (sender == (object)context.Data.ႥႣ) {
+			else if (sender == context.Data.ႥႣ) {
 				ProcessSelected();
 			}
 		}
@@ -195,7 +195,7 @@ namespace Helpers {
 				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Formatter.CompleteSound.FilePath);
 			}
 
-			RemoveEntries((IList)this.context.Data.GetSettingsStore().GetAdded(), this.context.Data);
+			RemoveEntries(this.context.Data.GetSettingsStore().GetAdded(), this.context.Data);
 		}
 
 		public void OnProcessClick(object sender, EventArgs e) {
@@ -207,7 +207,7 @@ namespace Helpers {
 		}
 
 		public void ProcessSelected() {
-			this.ProcessDownloads((ICollection)this.context.Data.GetSettingsStore().GetAllItems());
+			this.ProcessDownloads(this.context.Data.GetSettingsStore().GetAllItems());
 		}
 
 		static DownloadsForm2() {

@@ -97,7 +97,7 @@ namespace Helpers
 
         internal static bool AreUrisDifferent<T0, T1>(T0 first, T1 second, int key1, short key2) where T0 : Uri where T1 : Uri
         {
-            return (Uri)first != (Uri)second;
+            return first != second;
         }
     }
 }

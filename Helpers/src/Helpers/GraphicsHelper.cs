@@ -38,7 +38,7 @@ namespace Helpers
         {
             // Must run on the thread that entered the monitor on the same object, or Monitor.Exit
             // throws SynchronizationLockException.
-            Monitor.Exit((object)target);
+            Monitor.Exit(target);
         }
 
         internal static bool MatchesPattern<T0, T1>(T1 regex, T0 input, int key, char salt) where T0 : class where T1 : Regex

@@ -166,7 +166,7 @@ namespace Helpers
 			FillItemSubItems(item, entry);
 			try
 			{
-				viewModel.ListView.SmallImageList.Images.Add((Image)ShellFileHelper.GetFileIcon(entry.Group, true));
+				viewModel.ListView.SmallImageList.Images.Add(ShellFileHelper.GetFileIcon(entry.Group, true));
 				// The icon just added is the last image in the list. ClearAll empties the item
 				// list and the image list together, so the image indices stay aligned with the
 				// rows.
@@ -349,7 +349,7 @@ namespace Helpers
 			}
 			try
 			{
-				viewModel.ListView.SmallImageList.Images[listViewItem.ImageIndex] = (Image)ShellFileHelper.GetFileIcon(entry.Group, true);
+				viewModel.ListView.SmallImageList.Images[listViewItem.ImageIndex] = ShellFileHelper.GetFileIcon(entry.Group, true);
 			}
 			catch (Exception)
 			{
@@ -700,7 +700,7 @@ namespace Helpers
 					target2++;
 				}
 			}
-			ChangeTracker tracker = Host.GetSettingsStore() as ChangeTracker;
+			ChangeTracker tracker = Host.GetSettingsStore();
 			// Items are taken from the end of the moved array, and each one goes in right after
 			// dropIndex. This sets the order the group ends up in at the drop point.
 			for (int index = moved.Length - 1; index > -1; index--)

@@ -73,7 +73,7 @@ namespace Helpers
         {
             // Only when the two chars XOR to 88, 89 or 90 does this act: 88 suspends layout, 89
             // brings to front, 90 hides; any other value leaves the control untouched.
-            switch (((int)c2 ^ (int)c1) - 88)
+            switch ((c2 ^ c1) - 88)
             {
                 case 0:
                     control.SuspendLayout();
@@ -93,7 +93,7 @@ namespace Helpers
         {
             // Returns the pointer size (4 or 8 bytes by process bitness) only when the chars XOR
             // to 8; any other pair yields 1.
-            if ((((int)c1 ^ (int)c2) - 8) == 0)
+            if (((c1 ^ c2) - 8) == 0)
             {
                 return IntPtr.Size;
             }
@@ -105,7 +105,7 @@ namespace Helpers
         {
             // With a failing key this returns null without touching the array, so callers cannot
             // tell that from a null slot.
-            if ((((int)c1 ^ (int)c2) - 8) == 0)
+            if (((c1 ^ c2) - 8) == 0)
             {
                 return (array as Array).GetValue(index);
             }
@@ -119,7 +119,7 @@ namespace Helpers
         {
             // The key must be a string; the cast throws for any other reference type once the gate
             // passes.
-            if ((((int)c ^ (int)num) - 3) == 0)
+            if (((c ^ num) - 3) == 0)
             {
                 return groups[(string)(object)key];
             }
@@ -130,7 +130,7 @@ namespace Helpers
         internal static void RemoveItem<T0>(T0 item, int index, char c)
             where T0 : ListViewItem
         {
-            if ((((int)c ^ index) - 70) == 0)
+            if (((c ^ index) - 70) == 0)
             {
                 item.Remove();
             }
@@ -140,7 +140,7 @@ namespace Helpers
         {
             // When the gate fails no wait happens and the flag itself comes back, so the result is
             // not a signal state.
-            if ((((int)c2 ^ (int)c1) - 30) == 0)
+            if (((c2 ^ c1) - 30) == 0)
             {
                 return handle.WaitOne(ts, val);
             }
@@ -150,7 +150,7 @@ namespace Helpers
 
         internal static void SetToolBarAppearance<T0>(T0 toolBar, ToolBarAppearance barapr, int num1, short num2) where T0 : ToolBar
         {
-            if (((num1 ^ (int)num2) - 53) == 0)
+            if (((num1 ^ num2) - 53) == 0)
             {
                 toolBar.Appearance = barapr;
             }

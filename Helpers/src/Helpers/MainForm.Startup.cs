@@ -99,7 +99,7 @@ namespace Helpers {
             IntPtr buffer = IntPtr.Zero;
             DateLookup.CopyDataStruct data = new DateLookup.CopyDataStruct();
             if (CategoryView.AreHandlesEqual(window, IntPtr.Zero, 807, '̼')) {
-                window = DateLookup.FindWindow((String)null, SocketWebResponse.DecodeString(4, 6, 5, 1544756073));
+                window = DateLookup.FindWindow(null, SocketWebResponse.DecodeString(4, 6, 5, 1544756073));
             }
             if (!Scheduler.AreDifferent(window, IntPtr.Zero, '\u03A2', 'ν')) {
                 return;
@@ -126,42 +126,42 @@ namespace Helpers {
             if (args.Length > 0) {
                 // The shell splits a page argument on spaces. The remaining arguments are joined
                 // back into one string, starting at args[1].
-                if (WrappedException.StringEquals<String, String>((String)args[0], StringDecoder.LookupString(242927101, 3, typeof(PageLoader), 7L), 757, 733)) {
+                if (WrappedException.StringEquals<String, String>(args[0], StringDecoder.LookupString(242927101, 3, typeof(PageLoader), 7L), 757, 733)) {
                     page = args[1];
                     for (int i = 2; i < args.Length; i++) {
-                        page = MenuPresenter.ConcatThree<String, String, String>((String)page, StringDecoder.LookupString(242928799, 1, typeof(StartupOptionsPanel), 3L), (String)args[i], '˷', 657);
+                        page = MenuPresenter.ConcatThree<String, String, String>((String)page, StringDecoder.LookupString(242928799, 1, typeof(StartupOptionsPanel), 3L), args[i], '˷', 657);
                     }
                 }
-                else if (WrappedException.StringEquals<String, String>((String)args[0], SymmetricEncryptor.GetCachedString(7, 0L, 231395190, 5), 772, 812)) {
+                else if (WrappedException.StringEquals<String, String>(args[0], SymmetricEncryptor.GetCachedString(7, 0L, 231395190, 5), 772, 812)) {
                     start = true;
                 }
                 else if (SettingsControl.HasPrefix<string, string>(args[0], ImageResources.DecryptString(8, 875231513, 'î'), 841, 807)
                       || SettingsControl.HasPrefix<string, string>(args[0], SocketWebResponse.DecodeString(14, 31, 5, 1544754290), 271, 353)) {
                     string value = args[1];
                     for (int i = 2; i < args.Length; i++) {
-                        value = MenuPresenter.ConcatThree<String, String, String>(value, StringDecoder.LookupString(242928795, 5, typeof(LinkReader.LinkEnumerator), 6L), (String)args[i], 'Ì', 170);
+                        value = MenuPresenter.ConcatThree<String, String, String>(value, StringDecoder.LookupString(242928795, 5, typeof(LinkReader.LinkEnumerator), 6L), args[i], 'Ì', 170);
                     }
-                    if (WrappedException.StringEquals<String, String>((String)args[0], MenuPresenter.ResolveString(3, typeof(ControlHolder.Entry), 571030399, null), 142, 166)) {
+                    if (WrappedException.StringEquals<String, String>(args[0], MenuPresenter.ResolveString(3, typeof(ControlHolder.Entry), 571030399, null), 142, 166)) {
                         WriteMachineRegistry(value);
                     }
-                    else if (WrappedException.StringEquals<String, String>((String)args[0], ChangeTracker.DecodeString(2104077120, 2, null, 't'), 486, 462)) {
+                    else if (WrappedException.StringEquals<String, String>(args[0], ChangeTracker.DecodeString(2104077120, 2, null, 't'), 486, 462)) {
                         WriteUserSetting(value);
                     }
-                    else if (WrappedException.StringEquals<String, String>((String)args[0], MenuPresenter.ResolveString(3, typeof(RasApi.RasEntryName), 571030277, null), 570, 530)) {
+                    else if (WrappedException.StringEquals<String, String>(args[0], MenuPresenter.ResolveString(3, typeof(RasApi.RasEntryName), 571030277, null), 570, 530)) {
                         ResetRegistryKey(value);
                     }
-                    else if (WrappedException.StringEquals<String, String>((String)args[0], ChangeTracker.DecodeString(2104077132, 4, null, '&'), 366, 326)) {
+                    else if (WrappedException.StringEquals<String, String>(args[0], ChangeTracker.DecodeString(2104077132, 4, null, '&'), 366, 326)) {
                         DeleteFileQuietly(value);
                     }
                     return;
                 }
-                else if (WrappedException.StringEquals<String, String>((String)args[0], MenuPresenter.ResolveString(0, typeof(ChangeTracker), 571030280, null), 38, 14)) {
+                else if (WrappedException.StringEquals<String, String>(args[0], MenuPresenter.ResolveString(0, typeof(ChangeTracker), 571030280, null), 38, 14)) {
                     // This branch reads args[1] and args[2] and also exits without starting the
                     // UI.
                     CheckRegistryValue(args[1], args[2]);
                     return;
                 }
-                else if (WrappedException.StringEquals<String, String>((String)args[0], FileDownloader.AbortTransferException.ReadLookupString(1382832119, null, 5), 170, 130)) {
+                else if (WrappedException.StringEquals<String, String>(args[0], FileDownloader.AbortTransferException.ReadLookupString(1382832119, null, 5), 170, 130)) {
                     ListClearer.Clear(args[1]);
                     return;
                 }
@@ -170,7 +170,7 @@ namespace Helpers {
             // handles the page and exits without showing a form.
             if (SingleInstanceLauncher.TryAcquire()) {
                 if (!string.IsNullOrEmpty(page as string)) {
-                    DownloadFlags.Process((MainForm)null, page as string);
+                    DownloadFlags.Process(null, page as string);
                     return;
                 }
             }
@@ -181,7 +181,7 @@ namespace Helpers {
                     SendWindowMessage(MainForm.TargetKind.Default, IntPtr.Zero, (string)page);
                     return;
                 }
-                IntPtr window = DateLookup.FindWindow((String)null, SocketWebResponse.DecodeString(10, 18, 0, 1544756076));
+                IntPtr window = DateLookup.FindWindow(null, SocketWebResponse.DecodeString(10, 18, 0, 1544756076));
                 if (window != IntPtr.Zero) {
                     // 5 is SW_SHOW. All three calls are made so the existing window is restored
                     // and comes to the front.
@@ -240,7 +240,7 @@ namespace Helpers {
                 FileDownloader.AbortTransferException.ReadLookupString(1382832109, null, 5)
             };
 
-            string title = (string)ItemBrowserControl.ConcatToString(parts, 'Ù', 249);
+            string title = ItemBrowserControl.ConcatToString(parts, 'Ù', 249);
             // NotifyIcon.Text throws when given 64 or more characters. A 70-character title is cut
             // to its first 63.
             this.trayIcon.Text = title.Length < 64 ? title : title.Substring(0, 63);

@@ -140,7 +140,7 @@ namespace Helpers
 
         public void RestoreCookies()
         {
-            EntryScanner scanner = (EntryScanner)this.settingsStore.Encoder;
+            EntryScanner scanner = this.settingsStore.Encoder;
 
             // Nothing changes unless the read succeeded. A user value clears the jar before any
             // machine records are added.

@@ -324,7 +324,7 @@ namespace Helpers
 		}
 		public MainForm3(MainForm owner)
 		{
-			dialogControls.Options = owner as MainForm;
+			dialogControls.Options = owner;
 
 			InitializeComponent();
 

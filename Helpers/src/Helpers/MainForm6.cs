@@ -467,7 +467,7 @@ namespace Helpers
             // in the new-row case.
             try
             {
-                Bitmap fileIcon = (Bitmap)ShellFileHelper.GetFileIcon(fileName, true);
+                Bitmap fileIcon = ShellFileHelper.GetFileIcon(fileName, true);
                 if (update)
                 {
                     state.FileList.SmallImageList.Images[index] = fileIcon;

@@ -30,23 +30,23 @@ namespace Helpers
 			// Dispatch compares the sender by reference, so each menu item maps to exactly one
 			// action. The pairs must stay in step with the menu items the owner wires to this
 			// listener.
-			if(sender == (object)this.Owner.PauseMenuItem)
+			if(sender == this.Owner.PauseMenuItem)
 			{
 				this.ShowAddUrlDialog();
 			}
-			else if(sender == (object)this.Owner.AddDownloadMenuItem)
+			else if(sender == this.Owner.AddDownloadMenuItem)
 			{
 				this.ShowImportUrlsDialog();
 			}
-			else if(sender == (object)this.Owner.DeleteMenuItem)
+			else if(sender == this.Owner.DeleteMenuItem)
 			{
 				this.SaveUrlsToFile();
 			}
-			else if(sender == (object)this.Owner.RenameMenuItem)
+			else if(sender == this.Owner.RenameMenuItem)
 			{
 				this.OpenUrlListFile();
 			}
-			else if(sender == (object)this.Owner.MoveUpMenuItem)
+			else if(sender == this.Owner.MoveUpMenuItem)
 			{
 				this.ExitApplication();
 			}
@@ -82,7 +82,7 @@ namespace Helpers
 					// Each line read from the dialog becomes one entry with a null second
 					// argument. An empty input array still opens the next window with an empty
 					// list.
-					filterUrlList.Add(new MainForm6.FileEntry(urls[i],(string)null));
+					filterUrlList.Add(new MainForm6.FileEntry(urls[i], null));
 				}
 				MainForm6.Open(MainForm6.ConnectionMode.First, null, null, null, filterUrlList, this.Owner);
 			}

@@ -166,12 +166,12 @@ namespace Helpers
 
             // ႠႳ is enabled when at least one download is queued or running. For example, zero
             // queued and two running gives true.
-            bool resumable = (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Queued) != 0
-                || (tracker as ChangeTracker).CountInState(DownloadItem.DownloadState.Paused) != 0;
+            bool resumable = tracker.CountInState(DownloadItem.DownloadState.Queued) != 0
+                || tracker.CountInState(DownloadItem.DownloadState.Paused) != 0;
             // ႠႼ is only enabled when at least one download has completed.
             // Finished downloads are Stopped (7), as the engine sets them.
-            bool hasCompleted = ((ChangeTracker)(tracker)).CountInState(DownloadItem.DownloadState.Stopped) != 0;
-            bool hasAdded = (tracker as ChangeTracker).HasAdded();
+            bool hasCompleted = tracker.CountInState(DownloadItem.DownloadState.Stopped) != 0;
+            bool hasAdded = tracker.HasAdded();
 
             if (resumable)
             {

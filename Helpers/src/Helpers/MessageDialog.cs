@@ -658,7 +658,7 @@ namespace Helpers
 		/// <param name="e"></param>
 		public static void OnYesClicked(object sender, System.EventArgs e)
 		{
-			(((System.Windows.Forms.Button)sender).FindForm() as Form).DialogResult = DialogResult.Yes;
+			((System.Windows.Forms.Button)sender).FindForm().DialogResult = DialogResult.Yes;
 		}
 
 		/// <summary>
@@ -668,7 +668,7 @@ namespace Helpers
 		/// <param name="e"></param>
 		public static void OnNoClicked(object sender, System.EventArgs e)
 		{
-			(((System.Windows.Forms.Button)sender).FindForm() as Form).DialogResult = DialogResult.No;
+			((System.Windows.Forms.Button)sender).FindForm().DialogResult = DialogResult.No;
 		}
 
 		/// <summary>
@@ -678,7 +678,7 @@ namespace Helpers
 		/// <param name="e"></param>
 		public static void OnOkClicked(object sender, System.EventArgs e)
 		{
-			(((System.Windows.Forms.Button)sender).FindForm() as Form).DialogResult = DialogResult.OK;
+			((System.Windows.Forms.Button)sender).FindForm().DialogResult = DialogResult.OK;
 		}
 
 		/// <summary>
@@ -688,7 +688,7 @@ namespace Helpers
 		/// <param name="e"></param>
 		public static void OnCancelClicked(object sender, System.EventArgs e)
 		{
-			(((System.Windows.Forms.Button)sender).FindForm() as Form).DialogResult = DialogResult.Cancel;
+			((System.Windows.Forms.Button)sender).FindForm().DialogResult = DialogResult.Cancel;
 		}
         #endregion
         #region OnDetailsOptionChanged

@@ -50,7 +50,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		controls.ValueTextBox.Text = settings.PanelWidth.ToString();
 		secondValueTextBox.Text = settings.ViewMode.ToString();
 		thirdValueTextBox.Text = settings.ColumnCount.ToString();
-		controls.CountUpDown.Value = (decimal)settings.FontSize;
+		controls.CountUpDown.Value = settings.FontSize;
 		SelectConnectionCount();
 	}
 
@@ -333,7 +333,7 @@ public class ModemSettingsControl : System.Windows.Forms.UserControl, IDataProvi
 		// 
 		// connectionsLabel
 		// 
-		this.connectionsLabel.Font = new System.Drawing.Font(SocketWebResponse.DecodeString(30, 13, 3, 1544756849), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+		this.connectionsLabel.Font = new System.Drawing.Font(SocketWebResponse.DecodeString(30, 13, 3, 1544756849), 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
 		this.connectionsLabel.Location = new System.Drawing.Point(10, 20);
 		this.connectionsLabel.Name = ProfileEditorForm.Decode(1869460346, 14L, 4, null);
 		this.connectionsLabel.Size = new System.Drawing.Size(150, 20);

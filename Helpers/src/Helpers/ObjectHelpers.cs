@@ -106,7 +106,7 @@ namespace Helpers
 
         internal static bool ArrayListContains<TList, TItem>(TList list, TItem item, int check1, short check2) where TList : ArrayList
         {
-            return list.Contains((object)item);
+            return list.Contains(item);
         }
 
         internal static int GetItemIndex<TItem>(TItem item, char check1, char check2) where TItem : ListViewItem

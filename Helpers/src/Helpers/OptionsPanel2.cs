@@ -44,7 +44,7 @@ namespace Helpers {
 		/// Null names from RasApi are skipped, and a null result leaves the combo box empty.
 		/// </summary>
 		private void LoadEntries() {
-			string[] entries = RasApi.GetEntryNames() as string[];
+			string[] entries = RasApi.GetEntryNames();
 			if (entries != null) {
 				for (int i = 0; i < entries.Length; i++) {
 					string entry = entries[i];

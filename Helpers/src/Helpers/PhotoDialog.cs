@@ -208,7 +208,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.TitleLabel,
 				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832523, null, 6), 9F,
 				System.Drawing.FontStyle.Regular, System.Drawing.
-				GraphicsUnit.Point, (byte)0), 'Ɔ', 425);
+				GraphicsUnit.Point, 0), 'Ɔ', 425);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.TitleLabel, 
 				new System.Drawing.Point(155, 20), 353, 304);
@@ -224,7 +224,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.VersionLabel,
 				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832521, null, 4), 9F,
 				System.Drawing.FontStyle.Regular,
-				System.Drawing.GraphicsUnit.Point, (byte)0), 
+				System.Drawing.GraphicsUnit.Point, 0), 
 				'ʷ', 664);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.VersionLabel, new System.Drawing.
@@ -238,7 +238,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(headerLabel,
 				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832520, null, 5), 11.25F,
 				System.Drawing.FontStyle.Bold,
-				System.Drawing.GraphicsUnit.Point, (byte)0), 'ŋ', 356);
+				System.Drawing.GraphicsUnit.Point, 0), 'ŋ', 356);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(headerLabel, new System.Drawing.Point(155, 125), 914, 963);
 
@@ -262,7 +262,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.DescriptionLabel,
 				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832526, null, 3), 9.75F,
 				System.Drawing.FontStyle.Regular,
-				System.Drawing.GraphicsUnit.Point, (byte)0), 'Ȱ', 543);
+				System.Drawing.GraphicsUnit.Point, 0), 'Ȱ', 543);
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.DescriptionLabel,
 				new System.Drawing.Point(155, 152), 687, 766);
 			CategoryView.SetControlName<string, System.Windows.Forms.Control>(this.controls.DescriptionLabel,
@@ -277,7 +277,7 @@ namespace Helpers
 				9F,
 				System.Drawing.FontStyle.Regular,
 				System.Drawing.GraphicsUnit.Point,
-				(byte)0), 'Ϣ', 973);
+				0), 'Ϣ', 973);
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(noteLabel, new System.Drawing.
 				Point(155, 237), 449, 400);
 			CategoryView.SetControlName<string, System.Windows.Forms.Control>(noteLabel, 
@@ -294,7 +294,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.OkButton,
 				new System.Drawing.Font(ResourceHost.DecodeString(null, 1600164222, 'N', 6), 12F,
 				System.Drawing.FontStyle.Bold,
-				System.Drawing.GraphicsUnit.Point, (byte)0), '̯', 768);
+				System.Drawing.GraphicsUnit.Point, 0), '̯', 768);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.OkButton, new System.Drawing.
 				Point(158, 256), 178, 227);
@@ -317,7 +317,7 @@ namespace Helpers
 			FontHelper.FontApplier.SetFont<System.Drawing.Font, System.Windows.Forms.Control>(this.controls.ShowOnStartupCheckBox,
 				new System.Drawing.Font(FileDownloader.AbortTransferException.ReadLookupString(1382832527, null, 2), 8.25F,
 				System.Drawing.FontStyle.Regular,
-				System.Drawing.GraphicsUnit.Point, (byte)0), '\u0018', 55);
+				System.Drawing.GraphicsUnit.Point, 0), '\u0018', 55);
 
 			SettingsStore2.ApplyLocation<System.Windows.Forms.Control>(this.controls.ShowOnStartupCheckBox,
 				new System.Drawing.Point(157, 295), 331, 282);

@@ -206,7 +206,7 @@ namespace Helpers
 			this.bindings.PortLabel.Text = StringDecoder.LookupString(242926670, 8, typeof(ImageLoader), 15L);
 			this.bindings.PortLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.hostLabel.Location = new Point(10, 20);
-			this.hostLabel.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833524, (string)null, 3);
+			this.hostLabel.Name = FileDownloader.AbortTransferException.ReadLookupString(1382833524, null, 3);
 			this.hostLabel.Size = new Size(140, 13);
 			this.hostLabel.TabIndex = 0;
 			this.hostLabel.Text = StringDecoder.LookupString(242926669, 2, typeof(ExceptionEventArgs), 0L);

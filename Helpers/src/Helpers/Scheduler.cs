@@ -148,7 +148,7 @@ namespace Helpers
 
             // The flags are indexed by DayOfWeek, so Sunday is 0. A day of 8 means no flagged day
             // has been found yet.
-            bool[] repeatDays = (bool[])prefs.GetFlags();
+            bool[] repeatDays = prefs.GetFlags();
             int day = 8;
 
             int i = (int)datetime.DayOfWeek;

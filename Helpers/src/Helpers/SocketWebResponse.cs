@@ -155,7 +155,7 @@ namespace Helpers
         /// </summary>
         internal static void SetListItem<T0, T1>(T0 list, int index, T1 value, char key, int salt) where T0 : ArrayList
         {
-            ((ArrayList)list)[index] = (object)value;
+            ((ArrayList)list)[index] = value;
         }
     }
 }

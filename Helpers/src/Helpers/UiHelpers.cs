@@ -47,7 +47,7 @@ public class UiHelpers
     where T0 : TextWriter
     where T1 : DataTable
   {
-    table.WriteXmlSchema((TextWriter) writer);
+    table.WriteXmlSchema(writer);
   }
 
   internal static void ApplyPathCheck<T0>(

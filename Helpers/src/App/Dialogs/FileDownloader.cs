@@ -794,7 +794,7 @@ namespace App.Dialogs
 							// RunDownload call. isStopped is set while the dialog is open so
 							// WaitForRetry callers are not blocked behind it.
 							if (!headersChecked 
-								&& (object)this == Request.Connection.Connections[0]
+								&& this == Request.Connection.Connections[0]
 								&& !this.HandleResponseHeaders(response))
 							{
 								isStopped = true;
@@ -874,7 +874,7 @@ namespace App.Dialogs
 								// its owner has no open response stream.
 								lock (Request.Items)
 								{
-									FileSegment nextSegment = Request.GetNextSegment(Segment) as FileSegment;
+									FileSegment nextSegment = Request.GetNextSegment(Segment);
 
 									if (nextSegment != null && nextSegment.Downloaded == 0
 										&& (nextSegment.Owner == null || !nextSegment.Owner.HasClosedStream()))

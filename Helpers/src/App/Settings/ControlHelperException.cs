@@ -70,7 +70,7 @@ namespace App.Settings
 		{
 			// The values are passed in parameter order, whatever their type names: "{0}-{1}-{2}"
 			// with 1, 2, 3 gives "1-2-3". An index above 2 in the format throws FormatException.
-			return string.Format((string)(object)format, (object)first, (object)second, (object)third);
+			return string.Format((string)(object)format, first, second, third);
 		}
 
 		/// <summary>

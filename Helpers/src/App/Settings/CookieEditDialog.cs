@@ -232,7 +232,7 @@ namespace App.Settings {
 			if (message != null) {
 				// A null owner is passed, so the message box is not tied to this dialog as its
 				// owner window.
-				MessageBox.Show((IWin32Window)null, message, TimedWebClient.DecodeString(7, 183007913, 3), MessageBoxButtons.OK);
+				MessageBox.Show(null, message, TimedWebClient.DecodeString(7, 183007913, 3), MessageBoxButtons.OK);
 				return false;
 			}
 			return true;

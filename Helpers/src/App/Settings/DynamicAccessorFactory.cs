@@ -35,7 +35,7 @@ namespace App.Settings
             string name;
             if (!typeNames.TryRead(type, out name))
             {
-                string result = ControlsNamespace.ႳႥ<Type>(type, 'Ś', 341) as string;
+                string result = ControlsNamespace.ႳႥ<Type>(type, 'Ś', 341);
                 typeNames.AddIfAbsent(type, result);
                 return result;
             }
@@ -169,7 +169,7 @@ namespace App.Settings
         {
             // A property without a setter yields null instead of a delegate, so callers must check
             // for it.
-            MethodInfo setter = EditorForm.ႤႤ<PropertyInfo>(property, 191, 179) as MethodInfo;
+            MethodInfo setter = EditorForm.ႤႤ<PropertyInfo>(property, 191, 179);
             if (setter == null)
             {
                 return null;
@@ -269,7 +269,7 @@ namespace App.Settings
         internal static DynamicAccessorFactory.ValueGetter CreatePropertyGetter(Type type, PropertyInfo property)
         {
             // Write-only properties yield null here, and GetMembers then leaves them out.
-            MethodInfo getter = RegistryFlags.GetPropertyGetter<PropertyInfo>(property, 219, '¨') as MethodInfo;
+            MethodInfo getter = RegistryFlags.GetPropertyGetter<PropertyInfo>(property, 219, '¨');
             if (getter == null)
             {
                 return null;
@@ -318,7 +318,7 @@ namespace App.Settings
             List<TypeDescriptor> result;
             if (!members.TryRead(type, out result))
             {
-                PropertyInfo[] properties = SettingsControl.GetPublicProperties<Type>(type, BindingFlags.Public | BindingFlags.Instance, 52, 51) as PropertyInfo[];
+                PropertyInfo[] properties = SettingsControl.GetPublicProperties<Type>(type, BindingFlags.Public | BindingFlags.Instance, 52, 51);
                 result = new List<TypeDescriptor>();
                 for (int i = 0; i < properties.Length; i++)
                 {
@@ -356,7 +356,7 @@ namespace App.Settings
                     }
                 }
                 // Fields are listed whatever EnableDynamicEmit is set to.
-                FieldInfo[] fields = (FieldInfo[])ProfileEditorForm.EditorOptions.GetFieldsOf<Type>(type, BindingFlags.Public | BindingFlags.Instance, 'ƅ', 'Ǭ');
+                FieldInfo[] fields = ProfileEditorForm.EditorOptions.GetFieldsOf<Type>(type, BindingFlags.Public | BindingFlags.Instance, 'ƅ', 'Ǭ');
                 for (int i = 0; i < fields.Length; i++)
                 {
                     FieldInfo field = fields[i];

@@ -165,7 +165,7 @@ namespace App.Settings
 		{
 			if ( (key1 ^ key2) - 123 == 0 )
 			{
-				return (Uri)first != (Uri)second;
+				return first != second;
 			}
 			// A key mismatch reports the URIs as different without comparing them.
 			return true;

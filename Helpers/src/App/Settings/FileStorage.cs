@@ -136,7 +136,7 @@ namespace App.Settings
 					if (title != null)
 					{
 						MainForm6.FileEntry record = new MainForm6.FileEntry(title, author) { Detail = comment, Extra = note, Note = size, Tag = url };
-						BaseForm.AddToList<object, System.Collections.ArrayList>(records, (object)record, 858, '\u0301');
+						BaseForm.AddToList<object, System.Collections.ArrayList>(records, record, 858, '\u0301');
 						title = null;
 						author = null;
 						comment = null;

@@ -56,7 +56,7 @@ namespace App.Settings
                 // GetItems is an iterator, so none of its parsing runs here. It runs, and can
                 // throw, only when the sequence is enumerated.
                 IEnumerable<LinkItem> items = GetItems(source);
-                IEnumerable<Link> links = (IEnumerable<Link>)Ⴗ(items, context);
+                IEnumerable<Link> links = Ⴗ(items, context);
                 string matchedValue = GetMatchedValue(source);
                 // Every link receives the matched value, even when process is false. Only the Ⴐ
                 // step depends on process and on Ⴄ.

@@ -207,7 +207,7 @@ namespace App.Settings
         /// </summary>
         internal static string FormatValue<T0>(T0 value, short unused1, int unused2)
         {
-            return ((object)value).ToString();
+            return value.ToString();
         }
 
         /// <summary>

@@ -35,9 +35,9 @@ namespace App.Settings
             state.LastStart = new DateTime(1, 1, 1);
             lastStop = new DateTime(1, 1, 1);
             settings = download;
-            state.Invoker = window as ISynchronizeInvoke;
+            state.Invoker = window;
             initializingHandler = OnInitializing;
-            state.InitializedHandler = OnInitialized as EventHandler;
+            state.InitializedHandler = OnInitialized;
             // The deadline is built from lastRefresh, so it must be computed second. Refresh keeps
             // the same order.
             lastRefresh = ComputeNextRun();
@@ -60,7 +60,7 @@ namespace App.Settings
             double num = timeSpan.TotalMilliseconds;
             if (num < 0.0)
                 return false;
-            return num <= (double)range;
+            return num <= range;
         }
 
         protected void OnTick(object sender, EventArgs e)
@@ -116,7 +116,7 @@ namespace App.Settings
             }
 
             value = MakeDate(DateTime.Now, settings.CreatedAt.Hour, settings.CreatedAt.Minute, settings.CreatedAt.Second);
-            bool[] days = (bool[])settings.GetFlags();
+            bool[] days = settings.GetFlags();
             int found = 8;
 
             int day;
@@ -211,7 +211,7 @@ namespace App.Settings
             }
             finally
             {
-                Monitor.Exit((object)obj);
+                Monitor.Exit(obj);
             }
         }
     }

@@ -55,7 +55,7 @@ namespace App.Settings
             mFileDownload = fileDownload;
             mMainForm = mainForm;
             mOptions = options;
-            mCategories = mainForm.GetToolbarStore() as ProgramList;
+            mCategories = mainForm.GetToolbarStore();
 
             //-- designer
             InitializeComponent();
@@ -217,7 +217,7 @@ namespace App.Settings
         public static bool TryEditProfile(MainForm mainForm, Form owner, ref DownloadItem item, ref bool isNew)
         {
             isNew = true;
-            object existing = mainForm.GetSettingsStore().FindItem(item.Name, (string)null, false);
+            object existing = mainForm.GetSettingsStore().FindItem(item.Name, null, false);
             if (existing is DownloadItem)
             {
                 item = (DownloadItem)existing;
@@ -225,7 +225,7 @@ namespace App.Settings
                 return true;
             }
 
-            existing = mainForm.GetSettingsStore().FindItem(item.Name, (string)null, true);
+            existing = mainForm.GetSettingsStore().FindItem(item.Name, null, true);
             if (existing is DownloadItem)
             {
                 DownloadItem found = (DownloadItem)existing;
@@ -253,7 +253,7 @@ namespace App.Settings
             }
 
             // A dialog that leaves IsEnabled at its default true makes this method return false.
-            bool duplicate = mainForm.GetSettingsStore().FindItem((string)null, item.Owner, false) != null;
+            bool duplicate = mainForm.GetSettingsStore().FindItem(null, item.Owner, false) != null;
             if (!duplicate && ႣႣ.ႰႼ.Ⴄ<string>(item.Group, 619, 'Ȍ'))
             {
                 EditorOptions options = new EditorOptions();
@@ -322,7 +322,7 @@ namespace App.Settings
                 item.Owner = ContextTypes.ႰႷ(item.Owner, localFile, ref item.Caption, ref item.Icon);
             }
 
-            EntryRegistry.RegistryEntry entry = mainForm.GetNotifyStore().Dispatcher.FindEntry(item.Name) as EntryRegistry.RegistryEntry;
+            EntryRegistry.RegistryEntry entry = mainForm.GetNotifyStore().Dispatcher.FindEntry(item.Name);
             if (entry != null)
             {
                 if (entry.Kind != null && entry.Kind != UrlFetchForm.DecodeString(7, 1848154106, 0))
@@ -374,7 +374,7 @@ namespace App.Settings
         private void FillFromItem()
         {
             this.Text = Shared.LookupString(1132628878, null, 2);
-            AppSettings category = ProgramList.FindEntry(mFileDownload.Name, mCategories) as AppSettings;
+            AppSettings category = ProgramList.FindEntry(mFileDownload.Name, mCategories);
             cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 7, 1524088299, null) : category.DataFolder;
             txtUrl.Text = mFileDownload.Name;
             txtFileName.Text = mFileDownload.Group;
@@ -383,7 +383,7 @@ namespace App.Settings
             {
                 // The icon comes from Title here and from Source in BindLabels. A failed lookup
                 // keeps the previous image.
-                pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Name, false);
+                pictureBoxLarge.Image = ShellFileInfo.GetFileIconBitmap(mFileDownload.Name, false);
             }
             catch (Exception) { }
             this.Refresh();
@@ -419,11 +419,11 @@ namespace App.Settings
                 lblFileSize.Text = mFileDownload.GetSizeText();
                 txtUrl.Text = mFileDownload.Name;
                 txtFileName.Text = mFileDownload.Group;
-                AppSettings category = ProgramList.FindEntry(mFileDownload.Owner, mCategories) as AppSettings;
+                AppSettings category = ProgramList.FindEntry(mFileDownload.Owner, mCategories);
                 cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 1, 1524088301, null) : category.DataFolder;
                 try
                 {
-                    pictureBoxLarge.Image = (Image)ShellFileInfo.GetFileIconBitmap(mFileDownload.Owner, false);
+                    pictureBoxLarge.Image = ShellFileInfo.GetFileIconBitmap(mFileDownload.Owner, false);
                 }
                 catch (Exception) { }
             }
@@ -581,7 +581,7 @@ namespace App.Settings
             if (mFileDownload.Connection != null && mFileDownload.Connection.HasUnfinishedParts())
             {
                 bool stopped = false;
-                mFileDownload.Connection.HandlePart((FileDownloader)null, ref stopped);
+                mFileDownload.Connection.HandlePart(null, ref stopped);
             }
             DialogResult = DialogResult.OK;
             Close();
@@ -611,7 +611,7 @@ namespace App.Settings
                 || (mFileDownload.Connection != null && mFileDownload.Connection.HasUnfinishedParts()))
             {
                 bool stopped = false;
-                mFileDownload.Connection.HandlePart((FileDownloader)null, ref stopped);
+                mFileDownload.Connection.HandlePart(null, ref stopped);
             }
             else if (canStart || (mFileDownload.IsStopping && m_bResume))
             {

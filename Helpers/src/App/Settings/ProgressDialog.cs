@@ -332,7 +332,7 @@ namespace App.Settings
 
 		internal static Type GetObjectType<T0>(T0 value, int key, short salt)
 		{
-			return ((object)value).GetType();
+			return value.GetType();
 		}
 
 		internal static Type GetTypeByName<T0>(T0 name, int key, char salt) where T0 : class

@@ -80,8 +80,8 @@ namespace App.Settings
 			}
 			catch (System.Exception ex)
 			{
-				MessageBox.Show("Exception occured: " + ((System.Exception)ex).Message +
-					" at \r\n" + ((System.Exception)ex).StackTrace);
+				MessageBox.Show("Exception occured: " + ex.Message +
+					" at \r\n" + ex.StackTrace);
 			}
 		}
 
@@ -105,8 +105,8 @@ namespace App.Settings
 			}
 			catch (System.Exception ex)
 			{
-				MessageBox.Show("Exception occured: " + ((System.Exception)ex).Message +
-					" at \r\n" + ((System.Exception)ex).StackTrace);
+				MessageBox.Show("Exception occured: " + ex.Message +
+					" at \r\n" + ex.StackTrace);
 			}
 		}
 

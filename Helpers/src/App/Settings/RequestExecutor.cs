@@ -97,7 +97,7 @@ namespace App.Settings
 					section = sectionField.GetValue(null);
 				}
 				FieldInfo flagField = section.GetType().GetField(ToolBarController.DecodeString(2, 1264503625, typeof(CanvasView)), BindingFlags.Instance | BindingFlags.NonPublic);
-				flagField.SetValue(section, (object)enabled);
+				flagField.SetValue(section, enabled);
 			}
 			catch (Exception)
 			{
@@ -126,7 +126,7 @@ namespace App.Settings
 				to = -1L;
 			}
 			string name = ConfigPanel.DecodeString(366543637, 0L, 1);
-			string value = string.Format(TimedWebClient.DecodeString(25, 183006911, 3), (object)from, to == -1L ? UrlFetchForm.DecodeString(2, 1848154111, 10) : to.ToString());
+			string value = string.Format(TimedWebClient.DecodeString(25, 183006911, 3), from, to == -1L ? UrlFetchForm.DecodeString(2, 1848154111, 10) : to.ToString());
 			// The header goes through the reflected method instead of through Headers.Add.
 			headerAddMethod.Invoke(request.Headers, new object[]
 			{
@@ -482,7 +482,7 @@ namespace App.Settings
 					string[] parts = line.Split(new char[] { ':' }, 2);
 					if (parts.Length != 2)
 					{
-						errors = errors + string.Format(TimedWebClient.DecodeString(13, 183007727, 2), (object)(i + 1), line);
+						errors = errors + string.Format(TimedWebClient.DecodeString(13, 183007727, 2), i + 1, line);
 						continue;
 					}
 					string header = string.Concat(parts[0].Trim(), RegistryBackup.LookupString(2036986806, 'k', 0, typeof(ContextTypes.ContextTypeA)), parts[1].Trim());
@@ -493,7 +493,7 @@ namespace App.Settings
 					catch (Exception ex)
 					{
 						string message = string.Concat(ex.Message, RegistrySubkeyNames.DecodeString(null, 0, 1524087776, null), SettingsControl.DecryptString(5, 645184966, 'ª'));
-						errors = string.Concat(errors, string.Format(ToolBarController.DecodeString(7, 1264503296, typeof(EventBinding.l)), (object)(i + 1), message, line));
+						errors = string.Concat(errors, string.Format(ToolBarController.DecodeString(7, 1264503296, typeof(EventBinding.l)), i + 1, message, line));
 						continue;
 					}
 					builder.Append(header);

@@ -35,11 +35,11 @@ namespace App.Settings
         {
             try
             {
-                return channel == Channel.Primary ? (object)long.Parse(text) : DateTime.Parse(text);
+                return channel == Channel.Primary ? long.Parse(text) : DateTime.Parse(text);
             }
             catch (FormatException)
             {
-                return channel == Channel.Primary ? (object)Convert.ToInt64(fallback) : fallback;
+                return channel == Channel.Primary ? Convert.ToInt64(fallback) : fallback;
             }
         }
 

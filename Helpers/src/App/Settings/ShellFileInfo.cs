@@ -14,7 +14,7 @@ namespace App.Settings
             {
                 return null;
             }
-            return string.Format((string)(object)format, (object)first, (object)second);
+            return string.Format((string)(object)format, first, second);
         }
     }
 }

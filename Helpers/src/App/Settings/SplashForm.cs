@@ -182,7 +182,7 @@ namespace App.Settings
                 this.titleTextBox.Height = 40;
                 this.messageTextBox.SuspendLayout();
 
-                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
+                ResourceHost workspace = mainForm.GetSettingsObject();
                 string kindName = RegistrySettings2.KindToName(workspace.Reader.ViewMode);
                 headerLabel.Text = kindName + StringLookup.Ⴓ(null, 3, 1524085155, null) + mainForm.Text;
 
@@ -231,7 +231,7 @@ namespace App.Settings
             try
             {
                 this.Location = GetCenteredLocation(this);
-                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
+                ResourceHost workspace = mainForm.GetSettingsObject();
                 SetFieldValues(workspace.Validator.EntryName, ToolBarController.DecodeString(5, 1264504803, typeof(TreePickerForm)), Shared.LookupString(1132627195, null, 0), ToolBarController.DecodeString(8, 1264504778, typeof(SymmetricEncryptor.SymmetricCryptographyProviderEnum)), false, null, false, UrlFetchForm.DecodeString(7, 1848154018, 11), true);
                 Opacity = 1d;
                 Thread dialThread = new Thread(new ThreadStart(RunDialLoop));
@@ -316,7 +316,7 @@ namespace App.Settings
                 int remaining = delay;
                 while (remaining > 0)
                 {
-                    if (SharedState.CurrentItem != null && (object)item != (object)SharedState.CurrentItem)
+                    if (SharedState.CurrentItem != null && item != SharedState.CurrentItem)
                     {
                         remaining = delay;
                         item = SharedState.CurrentItem;
@@ -419,7 +419,7 @@ namespace App.Settings
         {
             try
             {
-                ResourceHost workspace = (ResourceHost)mainForm.GetSettingsObject();
+                ResourceHost workspace = mainForm.GetSettingsObject();
                 // A zero or negative limit means retry almost without end. The fallback is
                 // int.MaxValue - 1 so that the bound 1 + maxAttempts below still fits in an int.
                 int maxAttempts = workspace.Validator.RetryCount > 0 ? workspace.Validator.RetryCount : 2147483646;
@@ -649,7 +649,7 @@ namespace App.Settings
         {
             CloseWithResult(DialogResult.OK);
             if (mode != StartupMode.Install)
-                DownloadMenuForm.OpenFolder((Form)null, item.Group);
+                DownloadMenuForm.OpenFolder(null, item.Group);
         }
 
         private void OnCloseClick(object sender, EventArgs e)
@@ -783,7 +783,7 @@ namespace App.Settings
             // 
             this.titleTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.titleTextBox.BorderStyle = BorderStyle.None;
-            this.titleTextBox.Font = new Font(ExceptionMessages.Ⴍ(1L, 315539010, 5), 8.25f, FontStyle.Bold, GraphicsUnit.Point, (byte)0);
+            this.titleTextBox.Font = new Font(ExceptionMessages.Ⴍ(1L, 315539010, 5), 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.titleTextBox.Location = new Point(50, 11);
             this.titleTextBox.Multiline = true;
             this.titleTextBox.Name = RegistryBackup.LookupString(2036989681, 'v', 3, typeof(ControlUtilities.NativeBlock44));

@@ -36,7 +36,7 @@ namespace App.Settings {
         }
 
         public SymmetricEncryptor(SymmetricAlgorithm algorithm) {
-            this.algorithm = algorithm as System.Security.Cryptography.SymmetricAlgorithm;
+            this.algorithm = algorithm;
         }
 
         byte[] GetLegalKey(string key) {

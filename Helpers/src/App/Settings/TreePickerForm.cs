@@ -255,10 +255,10 @@ namespace App.Settings
             // 
             // pageState.HeaderPanel
             // 
-            this.pageState.HeaderPanel.BackColor = Color.FromArgb(((int)(((byte)(181)))), ((int)(((byte)(182)))), ((int)(((byte)(189)))));
+            this.pageState.HeaderPanel.BackColor = Color.FromArgb(((byte)(181)), ((byte)(182)), ((byte)(189)));
             this.pageState.HeaderPanel.Controls.Add(this.titleLabel);
             this.pageState.HeaderPanel.Dock = DockStyle.Top;
-            this.pageState.HeaderPanel.Font = new Font(TextDecoder.Decode(13L, 315539010, 5), 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            this.pageState.HeaderPanel.Font = new Font(TextDecoder.Decode(13L, 315539010, 5), 12F, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.pageState.HeaderPanel.Location = new Point(4, 5);
             this.pageState.HeaderPanel.Name = ConfigPanel.DecodeString(366545420, 3L, 3);
             this.pageState.HeaderPanel.Size = new Size(400, 28);
