@@ -195,7 +195,7 @@ public class CategoryTests : IDisposable
     public void StoredSiteLoginReachesTheDownloadsRequest()
     {
         string prefix = "http://127.0.0.1:1/private/";
-        // Proxy text, as the login form holds it with a proxy chosen: a null one is not saved (report).
+        // Proxy text, as the login form holds it with a proxy chosen: a null one is not saved.
         SiteInputForm site = new SiteInputForm(new EntryRegistry.RegistryEntry(prefix, "ann", "secret", "none"));
         typeof(SiteInputForm).GetMethod("OnOkClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(site, new object[] { null, EventArgs.Empty });
         ResourceHost host = form.GetNotifyStore();

@@ -55,7 +55,7 @@ namespace Helpers {
 			//Instantiate new timer
 			oTimer=new System.Windows.Forms.Timer();
 			//Set timer to tick after each 50 milliseconds(about 20 times in a second)
-			oTimer.Interval=50;
+			oTimer.Interval=TickInterval;
 			
 			//Add Tick Event
 			oTimer.Tick+=new EventHandler(OnTimerTick);
@@ -78,7 +78,7 @@ namespace Helpers {
 				
 				// tickCounter never reaches 20, so this is true only when it equals 1, once every
 				// 19 ticks (about 950 ms at 50 ms).
-				if(tickCounter%20==1){
+				if(tickCounter%HistorySize==1){
 					dtNow=DateTime.Now;
 					
 					// An even-second check on top of the roughly once-a-second pass makes the
@@ -101,7 +101,7 @@ namespace Helpers {
 				// The counter runs 0 to 18, so it also serves as the ByteBuckets index, keeping
 				// writes within 19 slots. If any step above throws, the counter does not advance
 				// that tick.
-				tickCounter=(byte)((tickCounter+1)%19);
+				tickCounter=(byte)((tickCounter+1)%FrameCount);
 			}catch (Exception Ex){
 			}
 		}

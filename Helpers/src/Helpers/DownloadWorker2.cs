@@ -112,7 +112,7 @@ namespace Helpers
          resourceDownloading = dl;
          Connections = new ArrayList();
 
-         ByteBuckets = new int[19];
+         ByteBuckets = new int[ItemPoller.FrameCount];
          RemainingTimeText = ChangeTracker.DecodeString(2104074320, 4, null, '\u0003');
 
          // StateLock serializes moving the finished file into place
