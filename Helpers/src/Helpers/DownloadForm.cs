@@ -166,7 +166,7 @@ namespace Helpers
                     listView.Items[index].SubItems[2].Text = item.State == DownloadItem.DownloadState.Paused
                         ? (worker.IsRunning
                             ? SocketWebResponse.DecodeString(7, 26, 8, 1544757170)
-                            : (worker.HasClosedStream()
+                            : (worker.HasOpenStream()
                                 ? ChangeTracker.DecodeString(2104076853, 5, null, 'ã')
                                 : MenuPresenter.ResolveString(7, typeof(ListViewNativeMethods.ListViewItemInfo), 571030448, null)))
                         : item.GetStatusText();

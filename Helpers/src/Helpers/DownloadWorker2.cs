@@ -1305,7 +1305,7 @@ namespace Helpers
 
          foreach (FileDownloader part in Connections)
          {
-            if (part.HasClosedStream())
+            if (part.HasOpenStream())
                continue;
 
             if (!checkSegments || !part.GetSegment().IsComplete())
@@ -1318,7 +1318,7 @@ namespace Helpers
       public bool IsAnyPartActive()
       {
          foreach (FileDownloader part in Connections)
-            if (part.HasClosedStream())
+            if (part.HasOpenStream())
                return true;
 
          return false;

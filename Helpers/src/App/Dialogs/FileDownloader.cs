@@ -16,7 +16,7 @@ namespace App.Dialogs
 		public static bool Ⴃ(DownloadItem downloadInfo, MainForm hostFormInst) => Start(downloadInfo, hostFormInst);
 		public long BytesReceived => BytesDownloaded;
 		public bool IsPaused => IsRunning;
-		public bool HasDataStream() => HasClosedStream();
+		public bool HasDataStream() => HasOpenStream();
 
 		/// <summary>
 		/// 5120 bytes are read per chunk.
@@ -877,7 +877,7 @@ namespace App.Dialogs
 									FileSegment nextSegment = Request.GetNextSegment(Segment);
 
 									if (nextSegment != null && nextSegment.Downloaded == 0
-										&& (nextSegment.Owner == null || !nextSegment.Owner.HasClosedStream()))
+										&& (nextSegment.Owner == null || !nextSegment.Owner.HasOpenStream()))
 									{
 										// The old owner is stopped on the thread pool because
 										// ReleaseSegmentOwner waits for it to stop, and that wait
@@ -1081,7 +1081,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public bool HasClosedStream()
+		public bool HasOpenStream()
 		{
 			if (this.responseStream != null)
 				return true;

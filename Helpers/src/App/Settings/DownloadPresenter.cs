@@ -158,7 +158,7 @@ namespace App.Settings
                         // Per-worker state is shown only while downloading: finished workers read
                         // "Complete", and the rest depend on whether a data stream exists. In any
                         // other status every row shows the item's status text.
-                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.State == DownloadItem.DownloadState.Paused) ? (((FileDownloader) worker).IsRunning ? "Complete" : (((FileDownloader) worker).HasClosedStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
+                        this.view.itemsListView.Items[k].SubItems[2].Text = (this.item.State == DownloadItem.DownloadState.Paused) ? (((FileDownloader) worker).IsRunning ? "Complete" : (((FileDownloader) worker).HasOpenStream() ? StringTable.DecodeString(typeof(RequestExecutor.RequestState), 0, 606650863, 8) : SettingsControl.DecryptString(5, 645182464, '\u00A4'))) : this.item.GetStatusText();
                         // Once the second worker has received data, priority 2 drops to 1.
                         // FillDetails maps that to a different path text the next time it runs.
                         if ((k == 1) && (this.item.Priority == 2) && (((FileDownloader) worker).BytesDownloaded > 0L))
