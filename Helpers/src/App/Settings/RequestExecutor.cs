@@ -283,6 +283,18 @@ namespace App.Settings
 				}
 				catch (Exception ex)
 				{
+					WebException webEx = ex as WebException;
+					if (webEx != null && webEx.Response != null)
+					{
+						try
+						{
+							webEx.Response.Close();
+						}
+						catch
+						{
+						}
+					}
+
 					if (state.Request == null)
 					{
 						return null;
