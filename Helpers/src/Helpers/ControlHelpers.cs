@@ -52,7 +52,7 @@ namespace Helpers
             // Left, top and right come from the client bounds and bottom from ClientRectangle, so
             // the region covers the client area only.
             Rectangle leftBounds = PathHelper.GetClientBounds<Control>(nameForm, 265, '\u0171');
-            int left = FileDownloader.AbortTransferException.Ⴗ(ref leftBounds, 726, 711);
+            int left = FileDownloader.AbortTransferException.GetRectangleLeft(ref leftBounds, 726, 711);
             Rectangle topBounds = PathHelper.GetClientBounds<Control>(nameForm, 893, '\u0305');
             int top = ShellFileHelper.GetRectangleTop(ref topBounds, 128, 226);
             Rectangle rightBounds = PathHelper.GetClientBounds<Control>(nameForm, 721, '\u02A9');

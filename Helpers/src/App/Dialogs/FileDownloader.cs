@@ -12,8 +12,8 @@ namespace App.Dialogs
 		// The names the program's callers use for members below (download.md §3).
 		public static bool RunDownload(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.RequestContext fileInfo) => DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
 		public static bool ConnectWithState(DownloadItem downloadInfo, MainForm hostFormInst, bool goToRange, ref bool needsProcessDownload, bool resetFileName, ref HttpHelper.RequestContext fileInfo) => DownloadFile(downloadInfo, hostFormInst, goToRange, ref needsProcessDownload, resetFileName, ref fileInfo);
-		public static void Ⴗ(DownloadItem downloadInfo, MainForm hostFormInst) => ComposeFilePath(downloadInfo, hostFormInst);
-		public static bool Ⴃ(DownloadItem downloadInfo, MainForm hostFormInst) => Start(downloadInfo, hostFormInst);
+		public static void UpdateFilePath(DownloadItem downloadInfo, MainForm hostFormInst) => ComposeFilePath(downloadInfo, hostFormInst);
+		public static bool StartDownload(DownloadItem downloadInfo, MainForm hostFormInst) => Start(downloadInfo, hostFormInst);
 		public long BytesReceived => BytesDownloaded;
 		public bool IsPaused => IsRunning;
 		public bool HasDataStream() => HasOpenStream();
@@ -1114,7 +1114,7 @@ namespace App.Dialogs
 				stream.Close();
 			}
 
-			internal static void ႭႣ<T>(T toolTip, int delay, int key1, int key2) where T : ToolTip
+			internal static void SetAutoPopDelay<T>(T toolTip, int delay, int key1, int key2) where T : ToolTip
 			{
 				if ((key1 ^ key2) != 104)
 				{
@@ -1123,7 +1123,7 @@ namespace App.Dialogs
 				toolTip.AutoPopDelay = delay;
 			}
 
-			internal static void Ⴓ<T>(T groupBox, FlatStyle style, int key1, int key2) where T : GroupBox
+			internal static void SetFlatStyle<T>(T groupBox, FlatStyle style, int key1, int key2) where T : GroupBox
 			{
 				if ((key1 ^ key2) != 49)
 				{
@@ -1154,7 +1154,7 @@ namespace App.Dialogs
 				return radioButton.Checked;
 			}
 
-			internal static int Ⴗ(ref System.Drawing.Rectangle rectangle, int key1, int key2)
+			internal static int GetRectangleLeft(ref System.Drawing.Rectangle rectangle, int key1, int key2)
 			{
 				if ((key1 ^ key2) != 17)
 				{

@@ -26,13 +26,13 @@ namespace App.Dialogs
 
 		public ImageExportDialog(Form owner, DownloadItem downloadItem, bool showAction, ref ProgressWindow.ProgressOptions progressOptions)
 		{
-			DownloadSession.ႨႰ<Form, Form>(this, owner, '̕', 830);
+			DownloadSession.SetOwner<Form, Form>(this, owner, '̕', 830);
 			item = downloadItem;
 			options = progressOptions;
 			// The controls exist only after this call, so the button visibility and LoadDetails
 			// must come after it.
 			InitializeComponent();
-			Text = ResumeHandler.Ⴍ(1L, 315538026, 8);
+			Text = ResumeHandler.LookupString(1L, 315538026, 8);
 			actionButton.Visible = showAction;
 			LoadDetails();
 		}
@@ -77,12 +77,12 @@ namespace App.Dialogs
 			pathLabel = new Label();
 			SuspendLayout();
 			headerLabel.Location = new Point(20, 10);
-			headerLabel.Name = ResourceNameHelper.Ⴈ(typeof(ActivityLog), 8, 606653290, 1);
+			headerLabel.Name = ResourceNameHelper.LookupString(typeof(ActivityLog), 8, 606653290, 1);
 			headerLabel.Size = new Size(385, 23);
 			headerLabel.TabIndex = 0;
-			headerLabel.Text = ႥႷႷ.ႥႰ(6, 645183684, '\u0003');
+			headerLabel.Text = ႥႷႷ.LookupString(6, 645183684, '\u0003');
 			iconPictureBox.Location = new Point(20, 43);
-			iconPictureBox.Name = ႥႷႷ.ႥႰ(2, 645184920, '\u0099');
+			iconPictureBox.Name = ႥႷႷ.LookupString(2, 645184920, '\u0099');
 			iconPictureBox.Size = new Size(16, 16);
 			iconPictureBox.TabIndex = 1;
 			iconPictureBox.TabStop = false;
@@ -94,13 +94,13 @@ namespace App.Dialogs
 			locationLabel.Name = ResourceDownloader.DecodeString(17, 183009167, 5);
 			locationLabel.Size = new Size(385, 23);
 			locationLabel.TabIndex = 3;
-			locationLabel.Text = ResumeHandler.Ⴍ(10L, 315538760, 2);
+			locationLabel.Text = ResumeHandler.LookupString(10L, 315538760, 2);
 			actionButton.FlatStyle = FlatStyle.System;
 			actionButton.Location = new Point(10, 119);
-			actionButton.Name = DownloadTask.Ⴓ(null, 5, 1524087749, null);
+			actionButton.Name = DownloadTask.LookupString(null, 5, 1524087749, null);
 			actionButton.Size = new Size(130, 23);
 			actionButton.TabIndex = 5;
-			actionButton.Text = ႥႷႷ.ႥႰ(8, 645183663, 'I');
+			actionButton.Text = ႥႷႷ.LookupString(8, 645183663, 'I');
 			actionButton.Visible = false;
 			actionButton.Click += ActionButton_Click;
 			openButton.FlatStyle = FlatStyle.System;
@@ -115,10 +115,10 @@ namespace App.Dialogs
 			saveAsButton.Name = StringLookup.ႭႰ(366545423, 4L, 0);
 			saveAsButton.Size = new Size(130, 23);
 			saveAsButton.TabIndex = 7;
-			saveAsButton.Text = ResourceNameHelper.Ⴈ(typeof(ႥႥႨ), 2, 606651205, 20);
+			saveAsButton.Text = ResourceNameHelper.LookupString(typeof(ႥႥႨ), 2, 606651205, 20);
 			saveAsButton.Click += SaveAsButton_Click;
 			pathLabel.Location = new System.Drawing.Point(20, 90);
-			pathLabel.Name = ႥႷႷ.ႥႰ(0, 645184918, 'ß');
+			pathLabel.Name = ႥႷႷ.LookupString(0, 645184918, 'ß');
 			pathLabel.Size = new System.Drawing.Size(380, 23);
 			pathLabel.TabIndex = 4;
 			AcceptButton = openButton;
@@ -150,7 +150,7 @@ namespace App.Dialogs
 
 		private void ActionButton_Click(object sender, System.EventArgs e)
 		{
-			MainForm mainForm = ShellInfo.ႥႤ<Form>(this, 647, '˱') as MainForm;
+			MainForm mainForm = ShellInfo.GetOwner<Form>(this, 647, '˱') as MainForm;
 			DownloadMenuForm.ConfirmAndStart(mainForm, item.Group, item.LocalPath);
 			// Handing the file back is recorded like a dismissal: Abort, with options.Ⴀ set to
 			// true.
@@ -161,7 +161,7 @@ namespace App.Dialogs
 
 		private void OpenButton_Click(object sender, System.EventArgs e)
 		{
-			ႰႠ.ႷႣ.Ⴀ<string>(item.Group, 'Ü', 250);
+			ႰႠ.ႷႣ.StartProcess<string>(item.Group, 'Ü', 250);
 			DialogResult = DialogResult.OK;
 			options.Ⴀ = false;
 			Close();
@@ -170,8 +170,8 @@ namespace App.Dialogs
 		private void SaveAsButton_Click(object sender, System.EventArgs e)
 		{
 			FileDialog dialog = ProfileEditorForm.CreateSaveDialog(item);
-			ႠႰ.ႷႤ<FileDialog, string>(dialog as SaveFileDialog, item.Group, 242, 'É');
-			ႥႳႣ.Ⴜ<string, FileDialog>(dialog as SaveFileDialog, item.Owner, 795, 782);
+			ႠႰ.SetFileName<FileDialog, string>(dialog as SaveFileDialog, item.Group, 242, 'É');
+			ႥႳႣ.SetInitialDirectory<string, FileDialog>(dialog as SaveFileDialog, item.Owner, 795, 782);
 			// Cancelling the save dialog sets DialogResult to None, which keeps this dialog open
 			// so the user can choose another button.
 			if (dialog.ShowDialog(this) != DialogResult.OK)

@@ -3,6 +3,6 @@ namespace App.Dialogs
     public partial class ResourceNameHelper
     {
         internal static string GetString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
-        internal static string Ⴈ(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+        internal static string LookupString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
     }
 }

@@ -2,6 +2,6 @@ namespace App.Dialogs
 {
     public partial class ႥႷႷ
     {
-        internal static string ႥႰ(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
+        internal static string LookupString(object key1, object key2, object key3) => Helpers.StringDecoder.LookupString(key1, key2, key3);
     }
 }

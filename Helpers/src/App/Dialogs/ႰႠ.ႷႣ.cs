@@ -6,7 +6,7 @@ namespace App.Dialogs
     {
         public partial class ႷႣ
         {
-            internal static Process Ⴀ<T0>(T0 fileName, char key1, int key2) where T0 : class
+            internal static Process StartProcess<T0>(T0 fileName, char key1, int key2) where T0 : class
             {
                 if ((key1 ^ key2) != 38)
                 {

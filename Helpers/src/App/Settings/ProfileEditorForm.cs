@@ -301,14 +301,14 @@ namespace App.Settings
                 if (ContextTypes.ႰႣ(localFile))
                     newSource = item.Owner;
             }
-            FileDownloader.Ⴗ(item, mainForm);
+            FileDownloader.UpdateFilePath(item, mainForm);
             bool hasInfo = DownloadWorker2.CanDownload(mainForm, item);
             SourceKind kind = ParseSourceKind(item.Name);
-            // newSource is put back and Ⴗ rerun with it.
+            // newSource is put back and UpdateFilePath rerun with it.
             if (!string.IsNullOrEmpty(newSource))
             {
                 item.Owner = newSource;
-                FileDownloader.Ⴗ(item, mainForm);
+                FileDownloader.UpdateFilePath(item, mainForm);
             }
 
             item.Name = ControlText.Ⴈ(item.Name);
@@ -339,7 +339,7 @@ namespace App.Settings
             // it.
             if (!string.IsNullOrEmpty(newSource))
                 item.Owner = newSource;
-            FileDownloader.Ⴗ(item, mainForm);
+            FileDownloader.UpdateFilePath(item, mainForm);
             result = TryEditProfile(mainForm, owner, ref item, ref isNew);
             if (!result)
                 return false;
@@ -603,7 +603,7 @@ namespace App.Settings
             {
                 DialogResult = DialogResult.OK;
                 Hide();
-                FileDownloader.Ⴃ(mFileDownload, mMainForm);
+                FileDownloader.StartDownload(mFileDownload, mMainForm);
                 return;
             }
 

@@ -96,7 +96,7 @@ namespace App.Settings
             toolTip.IsBalloon = true;
             CharFinder.Ⴅ<ToolTip>(toolTip, 0, 273, 'ŝ');
             ProgressHelper.ႥႤ<ToolTip>(toolTip, true, 186, 222);
-            FileDownloader.AsyncReadState.ႭႣ<ToolTip>(toolTip, 90000, 'Ć', 366);
+            FileDownloader.AsyncReadState.SetAutoPopDelay<ToolTip>(toolTip, 90000, 'Ć', 366);
             toolTip.SetToolTip(iconPictureBox, Shared.LookupString(1132627119, null, 2));
             LayoutPositioner.ႷႼ.Ⴐ<Control>(this, 654, 693);
 
