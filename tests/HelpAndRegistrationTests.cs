@@ -177,7 +177,7 @@ public class HelpAndRegistrationTests
                 Assert.Equal("Office", title.Text);
 
                 // Dialled: the connected text (ExceptionMessages token) shows, then the notice closes.
-                string connected = ExceptionMessages.Ⴍ(12L, 315535410, 7);
+                string connected = ExceptionMessages.LookupString(12L, 315535410, 7);
                 bool sawConnected = false;
                 DateTime end = DateTime.Now.AddSeconds(8);
                 while (SplashForm.IsRunning && DateTime.Now < end)

@@ -114,7 +114,7 @@ namespace Helpers
 			this.dialogControls.NameBox.Name = StringTable.DecodeString(typeof(SettingsMarker), 4, 606654018, 26);
 			this.dialogControls.NameBox.Size = new System.Drawing.Size(56, 20);
 			this.dialogControls.NameBox.TabIndex = 9;
-			this.dialogControls.NameBox.Text = StringLookup.Ⴓ(null, 7, 1524085294, null);
+			this.dialogControls.NameBox.Text = StringLookup.LookupString(null, 7, 1524085294, null);
 			this.dialogControls.NameBox.TextChanged += new System.EventHandler(this.OnStartLetterChanged);
 			// 
 			// wildcardLengthNumericUpDown
@@ -148,7 +148,7 @@ namespace Helpers
 			// letterHintLabel
 			// 
 			this.letterLabel.Location = new System.Drawing.Point(327, 49);
-			this.letterLabel.Name = StringLookup.Ⴓ(null, 4, 1524087748, null);
+			this.letterLabel.Name = StringLookup.LookupString(null, 4, 1524087748, null);
 			this.letterLabel.Size = new System.Drawing.Size(153, 23);
 			this.letterLabel.TabIndex = 5;
 			this.letterLabel.Text = RegistryBackup.LookupString(2036987289, '\u0001', 1, typeof(CharAccessor));
@@ -234,7 +234,7 @@ namespace Helpers
 			this.dialogControls.NameLabel.Name = ConfigPanel.DecodeString(366546437, 2L, 0);
 			this.dialogControls.NameLabel.Size = new System.Drawing.Size(100, 20);
 			this.dialogControls.NameLabel.TabIndex = 6;
-			this.dialogControls.NameLabel.Text = StringLookup.Ⴓ(null, 3, 1524087716, null);
+			this.dialogControls.NameLabel.Text = StringLookup.LookupString(null, 3, 1524087716, null);
 			this.dialogControls.NameLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
 			// lastLabel
@@ -257,7 +257,7 @@ namespace Helpers
 			// secondTextBox
 			// 
 			this.dialogControls.ExtraBox.Location = new System.Drawing.Point(115, 221);
-			this.dialogControls.ExtraBox.Name = StringLookup.Ⴓ(null, 8, 1524088347, null);
+			this.dialogControls.ExtraBox.Name = StringLookup.LookupString(null, 8, 1524088347, null);
 			this.dialogControls.ExtraBox.ReadOnly = true;
 			this.dialogControls.ExtraBox.Size = new System.Drawing.Size(380, 20);
 			this.dialogControls.ExtraBox.TabIndex = 9;
@@ -309,10 +309,10 @@ namespace Helpers
 			this.Controls.Add(this.urlLabel);
 			this.Controls.Add(this.dialogControls.TitleLabel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-			this.Name = StringLookup.Ⴓ(null, 4, 1524085281, null);
+			this.Name = StringLookup.LookupString(null, 4, 1524085281, null);
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-			this.Text = ExceptionMessages.Ⴍ(12L, 315536333, 0);
+			this.Text = ExceptionMessages.LookupString(12L, 315536333, 0);
 			this.rangeGroupBox.ResumeLayout(false);
 			this.rangeGroupBox.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)(this.digitsInput)).EndInit();

@@ -112,7 +112,7 @@ namespace App.Dialogs
 			openButton.Click += OpenButton_Click;
 			saveAsButton.FlatStyle = FlatStyle.System;
 			saveAsButton.Location = new Point(280, 119);
-			saveAsButton.Name = StringLookup.ႭႰ(366545423, 4L, 0);
+			saveAsButton.Name = StringLookup.LookupString(366545423, 4L, 0);
 			saveAsButton.Size = new Size(130, 23);
 			saveAsButton.TabIndex = 7;
 			saveAsButton.Text = ResourceNameHelper.LookupString(typeof(ႥႥႨ), 2, 606651205, 20);

@@ -15,7 +15,7 @@ namespace App.Settings
             list.Add(item);
         }
 
-        internal static void Ⴅ<T0, T1>(T0 control, T1 handler, int key1, char key2) where T0 : Control where T1 : class
+        internal static void AddClickHandler<T0, T1>(T0 control, T1 handler, int key1, char key2) where T0 : Control where T1 : class
         {
             if ((key1 ^ key2) != 65)
             {

@@ -9,7 +9,7 @@ namespace App.Settings
         {
         }
 
-        internal static void Ⴅ<T0>(T0 toolTip, int initialDelay, int key1, char key2) where T0 : ToolTip
+        internal static void SetInitialDelay<T0>(T0 toolTip, int initialDelay, int key1, char key2) where T0 : ToolTip
         {
             if ((key1 ^ key2) != 76)
             {

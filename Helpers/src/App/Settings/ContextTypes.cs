@@ -2,7 +2,7 @@ namespace App.Settings
 {
     /// <summary>
     /// The other version of Helpers.MainForm6 (the download-links list): its Record is
-    /// MainForm6.FileEntry, ShowList/AddDownloads is MainForm6.Open, ApplyUrl/ႰႷ is
+    /// MainForm6.FileEntry, ShowList/AddDownloads is MainForm6.Open, ApplyUrl/ParseEntry is
     /// MainForm6.ParseEntry. Only the members still called under this name are kept here.
     /// </summary>
     public partial class ContextTypes
@@ -20,7 +20,7 @@ namespace App.Settings
         {
         }
 
-        public static string ႰႷ(string name, string data, ref string caption, ref byte[] icon)
+        public static string ParseEntry(string name, string data, ref string caption, ref byte[] icon)
         {
             return MainForm6.ParseEntry(name, data, ref caption, ref icon);
         }
@@ -28,7 +28,7 @@ namespace App.Settings
         /// <summary>
         /// True when the tag data names the file (one of the two name fields ParseEntry reads).
         /// </summary>
-        public static bool ႰႣ(string data)
+        public static bool HasNameField(string data)
         {
             foreach (string part in data.Split('\u0007'))
             {

@@ -11,7 +11,7 @@ namespace App.Settings
         /// <summary>
         /// Resolves relative against baseAddress.
         /// </summary>
-        internal static string Ⴍ(string baseAddress, string relative)
+        internal static string ResolveUrl(string baseAddress, string relative)
         {
             return new System.Uri(new System.Uri(baseAddress), relative).ToString();
         }
@@ -34,7 +34,7 @@ namespace App.Settings
             return menuItem.Enabled;
         }
 
-        internal static void ႠႷ<T0, T1>(T0 generator, OpCode opCode, T1 method, Type[] optionalParameterTypes, int key1, int key2) where T0 : ILGenerator where T1 : MethodInfo
+        internal static void EmitCall<T0, T1>(T0 generator, OpCode opCode, T1 method, Type[] optionalParameterTypes, int key1, int key2) where T0 : ILGenerator where T1 : MethodInfo
         {
             if ((key1 ^ key2) != 36)
             {
@@ -43,7 +43,7 @@ namespace App.Settings
             generator.EmitCall(opCode, method, optionalParameterTypes);
         }
 
-        internal static Match Ⴃ<T0, T1>(T1 regex, T0 input, char key1, int key2) where T0 : class where T1 : Regex
+        internal static Match RegexMatch<T0, T1>(T1 regex, T0 input, char key1, int key2) where T0 : class where T1 : Regex
         {
             if ((key1 ^ key2) != 65)
             {

@@ -32,7 +32,7 @@ namespace App.Settings
             return control.Controls;
         }
 
-        internal static Control.ControlCollection Ⴍ<T0>(T0 control, int key1, int key2) where T0 : Control
+        internal static Control.ControlCollection GetControlCollection<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 38)
             {
@@ -41,7 +41,7 @@ namespace App.Settings
             return control.Controls;
         }
 
-        internal static Color ႳႳ(int key1, char key2)
+        internal static Color GetTransparentColor(int key1, char key2)
         {
             if ((key1 ^ key2) != 50)
             {

@@ -13,7 +13,7 @@ namespace App.Settings
             control.Show();
         }
 
-        internal static void Ⴃ<T0>(T0 control, int key1, char key2) where T0 : Control
+        internal static void DisplayControl<T0>(T0 control, int key1, char key2) where T0 : Control
         {
             if ((key1 ^ key2) != 84)
             {

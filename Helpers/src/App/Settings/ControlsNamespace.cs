@@ -23,7 +23,7 @@ namespace App.Settings
             return menu.MenuItems;
         }
 
-        internal static string ႳႥ<T0>(T0 type, char key1, int key2) where T0 : Type
+        internal static string GetTypeFullName<T0>(T0 type, char key1, int key2) where T0 : Type
         {
             if ((key1 ^ key2) != 15)
             {

@@ -4,7 +4,7 @@ namespace App.Settings
 {
     public partial class CryptoWrapper
     {
-        internal static bool Ⴜ<T0>(T0 type, int key1, char key2) where T0 : Type
+        internal static bool IsValueType<T0>(T0 type, int key1, char key2) where T0 : Type
         {
             if ((key1 ^ key2) != 24)
             {

@@ -10,7 +10,7 @@ namespace App.Settings
             return SettingsControl.ShowFileDialog(ref fileName, currentFile);
         }
 
-        internal static bool Ⴈ<T0>(T0 property, char key1, int key2) where T0 : PropertyInfo
+        internal static bool CanWriteProperty<T0>(T0 property, char key1, int key2) where T0 : PropertyInfo
         {
             if ((key1 ^ key2) != 112)
             {

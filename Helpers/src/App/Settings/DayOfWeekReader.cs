@@ -5,7 +5,7 @@ namespace App.Settings
 {
     public partial class DayOfWeekReader
     {
-        internal static Type ႰႰ<T0>(T0 field, char key1, int key2) where T0 : FieldInfo
+        internal static Type GetFieldType<T0>(T0 field, char key1, int key2) where T0 : FieldInfo
         {
             if ((key1 ^ key2) != 10)
             {

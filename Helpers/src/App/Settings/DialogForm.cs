@@ -4,7 +4,7 @@ namespace App.Settings
 {
     public partial class DialogForm
     {
-        internal static void ႣႰ<T0>(T0 generator, OpCode opCode, int key1, int key2) where T0 : ILGenerator
+        internal static void EmitOpCode<T0>(T0 generator, OpCode opCode, int key1, int key2) where T0 : ILGenerator
         {
             if ((key1 ^ key2) != 65)
             {

@@ -35,7 +35,7 @@ namespace App.Settings
             string name;
             if (!typeNames.TryRead(type, out name))
             {
-                string result = ControlsNamespace.ႳႥ<Type>(type, 'Ś', 341);
+                string result = ControlsNamespace.GetTypeFullName<Type>(type, 'Ś', 341);
                 typeNames.AddIfAbsent(type, result);
                 return result;
             }
@@ -64,7 +64,7 @@ namespace App.Settings
                 {
                     // The dynamic method is attached to the target type; its name is only a label.
                     // One method is built per type and cached below.
-                    DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(6L, 315538064, 1), MethodAttributes.Static | MethodAttributes.FamANDAssem | MethodAttributes.Family, CallingConventions.Standard, typeof(object), null, type, false);
+                    DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(6L, 315538064, 1), MethodAttributes.Static | MethodAttributes.FamANDAssem | MethodAttributes.Family, CallingConventions.Standard, typeof(object), null, type, false);
                     ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 945, 992);
                     // The else branch creates the instance without calling any constructor, so
                     // every field holds its default value.
@@ -73,18 +73,18 @@ namespace App.Settings
                         // Type.EmptyTypes means no constructor arguments are pushed. A type
                         // without a matching constructor fails while being built, and the catch
                         // below reports it.
-                        BrowserScanner.EmitConstructorCall<ConstructorInfo, ILGenerator>(il, System.Reflection.Emit.OpCodes.Newobj, CookieAdder.Ⴐ<Type>(type, Type.EmptyTypes, 'Q', 32), '̻', 832);
-                        DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ret, 519, 582);
-                        constructor = (DynamicAccessorFactory.ConstructorDelegate)Shared.ႥႣ<Type, DynamicMethod>(method, typeof(DynamicAccessorFactory.ConstructorDelegate), 791, 779);
+                        BrowserScanner.EmitConstructorCall<ConstructorInfo, ILGenerator>(il, System.Reflection.Emit.OpCodes.Newobj, CookieAdder.GetConstructor<Type>(type, Type.EmptyTypes, 'Q', 32), '̻', 832);
+                        DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ret, 519, 582);
+                        constructor = (DynamicAccessorFactory.ConstructorDelegate)Shared.CreateDelegate<Type, DynamicMethod>(method, typeof(DynamicAccessorFactory.ConstructorDelegate), 791, 779);
                     }
                     else
                     {
-                        LocalBuilder localBuilder = LayoutHelper.Ⴜ<ILGenerator, Type>(il, type, 782, '͟');
-                        TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ʋ', 422);
+                        LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 782, '͟');
+                        TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ʋ', 422);
                         MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Initobj, type, '(', 75);
                         // Ldloc_0 loads by fixed index, so the local declared above must stay the
                         // method's first and only local.
-                        DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 144, 209);
+                        DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 144, 209);
                         MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Box, type, '!', 66);
                         il.Emit(System.Reflection.Emit.OpCodes.Ret);
                         constructor = (DynamicAccessorFactory.ConstructorDelegate)method.CreateDelegate(typeof(DynamicAccessorFactory.ConstructorDelegate));
@@ -118,7 +118,7 @@ namespace App.Settings
             };
             // The last argument is true here and in CreateFieldGetter, but not in the property
             // versions.
-            DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(3L, 315538070, 7), typeof(object), parameters, type, true);
+            DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(3L, 315538070, 7), typeof(object), parameters, type, true);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 811, 890);
             if (MenuControllerBase.IsSimpleType<Type>(type, 676, 'ʹ'))
             {
@@ -141,19 +141,19 @@ namespace App.Settings
             }
             else
             {
-                LocalBuilder localBuilder = LayoutHelper.Ⴜ<ILGenerator, Type>(il, type, 779, '͚');
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 247, 182);
+                LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 779, '͚');
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 247, 182);
                 MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ķ', 341);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 575, 638);
-                TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ɵ', 395);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 417, 480);
-                if (MenuControllerBase.IsSimpleType<Type>(DayOfWeekReader.ႰႰ<FieldInfo>(field, '<', 54), 903, 'Κ'))
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 575, 638);
+                TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ɵ', 395);
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 417, 480);
+                if (MenuControllerBase.IsSimpleType<Type>(DayOfWeekReader.GetFieldType<FieldInfo>(field, '<', 54), 903, 'Κ'))
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, DayOfWeekReader.ႰႰ<FieldInfo>(field, 'ê', 224), '÷', 148);
+                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, DayOfWeekReader.GetFieldType<FieldInfo>(field, 'ê', 224), '÷', 148);
                 }
                 else
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, DayOfWeekReader.ႰႰ<FieldInfo>(field, '\u0003', 9), 'ŕ', 310);
+                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, DayOfWeekReader.GetFieldType<FieldInfo>(field, '\u0003', 9), 'ŕ', 310);
                 }
                 LinkExtractor.EmitField<ILGenerator, FieldInfo>(il, System.Reflection.Emit.OpCodes.Stfld, field, 885, '̭');
                 // The field was written on a copy, not on the caller's box. Boxing that copy gives
@@ -169,7 +169,7 @@ namespace App.Settings
         {
             // A property without a setter yields null instead of a delegate, so callers must check
             // for it.
-            MethodInfo setter = EditorForm.ႤႤ<PropertyInfo>(property, 191, 179);
+            MethodInfo setter = EditorForm.GetPropertySetter<PropertyInfo>(property, 191, 179);
             if (setter == null)
             {
                 return null;
@@ -179,7 +179,7 @@ namespace App.Settings
                 typeof(object),
                 typeof(object)
             };
-            DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(14L, 315538068, 5), typeof(object), parameters, type);
+            DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(14L, 315538068, 5), typeof(object), parameters, type);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 990, 911);
             if (MenuControllerBase.IsSimpleType<Type>(type, 801, '̼'))
             {
@@ -206,12 +206,12 @@ namespace App.Settings
             }
             else
             {
-                LocalBuilder localBuilder = LayoutHelper.Ⴜ<ILGenerator, Type>(il, type, 213, '\u0084');
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 83, 18);
+                LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 213, '\u0084');
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 83, 18);
                 MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ɲ', 510);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 166, 231);
-                TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '\u0383', 919);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 946, 1011);
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 166, 231);
+                TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '\u0383', 919);
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 946, 1011);
                 if (MenuControllerBase.IsSimpleType<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 259, 347), 664, 'ʅ'))
                 {
                     MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 263, 351), '̱', 850);
@@ -220,8 +220,8 @@ namespace App.Settings
                 {
                     MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 183, 239), 'ȑ', 626);
                 }
-                ControlAccessor.ႠႷ<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, setter, null, 557, 521);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 474, 411);
+                ControlAccessor.EmitCall<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, setter, null, 557, 521);
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 474, 411);
                 // As with fields, the result is a new box holding the changed copy.
                 il.Emit(System.Reflection.Emit.OpCodes.Box, type);
             }
@@ -231,7 +231,7 @@ namespace App.Settings
 
         internal static DynamicAccessorFactory.ValueGetter CreateFieldGetter(Type type, FieldInfo field)
         {
-            DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(6L, 315538069, 4), typeof(object), new Type[1]
+            DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(6L, 315538069, 4), typeof(object), new Type[1]
             {
                 typeof(object)
             }, type, true);
@@ -249,13 +249,13 @@ namespace App.Settings
             }
             else
             {
-                LocalBuilder localBuilder = LayoutHelper.Ⴜ<ILGenerator, Type>(il, type, 1014, 'Χ');
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 51, 114);
+                LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 1014, 'Χ');
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 51, 114);
                 MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ù', 186);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 532, 597);
-                TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ƀ', 599);
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 532, 597);
+                TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ƀ', 599);
                 LinkExtractor.EmitField<ILGenerator, FieldInfo>(il, System.Reflection.Emit.OpCodes.Ldfld, field, 475, 'ƃ');
-                if (CryptoWrapper.Ⴜ<Type>(DayOfWeekReader.ႰႰ<FieldInfo>(field, 'ƍ', 391), 815, '̷'))
+                if (CryptoWrapper.IsValueType<Type>(DayOfWeekReader.GetFieldType<FieldInfo>(field, 'ƍ', 391), 815, '̷'))
                 {
                     // Boxing uses the field's own type so that the returned object carries that
                     // exact type.
@@ -278,7 +278,7 @@ namespace App.Settings
             {
                 typeof(object)
             };
-            DynamicMethod method = new DynamicMethod(ExceptionMessages.Ⴍ(5L, 315538068, 5), typeof(object), parameters, type);
+            DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(5L, 315538068, 5), typeof(object), parameters, type);
             ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 831, 878);
             if (MenuControllerBase.IsSimpleType<Type>(type, 207, 'Ò'))
             {
@@ -293,13 +293,13 @@ namespace App.Settings
             }
             else
             {
-                LocalBuilder localBuilder = LayoutHelper.Ⴜ<ILGenerator, Type>(il, type, 1022, 'ί');
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 916, 981);
+                LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 1022, 'ί');
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 916, 981);
                 MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'ń', 295);
-                DialogForm.ႣႰ<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 35, 98);
-                TextCutter.ႣႳ<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '˻', 751);
-                ControlAccessor.ႠႷ<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, getter, null, 804, 768);
-                if (CryptoWrapper.Ⴜ<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 258, 346), 408, 'ƀ'))
+                DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 35, 98);
+                TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '˻', 751);
+                ControlAccessor.EmitCall<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, getter, null, 804, 768);
+                if (CryptoWrapper.IsValueType<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 258, 346), 408, 'ƀ'))
                 {
                     il.Emit(System.Reflection.Emit.OpCodes.Box, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 162, 250));
                 }
@@ -323,7 +323,7 @@ namespace App.Settings
                 for (int i = 0; i < properties.Length; i++)
                 {
                     PropertyInfo property = properties[i];
-                    if (DateAdder.Ⴈ<PropertyInfo>(property, 'ĳ', 323))
+                    if (DateAdder.CanWriteProperty<PropertyInfo>(property, 'ĳ', 323))
                     {
                         // When EnableDynamicEmit is false, properties are left out entirely and
                         // only fields are listed. The flag is read only on the first call for a
@@ -347,7 +347,7 @@ namespace App.Settings
                         {
                             TypeDescriptor descriptor = new TypeDescriptor
                             {
-                                Label = IconConverter.Ⴄ<MemberInfo>(property, 835, 892),
+                                Label = IconConverter.GetMemberName<MemberInfo>(property, 835, 892),
                                 Target = getter,
                                 RuntimeType = MenuControllerBase.GetPropertyType<PropertyInfo>(property, 132, 220)
                             };
@@ -369,7 +369,7 @@ namespace App.Settings
                         {
                             TypeDescriptor descriptor = new TypeDescriptor
                             {
-                                Label = IconConverter.Ⴄ<MemberInfo>(field, 394, 437),
+                                Label = IconConverter.GetMemberName<MemberInfo>(field, 394, 437),
                                 Target = getter,
                                 RuntimeType = field.FieldType
                             };

@@ -5,7 +5,7 @@ namespace App.Settings
 {
     public partial class EditorForm
     {
-        internal static string Ⴃ<T0>(T0 uri, int key1, int key2) where T0 : Uri
+        internal static string GetUriFragment<T0>(T0 uri, int key1, int key2) where T0 : Uri
         {
             if ((key1 ^ key2) != 66)
             {
@@ -14,7 +14,7 @@ namespace App.Settings
             return uri.Fragment;
         }
 
-        internal static MethodInfo ႤႤ<T0>(T0 property, int key1, int key2) where T0 : PropertyInfo
+        internal static MethodInfo GetPropertySetter<T0>(T0 property, int key1, int key2) where T0 : PropertyInfo
         {
             if ((key1 ^ key2) != 12)
             {

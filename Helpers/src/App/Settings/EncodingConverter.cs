@@ -15,7 +15,7 @@ namespace App.Settings
             return list[index];
         }
 
-        internal static void ႠႭ<T0>(T0 label, ContentAlignment alignment, int key1, int key2) where T0 : Label
+        internal static void SetLabelTextAlign<T0>(T0 label, ContentAlignment alignment, int key1, int key2) where T0 : Label
         {
             if ((key1 ^ key2) != 45)
             {

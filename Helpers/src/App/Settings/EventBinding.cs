@@ -14,7 +14,7 @@ namespace App.Settings
         {
         }
 
-        internal static string ႥႤ<T0, T1>(T1 match, T0 groupName, int key1, int key2) where T0 : class where T1 : Match
+        internal static string GetGroupValue<T0, T1>(T1 match, T0 groupName, int key1, int key2) where T0 : class where T1 : Match
         {
             if ((key1 ^ key2) != 15)
             {
@@ -23,7 +23,7 @@ namespace App.Settings
             return match.Groups[(string)(object)groupName].Value;
         }
 
-        internal static Icon ႥႥ(int key1, int key2)
+        internal static Icon GetInformationIcon(int key1, int key2)
         {
             if ((key1 ^ key2) != 40)
             {
@@ -47,7 +47,7 @@ namespace App.Settings
             /// Gives the control background colour when key1 ^ key2 is 58 and the control text
             /// colour when it is 59; any other pair gives the default colour.
             /// </summary>
-            internal static Color Ⴓ(int key1, int key2)
+            internal static Color GetControlOrTextColor(int key1, int key2)
             {
                 switch ((key1 ^ key2) - 58)
                 {

@@ -35,7 +35,7 @@ namespace App.Settings
             this.InitializeComponent();
             // The controls must exist before their state can be loaded.
             this.LoadState();
-            LayoutHelper.Ⴈ(ControlLocator.Ⴍ<Control>(this, 169, 143));
+            LayoutHelper.ApplyFlatStyleToControls(ControlLocator.GetControlCollection<Control>(this, 169, 143));
             GC.Collect();
         }
 

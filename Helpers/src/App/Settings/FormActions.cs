@@ -22,7 +22,7 @@ namespace App.Settings
             form.Show(owner);
         }
 
-        internal static Cursor ႨႣ(int key1, int key2)
+        internal static Cursor GetHandCursor(int key1, int key2)
         {
             if ((key1 ^ key2) != 54)
             {

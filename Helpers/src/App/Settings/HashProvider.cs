@@ -19,7 +19,7 @@ namespace App.Settings {
             else if (kind == HashInputKind.Text)
                 hash = md5.ComputeHash(Encoding.Unicode.GetBytes((string)value));
             else
-                throw new Exception(ExceptionMessages.Ⴍ(2L, 315539193, 5));
+                throw new Exception(ExceptionMessages.LookupString(2L, 315539193, 5));
 
             StringBuilder builder = new StringBuilder();
 

@@ -17,7 +17,7 @@ namespace App.Settings
         /// <summary>
         /// The member called key, or null when there is none.
         /// </summary>
-        public IconConverter Ⴍ(string key)
+        public IconConverter GetMember(string key)
         {
             XElement child = node.Elements().FirstOrDefault(e => ((string)e.Attribute("item") ?? e.Name.LocalName) == key);
             return child == null ? null : new IconConverter(child);
@@ -28,7 +28,7 @@ namespace App.Settings
             return node.Value;
         }
 
-        internal static string Ⴄ<T0>(T0 member, int key1, int key2) where T0 : MemberInfo
+        internal static string GetMemberName<T0>(T0 member, int key1, int key2) where T0 : MemberInfo
         {
             if ((key1 ^ key2) != 63)
             {

@@ -23,12 +23,12 @@ namespace App.Settings
             ControlStyler.ApplyFlatStyleToControls(controls);
         }
 
-        internal static void Ⴈ(Control.ControlCollection controls)
+        internal static void ApplyFlatStyleToControls(Control.ControlCollection controls)
         {
             ControlStyler.ApplyFlatStyleToControls(controls);
         }
 
-        internal static void Ⴀ<T0>(T0 control, int key1, int key2) where T0 : Control
+        internal static void SuspendLayout<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 48)
             {
@@ -37,7 +37,7 @@ namespace App.Settings
             control.SuspendLayout();
         }
 
-        internal static LocalBuilder Ⴜ<T0, T1>(T0 generator, T1 type, int key1, int key2) where T0 : ILGenerator where T1 : Type
+        internal static LocalBuilder DeclareLocal<T0, T1>(T0 generator, T1 type, int key1, int key2) where T0 : ILGenerator where T1 : Type
         {
             if ((key1 ^ key2) != 81)
             {

@@ -17,7 +17,7 @@ namespace App.Settings
                 return list.Count;
             }
 
-            internal static void Ⴃ<T0>(T0 control, Point location, int key1, int key2) where T0 : Control
+            internal static void SetControlLocation<T0>(T0 control, Point location, int key1, int key2) where T0 : Control
             {
                 if ((key1 ^ key2) != 100)
                 {

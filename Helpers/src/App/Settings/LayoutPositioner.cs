@@ -30,7 +30,7 @@ namespace App.Settings
             /// <summary>
             /// Resumes the layout that the caller suspended before InitializeComponent.
             /// </summary>
-            internal static void Ⴐ<T0>(T0 control, int key1, int key2) where T0 : Control
+            internal static void ResumeLayout<T0>(T0 control, int key1, int key2) where T0 : Control
             {
                 if ((key1 ^ key2) != 59)
                 {

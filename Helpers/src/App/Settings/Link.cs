@@ -22,7 +22,7 @@ namespace App.Settings
             get { return !NeedsSignature; }
         }
 
-        public void ႰႠ(string playerVersion)
+        public void SetPlayerVersion(string playerVersion)
         {
             PlayerVersion = playerVersion;
         }

@@ -15,7 +15,7 @@ namespace App.Settings
         /// <summary>
         /// One Link per entry, each carrying the page title (context).
         /// </summary>
-        private static List<Link> Ⴗ(IEnumerable<LinkItem> items, string context)
+        private static List<Link> CreateLinks(IEnumerable<LinkItem> items, string context)
         {
             List<Link> links = new List<Link>();
             foreach (LinkItem item in items)
@@ -29,7 +29,7 @@ namespace App.Settings
         /// Deciphering a signed address needs the page's player script, whose address and patterns
         /// are not in these files, so the link keeps the address it was given.
         /// </summary>
-        private static void Ⴐ(Link link)
+        private static void DecipherSignature(Link link)
         {
         }
 
@@ -41,13 +41,13 @@ namespace App.Settings
         {
             if (address == null)
             {
-                throw new ArgumentNullException(ResourceOwner.Ⴍ(ToolBarController.DecodeString(6, 1264503676, typeof(ႼႳ))));
+                throw new ArgumentNullException(ResourceOwner.GetExceptionMessage(ToolBarController.DecodeString(6, 1264503676, typeof(ႼႳ))));
             }
             if (!TryResolve(address, out address))
             {
                 // TryResolve leaves its result null when it fails, so the method stops here
                 // instead of passing null on.
-                throw new ArgumentException(ResourceOwner.Ⴍ(TimedWebClient.DecodeString(6, 183006764, 5)));
+                throw new ArgumentException(ResourceOwner.GetExceptionMessage(TimedWebClient.DecodeString(6, 183006764, 5)));
             }
             try
             {
@@ -56,13 +56,13 @@ namespace App.Settings
                 // GetItems is an iterator, so none of its parsing runs here. It runs, and can
                 // throw, only when the sequence is enumerated.
                 IEnumerable<LinkItem> items = GetItems(source);
-                IEnumerable<Link> links = Ⴗ(items, context);
+                IEnumerable<Link> links = CreateLinks(items, context);
                 string matchedValue = GetMatchedValue(source);
-                // Every link receives the matched value, even when process is false. Only the Ⴐ
+                // Every link receives the matched value, even when process is false. Only the DecipherSignature
                 // step depends on process and on Ⴄ.
                 foreach (Link link in links)
                 {
-                    link.ႰႠ(matchedValue);
+                    link.SetPlayerVersion(matchedValue);
                     if (!process)
                     {
                         continue;
@@ -71,7 +71,7 @@ namespace App.Settings
                     {
                         continue;
                     }
-                    Ⴐ(link);
+                    DecipherSignature(link);
                 }
                 return links;
             }
@@ -95,18 +95,18 @@ namespace App.Settings
         /// </summary>
         public static bool TryResolve(string address, out string result)
         {
-            address = TextCutter.Ⴃ<string>(address, 307, 360);
+            address = TextCutter.TrimText<string>(address, 307, 360);
             address = ControlUtilities.CombineStrings<string, string, string>(address, SettingsControl.DecryptString(0, 645183863, '\u001C'), ConfigPanel.DecodeString(366546074, 9L, 8), 'ŋ', 283);
             address = ControlUtilities.CombineStrings<string, string, string>(address, Shared.LookupString(1132628206, null, 3), ToolBarController.DecodeString(5, 1264503654, typeof(UriPathHelper)), 'ˢ', 690);
-            address = ControlUtilities.CombineStrings<string, string, string>(address, ExceptionMessages.Ⴍ(0L, 315538661, 4), ConfigPanel.DecodeString(366546067, 15L, 1), 'ʒ', 706);
+            address = ControlUtilities.CombineStrings<string, string, string>(address, ExceptionMessages.LookupString(0L, 315538661, 4), ConfigPanel.DecodeString(366546067, 15L, 1), 'ʒ', 706);
             // When the marker text is present, the address is rebuilt from a part of the parsed
             // Uri. new Uri throws UriFormatException if the address is not a valid absolute URI.
-            if (Shared.ContainsText<string, string>(address, StringLookup.Ⴓ(null, 0, 1524088353, null), 'B', 80))
+            if (Shared.ContainsText<string, string>(address, StringLookup.LookupString(null, 0, 1524088353, null), 'B', 80))
             {
-                address = BrowserScanner.ConcatStrings<string, string>(ExceptionMessages.Ⴍ(9L, 315538684, 8), ControlUtilities.CombineStrings<string, string, string>(EditorForm.Ⴃ<Uri>(new Uri(address), 359, 293), StringLookup.Ⴓ(null, 3, 1524088354, null), StringTable.DecodeString(typeof(HashProvider), 4, 606653636, 0), '\u008F', 223), 81, 39);
+                address = BrowserScanner.ConcatStrings<string, string>(ExceptionMessages.LookupString(9L, 315538684, 8), ControlUtilities.CombineStrings<string, string, string>(EditorForm.GetUriFragment<Uri>(new Uri(address), 359, 293), StringLookup.LookupString(null, 3, 1524088354, null), StringTable.DecodeString(typeof(HashProvider), 4, 606653636, 0), '\u008F', 223), 81, 39);
             }
             address = ControlUtilities.CombineStrings<string, string, string>(address, ConfigPanel.DecodeString(366546108, 0L, 7), SettingsControl.DecryptString(7, 645183812, '¤'), 'T', 4);
-            IDictionary<string, string> parameters = ႣႤ.Ⴓ(address);
+            IDictionary<string, string> parameters = ႣႤ.ParseQueryString(address);
             string value;
             if (parameters.TryGetValue(RegistryBackup.LookupString(2036988866, 'ñ', 1, typeof(ControlUtilities)), out value))
             {
@@ -124,12 +124,12 @@ namespace App.Settings
         /// </summary>
         private static IEnumerable<LinkItem> GetItems(Source source)
         {
-            string[] sourceParts = SymmetricEncryptor.Ⴄ<string>(GetPrimaryList(source), new char[] { ',' }, 'ƨ', 409);
-            string[] sourceTail = SymmetricEncryptor.Ⴄ<string>(GetSecondaryList(source), new char[] { ',' }, 'ʘ', 681);
-            sourceParts = TextCutter.Ⴀ<string>(sourceParts, sourceTail);
+            string[] sourceParts = SymmetricEncryptor.SplitText<string>(GetPrimaryList(source), new char[] { ',' }, 'ƨ', 409);
+            string[] sourceTail = SymmetricEncryptor.SplitText<string>(GetSecondaryList(source), new char[] { ',' }, 'ʘ', 681);
+            sourceParts = TextCutter.ConcatArrays<string>(sourceParts, sourceTail);
             foreach (string currentUrl in sourceParts)
             {
-                IDictionary<string, string> attributes = ႣႤ.Ⴓ(currentUrl);
+                IDictionary<string, string> attributes = ႣႤ.ParseQueryString(currentUrl);
                 // Entries that carry this key are skipped entirely.
                 if (attributes.ContainsKey(SettingsControl.DecryptString(2, 645184835, '\u0001')))
                 {
@@ -149,7 +149,7 @@ namespace App.Settings
                     // The suffix is added only when its key exists. Otherwise an empty string is
                     // appended, which leaves the address unchanged.
                     string suffix = attributes.ContainsKey(TimedWebClient.DecodeString(17, 183007572, 4))
-                        ? BrowserScanner.ConcatStrings<string, string>(ExceptionMessages.Ⴍ(0L, 315539401, 8), attributes[TimedWebClient.DecodeString(16, 183007571, 3)], 792, 878)
+                        ? BrowserScanner.ConcatStrings<string, string>(ExceptionMessages.LookupString(0L, 315539401, 8), attributes[TimedWebClient.DecodeString(16, 183007571, 3)], 792, 878)
                         : string.Empty;
                     resolvedUrl = BrowserScanner.ConcatStrings<string, string>(resolvedUrl, suffix, 156, 234);
                 }
@@ -157,13 +157,13 @@ namespace App.Settings
                 {
                     resolvedUrl = attributes[RegistryBackup.LookupString(2036989475, 'í', 7, typeof(CryptoWrapper))];
                 }
-                resolvedUrl = ႣႤ.Ⴈ(resolvedUrl);
-                resolvedUrl = ႣႤ.Ⴈ(resolvedUrl);
-                IDictionary<string, string> metaAttributes = ႣႤ.Ⴓ(resolvedUrl);
+                resolvedUrl = ႣႤ.UrlDecode(resolvedUrl);
+                resolvedUrl = ႣႤ.UrlDecode(resolvedUrl);
+                IDictionary<string, string> metaAttributes = ႣႤ.ParseQueryString(resolvedUrl);
                 // A missing parameter is appended, so every resulting address carries it.
-                if (!metaAttributes.ContainsKey(StringLookup.Ⴓ(null, 8, 1524088561, null)))
+                if (!metaAttributes.ContainsKey(StringLookup.LookupString(null, 8, 1524088561, null)))
                 {
-                    resolvedUrl = BrowserScanner.ConcatStrings<string, string>(resolvedUrl, ShellFileInfo.FormatText<object, string, object>(RegistryBackup.LookupString(2036988989, '½', 4, typeof(RuleCollection)), StringLookup.Ⴓ(null, 5, 1524088572, null), RegistryBackup.LookupString(2036988962, '\r', 6, typeof(NetworkWebResponse)), 'ð', 150), 754, 644);
+                    resolvedUrl = BrowserScanner.ConcatStrings<string, string>(resolvedUrl, ShellFileInfo.FormatText<object, string, object>(RegistryBackup.LookupString(2036988989, '½', 4, typeof(RuleCollection)), StringLookup.LookupString(null, 5, 1524088572, null), RegistryBackup.LookupString(2036988962, '\r', 6, typeof(NetworkWebResponse)), 'ð', 150), 754, 644);
                 }
                 LinkItem item = new LinkItem();
                 item.SetPending(isDeferred);
@@ -174,27 +174,27 @@ namespace App.Settings
 
         private static string GetSecondaryList(Source source)
         {
-            object value = source.Ⴀ(StringLookup.Ⴓ(null, 2, 1524088377, null)).Ⴍ(StringLookup.Ⴓ(null, 4, 1524088374, null));
+            object value = source.GetMember(StringLookup.LookupString(null, 2, 1524088377, null)).GetMember(StringLookup.LookupString(null, 4, 1524088374, null));
             // Falls back to a second key when the first value is not an IconConverter. A second
             // value that is neither null nor an IconConverter makes the cast below throw
             // InvalidCastException.
             if (!(value is IconConverter))
             {
-                value = source.Ⴀ(StringLookup.Ⴓ(null, 6, 1524088381, null)).Ⴍ(RegistryBackup.LookupString(2036986539, '\u0017', 1, typeof(MenuActionHandler)));
+                value = source.GetMember(StringLookup.LookupString(null, 6, 1524088381, null)).GetMember(RegistryBackup.LookupString(2036986539, '\u0017', 1, typeof(MenuActionHandler)));
             }
             return MenuStateSynchronizer.FormatValue<object>((IconConverter)value, 1014, 927);
         }
 
         private static string Combine(string relative, string baseAddress)
         {
-            return ControlAccessor.Ⴍ(baseAddress, relative);
+            return ControlAccessor.ResolveUrl(baseAddress, relative);
         }
 
         private static string GetMatchedValue(Source source)
         {
             Regex pattern = new Regex(ConfigPanel.DecodeString(366546103, 4L, 6));
-            string value = MenuStateSynchronizer.FormatValue<object>(source.Ⴀ(StringTable.DecodeString(typeof(MainMenuHandler), 6, 606653650, 10)).Ⴍ(UrlFetchForm.DecodeString(5, 1848152992, 8)), 701, 724);
-            return ControlAccessor.Ⴃ<string, Regex>(pattern, value, 'Ƭ', 493).Result(RegistryBackup.LookupString(2036988454, '¶', 7, typeof(ProfileEditorForm.EditorOptions)));
+            string value = MenuStateSynchronizer.FormatValue<object>(source.GetMember(StringTable.DecodeString(typeof(MainMenuHandler), 6, 606653650, 10)).GetMember(UrlFetchForm.DecodeString(5, 1848152992, 8)), 701, 724);
+            return ControlAccessor.RegexMatch<string, Regex>(pattern, value, 'Ƭ', 493).Result(RegistryBackup.LookupString(2036988454, '¶', 7, typeof(ProfileEditorForm.EditorOptions)));
         }
 
         /// <summary>
@@ -203,11 +203,11 @@ namespace App.Settings
         /// </summary>
         private static string GetPrimaryList(Source source)
         {
-            object value = source.Ⴀ(StringLookup.Ⴓ(null, 1, 1524088378, null)).Ⴍ(RegistryBackup.LookupString(2036986536, '\u0086', 2, typeof(UriSettingsForm)));
+            object value = source.GetMember(StringLookup.LookupString(null, 1, 1524088378, null)).GetMember(RegistryBackup.LookupString(2036986536, '\u0086', 2, typeof(UriSettingsForm)));
             string text = (IconConverter)value == null ? null : MenuStateSynchronizer.FormatValue<object>((IconConverter)value, 878, 775);
             if (text == null || Shared.ContainsText<string, string>(text, ConfigPanel.DecodeString(366546135, 12L, 8), 'Ψ', 954))
             {
-                throw new ControlHelperException(ResourceOwner.Ⴍ(StringTable.DecodeString(typeof(LegacyEntry.ႠႷ), 2, 606651177, 10)));
+                throw new ControlHelperException(ResourceOwner.GetExceptionMessage(StringTable.DecodeString(typeof(LegacyEntry.ႠႷ), 2, 606651177, 10)));
             }
             return text;
         }
@@ -217,7 +217,7 @@ namespace App.Settings
         /// </summary>
         private static string GetContext(Source source)
         {
-            object value = source.Ⴀ(StringLookup.Ⴓ(null, 2, 1524088377, null)).Ⴍ(RegistryBackup.LookupString(2036986499, '²', 4, typeof(TextBundle)));
+            object value = source.GetMember(StringLookup.LookupString(null, 2, 1524088377, null)).GetMember(RegistryBackup.LookupString(2036986499, '²', 4, typeof(TextBundle)));
             if (value is IconConverter)
             {
                 return MenuStateSynchronizer.FormatValue<object>((IconConverter)value, 811, 834);
@@ -232,23 +232,23 @@ namespace App.Settings
 
         /// <summary>
         /// Blocked content stops the process before any regex work. If the extracted data is not a
-        /// string, Source.Ⴗ receives null.
+        /// string, Source.Parse receives null.
         /// </summary>
         private static Source ParseSource(string address)
         {
-            string content = (string)ႣႤ.Ⴄ(address);
+            string content = (string)ႣႤ.DownloadString(address);
             if (IsBlocked(content))
             {
                 throw new ControlHelperException();
             }
             Regex pattern = new Regex(TimedWebClient.DecodeString(18, 183006756, 7), RegexOptions.Multiline);
-            object data = EventBinding.ႥႤ<string, Match>(ControlAccessor.Ⴃ<string, Regex>(pattern, content, '\u0098', 217), RegistryBackup.LookupString(2036988457, 'Z', 8, typeof(ႷႤ)), 379, 372);
-            return Source.Ⴗ(data as string);
+            object data = EventBinding.GetGroupValue<string, Match>(ControlAccessor.RegexMatch<string, Regex>(pattern, content, '\u0098', 217), RegistryBackup.LookupString(2036988457, 'Z', 8, typeof(ႷႤ)), 379, 372);
+            return Source.Parse(data as string);
         }
 
         private static void ThrowLoadError(Exception exception, string address)
         {
-            throw new CharFinder(ResourceOwner.Ⴍ(TimedWebClient.DecodeString(5, 183006799, 8)), exception);
+            throw new CharFinder(ResourceOwner.GetExceptionMessage(TimedWebClient.DecodeString(5, 183006799, 8)), exception);
         }
 
         /// <summary>

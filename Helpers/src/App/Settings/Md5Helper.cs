@@ -14,7 +14,7 @@ namespace App.Settings
             return Directory.Exists((string)(object)path);
         }
 
-        internal static Icon Ⴃ(int key1, int key2)
+        internal static Icon GetQuestionIcon(int key1, int key2)
         {
             if ((key1 ^ key2) != 123)
             {

@@ -88,7 +88,7 @@ namespace App.Settings {
             this.btnBrowse.Name = ConfigPanel.DecodeString(366546598, 15L, 0);
             this.btnBrowse.Size = new System.Drawing.Size(40, 20);
             this.btnBrowse.TabIndex = 4;
-            this.btnBrowse.Text = StringLookup.Ⴓ(null, 7, 1524087712, null);
+            this.btnBrowse.Text = StringLookup.LookupString(null, 7, 1524087712, null);
             this.btnBrowse.Click += new System.EventHandler(this.btnBrowse_Click);
             // 
             // label4
@@ -158,7 +158,7 @@ namespace App.Settings {
             this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.btnClose.Location = new System.Drawing.Point(381, 131);
-            this.btnClose.Name = StringLookup.Ⴓ(null, 7, 1524086786, null);
+            this.btnClose.Name = StringLookup.LookupString(null, 7, 1524086786, null);
             this.btnClose.Size = new System.Drawing.Size(115, 23);
             this.btnClose.TabIndex = 13;
             this.btnClose.Text = UrlFetchForm.DecodeString(6, 1848154019, 11);
@@ -176,7 +176,7 @@ namespace App.Settings {
             // 
             this.btnQueue.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.btnQueue.Location = new System.Drawing.Point(257, 131);
-            this.btnQueue.Name = ExceptionMessages.Ⴍ(12L, 315538412, 1);
+            this.btnQueue.Name = ExceptionMessages.LookupString(12L, 315538412, 1);
             this.btnQueue.Size = new System.Drawing.Size(115, 23);
             this.btnQueue.TabIndex = 12;
             this.btnQueue.Text = StringTable.DecodeString(typeof(DynamicAccessorFactory), 7, 606654043, 5);
@@ -188,7 +188,7 @@ namespace App.Settings {
             this.btnNewCategory.Name = TimedWebClient.DecodeString(8, 183008739, 1);
             this.btnNewCategory.Size = new System.Drawing.Size(40, 20);
             this.btnNewCategory.TabIndex = 7;
-            this.btnNewCategory.Text = ExceptionMessages.Ⴍ(12L, 315538875, 7);
+            this.btnNewCategory.Text = ExceptionMessages.LookupString(12L, 315538875, 7);
             this.btnNewCategory.UseVisualStyleBackColor = true;
             this.btnNewCategory.Click += new System.EventHandler(this.btnNewCategory_Click);
             // 

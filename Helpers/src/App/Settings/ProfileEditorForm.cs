@@ -229,7 +229,7 @@ namespace App.Settings
             if (existing is DownloadItem)
             {
                 DownloadItem found = (DownloadItem)existing;
-                if (!ႣႣ.ႰႼ.Ⴄ<string>(found.Group, 973, 'Ϊ'))
+                if (!ႣႣ.ႰႼ.FileExists<string>(found.Group, 973, 'Ϊ'))
                 {
                     DownloadMenuForm.ApplyItemDefaults(found, mainForm);
                     return true;
@@ -254,7 +254,7 @@ namespace App.Settings
 
             // A dialog that leaves IsEnabled at its default true makes this method return false.
             bool duplicate = mainForm.GetSettingsStore().FindItem(null, item.Owner, false) != null;
-            if (!duplicate && ႣႣ.ႰႼ.Ⴄ<string>(item.Group, 619, 'Ȍ'))
+            if (!duplicate && ႣႣ.ႰႼ.FileExists<string>(item.Group, 619, 'Ȍ'))
             {
                 EditorOptions options = new EditorOptions();
                 RunModalEditor(owner, item, false, ref options);
@@ -285,20 +285,20 @@ namespace App.Settings
 
         public static bool ApplyEditChanges(MainForm mainForm, Form owner, ref DownloadItem item, ref bool connected, ref bool isNew, ref bool startNow, ref HttpHelper.RequestContext requestState)
         {
-            item.Name = ControlText.Ⴈ(item.Name);
+            item.Name = ControlText.TrimUrl(item.Name);
             string newSource = null;
             bool result = true;
 
             string localFile = null;
-            // A Source containing ':' is kept as localFile. Source is cleared first so that ႰႷ
+            // A Source containing ':' is kept as localFile. Source is cleared first so that ParseEntry
             // receives null as its first argument.
             if (item.Owner != null && item.Owner.IndexOf(':') != -1)
                 localFile = item.Owner;
             if (localFile != null)
             {
                 item.Owner = null;
-                item.Owner = ContextTypes.ႰႷ(item.Owner, localFile, ref item.Caption, ref item.Icon);
-                if (ContextTypes.ႰႣ(localFile))
+                item.Owner = ContextTypes.ParseEntry(item.Owner, localFile, ref item.Caption, ref item.Icon);
+                if (ContextTypes.HasNameField(localFile))
                     newSource = item.Owner;
             }
             FileDownloader.UpdateFilePath(item, mainForm);
@@ -311,7 +311,7 @@ namespace App.Settings
                 FileDownloader.UpdateFilePath(item, mainForm);
             }
 
-            item.Name = ControlText.Ⴈ(item.Name);
+            item.Name = ControlText.TrimUrl(item.Name);
             // With no info and no newSource, Source is dropped so the block below rebuilds it from
             // Title.
             if (!hasInfo && string.IsNullOrEmpty(newSource))
@@ -319,7 +319,7 @@ namespace App.Settings
             if (item.Owner == null || item.Owner == UrlFetchForm.DecodeString(6, 1848154107, 6))
             {
                 item.Owner = BuildDisplayPath(item, kind, mainForm);
-                item.Owner = ContextTypes.ႰႷ(item.Owner, localFile, ref item.Caption, ref item.Icon);
+                item.Owner = ContextTypes.ParseEntry(item.Owner, localFile, ref item.Caption, ref item.Icon);
             }
 
             EntryRegistry.RegistryEntry entry = mainForm.GetNotifyStore().Dispatcher.FindEntry(item.Name);
@@ -375,7 +375,7 @@ namespace App.Settings
         {
             this.Text = Shared.LookupString(1132628878, null, 2);
             AppSettings category = ProgramList.FindEntry(mFileDownload.Name, mCategories);
-            cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 7, 1524088299, null) : category.DataFolder;
+            cbCategory.Text = category == null ? StringLookup.LookupString(null, 7, 1524088299, null) : category.DataFolder;
             txtUrl.Text = mFileDownload.Name;
             txtFileName.Text = mFileDownload.Group;
             txtDescription.Text = mFileDownload.Creator;
@@ -408,7 +408,7 @@ namespace App.Settings
 
         private void SetTitle(string fileName)
         {
-            this.Text = fileName + StringLookup.Ⴓ(null, 2, 1524087817, null);
+            this.Text = fileName + StringLookup.LookupString(null, 2, 1524087817, null);
         }
 
         protected void BindLabels()
@@ -420,7 +420,7 @@ namespace App.Settings
                 txtUrl.Text = mFileDownload.Name;
                 txtFileName.Text = mFileDownload.Group;
                 AppSettings category = ProgramList.FindEntry(mFileDownload.Owner, mCategories);
-                cbCategory.Text = category == null ? StringLookup.Ⴓ(null, 1, 1524088301, null) : category.DataFolder;
+                cbCategory.Text = category == null ? StringLookup.LookupString(null, 1, 1524088301, null) : category.DataFolder;
                 try
                 {
                     pictureBoxLarge.Image = ShellFileInfo.GetFileIconBitmap(mFileDownload.Owner, false);
@@ -439,7 +439,7 @@ namespace App.Settings
         {
             cbCategory.BeginUpdate();
             cbCategory.Items.Clear();
-            cbCategory.Items.Add(StringLookup.Ⴓ(null, 3, 1524088303, null));
+            cbCategory.Items.Add(StringLookup.LookupString(null, 3, 1524088303, null));
             foreach (AppSettings category in mCategories.Entries)
             {
                 cbCategory.Items.Add(category.DataFolder);

@@ -15,7 +15,7 @@ namespace App.Settings
 	public class ProgressDialog : System.Windows.Forms.Form
 	{
 		// The program's callers (the old DetailsForm) use this name for UpdateControls.
-		public static void ႤႨ(object target, CheckBox checkBox, DownloadItem item)
+		public static void RefreshControls(object target, CheckBox checkBox, DownloadItem item)
 		{
 			UpdateControls(target, checkBox, item);
 		}
@@ -494,7 +494,7 @@ namespace App.Settings
 			// 
 			this.modifiedTextBox.BackColor = MessageDialog.ႰႤ(733, 767);
 			this.modifiedTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
-			this.modifiedTextBox.ForeColor = EventBinding.EventBinder.Ⴓ('\u0097', 172);
+			this.modifiedTextBox.ForeColor = EventBinding.EventBinder.GetControlOrTextColor('\u0097', 172);
 			this.modifiedTextBox.Location = new System.Drawing.Point(105, 46);
 			this.modifiedTextBox.Name = "txtSize";
 			this.modifiedTextBox.Size = new System.Drawing.Size(330, 13);

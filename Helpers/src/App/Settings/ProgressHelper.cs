@@ -11,7 +11,7 @@ namespace App.Settings
             System.IO.File.Delete(path);
         }
 
-        internal static Rectangle ႥႠ<T0>(T0 control, int key1, int key2) where T0 : Control
+        internal static Rectangle GetWorkingArea<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 47)
             {
@@ -20,7 +20,7 @@ namespace App.Settings
             return Screen.GetWorkingArea(control);
         }
 
-        internal static void ႥႤ<T0>(T0 toolTip, bool showAlways, int key1, int key2) where T0 : ToolTip
+        internal static void SetShowAlways<T0>(T0 toolTip, bool showAlways, int key1, int key2) where T0 : ToolTip
         {
             if ((key1 ^ key2) != 100)
             {

@@ -4,7 +4,7 @@ namespace App.Settings
 {
     public partial class RegistryWriter
     {
-        internal static string Ⴃ<T0>(T0 control, int key1, int key2) where T0 : Control
+        internal static string GetControlText<T0>(T0 control, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 84)
             {

@@ -5,7 +5,7 @@ namespace App.Settings
         /// <summary>
         /// The message text for an exception LinkExtractor throws, as given.
         /// </summary>
-        internal static string Ⴍ(string message)
+        internal static string GetExceptionMessage(string message)
         {
             return message;
         }

@@ -95,7 +95,7 @@ namespace App.Settings
             return ((string)(object)text).Contains((string)(object)value);
         }
 
-        internal static System.Delegate ႥႣ<T0, T1>(T1 method, T0 delegateType, int key1, int key2) where T0 : System.Type where T1 : System.Reflection.MethodInfo
+        internal static System.Delegate CreateDelegate<T0, T1>(T1 method, T0 delegateType, int key1, int key2) where T0 : System.Type where T1 : System.Reflection.MethodInfo
         {
             if ((key1 ^ key2) != 28)
             {

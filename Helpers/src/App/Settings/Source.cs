@@ -13,15 +13,15 @@ namespace App.Settings
     {
         private IconConverter root;
 
-        public static Source Ⴗ(string json)
+        public static Source Parse(string json)
         {
             XmlDictionaryReader reader = JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(json), XmlDictionaryReaderQuotas.Max);
             return new Source { root = new IconConverter(XElement.Load(reader)) };
         }
 
-        public IconConverter Ⴀ(string key)
+        public IconConverter GetMember(string key)
         {
-            return root.Ⴍ(key);
+            return root.GetMember(key);
         }
     }
 }

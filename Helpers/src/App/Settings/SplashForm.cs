@@ -92,13 +92,13 @@ namespace App.Settings
             detailTextBox.BackColor = messageTextBox.BackColor;
             titleTextBox.BackColor = messageTextBox.BackColor;
             toolTip = new ToolTip();
-            toolTip.SetToolTip(closePictureBox, StringLookup.Ⴓ(null, 2, 1524087339, null));
+            toolTip.SetToolTip(closePictureBox, StringLookup.LookupString(null, 2, 1524087339, null));
             toolTip.IsBalloon = true;
-            CharFinder.Ⴅ<ToolTip>(toolTip, 0, 273, 'ŝ');
-            ProgressHelper.ႥႤ<ToolTip>(toolTip, true, 186, 222);
+            CharFinder.SetInitialDelay<ToolTip>(toolTip, 0, 273, 'ŝ');
+            ProgressHelper.SetShowAlways<ToolTip>(toolTip, true, 186, 222);
             FileDownloader.AsyncReadState.SetAutoPopDelay<ToolTip>(toolTip, 90000, 'Ć', 366);
             toolTip.SetToolTip(iconPictureBox, Shared.LookupString(1132627119, null, 2));
-            LayoutPositioner.ႷႼ.Ⴐ<Control>(this, 654, 693);
+            LayoutPositioner.ႷႼ.ResumeLayout<Control>(this, 654, 693);
 
             if (mode == StartupMode.None || mode == StartupMode.Install)
             {
@@ -184,17 +184,17 @@ namespace App.Settings
 
                 ResourceHost workspace = mainForm.GetSettingsObject();
                 string kindName = RegistrySettings2.KindToName(workspace.Reader.ViewMode);
-                headerLabel.Text = kindName + StringLookup.Ⴓ(null, 3, 1524085155, null) + mainForm.Text;
+                headerLabel.Text = kindName + StringLookup.LookupString(null, 3, 1524085155, null) + mainForm.Text;
 
                 string prompt = ToolBarController.DecodeString(5, 1264504718, typeof(ႷႣ.a)) + kindName + UrlFetchForm.DecodeString(7, 1848155729, 12);
-                SetFieldValues(prompt, null, null, null, false, kindName + ExceptionMessages.Ⴍ(2L, 315535395, 6), true, UrlFetchForm.DecodeString(3, 1848154022, 5), true);
+                SetFieldValues(prompt, null, null, null, false, kindName + ExceptionMessages.LookupString(2L, 315535395, 6), true, UrlFetchForm.DecodeString(3, 1848154022, 5), true);
 
                 int offset = 50;
                 this.confirmButton.Location = new Point(this.confirmButton.Location.X - offset, this.confirmButton.Location.Y);
                 this.confirmButton.TabIndex = this.confirmButton.Width + offset;
 
                 Opacity = 1d;
-                this.iconPictureBox.Image = Md5Helper.Ⴃ(282, 353).ToBitmap();
+                this.iconPictureBox.Image = Md5Helper.GetQuestionIcon(282, 353).ToBitmap();
                 StartPosition = FormStartPosition.CenterScreen;
 
                 ProgressBar progressBar = new ProgressBar();
@@ -257,7 +257,7 @@ namespace App.Settings
                     SharedState.Instance = new SplashForm(mode, downloadItem, owner);
                 }
                 SharedState.CurrentItem = downloadItem;
-                ControlUtils.Ⴃ<Control>(SharedState.Instance, 341, 'ā');
+                ControlUtils.DisplayControl<Control>(SharedState.Instance, 341, 'ā');
             }
             catch
             {
@@ -268,7 +268,7 @@ namespace App.Settings
         public static SplashForm CreateForm(StartupMode mode, DownloadItem downloadItem, MainForm owner)
         {
             SplashForm form = new SplashForm(mode, downloadItem, owner);
-            ControlUtils.Ⴃ<Control>(form, 368, 'Ĥ');
+            ControlUtils.DisplayControl<Control>(form, 368, 'Ĥ');
             return form;
         }
 
@@ -348,7 +348,7 @@ namespace App.Settings
 
         public static Point GetCenteredLocation(Control control)
         {
-            Rectangle area = ProgressHelper.ႥႠ<Control>(control, 418, 397);
+            Rectangle area = ProgressHelper.GetWorkingArea<Control>(control, 418, 397);
             // Puts the form at the bottom-right of the returned area, 10 px in from the right edge
             // and flush with the bottom. For an area of 1920x1040 at 0,0 and a 322x139 form, this
             // gives (1588, 901).
@@ -366,12 +366,12 @@ namespace App.Settings
 
         protected void LoadLabels()
         {
-            this.iconPictureBox.Image = EventBinding.ႥႥ(98, 74).ToBitmap();
+            this.iconPictureBox.Image = EventBinding.GetInformationIcon(98, 74).ToBitmap();
             this.titleTextBox.Text = item.Owner;
             this.messageTextBox.Text = item.Tags;
             detailTextBox.Text = item.Name;
             this.openButton.Text = ConfigPanel.DecodeString(366543301, 13L, 6);
-            this.cancelButton.Text = StringLookup.Ⴓ(null, 1, 1524087336, null);
+            this.cancelButton.Text = StringLookup.LookupString(null, 1, 1524087336, null);
         }
 
         #endregion 
@@ -436,7 +436,7 @@ namespace App.Settings
                     int result = RasNative.DialEntry(workspace.Validator.EntryName, workspace.Validator.UserName, workspace.Validator.Password, ref WindowHandle);
                     if (result == 0)
                     {
-                        SetFieldValues(workspace.Validator.EntryName, ExceptionMessages.Ⴍ(12L, 315535410, 7), UrlFetchForm.DecodeString(7, 1848154106, 10), ToolBarController.DecodeString(1, 1264504771, typeof(EventBinding.EventBinder)), false, null, false, UrlFetchForm.DecodeString(0, 1848154021, 0), true);
+                        SetFieldValues(workspace.Validator.EntryName, ExceptionMessages.LookupString(12L, 315535410, 7), UrlFetchForm.DecodeString(7, 1848154106, 10), ToolBarController.DecodeString(1, 1264504771, typeof(EventBinding.EventBinder)), false, null, false, UrlFetchForm.DecodeString(0, 1848154021, 0), true);
                         // Queued downloads go to the main window only after a successful dial. The
                         // next 3 seconds leave the connected text on screen before the loop
                         // breaks.
@@ -456,7 +456,7 @@ namespace App.Settings
                     while (!this.retryRequested && !this.closing && attempt < maxAttempts && remaining > 0)
                     {
                         SetFieldValues(workspace.Validator.EntryName,
-                            StringLookup.Ⴓ(null, 2, 1524085169, null),
+                            StringLookup.LookupString(null, 2, 1524085169, null),
                             RegistryBackup.LookupString(2036987254, 'ò', 8, typeof(ControlUtilities.NativeBlock44)) + result,
                             Shared.LookupString(1132627154, null, 6) + remaining + UrlFetchForm.DecodeString(7, 1848155668, 10),
                             true, null, false, UrlFetchForm.DecodeString(0, 1848154021, 10), true);
@@ -717,7 +717,7 @@ namespace App.Settings
             // 
             // headerLabel
             // 
-            this.headerLabel.BackColor = ControlLocator.ႳႳ(16, '"');
+            this.headerLabel.BackColor = ControlLocator.GetTransparentColor(16, '"');
             this.headerLabel.ForeColor = Color.FromArgb(163, 76, 1);
             this.headerLabel.Location = new Point(26, 1);
             this.headerLabel.Name = RegistryBackup.LookupString(2036989708, '\u0012', 5, typeof(ControlUtilities.NativeBlock44));
@@ -729,7 +729,7 @@ namespace App.Settings
             // 
             this.closePictureBox.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.closePictureBox.Location = new Point(303, 5);
-            this.closePictureBox.Name = ExceptionMessages.Ⴍ(13L, 315538985, 5);
+            this.closePictureBox.Name = ExceptionMessages.LookupString(13L, 315538985, 5);
             this.closePictureBox.Size = new Size(13, 13);
             this.closePictureBox.TabIndex = 4;
             this.closePictureBox.TabStop = false;
@@ -737,7 +737,7 @@ namespace App.Settings
             // 
             // appIconPictureBox
             // 
-            this.appIconPictureBox.BackColor = ControlLocator.ႳႳ(132, '¶');
+            this.appIconPictureBox.BackColor = ControlLocator.GetTransparentColor(132, '¶');
             this.appIconPictureBox.Location = new Point(3, 3);
             this.appIconPictureBox.Name = SettingsControl.DecryptString(5, 645185044, 'z');
             this.appIconPictureBox.Size = new Size(16, 16);
@@ -753,7 +753,7 @@ namespace App.Settings
             this.contentPanel.Controls.Add(this.iconPictureBox);
             this.contentPanel.Dock = DockStyle.Fill;
             this.contentPanel.Location = new Point(1, 23);
-            this.contentPanel.Name = StringLookup.Ⴓ(null, 4, 1524087748, null);
+            this.contentPanel.Name = StringLookup.LookupString(null, 4, 1524087748, null);
             this.contentPanel.Padding = new Padding(8);
             this.contentPanel.Size = new Size(320, 115);
             this.contentPanel.TabIndex = 1;
@@ -763,9 +763,9 @@ namespace App.Settings
             this.detailTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.detailTextBox.BackColor = MessageDialog.ႰႤ(758, 724);
             this.detailTextBox.BorderStyle = BorderStyle.None;
-            this.detailTextBox.ForeColor = TextCutter.ႣႤ('\u0017', '\'');
+            this.detailTextBox.ForeColor = TextCutter.GetGrayTextColor('\u0017', '\'');
             this.detailTextBox.Location = new Point(11, 55);
-            this.detailTextBox.Name = StringLookup.Ⴓ(null, 6, 1524086787, null);
+            this.detailTextBox.Name = StringLookup.LookupString(null, 6, 1524086787, null);
             FileLineProcessor.ConfigureTextBox<TextBoxBase>(this.detailTextBox, true, 349, 310);
             this.detailTextBox.Size = new Size(298, 13);
             this.detailTextBox.TabIndex = 7;
@@ -783,7 +783,7 @@ namespace App.Settings
             // 
             this.titleTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.titleTextBox.BorderStyle = BorderStyle.None;
-            this.titleTextBox.Font = new Font(ExceptionMessages.Ⴍ(1L, 315539010, 5), 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
+            this.titleTextBox.Font = new Font(ExceptionMessages.LookupString(1L, 315539010, 5), 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.titleTextBox.Location = new Point(50, 11);
             this.titleTextBox.Multiline = true;
             this.titleTextBox.Name = RegistryBackup.LookupString(2036989681, 'v', 3, typeof(ControlUtilities.NativeBlock44));
@@ -793,7 +793,7 @@ namespace App.Settings
             // 
             // iconPictureBox
             // 
-            this.iconPictureBox.Cursor = FormActions.ႨႣ('\u0300', '\u0336');
+            this.iconPictureBox.Cursor = FormActions.GetHandCursor('\u0300', '\u0336');
             this.iconPictureBox.Location = new Point(11, 11);
             this.iconPictureBox.Name = RegistryBackup.LookupString(2036989669, 'Ü', 1, typeof(IConfigHost));
             this.iconPictureBox.Size = new Size(32, 32);
@@ -803,7 +803,7 @@ namespace App.Settings
             // 
             // bottomPanel
             // 
-            this.bottomPanel.BackColor = EventBinding.EventBinder.Ⴓ('\u0304', 830);
+            this.bottomPanel.BackColor = EventBinding.EventBinder.GetControlOrTextColor('\u0304', 830);
             this.bottomPanel.Controls.Add(this.openButton);
             this.bottomPanel.Controls.Add(this.confirmButton);
             this.bottomPanel.Controls.Add(this.cancelButton);

@@ -89,7 +89,7 @@ namespace App.Settings {
             return reader.ReadToEnd();
         }
 
-        internal static string[] Ⴄ<T0>(T0 text, char[] separators, int key1, int key2) where T0 : class {
+        internal static string[] SplitText<T0>(T0 text, char[] separators, int key1, int key2) where T0 : class {
             if ((key1 ^ key2) != 49)
                 return null;
             return ((string)(object)text).Split(separators);

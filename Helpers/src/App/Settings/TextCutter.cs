@@ -13,12 +13,12 @@ namespace App.Settings
         /// <summary>
         /// The first array followed by the second.
         /// </summary>
-        internal static T[] Ⴀ<T>(T[] first, T[] second)
+        internal static T[] ConcatArrays<T>(T[] first, T[] second)
         {
             return Helpers.ArrayAndUiHelpers.ConcatArrays(first, second);
         }
 
-        internal static string Ⴃ<T0>(T0 text, int key1, int key2) where T0 : class
+        internal static string TrimText<T0>(T0 text, int key1, int key2) where T0 : class
         {
             if ((key1 ^ key2) != 91)
             {
@@ -27,7 +27,7 @@ namespace App.Settings
             return ((string)(object)text).Trim();
         }
 
-        internal static Color ႣႤ(int key1, int key2)
+        internal static Color GetGrayTextColor(int key1, int key2)
         {
             if ((key1 ^ key2) != 48)
             {
@@ -36,7 +36,7 @@ namespace App.Settings
             return SystemColors.GrayText;
         }
 
-        internal static void ႣႳ<T0, T1>(T0 generator, OpCode opcode, T1 local, int key1, int key2) where T0 : ILGenerator where T1 : class
+        internal static void EmitLocal<T0, T1>(T0 generator, OpCode opcode, T1 local, int key1, int key2) where T0 : ILGenerator where T1 : class
         {
             if ((key1 ^ key2) != 20)
             {

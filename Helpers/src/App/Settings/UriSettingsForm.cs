@@ -50,7 +50,7 @@ namespace App.Settings
 			
 			this.OnModeChanged(null, null);
 			
-			LayoutHelper.Ⴈ(this.Controls);
+			LayoutHelper.ApplyFlatStyleToControls(this.Controls);
 		}
 
 			protected override void Dispose( bool disposing )
@@ -153,7 +153,7 @@ namespace App.Settings
 				this.fromLetterTextBox.Name = StringTable.DecodeString(typeof(SettingsMarker), 4, 606654018, 26);
 				this.fromLetterTextBox.Size = new System.Drawing.Size(56, 20);
 				this.fromLetterTextBox.TabIndex = 9;
-				this.fromLetterTextBox.Text = StringLookup.Ⴓ(null, 7, 1524085294, null);
+				this.fromLetterTextBox.Text = StringLookup.LookupString(null, 7, 1524085294, null);
 				this.fromLetterTextBox.TextChanged += new System.EventHandler(this.OnFromLetterChanged);
 				// 
 				// wildcardLengthNumericUpDown
@@ -187,7 +187,7 @@ namespace App.Settings
 				// letterHintLabel
 				// 
 				this.letterHintLabel.Location = new System.Drawing.Point(327, 49);
-				this.letterHintLabel.Name = StringLookup.Ⴓ(null, 4, 1524087748, null);
+				this.letterHintLabel.Name = StringLookup.LookupString(null, 4, 1524087748, null);
 				this.letterHintLabel.Size = new System.Drawing.Size(153, 23);
 				this.letterHintLabel.TabIndex = 5;
 				this.letterHintLabel.Text = RegistryBackup.LookupString(2036987289, '\u0001', 1, typeof(CharAccessor));
@@ -273,7 +273,7 @@ namespace App.Settings
 				this.ellipsisLabel.Name = ConfigPanel.DecodeString(366546437, 2L, 0);
 				this.ellipsisLabel.Size = new System.Drawing.Size(100, 20);
 				this.ellipsisLabel.TabIndex = 6;
-				this.ellipsisLabel.Text = StringLookup.Ⴓ(null, 3, 1524087716, null);
+				this.ellipsisLabel.Text = StringLookup.LookupString(null, 3, 1524087716, null);
 				this.ellipsisLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 				// 
 				// lastLabel
@@ -296,7 +296,7 @@ namespace App.Settings
 				// secondTextBox
 				// 
 				this.secondTextBox.Location = new System.Drawing.Point(115, 221);
-				this.secondTextBox.Name = StringLookup.Ⴓ(null, 8, 1524088347, null);
+				this.secondTextBox.Name = StringLookup.LookupString(null, 8, 1524088347, null);
 				this.secondTextBox.ReadOnly = true;
 				this.secondTextBox.Size = new System.Drawing.Size(380, 20);
 				this.secondTextBox.TabIndex = 9;
@@ -348,10 +348,10 @@ namespace App.Settings
 				this.Controls.Add(this.urlLabel);
 				this.Controls.Add(this.descriptionLabel);
 				this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
-				this.Name = StringLookup.Ⴓ(null, 4, 1524085281, null);
+				this.Name = StringLookup.LookupString(null, 4, 1524085281, null);
 				this.ShowInTaskbar = false;
 				this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-				this.Text = ExceptionMessages.Ⴍ(12L, 315536333, 0);
+				this.Text = ExceptionMessages.LookupString(12L, 315536333, 0);
 				this.rangeGroupBox.ResumeLayout(false);
 				this.rangeGroupBox.PerformLayout();
 				((System.ComponentModel.ISupportInitialize)(this.wildcardLengthNumericUpDown)).EndInit();
@@ -590,7 +590,7 @@ namespace App.Settings
 				{
 					// Setting Text raises this handler again, so returning avoids a second
 					// preview.
-					this.fromLetterTextBox.Text = StringLookup.Ⴓ(null, 1, 1524085288, null);
+					this.fromLetterTextBox.Text = StringLookup.LookupString(null, 1, 1524085288, null);
 					return;
 				}			
 				this.UpdatePreview(null, null);

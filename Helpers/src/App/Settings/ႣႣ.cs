@@ -6,7 +6,7 @@ namespace App.Settings
     {
         public static class ႰႼ
         {
-            internal static bool Ⴄ<T>(T path, int key1, int key2) where T : class
+            internal static bool FileExists<T>(T path, int key1, int key2) where T : class
             {
                 if ((key1 ^ key2) != 103)
                 {

@@ -12,7 +12,7 @@ namespace App.Settings
         /// <summary>
         /// Downloads the page at address as UTF-8 text.
         /// </summary>
-        internal static object Ⴄ(string address)
+        internal static object DownloadString(string address)
         {
             using (WebClient client = new WebClient())
             {
@@ -21,7 +21,7 @@ namespace App.Settings
             }
         }
 
-        internal static string Ⴈ(string text)
+        internal static string UrlDecode(string text)
         {
             return HttpUtility.UrlDecode(text);
         }
@@ -30,7 +30,7 @@ namespace App.Settings
         /// The name=value pairs of the query part of text (all of text when it has no '?'),
         /// with the values URL-decoded; a pair without '=' gets an empty value.
         /// </summary>
-        internal static IDictionary<string, string> Ⴓ(string text)
+        internal static IDictionary<string, string> ParseQueryString(string text)
         {
             if (text.Contains("?"))
             {
@@ -40,12 +40,12 @@ namespace App.Settings
             foreach (string pair in text.Split('&'))
             {
                 string[] parts = pair.Split('=');
-                pairs[parts[0]] = parts.Length == 2 ? Ⴈ(parts[1]) : string.Empty;
+                pairs[parts[0]] = parts.Length == 2 ? UrlDecode(parts[1]) : string.Empty;
             }
             return pairs;
         }
 
-        internal static Color Ⴀ(int key1, int key2)
+        internal static Color GetActiveBorderColor(int key1, int key2)
         {
             if ((key1 ^ key2) != 111)
             {
@@ -54,7 +54,7 @@ namespace App.Settings
             return SystemColors.ActiveBorder;
         }
 
-        internal static void Ⴜ<T0>(T0 control, bool tabStop, int key1, int key2) where T0 : Control
+        internal static void SetTabStop<T0>(T0 control, bool tabStop, int key1, int key2) where T0 : Control
         {
             if ((key1 ^ key2) != 127)
             {
