@@ -112,7 +112,7 @@ namespace Helpers
 		
         private void InitializeComponent()
         {
-            App.Settings.RegistrySettings2.ApplyColors<Control>(this, ListViewAccessor.ႣႣ(225, 224), '\u011F', 301);
+            App.Settings.RegistrySettings2.ApplyColors<Control>(this, ListViewAccessor.GetWindowColor(225, 224), '\u011F', 301);
             MenuActionHandler.SetControlName<Control, string>(this, MenuPresenter.ResolveString(8, typeof(EnvironmentChecks.ShellInterop.AssocFlags), 571027653, null), 827, 805);
             Size = new System.Drawing.Size(425, 13);
         }

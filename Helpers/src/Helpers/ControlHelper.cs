@@ -11,7 +11,7 @@ public partial class ControlHelper
 		return reader.ReadLine();
 	}
 
-	internal static string Ⴜ<T>(T text, int key1, int key2) where T : class
+	internal static string TrimText<T>(T text, int key1, int key2) where T : class
 	{
 		if ((key1 ^ key2) != 36)
 		{

@@ -20,7 +20,7 @@ public class DownloadItem {
         }
 
         // Clears a finished item's saved record (DownloadsForm2 "clear completed").
-        public void ႷႷ() {
+        public void ClearSavedRecord() {
             DeleteRegistryKeys();
         }
 

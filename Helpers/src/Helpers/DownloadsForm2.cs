@@ -173,13 +173,13 @@ namespace Helpers {
 
 			// Each completed item is handled before the Completed group is cleared from the store.
 			foreach (DownloadItem item in (ArrayList)items) {
-				item.ႷႷ();
+				item.ClearSavedRecord();
 			}
 
 			this.context.Data.GetSettingsStore().ResetState(DownloadItem.DownloadState.Stopped);
 
 			// The status display is recalculated for the selected kind and data after the removal.
-			this.context.Data.GetStatusStore().ႷႭ(this.context.Data.GetSettingsStore().GetFiltered(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));
+			this.context.Data.GetStatusStore().LoadItems(this.context.Data.GetSettingsStore().GetFiltered(this.context.Data.GetImageStore().GetSelectedKind(), this.context.Data.GetImageStore().GetSelectedData()));
 
 			this.context.Data.RefreshDisplay();
 		}
@@ -192,7 +192,7 @@ namespace Helpers {
 		public void RefreshList() {
 			// The sound plays only when it is configured and enabled; the restart runs either way.
 			if (this.context.Data.GetNotifyStore().Formatter.CompleteSound != null && this.context.Data.GetNotifyStore().Formatter.CompleteSound.Enabled) {
-				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Formatter.CompleteSound.FilePath);
+				SoundPlayer.PlaySoundFile(this.context.Data.GetNotifyStore().Formatter.CompleteSound.FilePath);
 			}
 
 			RemoveEntries(this.context.Data.GetSettingsStore().GetAdded(), this.context.Data);
@@ -200,7 +200,7 @@ namespace Helpers {
 
 		public void OnProcessClick(object sender, EventArgs e) {
 			if (this.context.Data.GetNotifyStore().Formatter.FailureSound != null && this.context.Data.GetNotifyStore().Formatter.FailureSound.Enabled) {
-				SoundPlayer.Ⴗ(this.context.Data.GetNotifyStore().Formatter.FailureSound.FilePath);
+				SoundPlayer.PlaySoundFile(this.context.Data.GetNotifyStore().Formatter.FailureSound.FilePath);
 			}
 
 			ProcessSelected();

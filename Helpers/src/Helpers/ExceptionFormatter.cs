@@ -14,7 +14,7 @@ namespace Helpers
 			return exception.Message;
 		}
 
-		internal static void Ⴈ<T>(T control, int key1, int key2) where T : Control
+		internal static void SuspendLayoutOrHide<T>(T control, int key1, int key2) where T : Control
 		{
 			switch (key1 ^ key2)
 			{

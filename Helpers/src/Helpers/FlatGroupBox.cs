@@ -8,7 +8,7 @@ namespace Helpers {
     /// standard frame; until the caption has been measured it falls back to the base painting.
     /// </summary>
     public class FlatGroupBox : GroupBox {
-        internal static System.Reflection.Emit.ILGenerator ႰႰ<T0>(T0 method, int key1, int key2) where T0 : class {
+        internal static System.Reflection.Emit.ILGenerator GetILGenerator<T0>(T0 method, int key1, int key2) where T0 : class {
             if ((key1 ^ key2) != 81) {
                 return null;
             }

@@ -88,7 +88,7 @@ namespace Helpers
 		{
 			try
 			{
-				FontHelper.FontApplier.Ⴗ(path);
+				FontHelper.FontApplier.CreateFolder(path);
 			}
 			catch (Exception ex)
 			{
@@ -116,7 +116,7 @@ namespace Helpers
 				// otherwise its text is ignored.
 				this.ValidatePath(this.folderPathTextBox.Text, this.folderPathTextBox);
 			}
-			this.controls.FileNameLabel.FilePath = global::ControlHelper.Ⴜ<string>(this.processPathTextBox.Text, 634, 'ɞ');
+			this.controls.FileNameLabel.FilePath = global::ControlHelper.TrimText<string>(this.processPathTextBox.Text, 634, 'ɞ');
 			this.controls.FileNameLabel.IsEnabled = this.controls.ResizeCheck.Checked;
 			// When "same folder next time" is checked, an empty string is stored instead of the
 			// folder text, so the saved folder is cleared and the user is asked again.

@@ -45,7 +45,7 @@ namespace Helpers
             }
 
             /// <summary>Throws when the folder cannot be made; creates it when missing.</summary>
-            internal static void Ⴗ(string folder)
+            internal static void CreateFolder(string folder)
             {
                 Directory.CreateDirectory(folder);
             }

@@ -17,9 +17,9 @@ namespace Helpers
         /// </summary>
         public static Icon RotateIcon(Icon icon)
         {
-            object bitmap = ResourceTypeD.IconHelper.Ⴜ<Icon>(icon, '͑', '\u0379');
+            object bitmap = ResourceTypeD.IconHelper.ToBitmap<Icon>(icon, '͑', '\u0379');
             InputHelpers.RotateImage<Image>(bitmap as Bitmap, RotateFlipType.Rotate90FlipNone, '̝', 846);
-            IntPtr handle = MenuActionHandler.ႠႷ<Bitmap>(bitmap as Bitmap, 'Ĩ', 'ĸ');
+            IntPtr handle = MenuActionHandler.GetHicon<Bitmap>(bitmap as Bitmap, 'Ĩ', 'ĸ');
             // Clone copies the icon so it no longer depends on the handle, which is destroyed on
             // the next line.
             Icon rotated = (Icon)Icon.FromHandle(handle).Clone();

@@ -9,7 +9,7 @@ namespace Helpers
 		// Members the callers use under other names.
 		public ListView ItemList => viewModel.ListView;
 		public void ShowItems(ArrayList entries) => ReloadItems(entries);
-		public void ႷႭ(ArrayList entries) => ReloadItems(entries);
+		public void LoadItems(ArrayList entries) => ReloadItems(entries);
 		public void SetArchiveMode(bool archive) => SetSorting(!archive);
 		public void AddItem(DownloadItem entry) => AddEntry(entry);
 		public short[] GetValues() => GetColumnWidths();

@@ -4,7 +4,7 @@ namespace Helpers
 {
 	public partial class ListViewAccessor
 	{
-		internal static Color ႣႣ(int key1, int key2)
+		internal static Color GetWindowColor(int key1, int key2)
 		{
 			if ((key1 ^ key2) != 1)
 			{

@@ -79,9 +79,9 @@ namespace Helpers
 		public MenuItem ႥႣ => ThirdMenuItem7;
 
 		// ConnectionForm and SplashForm: refresh a download's row.
-		public void ႠႰႷ(DownloadItem item) => UpdateDownload(item);
+		public void RefreshDownload(DownloadItem item) => UpdateDownload(item);
 		// FilterPanel: apply the drag-and-drop page.
-		public void ႠႳႼ() => ApplyDropTarget();
+		public void ApplyDragDropPage() => ApplyDropTarget();
 		// DownloadWorker2.
 		public void AddItem(DownloadItem item) => UpdateDownload(item);
 		public void RemoveItem(DownloadItem item) => UpdateDownload(item);

@@ -23,7 +23,7 @@ namespace Helpers {
 					return;
 			}
 
-			ႰႣ();
+			AbortWorkerThread();
 			ChangeTracker tracker = state.Settings.GetSettingsStore();
 			ArrayList added = new ArrayList();
 

@@ -161,7 +161,7 @@ namespace Helpers
         }
 
         /// <summary>Stops the probe thread.</summary>
-        private void ႰႣ()
+        private void AbortWorkerThread()
         {
             if (state.WorkerThread != null && state.WorkerThread.IsAlive)
             {
@@ -306,7 +306,7 @@ namespace Helpers
 
         private void OnCancelClicked(object sender, EventArgs e)
         {
-            ႰႣ();
+            AbortWorkerThread();
             Close();
         }
 

@@ -315,7 +315,7 @@ namespace Helpers
 			control.Name = (string)(object)name;
 		}
 
-		internal static IntPtr ႠႷ<T>(T bitmap, int key1, int key2) where T : class
+		internal static IntPtr GetHicon<T>(T bitmap, int key1, int key2) where T : class
 		{
 			if ((key1 ^ key2) != 16)
 			{

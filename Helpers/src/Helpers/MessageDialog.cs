@@ -761,7 +761,7 @@ namespace Helpers
             return System.Drawing.SystemColors.Control;
         }
 
-        internal static void ႥႠ<T0, T1>(T0 control, T1 handler, int key1, int key2) where T0 : System.Windows.Forms.Control where T1 : class
+        internal static void AddMouseMoveHandler<T0, T1>(T0 control, T1 handler, int key1, int key2) where T0 : System.Windows.Forms.Control where T1 : class
         {
             if ((key1 ^ key2) != 107)
             {
@@ -770,7 +770,7 @@ namespace Helpers
             control.MouseMove += (System.Windows.Forms.MouseEventHandler)(object)handler;
         }
 
-        internal static void ႥႰ<T0, T1>(T0 generator, System.Reflection.Emit.OpCode opcode, T1 type, int key1, int key2) where T0 : System.Reflection.Emit.ILGenerator where T1 : System.Type
+        internal static void EmitOpCode<T0, T1>(T0 generator, System.Reflection.Emit.OpCode opcode, T1 type, int key1, int key2) where T0 : System.Reflection.Emit.ILGenerator where T1 : System.Type
         {
             if ((key1 ^ key2) != 99)
             {
@@ -779,7 +779,7 @@ namespace Helpers
             generator.Emit(opcode, type);
         }
 
-        internal static string ႰႠ<T0, T1, T2>(T0 first, T1 second, T2 third, int key1, int key2)
+        internal static string ConcatThree<T0, T1, T2>(T0 first, T1 second, T2 third, int key1, int key2)
         {
             if ((key1 ^ key2) != 31)
             {
@@ -788,7 +788,7 @@ namespace Helpers
             return string.Concat(first, second, third);
         }
 
-        internal static System.Drawing.Color ႰႤ(int key1, int key2)
+        internal static System.Drawing.Color GetControlColor(int key1, int key2)
         {
             if ((key1 ^ key2) != 34)
             {

@@ -7,6 +7,6 @@ namespace Helpers
         {
         }
 
-        internal static string Ⴀ(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
+        internal static string LookupString(object key1, object key2, object key3, object key4) => Helpers.StringDecoder.LookupString(key1, key2, key3, key4);
     }
 }

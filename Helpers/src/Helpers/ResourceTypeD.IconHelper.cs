@@ -10,7 +10,7 @@ namespace Helpers
             internal IntPtr Ⴈ;
             internal string Ⴓ;
 
-            internal static Bitmap Ⴜ<T>(T icon, int key1, int key2) where T : class
+            internal static Bitmap ToBitmap<T>(T icon, int key1, int key2) where T : class
             {
                 if ((key1 ^ key2) != 40)
                 {

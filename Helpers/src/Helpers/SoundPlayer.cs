@@ -13,7 +13,7 @@ namespace Helpers
             return PlaySound(path, IntPtr.Zero, SoundFlags.FileName | SoundFlags.Async | SoundFlags.NoDefault);
         }
 
-        public static bool Ⴗ(string path)
+        public static bool PlaySoundFile(string path)
         {
             return PlayFile(path);
         }

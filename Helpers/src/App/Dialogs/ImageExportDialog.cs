@@ -87,7 +87,7 @@ namespace App.Dialogs
 			iconPictureBox.TabIndex = 1;
 			iconPictureBox.TabStop = false;
 			fileNameLabel.Location = new Point(46, 43);
-			fileNameLabel.Name = ResourceLookup.Ⴀ(2036988591, 'ì', 4, typeof(MetadataTypes.e));
+			fileNameLabel.Name = ResourceLookup.LookupString(2036988591, 'ì', 4, typeof(MetadataTypes.e));
 			fileNameLabel.Size = new Size(354, 23);
 			fileNameLabel.TabIndex = 2;
 			locationLabel.Location = new Point(20, 71);

@@ -96,7 +96,7 @@ namespace App.Settings
 			{
 				DownloadMenuForm.CanCancelItem(item, parameters.Config);
 			}
-			parameters.Config.ႠႰႷ(item);
+			parameters.Config.RefreshDownload(item);
 		}
 
 		/// <summary>

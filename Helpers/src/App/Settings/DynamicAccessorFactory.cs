@@ -65,7 +65,7 @@ namespace App.Settings
                     // The dynamic method is attached to the target type; its name is only a label.
                     // One method is built per type and cached below.
                     DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(6L, 315538064, 1), MethodAttributes.Static | MethodAttributes.FamANDAssem | MethodAttributes.Family, CallingConventions.Standard, typeof(object), null, type, false);
-                    ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 945, 992);
+                    ILGenerator il = FlatGroupBox.GetILGenerator<DynamicMethod>(method, 945, 992);
                     // The else branch creates the instance without calling any constructor, so
                     // every field holds its default value.
                     if (MenuControllerBase.IsSimpleType<Type>(type, 766, 'ˣ'))
@@ -81,11 +81,11 @@ namespace App.Settings
                     {
                         LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 782, '͟');
                         TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ʋ', 422);
-                        MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Initobj, type, '(', 75);
+                        MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Initobj, type, '(', 75);
                         // Ldloc_0 loads by fixed index, so the local declared above must stay the
                         // method's first and only local.
                         DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 144, 209);
-                        MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Box, type, '!', 66);
+                        MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Box, type, '!', 66);
                         il.Emit(System.Reflection.Emit.OpCodes.Ret);
                         constructor = (DynamicAccessorFactory.ConstructorDelegate)method.CreateDelegate(typeof(DynamicAccessorFactory.ConstructorDelegate));
                     }
@@ -119,7 +119,7 @@ namespace App.Settings
             // The last argument is true here and in CreateFieldGetter, but not in the property
             // versions.
             DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(3L, 315538070, 7), typeof(object), parameters, type, true);
-            ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 811, 890);
+            ILGenerator il = FlatGroupBox.GetILGenerator<DynamicMethod>(method, 811, 890);
             if (MenuControllerBase.IsSimpleType<Type>(type, 676, 'ʹ'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
@@ -143,17 +143,17 @@ namespace App.Settings
             {
                 LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 779, '͚');
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 247, 182);
-                MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ķ', 341);
+                MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ķ', 341);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 575, 638);
                 TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ɵ', 395);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 417, 480);
                 if (MenuControllerBase.IsSimpleType<Type>(DayOfWeekReader.GetFieldType<FieldInfo>(field, '<', 54), 903, 'Κ'))
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, DayOfWeekReader.GetFieldType<FieldInfo>(field, 'ê', 224), '÷', 148);
+                    MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, DayOfWeekReader.GetFieldType<FieldInfo>(field, 'ê', 224), '÷', 148);
                 }
                 else
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, DayOfWeekReader.GetFieldType<FieldInfo>(field, '\u0003', 9), 'ŕ', 310);
+                    MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, DayOfWeekReader.GetFieldType<FieldInfo>(field, '\u0003', 9), 'ŕ', 310);
                 }
                 LinkExtractor.EmitField<ILGenerator, FieldInfo>(il, System.Reflection.Emit.OpCodes.Stfld, field, 885, '̭');
                 // The field was written on a copy, not on the caller's box. Boxing that copy gives
@@ -180,7 +180,7 @@ namespace App.Settings
                 typeof(object)
             };
             DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(14L, 315538068, 5), typeof(object), parameters, type);
-            ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 990, 911);
+            ILGenerator il = FlatGroupBox.GetILGenerator<DynamicMethod>(method, 990, 911);
             if (MenuControllerBase.IsSimpleType<Type>(type, 801, '̼'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
@@ -208,17 +208,17 @@ namespace App.Settings
             {
                 LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 213, '\u0084');
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 83, 18);
-                MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ɲ', 510);
+                MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ɲ', 510);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 166, 231);
                 TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '\u0383', 919);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_1, 946, 1011);
                 if (MenuControllerBase.IsSimpleType<Type>(MenuControllerBase.GetPropertyType<PropertyInfo>(property, 259, 347), 664, 'ʅ'))
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 263, 351), '̱', 850);
+                    MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Castclass, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 263, 351), '̱', 850);
                 }
                 else
                 {
-                    MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 183, 239), 'ȑ', 626);
+                    MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, MenuControllerBase.GetPropertyType<PropertyInfo>(property, 183, 239), 'ȑ', 626);
                 }
                 ControlAccessor.EmitCall<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, setter, null, 557, 521);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldloc_0, 474, 411);
@@ -235,7 +235,7 @@ namespace App.Settings
             {
                 typeof(object)
             }, type, true);
-            ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 296, 377);
+            ILGenerator il = FlatGroupBox.GetILGenerator<DynamicMethod>(method, 296, 377);
             if (MenuControllerBase.IsSimpleType<Type>(type, 584, 'ɕ'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
@@ -251,7 +251,7 @@ namespace App.Settings
             {
                 LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 1014, 'Χ');
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 51, 114);
-                MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ù', 186);
+                MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'Ù', 186);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 532, 597);
                 TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, 'Ƀ', 599);
                 LinkExtractor.EmitField<ILGenerator, FieldInfo>(il, System.Reflection.Emit.OpCodes.Ldfld, field, 475, 'ƃ');
@@ -279,7 +279,7 @@ namespace App.Settings
                 typeof(object)
             };
             DynamicMethod method = new DynamicMethod(ExceptionMessages.LookupString(5L, 315538068, 5), typeof(object), parameters, type);
-            ILGenerator il = FlatGroupBox.ႰႰ<DynamicMethod>(method, 831, 878);
+            ILGenerator il = FlatGroupBox.GetILGenerator<DynamicMethod>(method, 831, 878);
             if (MenuControllerBase.IsSimpleType<Type>(type, 207, 'Ò'))
             {
                 il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
@@ -295,7 +295,7 @@ namespace App.Settings
             {
                 LocalBuilder localBuilder = LayoutHelper.DeclareLocal<ILGenerator, Type>(il, type, 1022, 'ί');
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Ldarg_0, 916, 981);
-                MessageDialog.ႥႰ<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'ń', 295);
+                MessageDialog.EmitOpCode<ILGenerator, Type>(il, System.Reflection.Emit.OpCodes.Unbox_Any, type, 'ń', 295);
                 DialogForm.EmitOpCode<ILGenerator>(il, System.Reflection.Emit.OpCodes.Stloc_0, 35, 98);
                 TextCutter.EmitLocal<ILGenerator, LocalBuilder>(il, System.Reflection.Emit.OpCodes.Ldloca_S, localBuilder, '˻', 751);
                 ControlAccessor.EmitCall<ILGenerator, MethodInfo>(il, System.Reflection.Emit.OpCodes.Call, getter, null, 804, 768);

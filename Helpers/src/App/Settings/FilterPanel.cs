@@ -88,7 +88,7 @@ namespace App.Settings
             {
                 this.settings.entries = null;
             }
-            this.treePicker.GetSettings().ႠႳႼ();
+            this.treePicker.GetSettings().ApplyDragDropPage();
             return this.settings;
         }
 
@@ -228,7 +228,7 @@ namespace App.Settings
             {
                 this.AddEntry(dialog.GetCookie());
             }
-            ExceptionFormatter.Ⴈ<Control>(dialog, 989, 'ω');
+            ExceptionFormatter.SuspendLayoutOrHide<Control>(dialog, 989, 'ω');
             // The dialog is disposed whether or not the user pressed OK.
             dialog.Dispose();
         }

@@ -492,7 +492,7 @@ namespace App.Settings
 			// 
 			// modifiedTextBox
 			// 
-			this.modifiedTextBox.BackColor = MessageDialog.ႰႤ(733, 767);
+			this.modifiedTextBox.BackColor = MessageDialog.GetControlColor(733, 767);
 			this.modifiedTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
 			this.modifiedTextBox.ForeColor = EventBinding.EventBinder.GetControlOrTextColor('\u0097', 172);
 			this.modifiedTextBox.Location = new System.Drawing.Point(105, 46);

@@ -406,7 +406,7 @@ namespace App.Settings
                     {
                         if (pending.Connection != null)
                             pending.Connection.Begin();
-                        owner.ႠႰႷ(pending);
+                        owner.RefreshDownload(pending);
                     }
                     PendingItems.Clear();
                 }
@@ -761,7 +761,7 @@ namespace App.Settings
             // detailTextBox
             // 
             this.detailTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.detailTextBox.BackColor = MessageDialog.ႰႤ(758, 724);
+            this.detailTextBox.BackColor = MessageDialog.GetControlColor(758, 724);
             this.detailTextBox.BorderStyle = BorderStyle.None;
             this.detailTextBox.ForeColor = TextCutter.GetGrayTextColor('\u0017', '\'');
             this.detailTextBox.Location = new Point(11, 55);
@@ -799,7 +799,7 @@ namespace App.Settings
             this.iconPictureBox.Size = new Size(32, 32);
             this.iconPictureBox.TabIndex = 4;
             this.iconPictureBox.TabStop = false;
-            MessageDialog.ႥႠ<Control, MouseEventHandler>(this.iconPictureBox, new MouseEventHandler(this.OnIconMouse), 380, 279);
+            MessageDialog.AddMouseMoveHandler<Control, MouseEventHandler>(this.iconPictureBox, new MouseEventHandler(this.OnIconMouse), 380, 279);
             // 
             // bottomPanel
             // 
