@@ -17,7 +17,7 @@ namespace MediaGrabber
 
         /// <summary>
         /// The six link fields in the order LinkHandler takes them: address, file name, page,
-        /// cookies, title, and (Ⴓ) the resolution label.
+        /// cookies, title, and (GetResolutionLabel) the resolution label.
         /// </summary>
         public class LaunchItem
         {
@@ -27,7 +27,7 @@ namespace MediaGrabber
             public string ar;
             public string Ⴃ;
 
-            public string Ⴓ(AppLauncher item)
+            public string GetResolutionLabel(AppLauncher item)
             {
                 return UiHelpers.DecodeString(item.Item.Resolution);
             }

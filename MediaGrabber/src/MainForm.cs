@@ -157,7 +157,7 @@ namespace MediaGrabber
             {
                 return;
             }
-            ListViewItem row = new ListViewItem(new string[] { item.Spec.Ⴍ, item.Spec.Ⴓ(item), item.Spec.aq });
+            ListViewItem row = new ListViewItem(new string[] { item.Spec.Ⴍ, item.Spec.GetResolutionLabel(item), item.Spec.aq });
             row.Tag = item;
             MediaList.Items.Add(row);
         }

@@ -101,7 +101,7 @@ namespace MediaGrabber
                 // indices [1, 4, 7] send item 7 and uncheck it, leaving 1 and 4 checked.
                 index = (int)checkedItems[checkedItems.Count - 1];
                 AppLauncher item = (AppLauncher)mainForm.MediaList.Items[index].Tag;
-                DamLinkHandler.LinkHandler.handleLinkForMediaGrabber(item.Spec.ap, item.Spec.Ⴍ, item.Spec.aq, item.Spec.ar, item.Spec.Ⴃ, item.Spec.Ⴓ(item));
+                DamLinkHandler.LinkHandler.handleLinkForMediaGrabber(item.Spec.ap, item.Spec.Ⴍ, item.Spec.aq, item.Spec.ar, item.Spec.Ⴃ, item.Spec.GetResolutionLabel(item));
                 UncheckItem(mainForm, index);
             }
             System.GC.Collect();
@@ -130,7 +130,7 @@ namespace MediaGrabber
                 fields[i * fieldCount + 2] = item.Spec.aq;
                 fields[i * fieldCount + 3] = item.Spec.ar;
                 fields[i * fieldCount + 4] = item.Spec.Ⴃ;
-                fields[i * fieldCount + 5] = item.Spec.Ⴓ(item);
+                fields[i * fieldCount + 5] = item.Spec.GetResolutionLabel(item);
             }
             return fields;
         }
