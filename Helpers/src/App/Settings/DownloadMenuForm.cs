@@ -701,7 +701,7 @@ namespace App.Settings
 			int selectedCount = selected.Count;
 			int[] indices = new int[selectedCount];
 			selected.CopyTo(indices, 0);
-			// Moving down handles the lowest rows last, so a moved row is not moved again.
+			// Moving down handles the rows from the bottom up, so a moved row is not moved again.
 			if (!toTop)
 			{
 				Array.Sort(indices);
