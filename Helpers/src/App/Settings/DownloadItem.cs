@@ -453,8 +453,7 @@ namespace App.Settings
 
                 if (rk == null) { return; }
 
-                try { rk.DeleteSubKeyTree("" + "Mirrors"); }
-                catch (ArgumentException) { }
+                rk.DeleteSubKeyTree("" + "Mirrors", false);
 
                 subk = rk.CreateSubKey("" + "Mirrors");
                 posk = subk.CreateSubKey(TimedWebClient.DecodeString(29, 183007788, 5));
