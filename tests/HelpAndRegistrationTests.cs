@@ -152,11 +152,12 @@ public class HelpAndRegistrationTests
         }
     }
 
-    [Fact]
-    public void OfflineAutoDialShowsTheDialUpNoticeThatDialsThePhoneBookEntry()
+    // Starts the dial-up notice on an offline host (host settings as given) for the Office entry,
+    // runs body with the notice and the host settings file, and clears what the notice leaves.
+    static void WithDialUpNotice(string host, short retries, short delay, Action<SplashForm, string> body)
     {
         string settings = Path.GetTempFileName();
-        File.WriteAllText(settings, "online=0\nentry=Office\n");
+        File.WriteAllText(settings, host);
         Environment.SetEnvironmentVariable("WINHOST_SETTINGS", settings);
         try
         {
@@ -166,30 +167,11 @@ public class HelpAndRegistrationTests
                 CharTable dial = form.GetSettingsObject().Validator;
                 dial.Enabled = true;
                 dial.EntryName = "Office";
-                dial.RetryCount = 1;
-                dial.RetryDelay = 1;
+                dial.RetryCount = retries;
+                dial.RetryDelay = delay;
 
                 Assert.True(DownloadMenuForm.StartVirusScan(form));
-                SplashForm notice = SplashForm.SharedState.Instance;
-                Assert.True(notice.Visible);
-                TextBox title = (TextBox)typeof(SplashForm).GetField("titleTextBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
-                TextBox message = (TextBox)typeof(SplashForm).GetField("messageTextBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
-                Assert.Equal("Office", title.Text);
-
-                // Dialled: the connected text (ExceptionMessages token) shows, then the notice closes.
-                string connected = ExceptionMessages.LookupString(12L, 315535410, 7);
-                bool sawConnected = false;
-                DateTime end = DateTime.Now.AddSeconds(8);
-                while (SplashForm.IsRunning && DateTime.Now < end)
-                {
-                    sawConnected |= message.Text == connected;
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                Assert.True(sawConnected);
-                Assert.False(SplashForm.IsRunning);
-                // Closed, it is no longer the shared instance that a completion notice would reuse.
-                Assert.Null(SplashForm.SharedState.Instance);
+                body(SplashForm.SharedState.Instance, settings);
             }
         }
         finally
@@ -203,42 +185,46 @@ public class HelpAndRegistrationTests
     }
 
     [Fact]
+    public void OfflineAutoDialShowsTheDialUpNoticeThatDialsThePhoneBookEntry()
+    {
+        WithDialUpNotice("online=0\nentry=Office\n", 1, 1, (notice, settings) =>
+        {
+            Assert.True(notice.Visible);
+            TextBox title = (TextBox)typeof(SplashForm).GetField("titleTextBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
+            TextBox message = (TextBox)typeof(SplashForm).GetField("messageTextBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
+            Assert.Equal("Office", title.Text);
+
+            // Dialled: the connected text (ExceptionMessages token) shows, then the notice closes.
+            string connected = ExceptionMessages.LookupString(12L, 315535410, 7);
+            bool sawConnected = false;
+            DateTime end = DateTime.Now.AddSeconds(8);
+            while (SplashForm.IsRunning && DateTime.Now < end)
+            {
+                sawConnected |= message.Text == connected;
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Assert.True(sawConnected);
+            Assert.False(SplashForm.IsRunning);
+            // Closed, it is no longer the shared instance that a completion notice would reuse.
+            Assert.Null(SplashForm.SharedState.Instance);
+        });
+    }
+
+    [Fact]
     public void HangingUpDuringTheWaitBetweenDialsStopsTheRedials()
     {
-        string settings = Path.GetTempFileName();
-        File.WriteAllText(settings, "online=0\nentry=Office\ndial=0\n");
-        Environment.SetEnvironmentVariable("WINHOST_SETTINGS", settings);
-        try
+        WithDialUpNotice("online=0\nentry=Office\ndial=0\n", 5, 2, (notice, settings) =>
         {
-            using (MainForm form = new MainForm(true))
-            {
-                IntPtr handle = form.Handle;
-                CharTable dial = form.GetSettingsObject().Validator;
-                dial.Enabled = true;
-                dial.EntryName = "Office";
-                dial.RetryCount = 5;
-                dial.RetryDelay = 2;
+            // The first dial failed: Retry is enabled only during the wait before the next one.
+            Button retry = (Button)typeof(SplashForm).GetField("openButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
+            Assert.True(DownloadWindow.WaitFor(() => retry.Enabled, 5000));
+            notice.cancelButton.PerformClick();
+            Assert.False(notice.Visible);
 
-                Assert.True(DownloadMenuForm.StartVirusScan(form));
-                SplashForm notice = SplashForm.SharedState.Instance;
-                // The first dial failed: Retry is enabled only during the wait before the next one.
-                Button retry = (Button)typeof(SplashForm).GetField("openButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(notice);
-                Assert.True(DownloadWindow.WaitFor(() => retry.Enabled, 5000));
-                notice.cancelButton.PerformClick();
-                Assert.False(notice.Visible);
-
-                // A dial from now on would connect and keep its connection handle.
-                File.WriteAllText(settings, "online=0\nentry=Office\ndial=1\n");
-                Assert.False(DownloadWindow.WaitFor(() => SplashForm.WindowHandle != IntPtr.Zero, 3000));
-            }
-        }
-        finally
-        {
-            SplashForm.SharedState.Instance = null;
-            SplashForm.IsRunning = false;
-            SplashForm.WindowHandle = IntPtr.Zero;
-            Environment.SetEnvironmentVariable("WINHOST_SETTINGS", null);
-            File.Delete(settings);
-        }
+            // A dial from now on would connect and keep its connection handle.
+            File.WriteAllText(settings, "online=0\nentry=Office\ndial=1\n");
+            Assert.False(DownloadWindow.WaitFor(() => SplashForm.WindowHandle != IntPtr.Zero, 3000));
+        });
     }
 }
