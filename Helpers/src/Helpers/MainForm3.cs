@@ -467,7 +467,7 @@ namespace Helpers
 		{
 			// An empty letter box in letters mode gives no addresses. Summary is false here, so
 			// every address is returned.
-			if (!dialogControls.FirstRadio.Checked && (dialogControls.NameBox.Text.Length == 0 || endLetterBox.Text.Length == 0))
+			if (LetterMissing())
 				return new string[0];
 			string[] fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 467, 'ƺ'), '*',
 				FileDownloader.AbortTransferException.IsChecked<RadioButton>(dialogControls.FirstRadio, 25, '\n'),
@@ -480,6 +480,12 @@ namespace Helpers
 		private static char FirstChar(TextBox box)
 		{
 			return box.Text.Length != 0 ? box.Text[0] : '\0';
+		}
+
+		// In letters mode both letter boxes must hold a letter.
+		private bool LetterMissing()
+		{
+			return !dialogControls.FirstRadio.Checked && (dialogControls.NameBox.Text.Length == 0 || endLetterBox.Text.Length == 0);
 		}
 		private void OnOkClick(object sender, System.EventArgs e)
 		{
@@ -529,7 +535,7 @@ namespace Helpers
 				return;
 			if (MainPresenter.IndexOfChar<string>(RegistryHelper.GetControlText<Control>(urlBox, 947, 'Ϛ'), '*', 342, 344) == -1)
 				return;
-			if (!dialogControls.FirstRadio.Checked && (dialogControls.NameBox.Text.Length == 0 || endLetterBox.Text.Length == 0))
+			if (LetterMissing())
 				return;
 
 			object fields = SplitFields(RegistryHelper.GetControlText<Control>(urlBox, 212, '½'), '*',

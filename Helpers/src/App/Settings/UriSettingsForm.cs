@@ -481,7 +481,7 @@ namespace App.Settings
 
 		public string[] GetValues()
 		{
-			if (!this.numbersRadioButton.Checked && (this.fromLetterTextBox.Text.Length == 0 || this.toLetterTextBox.Text.Length == 0))
+			if (LetterMissing())
 			{
 				return new string[0];
 			}
@@ -492,6 +492,12 @@ namespace App.Settings
 		private static char FirstChar(System.Windows.Forms.TextBox box)
 		{
 			return box.Text.Length != 0 ? box.Text[0] : '\0';
+		}
+
+		// In letters mode both letter boxes must hold a letter.
+		private bool LetterMissing()
+		{
+			return !this.numbersRadioButton.Checked && (this.fromLetterTextBox.Text.Length == 0 || this.toLetterTextBox.Text.Length == 0);
 		}
 
 		private void OnOkClick(object sender, System.EventArgs e)
@@ -548,7 +554,7 @@ namespace App.Settings
 			{
 				return;
 			}
-			else if (!this.numbersRadioButton.Checked && (this.fromLetterTextBox.Text.Length == 0 || this.toLetterTextBox.Text.Length == 0))
+			else if (LetterMissing())
 			{
 				return;
 			}
