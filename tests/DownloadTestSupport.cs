@@ -12,10 +12,11 @@ using Helpers;
 using Microsoft.Win32;
 
 // The HTTP server the download tests start on 127.0.0.1. GET or HEAD /NAME (or /range/NAME)
-// honours "Range: bytes=N-[M]"; /norange/NAME always sends 200 with the whole file; a name not
-// added is 404. Each file goes out in 16 KiB pieces with the pause given to Add after each piece,
-// so a download can last long enough to split or to be paused. CutAfter ends the next
-// whole-file body early by closing the connection. Ranges holds the Range header of each request
+// honours "Range: bytes=N-[M]"; /norange/NAME always sends 200 with the whole file, and
+// /nolength/NAME does so with no Content-Length; a name not added is 404. Each file goes out in
+// 16 KiB pieces with the pause given to Add after each piece, so a download can last long enough
+// to split or to be paused. CutAfter ends the next whole-file body early by closing the
+// connection (with no length, by resetting it). Ranges holds the Range header of each request
 // (null when none).
 sealed class LoopbackServer : IDisposable
 {
@@ -93,16 +94,25 @@ sealed class LoopbackServer : IDisposable
                     Write(stream, "206 Partial Content", "Content-Range: bytes " + from + "-" + to + "/" + data.Length + "\r\n", body, pauses[name], head);
                 }
                 else
-                    Write(stream, "200 OK", "", data, pauses[name], head, Interlocked.Exchange(ref CutAfter, 0));
+                {
+                    int cut = Interlocked.Exchange(ref CutAfter, 0);
+                    bool sized = !request[1].StartsWith("/nolength/");
+                    Write(stream, "200 OK", "", data, pauses[name], head, cut, sized);
+                    if (!sized && cut > 0)
+                    {
+                        client.LingerState = new LingerOption(true, 0);
+                        client.Client.Close();
+                    }
+                }
             }
         }
         catch (Exception) { }
     }
 
-    static void Write(Stream stream, string status, string headers, byte[] body, int pause, bool head, int cut = 0)
+    static void Write(Stream stream, string status, string headers, byte[] body, int pause, bool head, int cut = 0, bool sized = true)
     {
-        byte[] top = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nServer: loopback\r\nContent-Length: " + body.Length
-            + "\r\n" + headers + "Connection: close\r\n\r\n");
+        byte[] top = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nServer: loopback\r\n" + (sized ? "Content-Length: " + body.Length + "\r\n" : "")
+            + headers + "Connection: close\r\n\r\n");
         stream.Write(top, 0, top.Length);
         if (head)
             return;

@@ -87,8 +87,9 @@ public class DownloadTests : IDisposable
 
     // Too small to split: the one connection reads the size probe's response, which the server
     // cuts; the connection asks again from its last byte instead of reading the spent response.
+    // With no size to reach, a connection that breaks fails the download instead of ending it.
     [Fact]
-    public void DroppedConnectionGoesOnFromItsLastByte()
+    public void DroppedConnectionGoesOnFromItsLastByteAndFailsWhenTheSizeIsUnknown()
     {
         byte[] data = server.Add("cut.bin", 50000, 5);
         server.CutAfter = 20000;
@@ -97,6 +98,38 @@ public class DownloadTests : IDisposable
         Assert.True(WaitFor(() => Finished(item)));
         Assert.Contains("bytes=20000-", server.Ranges);
         Assert.Equal(data, File.ReadAllBytes(folder + "/cut.bin"));
+
+        server.Add("open.bin", 100000, 5);
+        server.CutAfter = 49152;
+        DownloadItem open = Add("/nolength/open.bin", "open.bin");
+        Start(open);
+        Assert.True(WaitFor(() => (int)open.State == 6 || Finished(open)));
+        Assert.Equal(6, (int)open.State);
+    }
+
+    // A pause in the body longer than the read timeout: the retry waits for the same read, so
+    // no bytes are lost.
+    [Fact]
+    public void ReadThatOutlastsTheTimeoutIsWaitedForAgain()
+    {
+        byte[] data = server.Add("late.bin", 50000, 1500);
+        // The options' Timeout and RetryInterval (seconds).
+        SettingsStore2 options = form.GetNotifyStore().Scheduler;
+        ushort timeout = options.ColumnCount, interval = options.ViewMode;
+        options.ColumnCount = 1;
+        options.ViewMode = 0;
+        try
+        {
+            DownloadItem item = Add("/norange/late.bin", "late.bin");
+            Start(item);
+            Assert.True(WaitFor(() => Finished(item) || (int)item.State == 6));
+            Assert.Equal(data, File.ReadAllBytes(folder + "/late.bin"));
+        }
+        finally
+        {
+            options.ColumnCount = timeout;
+            options.ViewMode = interval;
+        }
     }
 
     [Fact]

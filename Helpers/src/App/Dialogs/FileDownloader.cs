@@ -693,13 +693,17 @@ namespace App.Dialogs
 		private int ReadChunk()
 		{	
 			AsyncReadState result = null;
+			IAsyncResult asyncResult = null;
 			ushort attempts = DownloadWorker2.MaxRetries;
 			bool retry;
 
 			do
 			{
-				IAsyncResult asyncResult = 
-					responseStream.BeginRead(buffer, 0, MaxBufferSize, null, null);
+				// A read that timed out is still pending, so a retry waits for it again: a second
+				// read would lose the bytes the first one takes.
+				if (asyncResult == null)
+					asyncResult = 
+						responseStream.BeginRead(buffer, 0, MaxBufferSize, null, null);
 
 				result = new FileDownloader.AsyncReadState(responseStream, asyncResult);
 
@@ -713,7 +717,7 @@ namespace App.Dialogs
 				result.CompletedEvent.WaitOne();
 
 				// A result of -1 only comes from a read timeout. Because attempts is decremented
-				// after the test, a ReadRetries of 3 allows up to 4 reads in total. Nothing is
+				// after the test, a ReadRetries of 3 allows up to 4 waits in total. Nothing is
 				// retried once a stop was requested.
 				retry = !stopRequested && result.Result == -1 && attempts-- > 0;
 
@@ -722,7 +726,9 @@ namespace App.Dialogs
 			}
 			while (retry);
 
-			if (result.Result == -1)
+			// With an unknown size a failed read cannot be told from the end of the file, so it
+			// ends the transfer as failed rather than as finished.
+			if (result.Result == -1 || (result.Failed && Request.Offset == -1))
 				throw new FileDownloader.AbortTransferException();
 
 			return result.Result;
@@ -741,11 +747,12 @@ namespace App.Dialogs
 				try
 				{
 					// If EndRead throws, Result keeps its default of 0, and the read loops treat
-					// that as end of stream.
+					// that as end of stream; with an unknown size ReadChunk fails the transfer.
 					readState.Result = readState.Stream.EndRead(readState.AsyncResult);
 				}
 				catch
 				{
+					readState.Failed = true;
 				}
 			}
 
@@ -1096,6 +1103,7 @@ namespace App.Dialogs
 		{
 			public Stream Stream;
 			public int Result;
+			public bool Failed;
 			public IAsyncResult AsyncResult;
 			public ManualResetEvent CompletedEvent = new ManualResetEvent(false);
 
