@@ -30,6 +30,7 @@ public class DownloadListTests : IDisposable
     public void Dispose()
     {
         DownloadWindow.AnswerPrompts();
+        Control.CheckForIllegalCrossThreadCalls = false;
         server.Dispose();
         try { Directory.Delete(folder, true); } catch { }
     }
@@ -101,6 +102,7 @@ public class DownloadListTests : IDisposable
             ((Control)Field(controls, "NameBox")).Text = "a";
             ((Button)Field(controls, "OkButton")).PerformClick();
         });
+        Control.CheckForIllegalCrossThreadCalls = true;
         Click(0, 1);
         Assert.Null(edit);
         // A width of 10 pads the first number to 10 places.
@@ -112,6 +114,7 @@ public class DownloadListTests : IDisposable
         Assert.True(WaitFor(() => !((Thread)Field(Field(links, "state"), "WorkerThread")).IsAlive));
         ListView list = (ListView)Field(Field(links, "state"), "filterListView");
         Assert.Equal(new[] { server.Url + "/fa.bin", server.Url + "/fb.bin" }, list.Items.Cast<ListViewItem>().Select(r => r.SubItems[3].Text));
+        Assert.Equal(new[] { DownloadItem.FormatSize(a.Length), DownloadItem.FormatSize(b.Length) }, list.Items.Cast<ListViewItem>().Select(r => r.SubItems[2].Text));
         foreach (ListViewItem row in list.Items)
             row.SubItems[4].Text = folder + "\\" + row.Text;
         ((Button)Field(links, "applyButton")).PerformClick();

@@ -116,8 +116,9 @@ namespace Helpers
                 form.infoLabel.Text = caption;
             }
             form.PopulateList(entries);
-            form.StartWorker();
+            // Shown first: the probe thread reaches the list through the window's handle.
             form.Show();
+            form.StartWorker();
         }
 
         public static string FormatValue(string name)
@@ -573,12 +574,13 @@ namespace Helpers
             {
                 if (listSettings == ConnectionMode.First && state.FileList.Items.Count != 0 && state.Cookies != null)
                 {
-                    FileDownloader.AddCookies(PathHelper.TakeBefore(state.FileList.Items[0].SubItems[3].Text, '/'), state.Cookies);
+                    FileDownloader.AddCookies(PathHelper.TakeBefore(((ListViewItem)state.FileList.Invoke(new Func<ListViewItem>(() => state.FileList.Items[0]))).SubItems[3].Text, '/'), state.Cookies);
                 }
 
                 for (int i = 0; i < state.FileList.Items.Count; i++)
                 {
-                    ListViewItem item = state.FileList.Items[i];
+                    // The list belongs to the UI thread, so its rows are fetched and changed there.
+                    ListViewItem item = (ListViewItem)state.FileList.Invoke(new Func<ListViewItem>(() => state.FileList.Items[i]));
                     if (item.Tag is DownloadItem)
                     {
                         continue;
@@ -590,22 +592,25 @@ namespace Helpers
                     bool cancelled = false;
                     if (FileDownloader.DownloadFile(download, state.Settings, false, ref cancelled, false, ref dataStore))
                     {
-                        item.Text = download.Owner;
-                        if (download.Offset != -1L)
+                        state.FileList.Invoke((MethodInvoker)delegate
                         {
-                            item.SubItems[2].Text = DownloadItem.FormatSize(download.Offset);
-                        }
-                        // The server-reported name goes back through AddListItem in update mode,
-                        // which makes it unique, refreshes the icon, type and URL columns, and
-                        // reuses row i's image slot.
-                        AddListItem(i, new FileEntry(download.Name, item.SubItems[5].Text), true, download.Owner);
+                            item.Text = download.Owner;
+                            if (download.Offset != -1L)
+                            {
+                                item.SubItems[2].Text = DownloadItem.FormatSize(download.Offset);
+                            }
+                            // The server-reported name goes back through AddListItem in update
+                            // mode, which makes it unique, refreshes the icon, type and URL
+                            // columns, and reuses row i's image slot.
+                            AddListItem(i, new FileEntry(download.Name, item.SubItems[5].Text), true, download.Owner);
+                        });
                     }
                     // The Tag is set even when RunDownload returns false, so a failed probe is not
                     // retried.
                     item.Tag = download;
                 }
 
-                state.FileList.Refresh();
+                state.FileList.Invoke(new MethodInvoker(state.FileList.Refresh));
             }
             catch (Exception)
             {
