@@ -124,13 +124,14 @@ namespace App.Dialogs {
                 return CookieFetcherForm.DecodeString(2, 1848154111, 5);
             }
 
-            var separatorIndex = url.LastIndexOf(separator);
-            var dotIndex = url.LastIndexOf('.');
             var queryIndex = url.LastIndexOf('?');
             if (queryIndex != -1)
             {
                 url = url.Substring(0, queryIndex);
             }
+
+            var separatorIndex = url.LastIndexOf(separator);
+            var dotIndex = url.LastIndexOf('.');
 
             // Only a dot after the last separator with text after it yields a lower-cased
             // extension.
