@@ -182,6 +182,8 @@ public class CategoryTests : IDisposable
         try
         {
             Assert.Same(category, ProgramList.FindEntry("http://127.0.0.1/pics/cat.JPG?size=2", form.GetToolbarStore()));
+            // A dot in the query is not taken for the extension.
+            Assert.Same(category, ProgramList.FindEntry("http://127.0.0.1/pics/cat.jpg?v=1.2", form.GetToolbarStore()));
             Assert.Equal(folder + "\\cat.jpg", form.ResolveSetting("http://127.0.0.1/pics/cat.jpg", "cat.jpg"));
             Assert.Equal(App.Settings.UserSettings.DefaultPath + "\\notes.txt", form.ResolveSetting("http://127.0.0.1/notes.txt", "notes.txt"));
         }
@@ -194,10 +196,19 @@ public class CategoryTests : IDisposable
     [Fact]
     public void StoredSiteLoginReachesTheDownloadsRequest()
     {
+        Action<SiteInputForm, string> click = (dialog, handler) => typeof(SiteInputForm).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+        // A new login whose address does not parse, then Cancel: the dialog hands on no entry.
+        SiteInputForm blank = new SiteInputForm(null);
+        ((Control)typeof(SiteInputForm).GetField("urlTextBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(blank)).Text = "no address";
+        using (Answer(null, null, null))
+            click(blank, "OnOkClick");
+        click(blank, "OnCancelClick");
+        Assert.Null(blank.GetSettings());
+
         string prefix = "http://127.0.0.1:1/private/";
         // Proxy text, as the login form holds it with a proxy chosen: a null one is not saved.
         SiteInputForm site = new SiteInputForm(new EntryRegistry.RegistryEntry(prefix, "ann", "secret", "none"));
-        typeof(SiteInputForm).GetMethod("OnOkClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(site, new object[] { null, EventArgs.Empty });
+        click(site, "OnOkClick");
         ResourceHost host = form.GetNotifyStore();
         host.Dispatcher = new EntryRegistry();
         host.Dispatcher.AddEntry(site.GetSettings());

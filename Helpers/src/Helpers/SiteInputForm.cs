@@ -253,18 +253,17 @@ namespace Helpers
 
         private void OnOkClick(System.Object sender, System.EventArgs e)
         {
-            if (entry == null)
-            {
-                // A new entry is created only when the dialog opened without one, so GetSettings
-                // stays null after a cancel.
-                entry = new EntryRegistry.RegistryEntry(null, null, null, null);
-            }
-
             try
             {
                 // The Uri is built only to validate; a parse exception stops the save before any
                 // field of the entry is changed.
                 new Uri(urlTextBox.Text);
+                if (entry == null)
+                {
+                    // A new entry is created only when the dialog opened without one and the
+                    // address is valid, so GetSettings stays null after a cancel.
+                    entry = new EntryRegistry.RegistryEntry(null, null, null, null);
+                }
                 entry.Name = urlTextBox.Text;
             }
             catch (Exception ex)
