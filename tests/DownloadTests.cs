@@ -83,13 +83,21 @@ public class DownloadTests : IDisposable
         Assert.True(WaitFor(() => { most = Math.Max(most, item.Connection.Connections.Count); return Finished(item); }));
         Assert.Equal(1, most);
         Assert.Equal(data, File.ReadAllBytes(folder + "/whole.bin"));
+
+        // One byte past a whole piece: the last byte comes in a read of its own, and is written.
+        byte[] odd = server.Add("odd.bin", 16385, 300);
+        DownloadItem last = Add("/norange/odd.bin", "odd.bin");
+        Start(last);
+        Assert.True(WaitFor(() => Finished(last)));
+        Assert.Equal(odd, File.ReadAllBytes(folder + "/odd.bin"));
     }
 
     // Too small to split: the one connection reads the size probe's response, which the server
     // cuts; the connection asks again from its last byte instead of reading the spent response.
-    // With no size to reach, a connection that breaks fails the download instead of ending it.
+    // With no size to reach, a connection that breaks fails the download instead of ending it,
+    // and Start goes on from the last byte. A server that ignores the range fails it too.
     [Fact]
-    public void DroppedConnectionGoesOnFromItsLastByteAndFailsWhenTheSizeIsUnknown()
+    public void DroppedConnectionGoesOnFromItsLastByteOrFailsWhereItCannot()
     {
         byte[] data = server.Add("cut.bin", 50000, 5);
         server.CutAfter = 20000;
@@ -105,6 +113,17 @@ public class DownloadTests : IDisposable
         Start(open);
         Assert.True(WaitFor(() => (int)open.State == 6 || Finished(open)));
         Assert.Equal(6, (int)open.State);
+        Start(open);
+        Assert.True(WaitFor(() => (int)open.State == 6 || Finished(open)));
+        Assert.Contains("bytes=49152-", server.Ranges);
+        Assert.Equal(server.Add("open.bin", 100000), File.ReadAllBytes(folder + "/open.bin"));
+
+        server.Add("whole.bin", 50000, 5);
+        server.CutAfter = 20000;
+        DownloadItem whole = Add("/norange/whole.bin", "whole.bin");
+        Start(whole);
+        Assert.True(WaitFor(() => (int)whole.State == 6 || Finished(whole)));
+        Assert.Equal(6, (int)whole.State);
     }
 
     // A pause in the body longer than the read timeout: the retry waits for the same read, so

@@ -495,6 +495,11 @@ namespace App.Dialogs
 
 		public static WebResponse GetResponse(DownloadItem cdef, HttpHelper.RequestContext fileInfo)
 		{
+			// The response saved by DownloadFile starts at byte 0: a request from a later byte (a
+			// resumed download of unknown size) closes it and asks again.
+			if (cdef.Response != null && fileInfo.RangeStart != 0)
+				cdef.CloseResponse();
+
 			// The response saved by DownloadFile is reused only while there are fewer than two
 			// segments. With more, each segment needs its own ranged request.
 			if (cdef.Response != null && cdef.Items.Count < 2)
@@ -823,6 +828,16 @@ namespace App.Dialogs
 
 							headersChecked = true;
 							CheckManagerState();
+
+							// A server that ignores the range sends the whole file from byte 0,
+							// which must not be written from a later byte on.
+							if (Segment.Start + Segment.Downloaded > 0 && response is HttpWebResponse
+								&& ((HttpWebResponse)response).StatusCode == HttpStatusCode.OK)
+							{
+								response.Close();
+								throw new FileDownloader.AbortTransferException();
+							}
+
 							responseStream = response.GetResponseStream();
 
 							NestedTypeHost.FileApi.PrepareFile(Request.LocalPath);
@@ -843,11 +858,12 @@ namespace App.Dialogs
 							{
 								merged = false;
 
-								// With a known size, reading stops at the end of the segment. With
-								// an unknown size (-1), it reads until the stream ends.
+								// With a known size, reading stops at the end of the segment, whose
+								// End byte is its last. With an unknown size (-1), it reads until the
+								// stream ends.
 								if (Request.Offset != -1)
 								{
-									while (!stopRequested && !Segment.IsComplete() 
+									while (!stopRequested && Segment.End - Segment.Start + 1 - Segment.Downloaded > 0 
 										&& (bytesRead = ReadChunk()) > 0)
 									{
 										fileHandle.Stream.Write(buffer, 0, bytesRead);
@@ -873,7 +889,7 @@ namespace App.Dialogs
 									}
 								}
 
-								if (stopRequested || !Segment.IsComplete())
+								if (stopRequested || Segment.End - Segment.Start + 1 - Segment.Downloaded > 0)
 									break;
 
 								// Segments is locked so two workers cannot merge the same
