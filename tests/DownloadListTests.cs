@@ -117,12 +117,20 @@ public class DownloadListTests : IDisposable
         Assert.Equal(new[] { DownloadItem.FormatSize(a.Length), DownloadItem.FormatSize(b.Length) }, list.Items.Cast<ListViewItem>().Select(r => r.SubItems[2].Text));
         foreach (ListViewItem row in list.Items)
             row.SubItems[4].Text = folder + "\\" + row.Text;
+        // The second row is renamed in the list, as a user types it: it saves under the new name.
+        list.Items[1].Selected = true;
+        ((Button)Field(Field(links, "state"), "collectUrlButton")).PerformClick();
+        object rows = typeof(ListView).GetField("item_control", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
+        TextBox box = (TextBox)rows.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => typeof(TextBox).IsAssignableFrom(f.FieldType)).GetValue(rows);
+        box.Text = "fc.bin";
+        box.GetType().GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { Keys.Enter });
         ((Button)Field(links, "applyButton")).PerformClick();
         DownloadItem[] added = form.GetSettingsStore().GetItems().Cast<DownloadItem>().ToArray();
         Assert.Equal(2, added.Length);
         Assert.True(WaitFor(() => added.All(Finished)));
         Assert.Equal(a, File.ReadAllBytes(folder + "/fa.bin"));
-        Assert.Equal(b, File.ReadAllBytes(folder + "/fb.bin"));
+        Assert.EndsWith("\\fc.bin", added[1].Group);
+        Assert.Equal(b, File.ReadAllBytes(added[1].Group));
     }
 
     [Fact]

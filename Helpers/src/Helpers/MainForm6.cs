@@ -93,6 +93,15 @@ namespace Helpers
             listSettings = mode;
             state.Settings = owner;
             state.FileList.SmallImageList = new ImageList();
+            // A name typed into a row also renames the file the row saves to.
+            state.FileList.AfterLabelEdit += delegate (object sender, LabelEditEventArgs e)
+            {
+                if (e.Label != null)
+                {
+                    string fileName = e.Label;
+                    state.FileList.Items[e.Item].SubItems[4].Text = ResolveValue(state.FileList.Items[e.Item].SubItems[3].Text, ref fileName);
+                }
+            };
         }
 
         /// <summary>
