@@ -98,8 +98,9 @@ namespace Helpers
             {
                 if (e.Label != null)
                 {
+                    ListViewItem row = state.FileList.Items[e.Item];
                     string fileName = e.Label;
-                    state.FileList.Items[e.Item].SubItems[4].Text = ResolveValue(state.FileList.Items[e.Item].SubItems[3].Text, ref fileName);
+                    row.SubItems[4].Text = ResolveValue(row.SubItems[3].Text, ref fileName);
                 }
             };
         }
@@ -583,12 +584,13 @@ namespace Helpers
             {
                 if (listSettings == ConnectionMode.First && state.FileList.Items.Count != 0 && state.Cookies != null)
                 {
-                    FileDownloader.AddCookies(PathHelper.TakeBefore(((ListViewItem)state.FileList.Invoke(new Func<ListViewItem>(() => state.FileList.Items[0]))).SubItems[3].Text, '/'), state.Cookies);
+                    // The list belongs to the UI thread, so its rows are fetched and changed there.
+                    ListViewItem first = (ListViewItem)state.FileList.Invoke(new Func<ListViewItem>(() => state.FileList.Items[0]));
+                    FileDownloader.AddCookies(PathHelper.TakeBefore(first.SubItems[3].Text, '/'), state.Cookies);
                 }
 
                 for (int i = 0; i < state.FileList.Items.Count; i++)
                 {
-                    // The list belongs to the UI thread, so its rows are fetched and changed there.
                     ListViewItem item = (ListViewItem)state.FileList.Invoke(new Func<ListViewItem>(() => state.FileList.Items[i]));
                     if (item.Tag is DownloadItem)
                     {
