@@ -107,7 +107,7 @@ public class DownloadTests : IDisposable
         Assert.Contains("bytes=20000-", server.Ranges);
         Assert.Equal(data, File.ReadAllBytes(folder + "/cut.bin"));
 
-        server.Add("open.bin", 100000, 5);
+        byte[] unsized = server.Add("open.bin", 100000, 5);
         server.CutAfter = 49152;
         DownloadItem open = Add("/nolength/open.bin", "open.bin");
         Start(open);
@@ -116,7 +116,7 @@ public class DownloadTests : IDisposable
         Start(open);
         Assert.True(WaitFor(() => (int)open.State == 6 || Finished(open)));
         Assert.Contains("bytes=49152-", server.Ranges);
-        Assert.Equal(server.Add("open.bin", 100000), File.ReadAllBytes(folder + "/open.bin"));
+        Assert.Equal(unsized, File.ReadAllBytes(folder + "/open.bin"));
 
         server.Add("whole.bin", 50000, 5);
         server.CutAfter = 20000;
